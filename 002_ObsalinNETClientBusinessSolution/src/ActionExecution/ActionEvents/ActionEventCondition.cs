@@ -1,0 +1,40 @@
+using Obsalin.NETClient.Workflows.Extensions;
+using Newtonsoft.Json.Linq;
+using System;
+
+namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
+{
+  public class ActionEventCondition
+  {
+    public ActionEventCondition(JToken jToken)
+    {
+      if (jToken == null)
+        return;
+      this.ObjectId = jToken["objId"].TryGetStringValue("");
+      this.WorkflowId = jToken["flowId"].TryGetStringValue("");
+      this.ConditionValue = jToken["value"].TryGetStringValue("");
+      this.Key = jToken["key"].TryGetStringValue("");
+      string str = jToken["type"].TryGetStringValue("");
+      if (string.Equals("WF_STATUS", str))
+      {
+        this.ConditionType = ActionExecutionConditionType.WfStatus;
+      }
+      else
+      {
+        ActionExecutionConditionType result;
+        bool flag = Enum.TryParse<ActionExecutionConditionType>(str, true, out result);
+        this.ConditionType = flag ? result : ActionExecutionConditionType.Unknown;
+      }
+    }
+
+    public string ObjectId { get; }
+
+    public string WorkflowId { get; }
+
+    public ActionExecutionConditionType ConditionType { get; }
+
+    public string ConditionValue { get; }
+
+    public string Key { get; }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.BusinessSolutions.Interfaces
+{
+  public interface IServerComponentFunctionArgs
+  {
+    string LocalizedActionName { get; }
+
+    ActionResultCallback Callback { get; }
+  }
+}

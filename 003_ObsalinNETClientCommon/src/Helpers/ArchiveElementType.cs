@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.Common.Helpers
+{
+    public enum ArchiveElementType
+    {
+        Document,
+        Folder,
+        None
+    }
+}

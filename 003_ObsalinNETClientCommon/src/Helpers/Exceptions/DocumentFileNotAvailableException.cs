@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.Common.Helpers.Exceptions
+{
+    using System;
+
+    public class DocumentFileNotAvailableException : Exception
+    {
+        public DocumentFileNotAvailableException(string msg) : base(msg) { }
+    }
+}

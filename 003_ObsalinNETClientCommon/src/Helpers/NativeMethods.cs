@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Obsalin.NETClient.Common.Helpers
+{
+	public static class NativeMethods
+	{
+		// P/Invokes für PInvoke-Funktionen
+		[DllImport("user32.dll")]
+		public static extern IntPtr SetFocus(IntPtr hWnd);
+	}
+}

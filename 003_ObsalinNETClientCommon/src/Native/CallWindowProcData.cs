@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Obsalin.NETClient.Common.Native
+{
+    [StructLayout(LayoutKind.Sequential)]
+    public struct CallWindowProcData
+    {
+        public IntPtr LParam;
+        public IntPtr WParam;
+        public uint Msg;
+        public IntPtr Hwnd;
+    }
+}

@@ -1,0 +1,11 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum AclItemType
+	{
+		User = 1,
+		Group = 0,
+		Inherit = 100,
+		Owner = 200,
+		Key = 10
+	}
+}

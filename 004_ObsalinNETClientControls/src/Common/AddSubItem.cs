@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+
+namespace Obsalin.NETClient.Controls.Common
+{
+	public delegate void AddSubItem(TreeViewItem tViewItemParent, string fileSystemEntryPath);
+}

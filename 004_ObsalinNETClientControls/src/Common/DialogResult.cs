@@ -1,0 +1,8 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum DialogResult
+	{
+		Ok,
+		Cancel
+	}
+}

@@ -1,0 +1,11 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum DirectSearchOption : int
+	{
+		IsShortNameSearched,
+		IsFullTextSearched,
+		IsIndexFieldsSearched,
+		IsExtraTextSearched,
+		IsVersionCommentSearched
+	}
+}

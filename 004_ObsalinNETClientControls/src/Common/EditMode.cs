@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum EditMode : int
+	{
+		EditNewSimple,
+		EditNew,
+		EditExisting
+	}
+}

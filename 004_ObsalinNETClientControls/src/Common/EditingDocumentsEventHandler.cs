@@ -1,0 +1,7 @@
+using Obsalin.NETClient.Controls.Common.Events;
+
+
+namespace Obsalin.NETClient.Controls.Common
+{
+	public delegate void EditingDocumentsEventHandler(object source, ProcessingDocsRoutedEventArgs e);
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using Obsalin.NETClient.Common.Controls.Windows;
+using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers.Archive;
+using Obsalin.NETClient.Controls.Common.Commands;
+using Obsalin.NETClient.Controls.Common.Events;
+using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
+using Obsalin.NETClient.Controls.ViewModels.ArchiveViews;
+using Obsalin.NETClient.StaticData;
+using Image = System.Windows.Controls.Image;
+using ImageSource = System.Windows.Media.ImageSource;
+
+namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
+{
+    /// <summary>
+    /// The function for deleting archive view.
+    /// </summary>
+    public class DeleteViewFunction : Function
+    {
+        #region Public Fields
+
+        /// <summary>
+        /// The GUID.
+        /// </summary>
+        public static readonly Guid FUNCTION_GUID = Guid.Parse("552CB944-F6FB-4577-9FFF-F416EB4FC89A");
+
+        #endregion Public Fields
+
+        #region Public Constructors
+
+        public DeleteViewFunction()
+        {
+            ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.ArchiveViewDelete;
+            Name = Messages.DeleteArchiveView;
+            GUID = FUNCTION_GUID;
+            Command = ArchiveViewCommands.DirectDeleteArchiveViewCommand;
+            icon = Images.Loeschen16;
+        }
+
+        #endregion Public Constructors
+
+        #region Protected Methods
+
+        protected override bool InternalCanExecute(object args)
+        {
+            var param1 = this.GetParameter<ArchiveViewViewModel>(args);
+            if (param1 != null)
+            {
+                return param1.IsUserDefined;
+            }
+
+            var param2 = this.GetParameter<ArchiveView>(args);
+            return param2 != null;
+        }
+
+        protected override void InternalExecute(object args)
+        {
+            try
+            {
+                IFunctionExecutionDataProvider dataProvider = GetFunctionExecutionDataProvider(args);
+                var viewModel = args as ArchiveViewViewModel ?? dataProvider?.CommandExecutedRoutedEventArgs?.Parameter as ArchiveViewViewModel;
+                var views = dataProvider?.BusinessLayer?.OptionsServices.OptionValue.ArchiveViews;
+                var view = viewModel == null ? (args as ArchiveView ?? dataProvider?.CommandExecutedRoutedEventArgs?.Parameter as ArchiveView) : views?.FirstOrDefault(v => v.Name == viewModel.Name && v.RootSordId == viewModel.RootSordId);
+
+                if (view != null)
+                {
+                    var messageBoxResult = CustomMessageBoxWindow.Show(Messages.Delete, Messages.DeleteArchiveView,
+                        string.Format(Messages.DoYouWantToDeleteTheArchiveView, view.Name),
+                        System.Windows.MessageBoxImage.Question, System.Windows.MessageBoxButton.YesNo, false);
+
+                    if (messageBoxResult == true && views != null)
+                    {
+                        // anwenden
+                        views.Remove(view);
+                        dataProvider.BusinessLayer.OptionsServices.OptionValue.ArchiveViews = views;
+                    }
+                }
+            }
+            catch (Exception execution)
+            {
+                this.LogError("An exception was thrown while deleting an archive view.", execution);
+            }
+        }
+
+        protected override void Dispose(bool isDisposing)
+        {
+        }
+
+        #endregion Protected Methods
+    }
+}

@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace Obsalin.NETClient.Controls.Common.Interfaces.View
+{
+    public interface IFileSystemEntriesrView
+    {
+        TreeView SystemEntriesTreeView { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum PreviewImageOptions : int
+	{
+		OnlyDocument,
+		OnlyAnnotations,
+		Both,
+		BothWithMetadata,
+		OnlyAnnotationsWithMetadata
+	}
+}

@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum RootFolderStatus
+	{
+		Ok,
+		Deleted,
+		AccessDenied
+	}
+}

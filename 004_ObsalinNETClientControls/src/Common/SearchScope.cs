@@ -1,0 +1,9 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum SearchScope : int
+	{
+		Archive,
+		CurrentFolder,
+		Subfolders
+	}
+}

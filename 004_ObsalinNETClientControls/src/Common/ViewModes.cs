@@ -1,0 +1,8 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum ViewModes : int
+	{
+		DocumentMode,
+		ZoomMode
+	}
+}

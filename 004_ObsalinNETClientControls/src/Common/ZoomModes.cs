@@ -1,0 +1,10 @@
+namespace Obsalin.NETClient.Controls.Common
+{
+	public enum ZoomModes
+	{
+		Normal,
+		FitWidth,
+		FitHeight,
+		FitBoth
+	}
+}

@@ -1,0 +1,7 @@
+namespace Obsalin.NETClient.Controls.CustomListView.Interfaces.Filter
+{
+  public interface IListViewClmnTextValuesFilter : IListViewClmnValuesFilter
+  {
+    string FilterText { get; }
+  }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Dynamic;
+using System.Windows;
+using System.Windows.Controls;
+using Obsalin.NETClient.Common.BoActions;
+
+namespace Obsalin.NETClient.Options.Controls.OptionControls
+{
+    [TemplatePart(Name = "PART_Combobox_SearchDocMasks", Type = typeof(ComboBox))]
+    public class DefaultSearchDocMaskOptionControl : Control
+    {
+        static DefaultSearchDocMaskOptionControl()
+        {
+          DefaultStyleKeyProperty.OverrideMetadata(typeof(DefaultSearchDocMaskOptionControl), new FrameworkPropertyMetadata(typeof(DefaultSearchDocMaskOptionControl)));
+      IsTabStopProperty.OverrideMetadata(typeof(DefaultSearchDocMaskOptionControl), new FrameworkPropertyMetadata(false));
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+using Obsalin.NETClient.StaticData;
+
+
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Encapsulates meta data for 'application logging' option.
+    /// </summary>
+    [OptionRegistration(
+        new DmsDesktopClient[]
+        {
+            DmsDesktopClient.DMSDesktopClient,
+            DmsDesktopClient.DMSGateway,
+            DmsDesktopClient.DMSSCWord,
+            DmsDesktopClient.DMSSCOutlook,
+            DmsDesktopClient.PSSCOutlook,
+            DmsDesktopClient.ObsalinOutlookLogWatchdog
+        },
+        ObsalinOptions.ApplicationLoggingSettings)]
+    public class ApplicationLoggingSettingsOptionDescriptor : OptionDescriptorBase,
+                                                              IPredefinedOptionDescriptor
+    {
+        #region Constructor (1)
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="ApplicationLoggingSettingsOptionDescriptor"/> class.
+            /// </summary>
+            public ApplicationLoggingSettingsOptionDescriptor()
+                : base()
+            {
+                ;
+            }
+
+        #endregion Constructor (1)
+
+        #region Public methods (1)
+
+            /// <summary>
+            /// Initializes this option metadata.
+            /// </summary>
+            /// <param name="businessLayer">References to business layer to use for this intitialization.</param>
+            public override void Initialize(IBusinessLayer businessLayer)
+            {
+                if (businessLayer == null)
+                {
+                    throw new ArgumentNullException("businessLayer");
+                }
+                else if (businessLayer.DataBase == null)
+                {
+                    throw new ArgumentException("Reference to database layer in business layer is null.");
+                }
+                
+                // Remember that initializing isn't finished yet.
+                this.IsInitialized = false;
+
+                // Load current application identifier from business layer:
+                string lAppIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+
+                // Set up rest of the option meta data.
+                this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Registry;
+                this.OptionKey = base.CreateOptionKey(this.StorageDestinationOfOptionValue, lAppIdentifier, "Logging");
+                this.OptionName = Messages.Options_Logging;
+                this.OptionDescription = Messages.Options_Logging_Description;
+                this.OptionTitle = Messages.Options_Title_LogOverview;
+                this.OptionLabel = null;
+                this.DefaultValue = String.Empty;
+                this.ObsalinOption = ObsalinOptions.ApplicationLoggingSettings;
+                this.CanBeExported = false;
+                this.OptionValuesConverter = new GenericOptionConverter();
+
+                // Initializing is already finished.
+                this.IsInitialized = true;
+            }
+
+        #endregion Public methods (1)
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.StaticData;
+using Obsalin.NETClient.Options.Common.Converter;
+
+
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Encapsulates meta data for 'automatic check-in file types' option.
+    /// </summary>
+    [OptionRegistration(
+        new DmsDesktopClient[]
+        {
+            DmsDesktopClient.DMSDesktopClient,
+            DmsDesktopClient.DMSGateway,
+            DmsDesktopClient.DMSSCWord,
+            DmsDesktopClient.DMSSCOutlook,
+            DmsDesktopClient.PSSCOutlook,
+            DmsDesktopClient.ObsalinOutlookLogWatchdog
+        },
+        ObsalinOptions.AutomaticDocumentCheckinFileTypes)]
+    public class AutomaticDocumentCheckinFileTypesOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        #region Constructor (1)
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="AutomaticDocumentCheckinFileTypesOptionDescriptor"/> class.
+            /// </summary>
+            public AutomaticDocumentCheckinFileTypesOptionDescriptor()
+                : base()
+            {
+                ;
+            }
+
+        #endregion Constructor (1)
+
+        #region Public methods (1)
+
+            /// <summary>
+            /// Initializes this option metadata.
+            /// </summary>
+            /// <param name="businessLayer">References to business layer to use for this intitialization.</param>
+            public override void Initialize(IBusinessLayer businessLayer)
+            {
+                if (businessLayer == null)
+                {
+                    throw new ArgumentNullException("businessLayer");
+                }
+                else if (businessLayer.DataBase == null)
+                {
+                    throw new ArgumentException("Reference to database layer in business layer is null.");
+                }
+
+                // Remember that initializing isn't finished yet.
+                this.IsInitialized = false;
+
+                // Load current application identifier from business layer:
+                string lAppIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+
+                // Set up rest of the option meta data.
+                this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Registry;
+                this.OptionKey =
+                        base.CreateOptionKey(this.StorageDestinationOfOptionValue, lAppIdentifier, "AutomaticCheckInFiles");
+                this.OptionName = Messages.Options_AutomaticCheckIn;
+                this.OptionDescription = Messages.Options_AutomaticCheckIn_Description;
+                this.OptionTitle = Messages.Options_Title_AutomaticallyCheckIn;
+                this.OptionLabel = null;
+                this.DefaultValue = String.Empty;
+                this.ObsalinOption = ObsalinOptions.AutomaticDocumentCheckinFileTypes;
+                this.CanBeExported = true;
+                this.OptionValuesConverter = new AutomaticallyCheckInFileTypesOptionConverter();
+
+                // Initializing is already finished.
+                this.IsInitialized = true;
+            }
+
+        #endregion Public methods (1)
+    }
+}

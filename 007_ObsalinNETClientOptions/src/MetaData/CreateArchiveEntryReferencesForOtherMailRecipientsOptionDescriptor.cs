@@ -1,0 +1,88 @@
+using System;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.StaticData;
+using Obsalin.NETClient.Options.Common.Converter;
+
+
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Encapsulates meta data for 'create archive entry references for other mail recipients' option.
+    /// </summary>
+    [OptionRegistration(
+        new DmsDesktopClient[]
+        {
+            DmsDesktopClient.DMSDesktopClient,
+            DmsDesktopClient.DMSGateway,
+            DmsDesktopClient.DMSSCWord,
+            DmsDesktopClient.DMSSCOutlook,
+            DmsDesktopClient.PSSCOutlook,
+            DmsDesktopClient.ObsalinOutlookLogWatchdog
+        },
+        ObsalinOptions.CreateArchiveEntryReferencesForOtherRecipientsOfMail)]
+    public class CreateArchiveEntryReferencesForOtherMailRecipientsOptionDescriptor : OptionDescriptorBase,
+                                                                                      IPredefinedOptionDescriptor
+    {
+        #region Constructor (1)
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="CreateArchiveEntryReferencesForOtherMailRecipientsOptionDescriptor"/> class.
+            /// </summary>
+            public CreateArchiveEntryReferencesForOtherMailRecipientsOptionDescriptor()
+                : base()
+            {
+                ;
+            }
+
+        #endregion Constructor (1)
+
+        #region Public methods (1)
+
+            /// <summary>
+            /// Initializes this option metadata.
+            /// </summary>
+            /// <param name="businessLayer">References to business layer to use for this intitialization.</param>
+            public override void Initialize(IBusinessLayer businessLayer)
+            {
+                if (businessLayer == null)
+                {
+                    throw new ArgumentNullException("businessLayer");
+                }
+                else if (businessLayer.DataBase == null)
+                {
+                    throw new ArgumentException("Reference to database layer in business layer is null.");
+                }
+                
+                // Remember that initializing isn't finished yet.
+                this.IsInitialized = false;
+
+                // Load current application identifier from business layer:
+                string lAppIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+
+                // Set up rest of the option meta data.
+                this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Registry;
+                this.OptionKey =
+                            base.CreateOptionKey(
+                                        this.StorageDestinationOfOptionValue,
+                                        lAppIdentifier,
+                                        "CreateReferenceToArchivedMailForOtherRecipients");
+                this.OptionName = String.Empty;
+                this.OptionDescription = Messages.DefinesIfArchiveEntryReferencesShouldBeCreatedForOtherRecipientsOfMail;
+                this.OptionTitle = Messages.Options_Title_PlacementArea;
+                this.OptionLabel = null;
+                this.DefaultValue = "false";
+                this.ObsalinOption = ObsalinOptions.CreateArchiveEntryReferencesForOtherRecipientsOfMail;
+                this.CanBeExported = false;
+                this.OptionValuesConverter = new GenericOptionConverter();
+               
+                // Initializing is already finished.
+                this.IsInitialized = true;
+            }
+
+        #endregion Public methods (1)
+    }
+}

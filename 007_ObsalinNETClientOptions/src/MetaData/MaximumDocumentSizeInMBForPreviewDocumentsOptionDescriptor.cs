@@ -1,0 +1,62 @@
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Options;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+using Obsalin.NETClient.StaticData;
+using System;
+using DmsDesktopClient = Obsalin.NETClient.Common.Helpers.DmsDesktopClient;
+
+// ReSharper disable once CheckNamespace
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Option descriptor for the option
+    /// which defines maximum document size in MB
+    /// for preview documents to cache in file system.
+    /// </summary>
+    [OptionRegistration(new[]
+    {
+        DmsDesktopClient.OutlookClient,
+        DmsDesktopClient.FileClient,
+        DmsDesktopClient.OfficeClient,
+        DmsDesktopClient.OutlookClient2010and2007,
+        DmsDesktopClient.OfficeClient2010and2007,
+        DmsDesktopClient.FileClient2010and2007
+    }, ObsalinOptions.MAXDOCSIZEPREVIEW)]
+    public class MaximumDocumentSizeInMBForPreviewDocumentsOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        public MaximumDocumentSizeInMBForPreviewDocumentsOptionDescriptor()
+        {
+        }
+
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+            IsInitialized = false;
+            var applicationIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+
+            StorageDestinationOfOptionValue = OptionValueStorageDestination.Registry;
+            OptionKey = CreateOptionKey(StorageDestinationOfOptionValue, applicationIdentifier, "MaxDocumentSizeForPreviewInMB");
+            OptionName = Messages.MaxDocumentSizeForPreviewInMB;
+            OptionDescription = null;
+            OptionTitle = Messages.DocumentSize;
+            OptionLabel = null;
+            DefaultValue = "50";
+            ObsalinOption = ObsalinOptions.MAXDOCSIZEPREVIEW;
+            CanBeExported = true;
+            OptionValuesConverter = new GenericOptionConverter();
+
+            IsInitialized = true;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+using Obsalin.NETClient.StaticData;
+using System;
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Describes meta data of the "SearchFavorites" options key.
+    /// </summary>
+    [OptionRegistration(new[] { DmsDesktopClient.AMP, DmsDesktopClient.ActiveDirectory, DmsDesktopClient.DoxisArchive, DmsDesktopClient.Frontline, DmsDesktopClient.SAP, DmsDesktopClient.Test }, ObsalinOptions.SearchFavorites)]
+    public class SearchFavoritesOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        /// <summary>
+        /// Initializes the given IBusinessLayer as required. This depends on the option type and should be used to set MetaData.
+        /// </summary>
+        /// <param name="businessLayer">
+        /// Reference to business layer.
+        /// </param>
+        /// <exception cref="ArgumentNullException">
+        /// Throws if the given argument is null.
+        /// </exception>
+        /// <exception cref="ArgumentException">
+        /// Throws if database-layer is null.
+        /// </exception>
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+
+            IsInitialized = false;
+            var appId = businessLayer.DataBase.ApplicationIdentifier;
+
+            if (businessLayer.DataBase.ApplicationTypeName != Messages.Outlook)
+            {
+                appId += "." + businessLayer.DataBase.ApplicationTypeName;
+            }
+
+            StorageDestinationOfOptionValue = OptionValueStorageDestination.ObsalinUserEnvironment;
+            OptionKey = CreateOptionKey(StorageDestinationOfOptionValue, appId, "SearchFavorites");
+            OptionName = Messages.Search_Favorites;
+            OptionDescription = null;
+            OptionTitle = string.Empty;
+            OptionLabel = null;
+            DefaultValue = string.Empty;
+
+            ObsalinOption = ObsalinOptions.SearchFavorites;
+
+            CanBeExported = false;
+
+            OptionValuesConverter = new SearchStringOptionConverter();
+
+            IsInitialized = true;
+        }
+    }
+}

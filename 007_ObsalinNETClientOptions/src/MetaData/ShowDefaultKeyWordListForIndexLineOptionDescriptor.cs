@@ -1,0 +1,68 @@
+using System;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Provides data of the option default value for keyword list for index line.
+    /// </summary>
+    [OptionRegistration(
+        new[]
+            {
+                DmsDesktopClient.WindowsClient,
+                DmsDesktopClient.MobileLoginClient,
+                DmsDesktopClient.ObsalinOutlookAdd,
+                DmsDesktopClient.ObsalinOffice365,
+                DmsDesktopClient.ObsalinLotusAdd,
+                DmsDesktopClient.ObsalinFastLink
+            },
+        ObsalinOptions.ShowDefaultKeyWordListForIndexLine)]
+    public class ShowDefaultKeywordListForIndexLineOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShowDefaultKeywordListForIndexLineOptionDescriptor"/> class.
+        /// </summary>
+        public ShowDefaultKeywordListForIndexLineOptionDescriptor()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the option descriptor
+        /// </summary>
+        /// <param name="businessLayer">Interface for accessing all clients.</param>
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+
+            this.IsInitialized = false;
+
+            string applicationIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+            this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Database;
+            this.OptionKey = CreateOptionKey(
+                this.StorageDestinationOfOptionValue,
+                applicationIdentifier,
+                "ShowDefaultKeyWordListForIndexLine");
+            this.OptionName = StaticData.Messages.Options_ShowDefaultKeyWordList;
+            this.OptionDescription = StaticData.Messages.Options_ShowDefaultKeyWordList_Description;
+            this.OptionTitle = StaticData.Messages.Options_ShowDefaultKeyWordListTitle;
+            this.OptionLabel = null;
+            this.DefaultValue = "false";
+            this.ObsalinOption = ObsalinOptions.ShowDefaultKeyWordListForIndexLine;
+            this.OptionValuesConverter = new GenericOptionConverter();
+
+            this.IsInitialized = true;
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Provides data of the option show deleted archive entries in archive.
+    /// </summary>
+    [OptionRegistration(
+           new[]
+               {
+                   DmsDesktopClient.WindowsClient,
+                   DmsDesktopClient.MobileLoginClient,
+                   DmsDesktopClient.ObsalinOutlookAdd,
+                   DmsDesktopClient.ObsalinOffice365,
+                   DmsDesktopClient.ObsalinLotusAdd,
+                   DmsDesktopClient.ObsalinFastLink
+               },
+        ObsalinOptions.ShowDeletedDocumentsInArchive)]
+    public class ShowDeletedArchiveEntriesInArchiveOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShowDeletedArchiveEntriesInArchiveOptionDescriptor"/> class. 
+        /// </summary>
+        public ShowDeletedArchiveEntriesInArchiveOptionDescriptor()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the option descriptor
+        /// </summary>
+        /// <param name="businessLayer">Interface for accessing all clients.</param>
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+
+            this.IsInitialized = false;
+
+            string applicationIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+            this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Database;
+            this.OptionKey = CreateOptionKey(
+                this.StorageDestinationOfOptionValue,
+                applicationIdentifier,
+                "ShowDeletedDocsInArcTreeView");
+            this.OptionName = StaticData.Messages.Options_ShowDeletedElements;
+            this.OptionDescription = StaticData.Messages.Options_ShowDeletedElements_Description;
+            this.OptionTitle = StaticData.Messages.Options_Title_ArchiveTree;
+            this.OptionLabel = null;
+            this.DefaultValue = "false";
+            this.ObsalinOption = ObsalinOptions.ShowDeletedDocumentsInArchive;
+            this.CanBeExported = true;
+            this.OptionValuesConverter = new GenericOptionConverter();
+
+            this.IsInitialized = true;
+        }
+    }
+}

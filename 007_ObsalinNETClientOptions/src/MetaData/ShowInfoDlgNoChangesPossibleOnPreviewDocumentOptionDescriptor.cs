@@ -1,0 +1,71 @@
+using System;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+using Obsalin.NETClient.StaticData;
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Provides data of the option show info dialog if no changes are possible on preview document.
+    /// </summary>
+    [OptionRegistration(
+        new[]
+            {
+                DmsDesktopClient.WindowsClient,
+                DmsDesktopClient.MobileLoginClient,
+                DmsDesktopClient.ObsalinOutlookAdd,
+                DmsDesktopClient.ObsalinOffice365,
+                DmsDesktopClient.ObsalinLotusAdd,
+                DmsDesktopClient.ObsalinFastLink
+            },
+        ObsalinOptions.ShowInfoDlgNoChangesPossibleOnPreviewedDocument)]
+    public class ShowInfoDlgNoChangesPossibleOnPreviewDocumentOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShowInfoDlgNoChangesPossibleOnPreviewDocumentOptionDescriptor"/>
+        /// class.
+        /// </summary>
+        public ShowInfoDlgNoChangesPossibleOnPreviewDocumentOptionDescriptor()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the option descriptor
+        /// </summary>
+        /// <param name="businessLayer">Interface for accessing all clients.</param>
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+                       
+            this.IsInitialized = false;
+
+            string applicationIdentifier = businessLayer.DataBase.ApplicationIdentifier;
+            this.StorageDestinationOfOptionValue = OptionValueStorageDestination.Database;
+            this.OptionKey = CreateOptionKey(
+                this.StorageDestinationOfOptionValue,
+                applicationIdentifier,
+                "ShowInfoDlgNoChangesArePossibleForOpeningDocToView");
+            this.OptionName = Messages.Options_ShowInformationDlgOpeningToView;
+            this.OptionDescription = null;
+            this.OptionTitle = Messages.Options_Title_Dialogs;
+            this.OptionLabel = null;
+            this.DefaultValue = "true";
+            this.ObsalinOption = ObsalinOptions.ShowInfoDlgNoChangesPossibleOnPreviewedDocument;
+            this.CanBeExported = true;
+            this.OptionValuesConverter = new GenericOptionConverter();
+
+            this.IsInitialized = true;
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
+using Obsalin.NETClient.Options.Attributes;
+using Obsalin.NETClient.Options.Common.Converter;
+using Obsalin.NETClient.StaticData;
+using System;
+
+namespace Obsalin.NETClient.Options.MetaData
+{
+    /// <summary>
+    /// Describes meta data of the "ShowInfoDlg_OtlkFullClientNeccessaryForOpeningECDLinksReferencingOtherFilesThanMails" bool-option key.
+    /// </summary>
+    [OptionRegistration(new[] { DmsDesktopClient.ActiveDirectory, DmsDesktopClient.Frontline, DmsDesktopClient.DoxisArchive }, ObsalinOptions.Office_ShowInfoDlgForOpeningNonMailObjectsUsingECDLinksViaMailOnDemand)]
+    public class ShowInfoDlgOtlkFullClientNeccessaryForOpeningECDLinksReferencingOtherFilesThanMailsOptionDescriptor : OptionDescriptorBase, IPredefinedOptionDescriptor
+    {
+        /// <summary>
+        /// Initializes an instance of type <see cref="ShowInfoDlgOtlkFullClientNeccessaryForOpeningECDLinksReferencingOtherFilesThanMailsOptionDescriptor"/>.
+        /// </summary>
+        public ShowInfoDlgOtlkFullClientNeccessaryForOpeningECDLinksReferencingOtherFilesThanMailsOptionDescriptor()
+            : base()
+        {
+        }
+
+        /// <summary>
+        /// Initializes the given IBusinessLayer as required. This depends on the option type and should be used to set MetaData.
+        /// </summary>
+        /// <param name="businessLayer">
+        /// Reference to business layer.
+        /// </param>
+        /// <exception cref="ArgumentNullException">
+        /// Throws if the given argument is null.
+        /// </exception>
+        /// <exception cref="ArgumentException">
+        /// Throws if database-layer is null.
+        /// </exception>
+        public override void Initialize(IBusinessLayer businessLayer)
+        {
+            if (businessLayer == null)
+            {
+                throw new ArgumentNullException("businessLayer");
+            }
+
+            if (businessLayer.DataBase == null)
+            {
+                throw new ArgumentException("Reference to database layer in business layer is null.");
+            }
+
+            IsInitialized = false;
+
+            var appId = businessLayer.DataBase.ApplicationIdentifier;
+
+            StorageDestinationOfOptionValue = OptionValueStorageDestination.ObsalinUserEnvironment;
+            OptionKey = CreateOptionKey(StorageDestinationOfOptionValue, appId, "ShowInfoDlg_OtlkFullClientNeccessaryForOpeningECDLinksReferencingOtherFilesThanMails");
+            OptionName = Messages.ActivateInfoDlgOnlyEcdLinksOnMailsCanBeOpened;
+            OptionDescription = null;
+            OptionTitle = Messages.Options_Title_Dialogs;
+            OptionLabel = null;
+            DefaultValue = bool.TrueString;
+
+            ObsalinOption = ObsalinOptions.Office_ShowInfoDlgForOpeningNonMailObjectsUsingECDLinksViaMailOnDemand;
+
+            CanBeExported = true;
+
+            OptionValuesConverter = new GenericOptionConverter();
+
+            IsInitialized = true;
+        }
+    }
+}
