@@ -1,0 +1,78 @@
+/*
+ * Hands out license validators: a validator of any validator interface checks, on each call, that
+ * the provider holds a license for the interface's feature and throws a LicenseException if not.
+ */
+namespace Obsalin.NETClient.Licensing
+{
+  using System;
+  using System.Runtime.Remoting.Messaging;
+  using System.Runtime.Remoting.Proxies;
+
+  using Obsalin.NETClient.Licensing.Common;
+  using Obsalin.NETClient.Licensing.Exceptions;
+  using Obsalin.NETClient.Licensing.Interfaces;
+
+  /// <summary>
+  /// Manages the license validators.
+  /// </summary>
+  public class LicenseManager : ILicenseManager, IDisposable
+  {
+    private readonly LicenseProvider licenseProvider;
+
+    public LicenseManager()
+      : this(new InstalledLicenseProvider())
+    {
+    }
+
+    public LicenseManager(LicenseProvider licenseProvider)
+    {
+      this.licenseProvider = licenseProvider;
+    }
+
+    public bool IsDisposed { get; private set; }
+
+    /// <summary>
+    /// Returns a validator of the given validator interface.
+    /// </summary>
+    public T GetLicenseValidator<T>() where T : class
+    {
+      if (IsDisposed)
+        throw new ObjectDisposedException(GetType().FullName);
+
+      return (T)new LicenseValidator(typeof(T), licenseProvider).GetTransparentProxy();
+    }
+
+    public void Dispose()
+    {
+      if (!IsDisposed)
+        licenseProvider.Dispose();
+      IsDisposed = true;
+    }
+
+    private class LicenseValidator : RealProxy
+    {
+      private readonly LicenseProvider provider;
+      private readonly LicenseContext context;
+
+      public LicenseValidator(Type validatorType, LicenseProvider provider)
+        : base(validatorType)
+      {
+        this.provider = provider;
+        this.context = new LicenseContext(validatorType.Name);
+      }
+
+      public override IMessage Invoke(IMessage msg)
+      {
+        var call = (IMethodCallMessage)msg;
+        provider.Refresh(context);
+        using (var license = provider.GetLicense(context))
+        {
+          if (license == null)
+            return new ReturnMessage(new LicenseException($"No license for {context.Feature}."), call);
+        }
+        var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
+        return new ReturnMessage(returnType == typeof(bool) ? (object)true : null, null, 0, call.LogicalCallContext, call);
+      }
+    }
+  }
+}
