@@ -43,7 +43,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Interactivity;
 using System.Windows.Threading;
 using ViewMode = Obsalin.NETClient.Controls.CustomListView.ViewModes.ViewMode;
 

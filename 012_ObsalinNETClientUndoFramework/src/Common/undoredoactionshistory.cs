@@ -214,8 +214,8 @@ namespace Obsalin.NETClient.UndoFramework.Common
                 return;
             }
 
-            // CheckUndoLimit trims each context's oldest undo entries to its limit before the new
-            // action is appended, and strips contexts whose limit is zero; it returns false when
+            // CheckUndoLimit trims each context's oldest undo entries to one below its limit before
+            // the new action is appended, and strips contexts whose limit is zero; it returns false when
             // no context remains, e.g. for an action whose only context has limit 0.
             if (CheckUndoLimit(action))
             {   // add given action to undo action history only if it has atleast one valid undo context
@@ -972,7 +972,8 @@ namespace Obsalin.NETClient.UndoFramework.Common
         private bool CheckUndoLimit(IAction undoAction)
         {
             // Walks each context of the action: a positive limit trims that context's existing
-            // undo entries to the limit, a zero limit strips the context from the action. Example:
+            // undo entries to one below the limit, leaving room for the action, a zero limit
+            // strips the context from the action. Example:
             // contexts c1 (limit 50) and c2 (limit 0) leave the action with c1 only, and the
             // method returns true.
             ReadOnlyCollection<IUndoRedoContext> contextes = undoAction.GetContextes();
@@ -987,7 +988,7 @@ namespace Obsalin.NETClient.UndoFramework.Common
 
                         if (context_max_actions > 0)
                         {
-                            ForceUndoLimit(context, context_max_actions);
+                            ForceUndoLimit(context, context_max_actions - 1);
                         }
                         else
                         {
@@ -1034,7 +1035,7 @@ namespace Obsalin.NETClient.UndoFramework.Common
 
                         if (context_max_actions > 0)
                         {
-                            ForceRedoLimit(context, context_max_actions);
+                            ForceRedoLimit(context, context_max_actions - 1);
                         }
                         else
                         {

@@ -26,7 +26,8 @@ namespace Obsalin.Tests.UndoFramework
             readonly List<IUndoRedoContext> contexts = new List<IUndoRedoContext>();
             readonly Dictionary<string, int> target;
             readonly int oldValue, newValue;
-            public bool Disposed, Fail;
+            public bool Disposed;
+            public Action OnUndo;
 
             public SetValueAction(IUndoRedoContext context, Dictionary<string, int> target, int oldValue, int newValue)
             {
@@ -37,7 +38,7 @@ namespace Obsalin.Tests.UndoFramework
             public string Label => "set " + newValue;
             public bool CanUndo => true;
             public bool CanRedo => true;
-            public void Undo() { if (Fail) throw new InvalidOperationException(); target["v"] = oldValue; }
+            public void Undo() { OnUndo?.Invoke(); target["v"] = oldValue; }
             public void Redo() => target["v"] = newValue;
             public void Execute(object[] args) => Redo();
             public bool CanExecute(object[] args) => true;
@@ -112,9 +113,9 @@ namespace Obsalin.Tests.UndoFramework
             history.UndoingActionDone += (s, e) => seen.Add("done " + e.Success);
             var action = Set(1);
 
-            action.Fail = true;
+            action.OnUndo = () => throw new InvalidOperationException();
             Assert.Throws<InvalidOperationException>(() => history.Undo(context));
-            action.Fail = false;
+            action.OnUndo = null;
             history.Undo(context);
 
             Assert.Equal(new[] { "undoing set 1", "done False", "undoing set 1", "done True" }, seen);
@@ -125,16 +126,13 @@ namespace Obsalin.Tests.UndoFramework
         public void NothingIsRecordedWhileAnActionIsUndone()
         {
             var action = Set(1);
-            history.UndoingAction += (s, e) => { };
-            history.ActionAdded += (s, e) => Assert.Same(action, e.Action);
             var nested = new SetValueAction(context, values, 0, 9);
-            history.UndoingActionDone += (s, e) => { };
-            history.RedoingAction += (s, e) => history.Record(nested);
+            action.OnUndo = () => history.Record(nested);
 
             history.Undo(context);
-            history.Redo(context);
 
-            Assert.DoesNotContain(nested, history.GetUndoHistory(context));
+            Assert.Empty(history.GetUndoHistory(context));
+            Assert.False(nested.Disposed);
         }
     }
 }

@@ -1,4 +1,3 @@
-using AddinExpress.Extensions;
 using AddinExpress.MSO;
 using AddinExpress.XL;
 using Obsalin.NETClient.Excel2016.Common.Wrapper;

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using AddinExpress.Extensions;
 using AddinExpress.PP;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.OfficeClients.Interfaces.Clients.PresentationLayer;

@@ -1,6 +1,5 @@
 using System;
 using AddinExpress.WD;
-using AddinExpress.Extensions;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.OfficeClients.UserControls;
 using Obsalin.NETClient.Word2016.Common.Wrapper;
