@@ -24,7 +24,6 @@ using Obsalin.NETClient.OutlookMail.Models;
 using Obsalin.NETClient.StaticData.Mapper;
 using EloixClient;
 using EloixClient.IndexServer;
-using EloixClientUtils;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Interop.PowerPoint;

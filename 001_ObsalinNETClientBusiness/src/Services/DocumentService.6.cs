@@ -40,8 +40,6 @@ using Obsalin.NETClient.StaticData;
 using Obsalin.NETClient.Workflows;
 using ObsalinCommunication;
 using ObsalinCommunication.Exceptions;
-using IX_DATA_LIBRARY;
-using IXClientCS;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Win32;
 using System;
