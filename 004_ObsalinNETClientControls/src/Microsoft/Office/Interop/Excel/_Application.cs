@@ -19,7 +19,7 @@ using Math = System.Math;
 [TypeIdentifier]
 [ComImport]
 [DefaultMember("_Default")]
-public interface _Application
+public partial interface _Application
 {
       [DispId(1439)]
       Microsoft.Office.Core.CommandBars CommandBars { [MethodImpl(MethodImplOptions.InternalCall), DispId(1439)] [return: MarshalAs(UnmanagedType.Interface)] get; }

@@ -8,7 +8,7 @@ namespace Microsoft.Office.Interop.Outlook
   [TypeIdentifier]
   [ComImport]
   [Guid("00063045-0000-0000-C000-000000000046")]
-  public interface Recipient
+  public partial interface Recipient
   {
       [DispId(12291)]
       string Address { [MethodImpl(MethodImplOptions.InternalCall), DispId(12291)] [return: MarshalAs(UnmanagedType.BStr)] get; }

@@ -7,7 +7,7 @@ namespace Microsoft.Office.Interop.Outlook
   [TypeIdentifier]
   [Guid("0006304B-0000-0000-C000-000000000046")]
   [ComImport]
-  public interface AddressEntry
+  public partial interface AddressEntry
   {
     [DispId(64241)]
     [MethodImpl(MethodImplOptions.InternalCall)]
