@@ -133,7 +133,7 @@ namespace EloixClient.IndexServer
     {
         public string id { get; set; }
         public string text { get; set; }
-        public string raw { get; set; }
+        public bool raw { get; set; }
         public bool enabled { get; set; } = true;
         public bool add { get; set; }
         public Keyword[] children { get; set; }

@@ -108,7 +108,7 @@ namespace EloixClient.IndexServer
         {
             objId = e.Sord.id.ToString(),
             docs = (e.Versions ?? new List<DocVersion>()).OrderByDescending(v => v.workVersion).ThenByDescending(v => v.id)
-                .Select(v => { var c = Copy(v); c.url = Url + "/files/" + v.id; return c; }).ToArray()
+                .Select(v => { var c = Copy(v); c.url = Url + "/readdoc/" + v.id; return c; }).ToArray()
         };
 
         internal EditInfo CheckoutSord(IXSession s, string objId, EditInfoZ z, LockZ lockZ, bool withDocument)

@@ -35,4 +35,12 @@ namespace Obsalin.NETClient.Common.Annotations
 		[NotNull]
 		public string Name { get; private set; }
 	}
+
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+	public sealed class NotNullAttribute : Attribute
+	{ }
+
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field | AttributeTargets.Event)]
+	public sealed class CanBeNullAttribute : Attribute
+	{ }
 }

@@ -4,6 +4,7 @@ namespace Obsalin.NETClient.Common.Helpers
     {
         Document,
         Folder,
-        None
+        None,
+        Undefined
     }
 }

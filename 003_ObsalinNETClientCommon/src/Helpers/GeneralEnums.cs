@@ -6,7 +6,9 @@ namespace Obsalin.NETClient.Common.Helpers
     {
         Unknown = 0,
         OBSALIN_MainTreeForm = 1,
-        OBSALIN_MainContentForm = 2
+        OBSALIN_MainContentForm = 2,
+        MainContentForm = 3,
+        NavigationBarForm = 4
     }
 	
 	public enum ApplicationSections
@@ -20,7 +22,15 @@ namespace Obsalin.NETClient.Common.Helpers
 		Search = 6,
 		Settings = 7,
 		Preview = 8,
-		MyObsalin = 9
+		MyObsalin = 9,
+		Archiv = 10,
+		ArchiveManagement = 11,
+		CheckedOutDocumentsOutbox = 12,
+		CheckedOutEntries = 13,
+		GroupCopy = 14,
+		None = 15,
+		ObjectsCheckedOutFromArchiveItems = 16,
+		RecyclingBin = 17
 	};
 
 	[Flags]
@@ -29,7 +39,8 @@ namespace Obsalin.NETClient.Common.Helpers
 		Unspecified = 0,
 		Document = 1,
 		Folder = 2,
-		DocumentsAndFolders = 3
+		DocumentsAndFolders = 3,
+		ArchiveElementTypeNotSpecified = Unspecified
 	}
 
 	public enum ArchiveEntryAction
@@ -58,7 +69,10 @@ namespace Obsalin.NETClient.Common.Helpers
 	{
 		ShowDialog = 0,
 		Edit = 1,
-		View = 2
+		View = 2,
+		AlwaysEdit = 3,
+		AlwaysView = 4,
+		ShowEditOrViewDialog = 5
 	}
 
 	public enum CheckedOutDocumentsFromSourcessLoadingStrategy
@@ -118,7 +132,10 @@ namespace Obsalin.NETClient.Common.Helpers
 	{
 		None,
 		Term,
-		UI
+		UI,
+		AddFilterViaWindow,
+		AddStandardFilterWithSearchTerm,
+		Undefined
 	}
 
 	public enum DirectSearchFilterType
@@ -132,7 +149,9 @@ namespace Obsalin.NETClient.Common.Helpers
 		FilingDate,
 		IndexField,
 		MailFrom,
-		MailTo
+		MailTo,
+		DirectSearchMaskLine,
+		DocumentMask
 	}
 
 
@@ -143,14 +162,46 @@ namespace Obsalin.NETClient.Common.Helpers
 		ObsalinClientForMicrosoftOutlookLiteReadOnly,
 		ObsalinClientForMicrosoftWord,
 		ObsalinClientForMicrosoftExcel,
-		ObsalinClientForMicrosoftPowerPoint
+		ObsalinClientForMicrosoftPowerPoint,
+		AMP,
+		ActiveDirectory,
+		DMSDesktopClient,
+		DMSGateway,
+		DMSSCOutlook,
+		DMSSCWord,
+		DoxisArchive,
+		FileClient,
+		FileClient2010and2007,
+		Frontline,
+		Generic,
+		HotfolderService,
+		LinkDms,
+		MacDms,
+		MobileLoginClient,
+		ObsalinFastLink,
+		ObsalinLotusAdd,
+		ObsalinOffice365,
+		ObsalinOutlookAdd,
+		ObsalinOutlookLogWatchdog,
+		OfficeClient,
+		OfficeClient2010and2007,
+		OutlookClient,
+		OutlookClient2010and2007,
+		PSSCOutlook,
+		PadDms,
+		SAP,
+		Test,
+		WebDms,
+		WindowsClient
 	}
 
 	public enum DocsAndFoldersByTypeFilteringMode
 	{
 		NoneFiltering,
 		AllowFoldersAndApplicationSpecificDocuments,
-		AllowFoldersAndOnlyOfficeDocuments
+		AllowFoldersAndOnlyOfficeDocuments,
+		DoNotUseFiltering,
+		ShowAllDocsFolders
 
 	}
 
@@ -161,7 +212,16 @@ namespace Obsalin.NETClient.Common.Helpers
 		Importing = 2,
 		Changing = 3,
 		Opening = 4,
-		Viewing = 5
+		Viewing = 5,
+		Archive = 6,
+		ChangeMetaData = 7,
+		CheckIn = 8,
+		Create = 9,
+		Delete = 10,
+		Edit = 11,
+		Import = 12,
+		Open = 13,
+		Send = 14
 	}
 
 	public enum DocumentStates
@@ -173,7 +233,8 @@ namespace Obsalin.NETClient.Common.Helpers
 		Template = 4,
 		Deleted = 5,
 		WebDav = 6,
-		Loading = 7
+		Loading = 7,
+		Archived = 8
 	}
 
 	public enum DocumentStatus
@@ -190,14 +251,22 @@ namespace Obsalin.NETClient.Common.Helpers
 		ShowDialog,
 		MoveArchiveEntry,
 		CreateArchiveEntryReference,
-		CopyArchiveEntry
+		CopyArchiveEntry,
+		Cancel,
+		Copy,
+		CreateReference,
+		MoveSord
 	}
 
 	public enum DuplicateFileSavingMode
 	{
 		ShowDialog,
 		CreateDocReference,
-		CreateNewDocument
+		CreateNewDocument,
+		CreateOnlyADocReference,
+		JustCreateANewFileAndDontShowChoiceDialog,
+		JustCreateAReferenceAndDontShowChoiceDialog,
+		ShowTaskOptionsDialog
 	}
 
 	public enum OBSALINOutlookBarSections
@@ -274,7 +343,115 @@ namespace Obsalin.NETClient.Common.Helpers
 		SubscribeToFeedForNewComments = 58,
 		LastSelectedArchiveView = 59,
 		ShowDialogForMissingPersonIdentification = 60,
-		SearchTableSettings = 61
+		SearchTableSettings = 61,
+		ARCHIVE_MAIL_SUBJECT_PREFIX = 62,
+		AdjustDocumentDateToCurrentDateDuringCheckin = 63,
+		AdjustToToday = 64,
+		AjustDocDateOnCheckIn = 65,
+		AllowsShowExpiryWarnings = 66,
+		AllowsShowIndexDialog = 67,
+		ApplicationLoggingSettings = 68,
+		ApplicationUISettings = 69,
+		ArchiveAttachementsPrefixFilenameWithA = 70,
+		ArchiveEntryTypeAssignedToMailsThatAreArchivedWithAttachments = 71,
+		ArchiveTreeRegionPosition = 72,
+		ArchiveTypeForMailWithAttachment = 73,
+		ArchivedMailPrefix = 74,
+		AutmaticallyCheckInServiceSettings = 75,
+		AutomaticDocumentCheckInFileTypes = 76,
+		AutomaticDocumentCheckinIsActive = 77,
+		AutomaticallyArchivingOfMapiFolders = 78,
+		COPY_DOCUMENTS_IN_READONLY_ATTRIBUTE_WORKFLOW = 79,
+		CachingMaxFileSize = 80,
+		CheckedOutDocumentsSources = 81,
+		CreateArchiveEntryRefForOtherRecipientsOfMail = 82,
+		CreateArchiveEntryReferencesForOtherRecipientsOfMail = 83,
+		DefaultDocMaskNewFolder = 84,
+		DefaultFileSavingMode = 85,
+		DefaultFindDocMask = 86,
+		DefaultFolderDocMask = 87,
+		DeleteEMailAfterArchivingInOutlook = 88,
+		DeleteMailsAfterArchivingPerDragAndDrop = 89,
+		DeletedElementsVisibleOption = 90,
+		DirectSearchOpt2 = 91,
+		DocMaskOnCheckIn = 92,
+		DocsAndFoldersByTypeFiltering = 93,
+		DocsAndFoldersByTypeFilteringMode = 94,
+		DocsAndFoldersByTypeFilteringSettings = 95,
+		DocumentTemplatesRootFolderId = 96,
+		DublettenDialogActive = 97,
+		ELOOPTION_NUMBER_PRIORITYFIELDS = 98,
+		ELOOPTION_NUMBER_SEARCHINDEXFIELDS = 99,
+		ENABLEDFUNCTIONS = 100,
+		FileDocMaskMappingOption = 101,
+		FileDocMaskMappings = 102,
+		FileTypeDocMaskMappings = 103,
+		FormFieldsVisibleOnFolders = 104,
+		HOWMANYDOCUMENTSAREDISPLAYED = 105,
+		HideInfoDialogECDOLinksInMailsOpened = 106,
+		HideInfoDialogMailIsArchivedFromOutlook = 107,
+		INCLUDE_MAIL_SUBJECT_INTO_ARCHIVE_ATTACHMENT_NAME = 108,
+		INCLUDE_PREFIX_INTO_ARCHIVE_ATTACHMENT_NAME = 109,
+		ISOUTLOOKSEARCHACTIVATED = 110,
+		IndexAllVersionsOption = 111,
+		InsertAttachmentIndicatorWhenArchiving = 112,
+		InsertMailSenderMailAddressInNameWhenArchiving = 113,
+		LASTACCESSEDDOCUMENTS = 114,
+		LastSelectedArchiveViewId = 115,
+		MAXDOCSIZEPREVIEW = 116,
+		MESSAGE_DOCUMENT_OPENED_REMARKS_NOT_VALID = 117,
+		MailAddArchiveIndicatorBeforeSubject = 118,
+		MailArchivingModeType = 119,
+		MailDateAppendString = 120,
+		MapiFolderAutomaticallyMailsArchivingSettings = 121,
+		MaxHitCountForSearchDownloadsOption = 122,
+		NumberOfIndexFieldsInSearchResults = 123,
+		NumberOfPriorityFieldsInTable = 124,
+		Office_ShowInfoDlgForArchivingNoMailFilesOnDragDropDemand = 125,
+		Office_ShowInfoDlgForOpeningNonMailObjectsUsingECDLinksViaMailOnDemand = 126,
+		OpenCheckedOutDocumentsOnLogOffNotification = 127,
+		OpenDocumentsInReadOnlyModeToView = 128,
+		OpenECDLinkWithExternalApplication = 129,
+		OpenEcdLinkMailWithExternalApplication = 130,
+		OpenOfficeDocumentsInReadOnlyModeForViewOption = 131,
+		PathToLastPosition = 132,
+		SUBSCRIBE_TO_FEED_FOR_NEW_DOCUMENTS = 133,
+		SUBSCRIBE_TO_FEED_FOR_NEW_FOLDERS = 134,
+		SUBSCRIBE_TO_FEED_TO_NEW_COMMENTS = 135,
+		SUBSCRIBE_TO_FEED_TO_NEW_VERSIONS = 136,
+		SavedQueries = 137,
+		SeparateEmailAndAttachmentCheckIn = 138,
+		ShowCheckedOutDocumentsWhenLoggingOff = 139,
+		ShowCommentDialogOnCheckIn = 140,
+		ShowCommentDlgOnDocumentCheckIn = 141,
+		ShowDefaultKeyWordListForIndexLine = 142,
+		ShowDeletedDocumentsInArchive = 143,
+		ShowDeletedElementsInArchive = 144,
+		ShowDialogIfPersonIdentificationIsMissing = 145,
+		ShowDocumentsInArchive = 146,
+		ShowFilesAndFoldersInSeparateOutlookListViews = 147,
+		ShowFoldersAndDocsSeperatedInOtlkArchiveFolderSubEntriesListView = 148,
+		ShowIndexDataManagementDialog = 149,
+		ShowInfoDlgNoChangesPossibleOnPreviewedDocument = 150,
+		ShowInfoDlgWhenMovingFilesFromDragDropAreaOrArchTreeToFilter = 151,
+		ShowInfoMesssageOnDragAndDropNonOfficeFile = 152,
+		ShowInformationDlgForWhatPurposeIsDocumentOpening = 153,
+		ShowInformationMessageOnOpenToView = 154,
+		ShowOEWAError = 155,
+		ShowWarnMessageIfExpiryDateIsSetInIndexData = 156,
+		ShowWarningMsgIfExpiryDateIsSetInIndexData = 157,
+		SubscribeFeedForNewComments = 158,
+		SubscribeFeedForNewDocuments = 159,
+		SubscribeFeedForNewFolders = 160,
+		SubscribeFeedForNewVersions = 161,
+		SwitchToECDOnArchiveTreeClick = 162,
+		TEMPLATEROOTOPTION = 163,
+		TransferIndexDataOfArchiveToDocument = 164,
+		UISettingsManagement = 165,
+		VisibleiSearchFilters = 166,
+		_DocumentExtensionsToBeChecked = 167,
+		docNameInOptions = 168,
+		loadIndexDocumentWord = 169
 	}
 
 
@@ -285,7 +462,16 @@ namespace Obsalin.NETClient.Common.Helpers
 		Finished,
 		Failure,
 		Waiting,
-		Warning
+		Warning,
+		Canceled,
+		Completed,
+		Done,
+		Error,
+		Failed,
+		InProgress,
+		NotStarted,
+		Success,
+		SuccessfullyExecuted
 	}
 
 	public enum FilterConditions
@@ -301,7 +487,12 @@ namespace Obsalin.NETClient.Common.Helpers
 		Contains,
 		DoesNotContain,
 		StartsWith,
-		EndsWith
+		EndsWith,
+		EndsWidth,
+		LessThanOrEqualTo,
+		NoFilter,
+		NotEquals,
+		StartsWidth
 	}
 
 
@@ -390,7 +581,47 @@ namespace Obsalin.NETClient.Common.Helpers
 		ManageArchiveViews = 80,
 		DeleteArchiveView = 81,
 		ExecuteBusinessSolutionAction = 82,
-		OpenAttachedObsalinLinkInArchive = 83
+		OpenAttachedObsalinLinkInArchive = 83,
+		AddArchiveEntry = 84,
+		AddDocVersion = 85,
+		ArchiveViewAdd = 86,
+		ArchiveViewDelete = 87,
+		ArchiveViewManage = 88,
+		CabinetSearch = 89,
+		CancelChangesOnCheckedOutDocumentFunction = 90,
+		ChangeSortOrder = 91,
+		Copy = 92,
+		CreateDocumentFromTemplateInArchive = 93,
+		DIRECTSEARCH_ADDFILTER_DATE = 94,
+		DIRECTSEARCH_ADDFILTER_FILEDBY = 95,
+		DIRECTSEARCH_ADDFILTER_FILINGDATE = 96,
+		DIRECTSEARCH_ADDFILTER_MAILFROM = 97,
+		DIRECTSEARCH_ADDFILTER_MAILTO = 98,
+		DIRECTSEARCH_ADDFILTER_MASK = 99,
+		DIRECTSEARCH_ADDFILTER_OBJECTTYPE = 100,
+		DIRECTSEARCH_ADDFILTER_OWNER = 101,
+		DIRECTSEARCH_CHANGE_OPTIONS = 102,
+		DIRECTSEARCH_CLOSE = 103,
+		DIRECTSEARCH_SEARCHPATH = 104,
+		DIRECTSEARCH_TOGGLE_OUTLOOK = 105,
+		Delete = 106,
+		DocumentAccess = 107,
+		DocumentMail = 108,
+		DocumentVersionManagement = 109,
+		EditDocuments = 110,
+		EditingLinks = 111,
+		Export = 112,
+		GenerateArchiveEntryTraceabilityCertificateReport = 113,
+		Goto = 114,
+		Indexing = 115,
+		MapAndAddLink = 116,
+		RemoveFilterSymbol = 117,
+		SEARCHFAVORITE_EXECUTE = 118,
+		SEARCHFAVORITE_MANAGE = 119,
+		SearchDialogAddIndexField = 120,
+		SearchDialogIndexData = 121,
+		SearchDialogRecentSearches = 122,
+		SendToSmtpAddress = 123
 	}
 
 	public enum GoToSection
@@ -422,7 +653,10 @@ namespace Obsalin.NETClient.Common.Helpers
 		None = 0,
 		Normal = 1,
 		Personal = 2,
-		Stamp = 3
+		Stamp = 3,
+		GeneralNotes = 4,
+		NotDefined = 5,
+		PrivateNotes = 6
 	}
 
 	public enum IXObjectType
@@ -431,13 +665,22 @@ namespace Obsalin.NETClient.Common.Helpers
 		AllDocuments = 1,
 		AllFolders = 2,
 		AllFoldersAndAppDocuments = 3,
-		SordType = 4
+		SordType = 4,
+		AllObjects = 5,
+		Documents = 6,
+		Folder = 7,
+		Folders = 8,
+		NotDefined = 9,
+		SpecificObjectType = 10,
+		Unknown = 11
 	}
 
 	public enum IXSearchMode
 	{
 		AND = 0,
-		OR = 1
+		OR = 1,
+		And = AND,
+		Or = OR
 	}
 
 	public enum IXServerType
@@ -476,7 +719,12 @@ namespace Obsalin.NETClient.Common.Helpers
 	{
 		SearchMode = 0,
 		IndexingMode = 1,
-		ViewMode = 2
+		ViewMode = 2,
+		Creation = 3,
+		IndexDataOfNewArchiveFolder = 4,
+		Insert = 5,
+		New = 6,
+		UpdateIndexData = 7
 	}
 
 	public enum InternetExplorerEmulationVersion
@@ -496,7 +744,8 @@ namespace Obsalin.NETClient.Common.Helpers
 	public enum ListViewItemsOrderType
 	{
 		Unknown,
-		ItemsOrderLikeInWindowsExplorer
+		ItemsOrderLikeInWindowsExplorer,
+		ActivityLine
 	}
 
 	public enum LogInType
@@ -523,7 +772,15 @@ namespace Obsalin.NETClient.Common.Helpers
 		OnlyMail = 3,
 		MailWithAttachments = 4,
 		MailAndAttachmentsSeparately = 5,
-		OnlyMailAttachments = 6
+		OnlyMailAttachments = 6,
+		ArchiveMailOnly = 7,
+		ArchiveMailRuleBased = 8,
+		DraftAndSentMails = 9,
+		DraftMails = 10,
+		SentMails = 11,
+		StoreEmailAndAttachmentsSeparately = 12,
+		StoreEmailAndAttachmentsTogether = 13,
+		StoreOnlyAttachments = 14
 	}
 
 	public enum MapiErrorCode
@@ -565,7 +822,20 @@ namespace Obsalin.NETClient.Common.Helpers
 		Word = 1,
 		Excel = 2,
 		PowerPoint = 4,
-		Outlook = 8
+		Outlook = 8,
+		OtherApplication = 16,
+		LibreOffice = 32,
+		None = Unknown,
+		Undefined = Unknown,
+		Neither = Unknown,
+		No = Unknown,
+		OfficeWord = Word,
+		WordDocument = Word,
+		MicrosoftExcel = Excel,
+		Excel2016 = Excel,
+		ExcelWorkbook = Excel,
+		PowerPointApplication = PowerPoint,
+		PowerPointPresentation = PowerPoint
 	}
 
 	public enum OfficeColorScheme
@@ -603,7 +873,40 @@ namespace Obsalin.NETClient.Common.Helpers
 		Office2016ColorfulWord,
 		Office2016ColorfulExcel,
 		Office2016ColorfulPowerPoint,
-		Office2016ColorfulOutlook
+		Office2016ColorfulOutlook,
+		Blue = Office2010Blue,
+		Black = Office2010Black,
+		Silver = Office2010Silver,
+		White = Office2013WhiteOBSALIN,
+		WordWhite = Office2013WhiteWord,
+		ExcelWhite = Office2013WhiteExcel,
+		PowerPointWhite = Office2013WhitePowerPoint,
+		OutlookWhite = Office2013WhiteOutlook,
+		LightGray = Office2013LightGrayOBSALIN,
+		WordLightGray = Office2013LightGrayWord,
+		ExcelLightGray = Office2013LightGrayExcel,
+		PowerPointLightGray = Office2013LightGrayPowerPoint,
+		OutlookLightGray = Office2013LightGrayOutlook,
+		DarkGray = Office2013DarkGrayOBSALIN,
+		WordDarkGray = Office2013DarkGrayWord,
+		ExcelDarkGray = Office2013DarkGrayExcel,
+		PowerPointDarkGray = Office2013DarkGrayPowerPoint,
+		OutlookDarkGray = Office2013DarkGrayOutlook,
+		White_Obsalin = Office2016WhiteOBSALIN,
+		White_Word = Office2016WhiteWord,
+		White_Excel = Office2016WhiteExcel,
+		White_PowerPoint = Office2016WhitePowerPoint,
+		White_Outlook = Office2016WhiteOutlook,
+		DarkGray_Obsalin = Office2016DarkGrayOBSALIN,
+		DarkGray_Word = Office2016DarkGrayWord,
+		DarkGray_Excel = Office2016DarkGrayExcel,
+		DarkGray_PowerPoint = Office2016DarkGrayPowerPoint,
+		DarkGray_Outlook = Office2016DarkGrayOutlook,
+		Colorful_Obsalin = Office2016ColorfulOBSALIN,
+		Colorful_Word = Office2016ColorfulWord,
+		Colorful_Excel = Office2016ColorfulExcel,
+		Colorful_PowerPoint = Office2016ColorfulPowerPoint,
+		Colorful_Outlook = Office2016ColorfulOutlook
 	}
 
 	public enum OptionGroups
@@ -636,13 +939,43 @@ namespace Obsalin.NETClient.Common.Helpers
 		ArchiveMailAndAttachmentsSeparatly = 13,
 		ArchiveOnlyMail = 14,
 		ArchiveOnlyMailAttachments = 15,
-		IsOutlookInstantSearchActivated = 16
+		IsOutlookInstantSearchActivated = 16,
+		AutomaticDocumentCheckinIsActive = 17,
+		AutomaticallyCheckInServiceEnabled = 18,
+		AutomaticallyCheckInService_Activity = 19,
+		AutomaticallyCheckInService_CheckInInterval = 20,
+		DirectSearchMetaDataFromTo = 21,
+		DirectSearchOpt_IsFulltextSearchSelected = 22,
+		DirectSearchOpt_IsSearchInDescrptionSelected = 23,
+		DirectSearchOpt_IsSearchInDocVersionsSelected = 24,
+		DirectSearchOpt_IsSearchInIndexDataSelected = 25,
+		DirectSearchOpt_IsSearchInMemoSelected = 26,
+		DirectSearchOpt_IsSearchInNotesSelected = 27,
+		DirectSearchOpt_IsTimePeriodFromToSelected = 28,
+		DirectSearchOpt_IsTimePeriodLast100DaysSelected = 29,
+		DirectSearchOpt_IsTimePeriodLast10DaysSelected = 30,
+		DirectSearchOpt_IsTimePeriodUnlimitedSelected = 31,
+		DirectSearchSearchForDocMasks = 32,
+		DirectSearchSearchForFolders = 33,
+		DirectSearchSearchForIds = 34,
+		DirectSearchSearchInContent = 35,
+		DirectSearchSearchInVersions = 36,
+		DirectSearchSearchInternetStyle = 37,
+		DirectSearchSearchNameFieldsDocFolder = 38,
+		DirectSearchTerms100DaysOld = 39,
+		DirectSearchTerms10DaysOld = 40,
+		NumberOfMinutesUntilAutomaticallyCheckInIsPerformed = 41,
+		ShowRestoreNotification = 42
 	};
 	public enum OptionValueStorageDestination
 	{
 		Unknown = 0,
 		DataBase = 1,
-		Registry = 2
+		Registry = 2,
+		ConfigurationFile = 3,
+		Database = 4,
+		ObsalinCommonEnvironment = 5,
+		ObsalinUserEnvironment = 6
 	}
 
 	/// <summary>
@@ -660,7 +993,9 @@ namespace Obsalin.NETClient.Common.Helpers
 	public enum PermissionCopyMode
 	{
 		KeepUPermissionsOfCopy,
-		TakePermissionsOfDestinationFolder
+		TakePermissionsOfDestinationFolder,
+		ApplyParentFolderPermissions,
+		CopyAllPermissions
 	}
 
 	public enum RecipientType
@@ -676,7 +1011,9 @@ namespace Obsalin.NETClient.Common.Helpers
 	{
 		None = 0,
 		HasReferences = 1,
-		IsReference = 2
+		IsReference = 2,
+		Original = 3,
+		Reference = 4
 	}
 
 	public enum ReorderArchiveEntryAction
@@ -698,7 +1035,11 @@ namespace Obsalin.NETClient.Common.Helpers
 	{
 		Unknown,
 		DirectSearch,
-		IndexDataSearch
+		IndexDataSearch,
+		DIRECTSEARCH,
+		Direct,
+		Index,
+		NotDefined
 	}
 
 	public enum SortDirection
@@ -732,6 +1073,30 @@ namespace Obsalin.NETClient.Common.Helpers
 		/// Filtert alle Architems, bei denen der Filter nicht auf die Dokumentendatei  selbst zutrifft, aber auf das von Obsalin
 		/// generierten Archive Objekt; bsp. Dokumentdatei ist Access2003 Doc., der Filter für wird aber auf x... ausgeführt
 		/// </summary>
-		Storage = 2
+		Storage = 2,
+		DirectoriesAndFiles,
+		Documents,
+		Files,
+		Recycling
+	}
+
+	/// <summary>
+	/// Data type of an index line (DocMaskLine.type).
+	/// </summary>
+	public enum DataDefType
+	{
+		DD_ALPHA = 0,
+		DD_DATE = 1,
+		DD_DATETIME = 2,
+		DD_NUMBER = 3,
+		DD_NUM_PLACES_0 = 4,
+		DD_NUM_PLACES_1 = 5,
+		DD_NUM_PLACES_2 = 6,
+		DD_NUM_PLACES_4 = 7,
+		DD_NUM_PLACES_6 = 8,
+		DD_ENUM = 9,
+		DD_EXPLICIT_ENUM = 10,
+		DD_IDXREFENUM = 11,
+		DD_REFKEY = 12
 	}
 }

@@ -144,7 +144,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
             //Load temporary directory from system configuration of Windows Client
             string winClientRegKey = String.Format(@"{0}\{1}", WIN_CLIENT_PROFILES_REGISTRY_KEY, winClientProfileName);
             this.LogDebug($"Loading windows client '{winClientProfileName}' profile data from profile registry key: {winClientRegKey}");
-            using (RegistryKey profileRegistryKey = Registry.CurrentUser.OpenSubKey(winClientRegKey, false))
+            using (RegistryKey profileRegistryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(winClientRegKey, false))
             {
                 if (profileRegistryKey == null)
                 {

@@ -5,7 +5,6 @@ using Obsalin.NETClient.Common.IndexServerFW.MasterData;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Validator;
 using Obsalin.NETClient.StaticData;
-using PelririoClient.IndexServer;
 using System;
 using System.Collections.Generic;
 using System.Windows;

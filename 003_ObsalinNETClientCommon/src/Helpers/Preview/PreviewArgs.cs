@@ -5,7 +5,7 @@ using Obsalin.NETClient.Common.Extensions;
 
 namespace Obsalin.NETClient.Common.Helpers.Preview
 {
-  public class PreviewArgs : EventArgs
+  public class PreviewArgs : System.EventArgs
   {
     public PreviewArgs (object entry, ApplicationSections entryFromApplicationSection)
     {

@@ -10,6 +10,7 @@ using System.Linq;
 
 namespace Obsalin.NETClient.Common.Helpers.Provider
 {
+  using Registry = Microsoft.Win32.Registry;
   public class CheckedOutDocumentsSourcesMetaDataProvider
   {
 

@@ -10,7 +10,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Common
     /// <summary>
     /// Defines document result set event arguments.
     /// </summary>
-    public class ResultCacheEventArgs : EventArgs
+    public class ResultCacheEventArgs : System.EventArgs
     {
         /// <summary>
         /// Start index for the chunk of data.

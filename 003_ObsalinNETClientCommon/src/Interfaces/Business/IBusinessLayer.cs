@@ -15,28 +15,19 @@ using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 
 
-using Obsalin.NETClient.Common.IndexServerFW.Search;
 using Obsalin.NETClient.Common.IndexServerFW.Utils;
 using Obsalin.NETClient.Common.IndexServerFW.Workflow;
 using Obsalin.NETClient.Common.Interfaces.Archive.Entries;
-using Obsalin.NETClient.Common.Interfaces.Archive.Producer;
 using Obsalin.NETClient.Common.Interfaces.Business.Manager;
 using Obsalin.NETClient.Common.Interfaces.Business.Provider;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
 using Obsalin.NETClient.Common.Interfaces.Common.Services;
 using Obsalin.NETClient.Common.Interfaces.Documents;
-using Obsalin.NETClient.Common.Interfaces.Documents.Archive;
 using Obsalin.NETClient.Common.Interfaces.Documents.Sources;
 using Obsalin.NETClient.Common.Interfaces.Manager;
-using Obsalin.NETClient.Common.Interfaces.Net;
 using Obsalin.NETClient.Licensing.Interfaces;
 
 using Obsalin.NETClient.Common.Interfaces.DataBase;
-using Obsalin.NETClient.Common.Interfaces.Documents.Integration;
-using Obsalin.NETClient.Common.Targeting.Interfaces.Services;
-using Obsalin.NETClient.Common.Helpers.Log;
-using Obsalin.NETClient.Common.Helpers.Workflow;
-using Obsalin.NETClient.Common.Helpers.Gui.DesignedWindow.ViewModels;
 
 namespace Obsalin.NETClient.Common.Interfaces.Business
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Obsalin.NETClient.Common.Archive;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.Search;

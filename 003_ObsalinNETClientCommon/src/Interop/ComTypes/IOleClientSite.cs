@@ -1,8 +1,8 @@
 using System.Runtime.InteropServices;
-using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace Obsalin.NETClient.Common.Interop.ComTypes
 {
+    using ComTypes = System.Runtime.InteropServices.ComTypes;
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
 		Guid("00000118-0000-0000-C000-000000000046")]
 	public interface IOleClientSite

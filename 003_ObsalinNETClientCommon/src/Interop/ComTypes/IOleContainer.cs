@@ -1,8 +1,8 @@
 using System.Runtime.InteropServices;
-using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace Obsalin.NETClient.Common.Interop.ComTypes
 {
+    using ComTypes = System.Runtime.InteropServices.ComTypes;
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
 		Guid("0000011b-0000-0000-C000-000000000046")]
 	public interface IOleContainer

@@ -2,10 +2,10 @@ using Obsalin.NETClient.Common.Helpers;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
-using ComTypes = System.Runtime.InteropServices.ComTypes;
 
 namespace Obsalin.NETClient.Common.Interop.ComTypes
 {
+    using ComTypes = System.Runtime.InteropServices.ComTypes;
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
 		Guid("00000112-0000-0000-C000-000000000046")]
 	public interface IOleObject

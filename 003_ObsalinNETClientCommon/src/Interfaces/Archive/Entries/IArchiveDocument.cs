@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.IO;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.Utils;
-using Obsalin.NETClient.Common.Targeting.Interfaces.Archive.Entries;
 using Obsalin.NETClient.Common.Wrapper;
 using EloixClient.IndexServer;
 

@@ -10,7 +10,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Obsalin.NETClient.Common.Annotations;
-using Obsalin.NETClient.Common.DataBase;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.IndexServerFW.Content;

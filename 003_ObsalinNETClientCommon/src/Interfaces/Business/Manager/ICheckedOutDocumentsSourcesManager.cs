@@ -11,7 +11,6 @@ using System.Collections.Specialized;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Interfaces.Documents.Sources;
-using Obsalin.NETClient.Common.Setting.ConcreteSettingsContainers;
 using log4net;
 
 namespace Obsalin.NETClient.Common.Interfaces.Business.Manager;

@@ -3,9 +3,7 @@
  * documents and folders are handled alike.
  */
 using System;
-using Obsalin.NETClient.Common.DataBase.DataModel;
 using Obsalin.NETClient.Common.Helpers;
-using Obsalin.NETClient.Common.Helpers.Gui.DesignedWindow.ViewModels.Archive;
 using Obsalin.NETClient.Common.Helpers.Preview;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.Utils;

@@ -11,7 +11,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
-using Obsalin.NETClient.Common.Helpers.Gui.Dialog;
 using Obsalin.NETClient.Common.Helpers.Generic;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.MasterData;

@@ -5,7 +5,6 @@
 using System;
 using System.ComponentModel;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
-using Obsalin.NETClient.Common.Helpers.Timer;
 using log4net;
 
 namespace Obsalin.NETClient.Common.Interfaces.Business.Services;

@@ -1,5 +1,5 @@
 using System;
-using Obsalin.NETClient.Common.EventArgs.Helpers;
+using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.Interfaces.Options;
 
 namespace Obsalin.NETClient.Common.Interfaces.Business.Services

@@ -1,0 +1,8 @@
+namespace Obsalin.NETClient.Common.Helpers.EventArgs
+{
+    using System;
+
+    public class CheckedOutEntryEventArgs : EventArgs
+    {
+    }
+}

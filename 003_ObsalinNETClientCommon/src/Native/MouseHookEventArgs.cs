@@ -1,0 +1,8 @@
+using System;
+
+namespace Obsalin.NETClient.Common.Native
+{
+    public class MouseHookEventArgs : EventArgs
+    {
+    }
+}
