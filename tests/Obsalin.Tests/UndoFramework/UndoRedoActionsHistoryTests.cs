@@ -16,8 +16,9 @@ namespace Obsalin.Tests.UndoFramework
             public bool IsFocused { get; set; }
             public IUndoRedoContext ParentContext { get; set; }
             public IUndoRedoActionsHistory UndoRedoActionsHistory { get; set; }
-            public event EventHandler<UndoRedoContextEventArgs> GotFocus { add { } remove { } }
-            public event EventHandler<UndoRedoContextEventArgs> LostFocus { add { } remove { } }
+            public event EventHandler<UndoRedoContextEventArgs> GotFocus;
+            public event EventHandler<UndoRedoContextEventArgs> LostFocus;
+            public void Focus(bool focused) => (focused ? GotFocus : LostFocus)?.Invoke(this, new UndoRedoContextEventArgs(this));
         }
 
         // Sets a value; undo restores the old one.
@@ -133,6 +134,26 @@ namespace Obsalin.Tests.UndoFramework
 
             Assert.Empty(history.GetUndoHistory(context));
             Assert.False(nested.Disposed);
+        }
+
+        [WpfFact]
+        public void StorageFollowsFocusBetweenContexts()
+        {
+            var storage = new UndoRedoContextesStorage();
+            var other = new Context();
+            IUndoRedoContext changed = null;
+            storage.FocusedUndoRedoContextChanged += (s, e) => changed = e.Context;
+            context.IsFocused = true;
+            storage.Register(context);
+            storage.Register(other);
+            Assert.Same(context, changed);
+
+            other.Focus(true);
+            context.Focus(false);
+            Assert.Same(other, storage.ActuallyFocusedContext);
+            other.Focus(false);
+            Assert.Null(storage.ActuallyFocusedContext);
+            Assert.Same(other, storage.GetContext(other.Guid));
         }
     }
 }
