@@ -19,16 +19,15 @@ using Obsalin.NETClient.Business.Adapter;
 using Obsalin.NETClient.Common.Interfaces.Business.Provider;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
 using Obsalin.NETClient.Common.Interfaces.Manager;
+using Obsalin.NETClient.Common.Interfaces.Business.Manager;
 using Obsalin.NETClient.Options.Service;
 using Obsalin.NETClient.StaticData;
 using Obsalin.NETClient.Licensing.Interfaces;
 using Obsalin.NETClient.Licensing;
 using Obsalin.NETClient.Business.Services.Mail;
-using Obsalin.NETClient.Common.IFCustomComponents.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Common.Services;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
-using Obsalin.NETClient.Common.ObsalinServer.Helpers;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Extensions;
 

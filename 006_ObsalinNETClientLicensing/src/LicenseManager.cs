@@ -20,13 +20,8 @@ namespace Obsalin.NETClient.Licensing
     private readonly LicenseProvider licenseProvider;
 
     public LicenseManager()
-      : this(new InstalledLicenseProvider())
     {
-    }
-
-    public LicenseManager(LicenseProvider licenseProvider)
-    {
-      this.licenseProvider = licenseProvider;
+      this.licenseProvider = new InstalledLicenseProvider();
     }
 
     public bool IsDisposed { get; private set; }

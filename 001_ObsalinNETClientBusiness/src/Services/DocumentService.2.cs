@@ -1,8 +1,6 @@
-using Obsalin.NETClient.Business.Providers;
 using Obsalin.NETClient.Common;
 using Obsalin.NETClient.Common.Controls.Windows;
 using Obsalin.NETClient.Common.Extensions;
-using Obsalin.NETClient.Common.Finders;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.Helpers.Office;
@@ -17,6 +15,7 @@ using Obsalin.NETClient.Common.Interfaces.Business.Services;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Utils;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common;
+using Obsalin.NETClient.Controls.Common.Extensions;
 using Obsalin.NETClient.StaticData;
 using EloixClient.IndexServer;
 using System;

@@ -8,9 +8,9 @@ using Obsalin.NETClient.Common.Controls.Windows;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Services;
+using Obsalin.NETClient.Controls.Common.Extensions;
 using Obsalin.NETClient.StaticData;
 using CommonInterfaces = Obsalin.NETClient.Common.Interfaces;
-using CommonEnums = Obsalin.NETClient.Common.Enums;
 using OfficeDocumentManagement = Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common;
 
 namespace Obsalin.NETClient.Business.Services
@@ -77,7 +77,7 @@ namespace Obsalin.NETClient.Business.Services
                                     {
                                         if (null != property)
                                         {
-                                            Marshal.ReleaseComObject(property);
+                                            ComHelper.Release(property);
                                         }
                                     }
                                 }
@@ -95,11 +95,11 @@ namespace Obsalin.NETClient.Business.Services
                         // release COM pointer
                         if (null != buildInProps)
                         {
-                            Marshal.ReleaseComObject(buildInProps);
+                            ComHelper.Release(buildInProps);
                         }
                         if (null != doc)
                         {
-                            Marshal.ReleaseComObject(doc);
+                            ComHelper.Release(doc);
                         }
                     }
                 }

@@ -1,29 +1,13 @@
-using Obsalin.NETClient.Common.Constants;
 using Obsalin.NETClient.Common.Exceptions;
-using Obsalin.NETClient.Common.Enums;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
-using Obsalin.NETClient.Common.Licensing;
-using Obsalin.NETClient.Common.MasterOfOffices;
-using Obsalin.NETClient.Common.Messages;
-using Obsalin.NETClient.Common.Models;
-using Obsalin.NETClient.Common.Models.OptionTypes;
 using Obsalin.NETClient.Common.Utils;
-using Obsalin.NETClient.Configuration.Options.OptionTypes;
-using Obsalin.NETClient.Controls.Editors;
-using Obsalin.NETClient.DataAccess.Interfaces;
-using Obsalin.NETClient.DataAccess.Models;
-using Obsalin.NETClient.DataAccess.Reporting;
-using Obsalin.NETClient.DataAccess.SearchService;
-using Obsalin.NETClient.Office.FormFieldManagement.Models;
 using Obsalin.NETClient.StaticData;
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using SearchCondition = Obsalin.NETClient.Common.Models.SearchCondition;
-using SearchConfig = Obsalin.NETClient.DataAccess.Models.SearchConfig;
-using SearchConfigExt = Obsalin.NETClient.DataAccess.Models.SearchConfigExt;
 
 namespace Obsalin.NETClient.Business.Services
 {
@@ -65,7 +49,7 @@ namespace Obsalin.NETClient.Business.Services
 
                                 const int start = 1;
 
-                                for (int i = start; i < documentProperties.Count; i++)
+                                for (int i = start; i <= documentProperties.Count; i++)
                                 {
                                     dynamic documentProperty = null;
 
@@ -89,7 +73,7 @@ namespace Obsalin.NETClient.Business.Services
                                     {
                                         if (documentProperty != null)
                                         {
-                                            System.Runtime.InteropServices.Marshal.ReleaseComObject(documentProperty);
+                                            ComHelper.Release(documentProperty);
                                         }
                                     }
                                 }
@@ -104,7 +88,7 @@ namespace Obsalin.NETClient.Business.Services
                     {
                         if (documentProperties != null)
                         {
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(documentProperties);
+                            ComHelper.Release(documentProperties);
                         }
                     }
                 }
@@ -116,12 +100,12 @@ namespace Obsalin.NETClient.Business.Services
                 {
                     if (excelWorkbook != null)
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(excelWorkbook);
+                        ComHelper.Release(excelWorkbook);
                     }
 
                     if (excelWorkbooks != null)
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(excelWorkbooks);
+                        ComHelper.Release(excelWorkbooks);
                     }
                 }
             }

@@ -1,27 +1,10 @@
-using Obsalin.Core.ObjectExtensions;
-using Obsalin.NETClient.Business.Extensions;
-using Obsalin.NETClient.Common.Constants.Archive.Sord;
-using Obsalin.NETClient.Common.Constants.Global;
-using Obsalin.NETClient.Common.Constants.IndexServerFW;
-using Obsalin.NETClient.Common.Constants.StaticData;
 using Obsalin.NETClient.Common.Controls;
 using Obsalin.NETClient.Common.Controls.Windows;
-using Obsalin.NETClient.Common.Enums.Content;
-using Obsalin.NETClient.Common.Enums.Global;
-using Obsalin.NETClient.Common.Enums.Msxml;
-using Obsalin.NETClient.Common.Enums.Options;
-using Obsalin.NETClient.Common.Exceptions.Business;
-using Obsalin.NETClient.Common.Exceptions.DataLayer;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
-using Obsalin.NETClient.Common.Interfaces.DataLayer;
-using Obsalin.NETClient.Common.Singletons.Content;
-using Obsalin.NETClient.Options.Models.Common;
-using Obsalin.NETClient.OutlookMail.Models;
-using Obsalin.NETClient.StaticData.Mapper;
 using EloixClient;
 using EloixClient.IndexServer;
 using Microsoft.Office.Core;
@@ -37,7 +20,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
 using ApplicationWord = Microsoft.Office.Interop.Word.Application;
-using DataLayerExceptions = Obsalin.NETClient.Common.Exceptions.DataLayer;
 using Files = System.IO.File;
 
 namespace Obsalin.NETClient.Business.Services
@@ -92,7 +74,7 @@ namespace Obsalin.NETClient.Business.Services
                                     {
                                         if (prop != null)
                                         {
-                                            Marshal.ReleaseComObject(prop);
+                                            ComHelper.Release(prop);
                                         }
                                     }
                                 }
@@ -107,7 +89,7 @@ namespace Obsalin.NETClient.Business.Services
                     {
                         if (documentProperties != null)
                         {
-                            Marshal.ReleaseComObject(documentProperties);
+                            ComHelper.Release(documentProperties);
                         }
                     }
                 }
@@ -119,11 +101,11 @@ namespace Obsalin.NETClient.Business.Services
                 {
                     if (presentation != null)
                     {
-                        Marshal.ReleaseComObject(presentation);
+                        ComHelper.Release(presentation);
                     }
                     if (presentations != null)
                     {
-                        Marshal.ReleaseComObject(presentations);
+                        ComHelper.Release(presentations);
                     }
                 }
             }
@@ -236,14 +218,14 @@ namespace Obsalin.NETClient.Business.Services
                     }
                     finally
                     {
-                        if (pa != null) Marshal.ReleaseComObject(pa);
-                        if (recipient != null) Marshal.ReleaseComObject(recipient);
+                        if (pa != null) ComHelper.Release(pa);
+                        if (recipient != null) ComHelper.Release(recipient);
                     }
                 }
             }
             finally
             {
-                if (recipients != null) Marshal.ReleaseComObject(recipients);
+                if (recipients != null) ComHelper.Release(recipients);
             }
             if (!string.IsNullOrEmpty(email) && email.EndsWith("¶")) email = email.RemoveAtEnd("¶");
             return email;
@@ -271,7 +253,7 @@ namespace Obsalin.NETClient.Business.Services
                             || sender.AddressEntryUserType == OlAddressEntryUserType.olExchangeRemoteUserAddressEntry)
                         {
                             ExchangeUser exchUser = sender.GetExchangeUser();
-                            if (exchUser != null) try { return exchUser.PrimarySmtpAddress; } finally { Marshal.ReleaseComObject(exchUser); }
+                            if (exchUser != null) try { return exchUser.PrimarySmtpAddress; } finally { ComHelper.Release(exchUser); }
                             return null;
                         }
                         {
@@ -283,13 +265,13 @@ namespace Obsalin.NETClient.Business.Services
                             }
                             finally
                             {
-                                if (props != null) Marshal.ReleaseComObject(props);
+                                if (props != null) ComHelper.Release(props);
                             }
                         }
                     }
                     finally
                     {
-                        Marshal.ReleaseComObject(sender);
+                        ComHelper.Release(sender);
                     }
                 }
                 return null;

@@ -6,12 +6,10 @@ using Obsalin.NETClient.Common.Controls.Windows;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
-using Obsalin.NETClient.Common.Helpers.DataAccess;
 using Obsalin.NETClient.Common.Helpers.Office;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.Utils;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
-using Obsalin.NETClient.Common.Interfaces.DataAccess;
 using Obsalin.NETClient.Common.Interfaces.Documents;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Services;
@@ -234,7 +232,7 @@ namespace Obsalin.NETClient.Business.Services
             DataBase.IXConnection.Ix.checkoutSord(document.Id.ToString(), EditInfoC.mbSordLean, LockC.NO).sord;
           var isAlreadyCheckedOutByActuallyUser = !(sord.lockId == -1);
 
-          var hasEditRightToDocument = BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(document, Functions.ReadWrite, ArchiveElementTypes.Document);
+          var hasEditRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(document, UserRightFunctions.ReadWrite, ArchiveElementTypes.Document);
           var isDocumentAlreadyLocked = DataBase != null && DataBase.IXConnection != null && document.LockId != -1 && !(document.LockId == DataBase.IXConnection.Session.User.id);
 
           var isActuallyLoggedInUserAdmin = DataBase != null && DataBase.IXConnection != null && DataBase.IXConnection.Session.User.id == 0;
@@ -304,7 +302,7 @@ namespace Obsalin.NETClient.Business.Services
         {
           var fileExists = false;
 
-          var hasCheckinRightToDocument = BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(document, Functions.Checkin, ArchiveElementTypes.Document);
+          var hasCheckinRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Checkin, ArchiveElementTypes.Document);
           var isReadOnly = document.Core.details.archivingMode == 2002;
           var isDocCheckedOutByActuallyUser = BusinessLayer.CheckedOutDocumentsManager != null && BusinessLayer.CheckedOutDocumentsManager.IsInitialized &&
                                               BusinessLayer.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(document);
@@ -384,7 +382,7 @@ namespace Obsalin.NETClient.Business.Services
 
           var fileExists = false;
 
-          var hasCheckinRightToDocument = BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(folder, Functions.Checkin, ArchiveElementTypes.Folder);
+          var hasCheckinRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(folder, UserRightFunctions.Checkin, ArchiveElementTypes.Folder);
           var checkedOutFolder = BusinessLayer.CheckedOutDocumentsManager?.GetCheckedOutFolder(folder);
           var isDocumentDeleted = folder.Core.deleted;
 
@@ -530,13 +528,13 @@ namespace Obsalin.NETClient.Business.Services
               }
               finally
               {
-                if (mailItem != null) OutlookMarshal.FinalReleaseComObject(mailItem);
+                if (mailItem != null) ComHelper.Release(mailItem);
               }
             }
 
             if (mailContainsAttachments && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized)
             {
-              var val = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.docNameInOptions);
+              var val = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ArchiveEntryTypeToUseForMailsArchivedWithAttachments);
 
               sordType = BusinessLayer.ArchiveServices.GetArchiveEntryType(val);
             }
@@ -642,7 +640,7 @@ namespace Obsalin.NETClient.Business.Services
           case OfficeApplication.Word:
             {
               var optionLoadIndexData = BusinessLayer != null && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized;
-              var shouldLoadIndexData = optionLoadIndexData && (bool)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.loadIndexDocumentWord);
+              var shouldLoadIndexData = optionLoadIndexData && (bool)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ReadWordFormFields);
 
               if (shouldLoadIndexData)
               {
@@ -676,7 +674,7 @@ namespace Obsalin.NETClient.Business.Services
                     finally
                     {
                       WindowHelper.CloseWindowAt(progressWindow, closeTime);
-                      if (wordApp != null) OutlookMarshal.ReleaseComObject(wordApp);
+                      if (wordApp != null) ComHelper.Release(wordApp);
                     }
                   }
 
@@ -693,7 +691,39 @@ namespace Obsalin.NETClient.Business.Services
               break;
             }
 
-          case OfficeApplication.Neither:
+          case OfficeApplication.Excel:
+            {
+              Microsoft.Office.Interop.Excel.Application excelApp = null;
+              try
+              {
+                excelApp = new Microsoft.Office.Interop.Excel.Application();
+                result = LoadIndexDataFromExcelFile(excelApp, fileName);
+              }
+              finally
+              {
+                excelApp?.Quit();
+                if (excelApp != null) ComHelper.Release(excelApp);
+              }
+              break;
+            }
+
+          case OfficeApplication.PowerPoint:
+            {
+              Microsoft.Office.Interop.PowerPoint.Application powerPointApp = null;
+              try
+              {
+                powerPointApp = new Microsoft.Office.Interop.PowerPoint.Application();
+                result = LoadIndexDataFromPowerPointFile(powerPointApp, fileName);
+              }
+              finally
+              {
+                powerPointApp?.Quit();
+                if (powerPointApp != null) ComHelper.Release(powerPointApp);
+              }
+              break;
+            }
+
+          case OfficeApplication.Unknown:
             break;
         }
       }

@@ -392,7 +392,17 @@ namespace Obsalin.NETClient.Business.Services
         /// <param name="functionToExecute">The function to execute.</param>
         /// <param name="type">The type of the archive entry.</param>
         /// <returns><c>true</c> if the user has the required user right (rights), otherwise <c>false</c>.</returns>
-        public virtual bool HasUserRightToExecuteFunctionFor(FWSord archiveEntry, Functions functionToExecute, ArchiveElementTypes type = ArchiveElementTypes.ArchiveElementTypeNotSpecified)
+        public virtual bool HasUserRightToExecuteFunctionFor(FWSord archiveEntry, Functions functionToExecute, ArchiveElementTypes type = ArchiveElementTypes.Unspecified)
+        {
+            // The command is checked under the rights function of the same name.
+            return Enum.TryParse(functionToExecute.ToString(), true, out UserRightFunctions rightFunction)
+                && HasUserRightToExecuteFunctionFor(archiveEntry, rightFunction, type);
+        }
+
+        /// <summary>
+        /// Tests if the use has necessary rights to execute the given rights function on the archive entry.
+        /// </summary>
+        public virtual bool HasUserRightToExecuteFunctionFor(FWSord archiveEntry, UserRightFunctions functionToExecute, ArchiveElementTypes type = ArchiveElementTypes.Unspecified)
         {
             if (archiveEntry == null)
             {
@@ -406,29 +416,29 @@ namespace Obsalin.NETClient.Business.Services
                 int access = sord.access;
                 switch (functionToExecute)
                 {
-                    case Functions.Action:
+                    case UserRightFunctions.Action:
                         return HasRight(access, EditFolderAccess) && HasEditStructureRight && type == ArchiveElementTypes.Folder;
-                    case Functions.AssignWorkflow:
-                    case Functions.Check_out:
-                    case Functions.Check_in:
-                    case Functions.History:
-                    case Functions.Lock:
-                    case Functions.Unlock:
+                    case UserRightFunctions.AssignWorkflow:
+                    case UserRightFunctions.Check_out:
+                    case UserRightFunctions.Check_in:
+                    case UserRightFunctions.History:
+                    case UserRightFunctions.Lock:
+                    case UserRightFunctions.Unlock:
                         {
                             return HasRight(access, EditFolderAccess) && (!type.IncludesFolders() || HasEditStructureRight) && (!type.IncludesDocuments() || HasEditDocumentRight);
                         }
 
-                    case Functions.New:
+                    case UserRightFunctions.New:
                         {
                             return HasRight(access, EditFolderAccess) && HasEditDocumentRight;
                         }
 
-                    case Functions.ChangeDocMask:
+                    case UserRightFunctions.ChangeDocMask:
                         {
                             return HasEditDocumentRight && HasRight(access, ReadAccess) && HasRight(access, EditAccess) && type == ArchiveElementTypes.Document;
                         }
 
-                    case Functions.ChangeIndex:
+                    case UserRightFunctions.ChangeIndex:
                         {
                             if (archiveEntry.IsDocument())
                             {
@@ -440,32 +450,32 @@ namespace Obsalin.NETClient.Business.Services
                             }
                         }
 
-                    case Functions.Copy:
+                    case UserRightFunctions.Copy:
                         {
                             return HasEditDocumentRight && type == ArchiveElementTypes.Document;
                         }
 
-                    case Functions.CreateOf:
+                    case UserRightFunctions.CreateOf:
                         {
                             return true;
                         }
 
-                    case Functions.DeleteAllVersions:
+                    case UserRightFunctions.DeleteAllVersions:
                         {
                             return HasRight(access, ReadAccess) && type == ArchiveElementTypes.Document;
                         }
 
-                    case Functions.DisplayAfterStoring:
+                    case UserRightFunctions.DisplayAfterStoring:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.Modify:
+                    case UserRightFunctions.Modify:
                         {
                             return HasEditDocumentRight && HasRight(access, EditAccess);
                         }
 
-                    case Functions.Move:
+                    case UserRightFunctions.Move:
                         {
                             if (archiveEntry.IsDocument())
                             {
@@ -477,12 +487,12 @@ namespace Obsalin.NETClient.Business.Services
                             }
                         }
 
-                    case Functions.Permissions:
+                    case UserRightFunctions.Permissions:
                         {
                             return HasRight(access, WriteAccess) && (HasChangePermissionsRight || HasAdminRights);
                         }
 
-                    case Functions.Remove:
+                    case UserRightFunctions.Remove:
                         {
                             if (archiveEntry.IsDocument())
                             {
@@ -494,63 +504,63 @@ namespace Obsalin.NETClient.Business.Services
                             }
                         }
 
-                    case Functions.RemoveVersion:
+                    case UserRightFunctions.RemoveVersion:
                         {
                             return HasEditDocumentRight && HasDeleteDocVersionRight && HasRight(access, WriteAccess) && HasRight(access, EditAccess);
                         }
 
-                    case Functions.Properties:
+                    case UserRightFunctions.Properties:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.SearchHigherObject:
+                    case UserRightFunctions.SearchHigherObject:
                         {
                             return HasEditDocumentRight && HasRight(access, WriteAccess) && HasRight(access, EditAccess);
                         }
 
-                    case Functions.ShowIndex:
+                    case UserRightFunctions.ShowIndex:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.View:
+                    case UserRightFunctions.View:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.ViewLog:
-                    case Functions.Watchdog:
+                    case UserRightFunctions.ViewLog:
+                    case UserRightFunctions.Watchdog:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.PDFExport:
+                    case UserRightFunctions.PDFExport:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.Programm:
+                    case UserRightFunctions.Programm:
                         {
                             return HasRight(access, ReadAccess);
                         }
 
-                    case Functions.EditKeywords:
+                    case UserRightFunctions.EditKeywords:
                         {
                             return HasEditDocumentRight && HasRight(access, WriteAccess);
                         }
 
-                    case Functions.ShowInArchiveStructure:
+                    case UserRightFunctions.ShowInArchiveStructure:
                         {
                             return HasRight(access, EditFolderAccess) && (!type.IncludesFolders() || HasEditStructureRight);
                         }
 
-                    case Functions.HelpIndexSearch:
+                    case UserRightFunctions.HelpIndexSearch:
                         {
                             return HasRight(access, EditFolderAccess);
                         }
 
-                    case Functions.MoveAll:
+                    case UserRightFunctions.MoveAll:
                         {
                             return HasUserRightWriteOn(archiveEntry) && HasEditStructureRight;
                         }

@@ -29,6 +29,11 @@ namespace Microsoft.Office.Interop.PowerPoint
     internal DocumentWindow Active { get; set; }
     public DocumentWindow ActiveWindow => Active ?? throw OfficeFile.Error("No window is open.");
     public Presentations Presentations { get; }
+
+    public void Quit()
+    {
+      foreach (var presentation in Presentations.Items.ToArray()) presentation.Close();
+    }
   }
 
   public class Presentations

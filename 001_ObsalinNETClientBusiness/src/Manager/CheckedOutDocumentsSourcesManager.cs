@@ -1,0 +1,163 @@
+/*
+ * The local checkout locations of the connected archive. The application's own checkout directory
+ * is the main source; further locations are kept as descriptors under the sources' registry key of
+ * the archive and each gets its source object. Sources can be added, removed, activated and
+ * deactivated.
+ */
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using Microsoft.Win32;
+using Obsalin.NETClient.Common.CheckOut.DocumentSources;
+using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Descriptor;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Business.Manager;
+using Obsalin.NETClient.Common.Interfaces.Documents.Sources;
+
+namespace Obsalin.NETClient.Business.Manager
+{
+    public class CheckedOutDocumentsSourcesManager : ICheckedOutDocumentsSourcesManager
+    {
+        #region Felder
+        private readonly CheckOutDocumentsSourcesRegistry registry = new CheckOutDocumentsSourcesRegistry();
+        private readonly Dictionary<Guid, ICheckedOutDocumentsSource> instances = new Dictionary<Guid, ICheckedOutDocumentsSource>();
+        private CheckedOutDocumentsSourceDescriptor mainSource;
+        #endregion
+
+        #region Events
+        public event EventHandler<NotifyCollectionChangedEventArgs> SourcesListChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
+        #endregion
+
+        #region Properties
+        public bool IsDisposed { get; private set; }
+        public bool IsInitialized { get; private set; }
+        public IBusinessLayer BusinessLayer { get; private set; }
+        public string SourcesSettingsRootRegistryKey { get; private set; }
+        public ReadOnlyCollection<CheckedOutDocumentsSourceDescriptor> Sources => registry.CheckedOutDocumentsSources;
+        public ReadOnlyCollection<ICheckedOutDocumentsSource> SourcesInstances => Sources.Where(d => instances.ContainsKey(d.SourceId)).Select(d => instances[d.SourceId]).ToList().AsReadOnly();
+        #endregion
+
+        #region Methoden
+        public void Initialize(IBusinessLayer businessLayer, IXServer connectedIXServer, string initialAppCheckedOutDir)
+        {
+            if (IsDisposed)
+                throw new ObjectDisposedException(GetType().FullName);
+            BusinessLayer = businessLayer ?? throw new ArgumentNullException(nameof(businessLayer));
+            if (connectedIXServer == null)
+                throw new ArgumentNullException(nameof(connectedIXServer));
+
+            SourcesSettingsRootRegistryKey = $"{businessLayer.DataBase.ApplicationMainRootRegistryKey}\\CheckedOutDocumentsSources\\{connectedIXServer.ArchiveName}";
+
+            mainSource = new CustomCheckedOutDocumentsSourceDescriptor(Guid.Empty, connectedIXServer.ArchiveName, initialAppCheckedOutDir);
+            AddInstance(mainSource);
+
+            using (var root = Registry.CurrentUser.OpenSubKey(SourcesSettingsRootRegistryKey))
+            {
+                foreach (var name in root?.GetSubKeyNames() ?? new string[0])
+                {
+                    using (var key = root.OpenSubKey(name))
+                    {
+                        if (!CustomCheckedOutDocumentsSourceDescriptor.ContainsRegistryKeyMetaDataOfSource(key))
+                            continue;
+                        var descriptor = CustomCheckedOutDocumentsSourceDescriptor.LoadSourceMetaDataFromRegistry(key);
+                        CheckedOutDocumentsSourceDescriptor.SetRegistryKeyIn(descriptor, SourcesSettingsRootRegistryKey + "\\" + name);
+                        try
+                        {
+                            AddInstance(descriptor);
+                        }
+                        catch (Exception ex)
+                        {
+                            this.LogError($"The checked-out documents source {descriptor.Name} could not be loaded.", ex);
+                        }
+                    }
+                }
+            }
+            IsInitialized = true;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsInitialized)));
+        }
+
+        public ICheckedOutDocumentsSource GetMainCheckedOutDocumentsSource()
+        {
+            return mainSource != null && instances.TryGetValue(mainSource.SourceId, out var source) ? source : null;
+        }
+
+        public void AddSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
+        {
+            var custom = sourceDescriptor as CustomCheckedOutDocumentsSourceDescriptor
+                ?? throw new NotSupportedException("Only custom checkout directories can be added.");
+            AddInstance(custom);
+            string keyName = SourcesSettingsRootRegistryKey + "\\" + custom.SourceId.ToString("B");
+            using (var key = Registry.CurrentUser.CreateSubKey(keyName))
+                CustomCheckedOutDocumentsSourceDescriptor.SaveSourceMetaDataInRegistry(key, custom);
+            CheckedOutDocumentsSourceDescriptor.SetRegistryKeyIn(custom, keyName);
+            SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, custom));
+        }
+
+        public void RemoveSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
+        {
+            if (sourceDescriptor == null || sourceDescriptor.SourceId == mainSource?.SourceId)
+                throw new InvalidOperationException("The main source of checked-out documents can't be removed.");
+            registry.Remove(sourceDescriptor);
+            if (instances.TryGetValue(sourceDescriptor.SourceId, out var instance))
+            {
+                instance.Dispose();
+                instances.Remove(sourceDescriptor.SourceId);
+            }
+            if (!string.IsNullOrEmpty(sourceDescriptor.RegistryKeyWithSourceSettings))
+                Registry.CurrentUser.DeleteSubKeyTree(sourceDescriptor.RegistryKeyWithSourceSettings, false);
+            SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, sourceDescriptor));
+        }
+
+        public void ActivateSource(CheckedOutDocumentsSourceDescriptor sourceToActivateDescriptor)
+        {
+            if (sourceToActivateDescriptor != null && instances.TryGetValue(sourceToActivateDescriptor.SourceId, out var source) && !source.IsActive)
+                source.Activate();
+        }
+
+        public void DeActivateSource(CheckedOutDocumentsSourceDescriptor sourceToDeActivateDescriptor)
+        {
+            if (sourceToDeActivateDescriptor != null && instances.TryGetValue(sourceToDeActivateDescriptor.SourceId, out var source) && source.IsActive)
+                source.DeActivate();
+        }
+
+        public bool ExistsSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor) => registry.Contains(sourceDescriptor);
+
+        public bool ExistsSourceName(string sourceName) => registry.ExistsSourceName(sourceName);
+
+        public bool ExistsSourcePath(string sourcePath) => registry.ExistsSourcePath(sourcePath);
+
+        public void Refresh()
+        {
+            foreach (var source in instances.Values.Where(s => s.IsActive))
+                source.Clean();
+            SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        private void AddInstance(CheckedOutDocumentsSourceDescriptor descriptor)
+        {
+            var source = new CustomCheckedOutDocumentsSource();
+            source.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path);
+            source.IsMainSource = descriptor == mainSource;
+            registry.Add(descriptor);
+            instances[descriptor.SourceId] = source;
+        }
+
+        public void Dispose()
+        {
+            if (IsDisposed)
+                return;
+            foreach (var source in instances.Values)
+                source.Dispose();
+            instances.Clear();
+            registry.Dispose();
+            IsDisposed = true;
+        }
+        #endregion
+    }
+}

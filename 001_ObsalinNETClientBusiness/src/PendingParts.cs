@@ -1,0 +1,80 @@
+// TEMPORARY: placeholders for types of parts 007, 014 and 015 that are being brought into the build
+// in other trees. This file is deleted, and the parts referenced, as soon as they land in main.
+using System;
+using System.Collections.Generic;
+using Obsalin.NETClient.Common.Helpers.EventArgs;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Business.Services;
+using Obsalin.NETClient.Common.Interfaces.Options;
+
+namespace Obsalin.NETClient.Options.Service
+{
+    public class OptionsManagementService : IOptionsManagementService, IDisposable
+    {
+        public event EventHandler<OptionEventArgs> OptionValueChanged;
+        public bool IsDisposed { get; private set; }
+        public bool IsInitialized => false;
+        public IBusinessLayer BusinessLayer { get; set; }
+        public IOptionsValueProvider OptionValue => null;
+        public IOptionValuesDataBase OptionValuesDataBase => null;
+        public IOptionsMetaDataBase OptionsMetaDataBase => null;
+        public void Dispose() => IsDisposed = true;
+    }
+}
+
+namespace Obsalin.NETClient.Business.Services
+{
+    public partial class ArchiveServices
+    {
+        public IWorkflowService WorkflowService => throw new NotSupportedException("014 is not in the build yet.");
+        public IArchiveEntryViewOptionsService ArchiveEntryViewOptionsService => throw new NotSupportedException("014 is not in the build yet.");
+    }
+}
+
+namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common
+{
+    public class OfficeFormField
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class WordFormFieldManager : Interfaces.IWordFormFieldManager
+    {
+        public Dictionary<string, OfficeFormField> GetFormFieldsAsDictionary(object document) => throw new NotSupportedException("015 is not in the build yet.");
+        public Dictionary<string, string> GetFormFieldsValuesAsDictionary(object document) => throw new NotSupportedException("015 is not in the build yet.");
+        public void SetValueOfFormField(object document, OfficeFormField field, string value) => throw new NotSupportedException("015 is not in the build yet.");
+    }
+
+    namespace Interfaces
+    {
+        public interface IWordFormFieldManager
+        {
+            Dictionary<string, string> GetFormFieldsValuesAsDictionary(object document);
+        }
+    }
+}
+
+namespace Obsalin.NETClient.Controls.Common.Constants
+{
+    internal static class MailDocMaskIndexFieldsKeys
+    {
+        public const string MAIL_INDEXFIELD_FROM = "#ELOOUTL1";
+        public const string MAIL_INDEXFIELD_TO = "#ELOOUTL2";
+    }
+}
+
+namespace Obsalin.NETClient.Controls.Common.Extensions
+{
+    internal static class DictionaryExtension
+    {
+        public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> entriesToAdd, bool overwriteExisting)
+        {
+            foreach (var entry in entriesToAdd)
+                if (!dictionary.ContainsKey(entry.Key) || overwriteExisting)
+                    dictionary[entry.Key] = entry.Value;
+        }
+
+        public static bool IsNullOrEmpty<TKey, TValue>(this IDictionary<TKey, TValue> dictionary) => dictionary == null || dictionary.Count == 0;
+    }
+}

@@ -1,0 +1,97 @@
+/*
+ * The documents last used, newest first and at most MaxNumberOfDocuments of them, each kept once.
+ */
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Business.Provider;
+using Obsalin.NETClient.Common.Wrapper;
+
+namespace Obsalin.NETClient.Business.Provider
+{
+    public class RecentlyUsedDocumentsProvider : IRecentlyUsedDocumentsProvider
+    {
+        private readonly List<ArchiveDocument> documents = new List<ArchiveDocument>();
+        private int maxNumberOfDocuments = 20;
+
+        public IBusinessLayer BusinessLayer { get; private set; }
+        public bool IsDisposed { get; private set; }
+
+        public int MaxNumberOfDocuments
+        {
+            get => maxNumberOfDocuments;
+            set
+            {
+                maxNumberOfDocuments = Math.Max(0, value);
+                Trim();
+                OnPropertyChanged(nameof(MaxNumberOfDocuments));
+            }
+        }
+
+        public IReadOnlyList<ArchiveDocument> RecentlyUsedDocuments => documents.AsReadOnly();
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void Initialize(IBusinessLayer businessLayer)
+        {
+            BusinessLayer = businessLayer;
+        }
+
+        public void AddDocument(FWDocument document)
+        {
+            AddDocuments(new[] { document }, true);
+        }
+
+        public void AddDocuments(IEnumerable<FWDocument> newDocuments, bool moveToTop)
+        {
+            int insertAt = 0;
+            foreach (var document in newDocuments.Where(d => d != null))
+            {
+                var existing = documents.FirstOrDefault(d => d.Core != null && d.Core.Id == document.Id);
+                if (existing != null)
+                {
+                    existing.Core = document;
+                    existing.LastAccessTime = DateTime.Now;
+                    if (!moveToTop)
+                        continue;
+                    documents.Remove(existing);
+                    documents.Insert(insertAt++, existing);
+                }
+                else
+                {
+                    var entry = new ArchiveDocument { Core = document, LastAccessTime = DateTime.Now };
+                    if (moveToTop)
+                        documents.Insert(insertAt++, entry);
+                    else
+                        documents.Add(entry);
+                }
+            }
+            Trim();
+            OnPropertyChanged(nameof(RecentlyUsedDocuments));
+        }
+
+        public void Refresh()
+        {
+            foreach (var document in documents)
+                document.Refresh();
+            OnPropertyChanged(nameof(RecentlyUsedDocuments));
+        }
+
+        public void Dispose()
+        {
+            documents.Clear();
+            IsDisposed = true;
+        }
+
+        private void Trim()
+        {
+            if (documents.Count > maxNumberOfDocuments)
+                documents.RemoveRange(maxNumberOfDocuments, documents.Count - maxNumberOfDocuments);
+        }
+
+        private void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+    }
+}

@@ -1,0 +1,80 @@
+/*
+ * Checks in, at a fixed interval, the checked-out documents whose file was changed and is no
+ * longer open in an application, and reports each one through DocumentCheckedIn.
+ */
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Timers;
+using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.EventArgs;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Business.Services;
+
+namespace Obsalin.NETClient.Business.Services
+{
+    public class AutomaticallyCheckInService : IAutomaticallyCheckInService
+    {
+        private Timer timer;
+
+        public IBusinessLayer BusinessLayer { get; set; }
+        public bool IsDisposed { get; private set; }
+        public bool IsRunning => timer != null;
+
+        public event EventHandler<AutomaticallyCheckInServiceEventArgs> DocumentCheckedIn;
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void Start(int interval)
+        {
+            if (IsDisposed)
+                throw new ObjectDisposedException(GetType().FullName);
+            Stop();
+            timer = new Timer(interval) { AutoReset = true };
+            timer.Elapsed += (s, e) => CheckInModifiedDocuments();
+            timer.Start();
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsRunning)));
+        }
+
+        public void Stop()
+        {
+            if (timer == null)
+                return;
+            timer.Dispose();
+            timer = null;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsRunning)));
+        }
+
+        protected virtual void CheckInModifiedDocuments()
+        {
+            var manager = BusinessLayer?.CheckedOutDocumentsManager;
+            var documentService = BusinessLayer?.DocumentServices;
+            if (manager == null || documentService == null || !manager.IsInitialized)
+                return;
+
+            foreach (var checkedOut in manager.CheckedOutDocuments.ToList())
+            {
+                try
+                {
+                    var document = checkedOut.Core;
+                    if (!checkedOut.IsAutomaticCheckinAllowed || documentService.IsDocumentInUse(checkedOut.File) || !documentService.IsCheckedOutFileModified(document))
+                        continue;
+
+                    var properties = new CheckInProperties { IsAutomaticallyCheckIn = true, IsDocumentFileModified = true };
+                    if (manager.CheckIn(properties, checkedOut))
+                        DocumentCheckedIn?.Invoke(this, new AutomaticallyCheckInServiceEventArgs(document));
+                }
+                catch (Exception ex)
+                {
+                    this.LogError("Automatic check-in of a document failed.", ex);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            IsDisposed = true;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+
+namespace Obsalin.NETClient.Business.Services
+{
+    /// <summary>
+    /// The MD5 checksum of a file; ToString gives it as upper-case hex digits, the form the index
+    /// server compares document versions by.
+    /// </summary>
+    public class MD5
+    {
+        private readonly byte[] hash;
+
+        public MD5(string fileName)
+        {
+            using (var algorithm = System.Security.Cryptography.MD5.Create())
+            using (var stream = File.OpenRead(fileName))
+                hash = algorithm.ComputeHash(stream);
+        }
+
+        public override string ToString()
+        {
+            return BitConverter.ToString(hash).Replace("-", string.Empty);
+        }
+    }
+}
