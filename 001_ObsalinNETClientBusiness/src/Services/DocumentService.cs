@@ -639,55 +639,7 @@ namespace Obsalin.NETClient.Business.Services
             break;
           case OfficeApplication.Word:
             {
-              var optionLoadIndexData = BusinessLayer != null && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized;
-              var shouldLoadIndexData = optionLoadIndexData && (bool)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ReadWordFormFields);
-
-              if (shouldLoadIndexData)
-              {
-                Application wordApp = null;
-                var progressWindow = WindowHelper.CreateProgressWindow(Messages.WordFormFields_Loading, null);
-
-                DateTime closeTime = DateTime.Now + MIN_DIALOG_OPEN_TIME;
-
-                Task<Dictionary<string, string>> task = Task.Run(() =>
-                {
-                  Dictionary<string, string> propertyValues = null;
-                  try
-                  {
-                    wordApp = new Application();
-                    propertyValues = LoadIndexDataFromWordFile(wordApp, fileName);
-                  }
-                  catch (Exception exc)
-                  {
-                    this.LogError($"Loading property values of word document '{fileName}' failed.", exc);
-                  }
-                  finally
-                  {
-                    try
-                    {
-                      wordApp?.Quit(false);
-                    }
-                    catch (COMException exc)
-                    {
-                      this.LogError("While loading property values of a word document an error has occured.", exc);
-                    }
-                    finally
-                    {
-                      WindowHelper.CloseWindowAt(progressWindow, closeTime);
-                      if (wordApp != null) ComHelper.Release(wordApp);
-                    }
-                  }
-
-                  return propertyValues;
-                });
-
-                if (showProgress)
-                {
-                  WindowHelper.ShowWindowDialog(progressWindow);
-                }
-
-                result = task.Result;
-              }
+              result = LoadIndexDataFromWordDocFile(fileName, showProgress);
               break;
             }
 
@@ -731,6 +683,65 @@ namespace Obsalin.NETClient.Business.Services
       {
         this.LogError("Loading index data from file failed.", exc);
         result = null;
+      }
+      return result;
+    }
+
+    /// <summary>
+    /// Reads index data from the properties and form fields of a Word document, with a progress
+    /// window while Word works, if the options ask for it.
+    /// </summary>
+    protected virtual Dictionary<string, string> LoadIndexDataFromWordDocFile(string fileName, bool showProgress)
+    {
+      Dictionary<string, string> result = null;
+      var optionLoadIndexData = BusinessLayer != null && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized;
+      var shouldLoadIndexData = optionLoadIndexData && (bool)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ReadWordFormFields);
+
+      if (shouldLoadIndexData)
+      {
+        Application wordApp = null;
+        var progressWindow = WindowHelper.CreateProgressWindow(Messages.WordFormFields_Loading, null);
+
+        DateTime closeTime = DateTime.Now + MIN_DIALOG_OPEN_TIME;
+
+        Task<Dictionary<string, string>> task = Task.Run(() =>
+        {
+          Dictionary<string, string> propertyValues = null;
+          try
+          {
+            wordApp = new Application();
+            propertyValues = LoadIndexDataFromWordFile(wordApp, fileName);
+          }
+          catch (Exception exc)
+          {
+            this.LogError($"Loading property values of word document '{fileName}' failed.", exc);
+          }
+          finally
+          {
+            try
+            {
+              wordApp?.Quit(false);
+            }
+            catch (COMException exc)
+            {
+              this.LogError("While loading property values of a word document an error has occured.", exc);
+            }
+            finally
+            {
+              WindowHelper.CloseWindowAt(progressWindow, closeTime);
+              if (wordApp != null) ComHelper.Release(wordApp);
+            }
+          }
+
+          return propertyValues;
+        });
+
+        if (showProgress)
+        {
+          WindowHelper.ShowWindowDialog(progressWindow);
+        }
+
+        result = task.Result;
       }
       return result;
     }

@@ -394,9 +394,15 @@ namespace Obsalin.NETClient.Business.Services
         /// <returns><c>true</c> if the user has the required user right (rights), otherwise <c>false</c>.</returns>
         public virtual bool HasUserRightToExecuteFunctionFor(FWSord archiveEntry, Functions functionToExecute, ArchiveElementTypes type = ArchiveElementTypes.Unspecified)
         {
-            // The command is checked under the rights function of the same name.
-            return Enum.TryParse(functionToExecute.ToString(), true, out UserRightFunctions rightFunction)
-                && HasUserRightToExecuteFunctionFor(archiveEntry, rightFunction, type);
+            // The command is checked under the rights function of the same name (case and
+            // underscores aside: CheckIn is Check_in).
+            string name = functionToExecute.ToString();
+            foreach (UserRightFunctions rightFunction in Enum.GetValues(typeof(UserRightFunctions)))
+            {
+                if (string.Equals(rightFunction.ToString().Replace("_", string.Empty), name, StringComparison.OrdinalIgnoreCase))
+                    return HasUserRightToExecuteFunctionFor(archiveEntry, rightFunction, type);
+            }
+            return false;
         }
 
         /// <summary>
@@ -421,6 +427,7 @@ namespace Obsalin.NETClient.Business.Services
                     case UserRightFunctions.AssignWorkflow:
                     case UserRightFunctions.Check_out:
                     case UserRightFunctions.Check_in:
+                    case UserRightFunctions.Checkin:
                     case UserRightFunctions.History:
                     case UserRightFunctions.Lock:
                     case UserRightFunctions.Unlock:
@@ -471,6 +478,7 @@ namespace Obsalin.NETClient.Business.Services
                         }
 
                     case UserRightFunctions.Modify:
+                    case UserRightFunctions.ReadWrite:
                         {
                             return HasEditDocumentRight && HasRight(access, EditAccess);
                         }

@@ -12,6 +12,7 @@ using Xunit;
 namespace Obsalin.Tests.Common
 {
     // The index-server layer against the in-memory index server of stubs/IndexServer.
+    [Collection("FWDirectoriesManager")]
     public class IndexServerFWTests : IDisposable
     {
         readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obsalin-fw-" + Guid.NewGuid())).FullName;

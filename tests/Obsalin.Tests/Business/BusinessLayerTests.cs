@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using EloixClient.IndexServer;
+using Microsoft.Win32;
+using Obsalin.NETClient.Business;
+using Obsalin.NETClient.Business.Services;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Mail;
+using Obsalin.NETClient.Common.IndexServerFW;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Xunit;
+
+namespace Obsalin.Tests.Business
+{
+    // The business layer as the add-ins join it: a data base, a login to an archive profile on the
+    // index-server stand-in, and the services read from the layer.
+    // The checkout folder of FWDirectoriesManager is process-wide: tests that check out run one after another.
+    [Collection("FWDirectoriesManager")]
+    public class BusinessLayerTests : IDisposable
+    {
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obsalin-bl-" + Guid.NewGuid())).FullName;
+        readonly string registryRoot = "Software\\ObsalinTests\\" + Guid.NewGuid().ToString("N");
+        readonly IndexServerArchive archive = IndexServerArchive.Create("http://localhost/ix-" + Guid.NewGuid().ToString("N"));
+        readonly OBSALINBusinessLayer layer = new OBSALINBusinessLayer();
+        readonly IXServer profile;
+        readonly int maskId;
+        readonly int folderId;
+
+        public BusinessLayerTests()
+        {
+            // Edit structure (4) and edit document (8) rights for alice, none for bob.
+            archive.AddUser("alice", "secret", 4 | 8);
+            archive.AddUser("bob", "secret");
+            maskId = archive.AddMask("Invoice", new[] { new DocMaskLine { key = "CUSTOMER", name = "Customer" } }).id;
+
+            layer.DataBase = NewDataBase();
+            profile = new IXServer("Archive", archive.Url);
+            layer.LogInServices.LogIn(profile, "alice", "secret");
+
+            var folder = layer.DocumentServices.CreateNewFolder(layer.DataBase.IXConnection.Content.RootFolder, maskId, "Invoices");
+            folderId = folder.Id;
+        }
+
+        public void Dispose()
+        {
+            // The layer's Dispose reaches the theme manager, a WPF type; the connection is closed
+            // through the login service instead.
+            layer.LogInServices.DisConnect(Connection);
+            archive.Dispose();
+            Registry.CurrentUser.DeleteSubKeyTree(registryRoot, false);
+            Directory.Delete(dir, true);
+        }
+
+        FWConnection Connection => layer.DataBase.IXConnection;
+
+        DataBaseLayer NewDataBase() => new DataBaseLayer
+        {
+            ApplicationName = "Tests",
+            ApplicationVersion = "1.0",
+            ApplicationProfilesDirectory = Path.Combine(dir, "profile"),
+            ApplicationTempFilesDirectory = Path.Combine(dir, "temp"),
+            ApplicationMainRootRegistryKey = registryRoot,
+            ApplicationArchivesRegistryKey = registryRoot + "\\Archives",
+        };
+
+        string NewFile(string name, string content)
+        {
+            var file = Path.Combine(dir, name);
+            File.WriteAllText(file, content);
+            return file;
+        }
+
+        FWDocument Archive(string file, string customer)
+        {
+            var editInfo = layer.DocumentServices.CreateNewDocInArchive(folderId.ToString(), file, maskId.ToString());
+            var document = new FWDocument(Connection.Content, editInfo.sord) { Name = Path.GetFileNameWithoutExtension(file) };
+            document.ObjKeys.Items.Single(k => k.name == "CUSTOMER").data = new[] { customer };
+            document.LocalFile = file;
+            var result = layer.DocumentServices.AddDocument(document, new DocumentProperties { Version = "1", Comment = "first" });
+            Assert.True(result.IsElementAdded, result.Exception?.ToString());
+            return (FWDocument)result.Element;
+        }
+
+        [Fact]
+        public void LogsInToTheProfileAndRefusesAWrongPassword()
+        {
+            Assert.Equal("alice", Connection.Session.User.name);
+            Assert.True(profile.IsConnected);
+            Assert.Equal("alice", layer.UserService.CurrentUser.name);
+            Assert.Same(profile, layer.IXServerProvider.LastConnectedIXServer);
+
+            var other = new OBSALINBusinessLayer { DataBase = NewDataBase() };
+            var otherProfile = new IXServer("Archive", archive.Url);
+            Assert.Throws<byps.BException>(() => other.LogInServices.LogIn(otherProfile, "alice", "wrong"));
+            Assert.Null(other.DataBase.IXConnection);
+            Assert.False(otherProfile.IsConnected);
+        }
+
+        [Fact]
+        public void ArchivesAFileWithIndexDataAndTheDoubletCheckFindsItAgain()
+        {
+            var file = NewFile("Invoice 1.txt", "first invoice");
+            Assert.Null(layer.DocumentServices.DubletCheck(Connection, file));
+
+            var document = Archive(file, "Acme");
+
+            var stored = Connection.Content.GetDocument(document.Id);
+            Assert.Equal(folderId, stored.ParentId);
+            Assert.Equal("Invoice 1", stored.Name);
+            Assert.Equal("Acme", stored.ObjKeys.Items.Single(k => k.name == "CUSTOMER").data[0]);
+            Assert.Equal(document.Id, layer.DocumentServices.DubletCheck(Connection, NewFile("Copy.txt", "first invoice")).sord.id);
+        }
+
+        // The checked-out documents manager can't be loaded under Mono (its sources show a WPF
+        // control); the check-out goes through the index-server layer, the checks and the new
+        // version through the document service.
+        [Fact]
+        public void ChecksOutChangesAndChecksInANewVersion()
+        {
+            var document = Archive(NewFile("Offer.txt", "draft"), "Acme");
+            Assert.True(layer.DocumentServices.VerifyCheckOutPossibilityFor(document));
+
+            Assert.True(document.Checkout().Success);
+            Assert.False(layer.DocumentServices.VerifyCheckOutPossibilityFor(document));
+            var file = document.CheckedoutFile;
+            Assert.False(layer.DocumentServices.IsDocumentFileModified(document));
+
+            File.WriteAllText(file, "final");
+            Assert.True(layer.DocumentServices.IsDocumentFileModified(document));
+            layer.DocumentServices.AddFileAsWorkVersionTo(document, file, new CheckInProperties { Version = layer.DocumentServices.IncreaseDocVersion(document), Comment = "final" }, false);
+
+            var stored = Connection.Content.GetDocument(document.Id);
+            Assert.Equal(2, stored.Versions.Length);
+            Assert.Equal("2", stored.Version.Version);
+            stored.Download();
+            Assert.Equal("final", File.ReadAllText(stored.LocalFile));
+        }
+
+        [Fact]
+        public void ReadsIndexDataFromTheBuiltInPropertiesOfAnExcelWorkbook()
+        {
+            var file = Path.Combine(dir, "Budget.xlsx");
+            using (var zip = ZipFile.Open(file, ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("docProps/core.xml").Open()))
+                writer.Write("<cp:coreProperties xmlns:cp=\"http://schemas.openxmlformats.org/package/2006/metadata/core-properties\" xmlns:dc=\"http://purl.org/dc/elements/1.1/\">" +
+                             "<dc:title>Budget 2027</dc:title><dc:subject>Planning</dc:subject><dc:creator>Alice</dc:creator></cp:coreProperties>");
+
+            var indexData = layer.DocumentServices.LoadIndexDataFromDocFile(file, false);
+
+            Assert.Equal("Budget 2027", indexData["Title"]);
+            Assert.Equal("Planning", indexData["Subject"]);
+            // The last property is read as well.
+            Assert.Equal("Alice", indexData["Author"]);
+        }
+
+        [Fact]
+        public void RightsDecideWhichFunctionsAUserMayRun()
+        {
+            var document = Archive(NewFile("Contract.txt", "text"), "Acme");
+            var rights = (UserRightsServices)layer.UserRightServices;
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Modify, ArchiveElementTypes.Document));
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.CheckIn, ArchiveElementTypes.Document));
+            Assert.False(rights.HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Remove, ArchiveElementTypes.Document));
+
+            var bob = new OBSALINBusinessLayer { DataBase = NewDataBase() };
+            bob.LogInServices.LogIn(new IXServer("Archive", archive.Url), "bob", "secret");
+            var bobsDocument = bob.DataBase.IXConnection.Content.GetDocument(document.Id);
+            Assert.False(bob.UserRightServices.HasUserRightToExecuteFunctionFor(bobsDocument, Functions.CheckIn, ArchiveElementTypes.Document));
+            bob.LogInServices.DisConnect(bob.DataBase.IXConnection);
+        }
+
+        [Fact]
+        public void MailCallReportsTheMappedMapiError()
+        {
+            var file = NewFile("Report.txt", "report");
+
+            var error = Assert.Throws<MAPIException>(() => layer.DocumentServices.CreateMailWith(new List<string> { file }));
+
+            Assert.Equal(MapiErrorCode.MAPI_E_NO_LIBRARY, error.ErrorCode);
+        }
+    }
+}
