@@ -140,6 +140,22 @@ namespace Obsalin.Tests.Business
         }
 
         [Fact]
+        public void ReadsBackTheLinkFileOfAnEntryAndFindsItsArchive()
+        {
+            var document = Archive(NewFile("Order.txt", "order"), "Acme");
+
+            var link = layer.DocumentServices.LoadECDLinkDataFrom((object)layer.DocumentServices.CreateECDFileFor(document));
+
+            Assert.Equal(document.Guid, link.ObjGuid);
+            Assert.Equal(document.Id.ToString(), link.ObjId);
+            var archiveName = Connection.Content.RootFolder.Name;
+            Assert.Equal(archiveName, link.ArchiveName);
+            var servers = new List<IXServer> { new IXServer("Other", "http://host/ix-Other/"), new IXServer("Main", "http://host/ix-" + archiveName + "/") };
+            Assert.Same(servers[1], layer.DocumentServices.GetArchiveReferencedByECDFile(link, servers));
+            Assert.Null(layer.DocumentServices.LoadECDLinkDataFrom((object)"no link"));
+        }
+
+        [Fact]
         public void ReadsIndexDataFromTheBuiltInPropertiesOfAnExcelWorkbook()
         {
             var file = Path.Combine(dir, "Budget.xlsx");
