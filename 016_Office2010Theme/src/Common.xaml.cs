@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace Office2010Theme
+{
+    public partial class Common : ResourceDictionary
+    {
+        public Common()
+        {
+            InitializeComponent();
+        }
+    }
+}
