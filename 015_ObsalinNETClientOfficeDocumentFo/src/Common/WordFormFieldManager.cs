@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Interfaces;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper;
 using Microsoft.Office.Interop.Word;
@@ -51,7 +52,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common
 			{
 				if (document != null)
 				{
-					Marshal.ReleaseComObject(document);
+					ComHelper.Release(document);
 				}
 			}
 		}

@@ -385,7 +385,7 @@ namespace Microsoft.Office.Interop.Word
       var kind = _properties.Elements().FirstOrDefault(e => kinds.ContainsKey(e.Name.LocalName));
       Type = kind == null ? WdContentControlType.wdContentControlRichText : kinds[kind.Name.LocalName];
       DateDisplayFormat = Val(kind?.Element(Document.Wn("dateFormat")));
-      DropdownListEntries = new ContentControlListEntries(this, kind?.Elements(Document.Wn("listItem")).Select(e => ((string)e.Attribute(Document.Wn("displayText")) ?? Val(e), Val(e))));
+      DropdownListEntries = new ContentControlListEntries(this, kind?.Elements(Document.Wn("listItem")).Select(e => ((string)e.Attribute(Document.Wn("displayText")) ?? (string)e.Attribute(Document.Wn("value")), (string)e.Attribute(Document.Wn("value")))));
     }
 
     public string Tag { get; set; }

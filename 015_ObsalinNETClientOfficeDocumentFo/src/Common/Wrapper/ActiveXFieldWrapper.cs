@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Exceptions;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Interfaces;
 using Obsalin.NETClient.StaticData;
@@ -66,22 +67,22 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
           {
             if (range != null)
             {
-              Marshal.ReleaseComObject(range);
+              ComHelper.Release(range);
               range = null;
             }
             if (activeXControl != null)
             {
-              Marshal.ReleaseComObject(activeXControl);
+              ComHelper.Release(activeXControl);
               activeXControl = null;
             }
             if (oleFormat != null)
             {
-              Marshal.ReleaseComObject(oleFormat);
+              ComHelper.Release(oleFormat);
               oleFormat = null;
             }
             if (inlineShape != null)
             {
-              Marshal.ReleaseComObject(inlineShape);
+              ComHelper.Release(inlineShape);
               inlineShape = null;
             }
           }
@@ -95,7 +96,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
       }
 
@@ -139,27 +140,27 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
         {
           if (range != null)
           {
-            Marshal.ReleaseComObject(range);
+            ComHelper.Release(range);
           }
           if (activeXControl != null)
           {
-            Marshal.ReleaseComObject(activeXControl);
+            ComHelper.Release(activeXControl);
           }
           if (oleFormat != null)
           {
-            Marshal.ReleaseComObject(oleFormat);
+            ComHelper.Release(oleFormat);
           }
           if (inlineShape != null)
           {
-            Marshal.ReleaseComObject(inlineShape);
+            ComHelper.Release(inlineShape);
           }
           if (inlineShapes != null)
           {
-            Marshal.ReleaseComObject(inlineShapes);
+            ComHelper.Release(inlineShapes);
           }
           if (document != null)
           {
-            Marshal.ReleaseComObject(document);
+            ComHelper.Release(document);
           }
         }
       }
@@ -209,19 +210,19 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (oleFormat != null)
         {
-          Marshal.ReleaseComObject(oleFormat);
+          ComHelper.Release(oleFormat);
         }
         if (inlineShape != null)
         {
-          Marshal.ReleaseComObject(inlineShape);
+          ComHelper.Release(inlineShape);
         }
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
         if (document != null)
         {
-          Marshal.ReleaseComObject(document);
+          ComHelper.Release(document);
         }
       }
     }
@@ -314,23 +315,23 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (range != null)
         {
-          Marshal.ReleaseComObject(range);
+          ComHelper.Release(range);
         }
         if (activeXControl != null)
         {
-          Marshal.ReleaseComObject(activeXControl);
+          ComHelper.Release(activeXControl);
         }
         if (oleFormat != null)
         {
-          Marshal.ReleaseComObject(oleFormat);
+          ComHelper.Release(oleFormat);
         }
         if (inlineShape != null)
         {
-          Marshal.ReleaseComObject(inlineShape);
+          ComHelper.Release(inlineShape);
         }
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
       }
 
@@ -387,6 +388,8 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
             }
 
             activeXControl.Value = valueAsBool;
+            // the control reads back "1" or "0", also when "true" or "false" was given
+            value = valueAsBool ? "1" : "0";
           }
           else
           {
@@ -413,23 +416,23 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (range != null)
         {
-          Marshal.ReleaseComObject(range);
+          ComHelper.Release(range);
         }
         if (activeXControl != null)
         {
-          Marshal.ReleaseComObject(activeXControl);
+          ComHelper.Release(activeXControl);
         }
         if (oleFormat != null)
         {
-          Marshal.ReleaseComObject(oleFormat);
+          ComHelper.Release(oleFormat);
         }
         if (inlineShape != null)
         {
-          Marshal.ReleaseComObject(inlineShape);
+          ComHelper.Release(inlineShape);
         }
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
       }
     }
@@ -467,15 +470,15 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (inlineShape != null)
         {
-          Marshal.ReleaseComObject(inlineShape);
+          ComHelper.Release(inlineShape);
         }
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
         if (document != null)
         {
-          Marshal.ReleaseComObject(document);
+          ComHelper.Release(document);
         }
       }
     }
@@ -521,17 +524,17 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
           {
             if (activeXControl != null)
             {
-              Marshal.ReleaseComObject(activeXControl);
+              ComHelper.Release(activeXControl);
               activeXControl = null;
             }
             if (oleFormat != null)
             {
-              Marshal.ReleaseComObject(oleFormat);
+              ComHelper.Release(oleFormat);
               oleFormat = null;
             }
             if (inlineShape != null)
             {
-              Marshal.ReleaseComObject(inlineShape);
+              ComHelper.Release(inlineShape);
               inlineShape = null;
             }
           }
@@ -544,7 +547,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
       }
 
@@ -630,12 +633,12 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                   {
                     if (rangeDocument != null)
                     {
-                      Marshal.ReleaseComObject(rangeDocument);
+                      ComHelper.Release(rangeDocument);
                       rangeDocument = null;
                     }
                     if (inlineShapeDocument != null)
                     {
-                      Marshal.ReleaseComObject(inlineShapeDocument);
+                      ComHelper.Release(inlineShapeDocument);
                       inlineShapeDocument = null;
                     }
                   }
@@ -649,27 +652,27 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
           {
             if (inlineShapesDocument != null)
             {
-              Marshal.ReleaseComObject(inlineShapesDocument);
+              ComHelper.Release(inlineShapesDocument);
               inlineShapesDocument = null;
             }
             if (document != null)
             {
-              Marshal.ReleaseComObject(document);
+              ComHelper.Release(document);
               document = null;
             }
             if (range != null)
             {
-              Marshal.ReleaseComObject(range);
+              ComHelper.Release(range);
               range = null;
             }
             if (oleFormat != null)
             {
-              Marshal.ReleaseComObject(oleFormat);
+              ComHelper.Release(oleFormat);
               oleFormat = null;
             }
             if (inlineShape != null)
             {
-              Marshal.ReleaseComObject(inlineShape);
+              ComHelper.Release(inlineShape);
               inlineShape = null;
             }
           }
@@ -679,12 +682,12 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
       {
         if (inlineShapes != null)
         {
-          Marshal.ReleaseComObject(inlineShapes);
+          ComHelper.Release(inlineShapes);
         }
 
         if (selection != null)
         {
-          Marshal.ReleaseComObject(selection);
+          ComHelper.Release(selection);
         }
       }
 

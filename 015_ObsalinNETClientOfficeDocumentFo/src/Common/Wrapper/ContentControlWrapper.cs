@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Exceptions;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Interfaces;
 using Microsoft.Office.Interop.Word;
@@ -12,6 +14,263 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
     public class ContentControlWrapper : IWordFormFieldWrapper
     {
         public OfficeFormFieldType Type => OfficeFormFieldType.ContentControl;
+
+        public IEnumerable<OfficeFormField> GetFormFields(Document document)
+        {
+            if (document == null)
+            {
+                throw new ArgumentNullException(nameof(document));
+            }
+
+            var result = new List<OfficeFormField>();
+            ContentControls contentControls = null;
+            try
+            {
+                contentControls = document.ContentControls;
+                for (int index = 1; index <= contentControls.Count; index++)
+                {
+                    ContentControl contentControl = null;
+                    Range range = null;
+                    try
+                    {
+                        contentControl = contentControls[index];
+                        range = contentControl.Range;
+                        result.Add(new OfficeFormField(Type, GetName(contentControl), GetValue(contentControl), index, range.Start));
+                    }
+                    catch (Exception ex)
+                    {
+                        this.LogError("An error occured while getting name and value of a content control in a word document: ", ex);
+                    }
+                    finally
+                    {
+                        ComHelper.Release(range);
+                        ComHelper.Release(contentControl);
+                    }
+                }
+            }
+            finally
+            {
+                ComHelper.Release(contentControls);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The selected content control is the innermost one whose range holds the start of the
+        /// selection; null when there is none.
+        /// </summary>
+        public OfficeFormField GetSelectedFormField(_Application wordApplication)
+        {
+            if (wordApplication == null)
+            {
+                throw new ArgumentNullException(nameof(wordApplication));
+            }
+
+            Selection selection = null;
+            Range selectionRange = null;
+            int selectionStart;
+            try
+            {
+                selection = wordApplication.Selection;
+                selectionRange = selection.Range;
+                selectionStart = selectionRange.Start;
+            }
+            finally
+            {
+                ComHelper.Release(selectionRange);
+                ComHelper.Release(selection);
+            }
+
+            OfficeFormField result = null;
+            Document document = null;
+            ContentControls contentControls = null;
+            try
+            {
+                document = wordApplication.ActiveDocument;
+                contentControls = document.ContentControls;
+                for (int index = 1; index <= contentControls.Count; index++)
+                {
+                    ContentControl contentControl = null;
+                    Range range = null;
+                    try
+                    {
+                        contentControl = contentControls[index];
+                        range = contentControl.Range;
+                        if (range.Start <= selectionStart && selectionStart <= range.End
+                            && (result == null || range.Start >= result.StartPositionInDoc))
+                        {
+                            result = new OfficeFormField(Type, GetName(contentControl), GetValue(contentControl), index, range.Start);
+                        }
+                    }
+                    finally
+                    {
+                        ComHelper.Release(range);
+                        ComHelper.Release(contentControl);
+                    }
+                }
+            }
+            finally
+            {
+                ComHelper.Release(contentControls);
+                ComHelper.Release(document);
+            }
+
+            return result;
+        }
+
+        public void SelectFormField(_Application wordApplication, OfficeFormField formFieldToSelect)
+        {
+            if (wordApplication == null)
+            {
+                throw new ArgumentNullException(nameof(wordApplication));
+            }
+            if (formFieldToSelect == null)
+            {
+                throw new ArgumentNullException(nameof(formFieldToSelect));
+            }
+
+            Document document = null;
+            try
+            {
+                document = wordApplication.ActiveDocument;
+                SelectContentControl(document, formFieldToSelect.IndexInFormFieldCollection);
+            }
+            finally
+            {
+                ComHelper.Release(document);
+            }
+        }
+
+        public void SelectFormFieldByName(_Application wordApplication, string name)
+        {
+            if (wordApplication == null)
+            {
+                throw new ArgumentNullException(nameof(wordApplication));
+            }
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ArgumentException("name is null or empty");
+            }
+
+            Document document = null;
+            try
+            {
+                document = wordApplication.ActiveDocument;
+                OfficeFormField formField = null;
+                foreach (var field in GetFormFields(document))
+                {
+                    if (field.Name == name)
+                    {
+                        formField = field;
+                        break;
+                    }
+                }
+                if (formField == null)
+                {
+                    throw new InvalidOperationException("No content control has the given name " + name + " in the active word document.");
+                }
+
+                SelectContentControl(document, formField.IndexInFormFieldCollection);
+            }
+            finally
+            {
+                ComHelper.Release(document);
+            }
+        }
+
+        /// <summary>
+        /// The name goes into the tag, which GetName reads before the title.
+        /// </summary>
+        public OfficeFormField SetNameOfFormField(Document document, OfficeFormField formFieldToChange, string name)
+        {
+            if (document == null)
+            {
+                throw new ArgumentNullException(nameof(document));
+            }
+            if (formFieldToChange == null)
+            {
+                throw new ArgumentNullException(nameof(formFieldToChange));
+            }
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ArgumentException("name is either null or empty");
+            }
+
+            ContentControl contentControl = null;
+            Range range = null;
+            try
+            {
+                contentControl = GetContentControl(document, formFieldToChange.IndexInFormFieldCollection);
+                contentControl.Tag = name;
+                range = contentControl.Range;
+                return new OfficeFormField(Type, GetName(contentControl), GetValue(contentControl), formFieldToChange.IndexInFormFieldCollection, range.Start);
+            }
+            finally
+            {
+                ComHelper.Release(range);
+                ComHelper.Release(contentControl);
+            }
+        }
+
+        public void SetValueOfFormField(Document document, OfficeFormField formFieldToChange, string value)
+        {
+            if (document == null)
+            {
+                throw new ArgumentNullException(nameof(document));
+            }
+            if (formFieldToChange == null)
+            {
+                throw new ArgumentNullException(nameof(formFieldToChange));
+            }
+
+            ContentControl contentControl = null;
+            try
+            {
+                contentControl = GetContentControl(document, formFieldToChange.IndexInFormFieldCollection);
+                SetContentControlValue(formFieldToChange, contentControl, value);
+            }
+            finally
+            {
+                ComHelper.Release(contentControl);
+            }
+        }
+
+        private ContentControl GetContentControl(Document document, int index)
+        {
+            ContentControls contentControls = null;
+            try
+            {
+                contentControls = document.ContentControls;
+                if (index < 1 || index > contentControls.Count)
+                {
+                    throw new InvalidOperationException("The specified content control position is not valid.");
+                }
+
+                return contentControls[index];
+            }
+            finally
+            {
+                ComHelper.Release(contentControls);
+            }
+        }
+
+        private void SelectContentControl(Document document, int index)
+        {
+            ContentControl contentControl = null;
+            Range range = null;
+            try
+            {
+                contentControl = GetContentControl(document, index);
+                range = contentControl.Range;
+                range.Select();
+            }
+            finally
+            {
+                ComHelper.Release(range);
+                ComHelper.Release(contentControl);
+            }
+        }
 
         private string GetName(ContentControl contentControl)
         {
@@ -51,7 +310,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                         {
                             if (range != null)
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                                ComHelper.Release(range);
                             }
                         }
 
@@ -79,12 +338,12 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                                 {
                                     if (listEntry != null)
                                     {
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(listEntry);
+                                        ComHelper.Release(listEntry);
                                     }
 
                                     if (listEntries != null)
                                     {
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(listEntries);
+                                        ComHelper.Release(listEntries);
                                     }
                                 }
                             }
@@ -189,12 +448,12 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                         {
                             if (listEntry != null)
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(listEntry);
+                                ComHelper.Release(listEntry);
                             }
 
                             if (listEntries != null)
                             {
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(listEntries);
+                                ComHelper.Release(listEntries);
                             }
                         }
                     }
@@ -286,7 +545,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
             {
                 if (range != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                    ComHelper.Release(range);
                 }
             }
         }

@@ -1,6 +1,7 @@
 using Microsoft.Office.Interop.Word;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Interfaces;
 
 namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
@@ -57,7 +58,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                 float size = checkbox.Size;
                 bool value = checkbox.Value;
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(checkbox);
+                ComHelper.Release(checkbox);
                 checkbox = null;
 
                 replacedFormField = formFields.Add(replaceRange, formFieldToReplace.Type);
@@ -72,11 +73,11 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
             {
                 if (checkbox != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(checkbox);
+                    ComHelper.Release(checkbox);
                 }
                 if (replaceRange != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(replaceRange);
+                    ComHelper.Release(replaceRange);
                 }
             }
 
@@ -101,7 +102,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                 bool enabled = formFieldToReplace.Enabled;
                 string result = formFieldToReplace.Result;
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(textBox);
+                ComHelper.Release(textBox);
                 textBox = null;
 
                 replacedFormField = formFields.Add(replaceRange, formFieldToReplace.Type);
@@ -121,11 +122,11 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
             {
                 if (textBox != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(textBox);
+                    ComHelper.Release(textBox);
                 }
                 if (replaceRange != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(replaceRange);
+                    ComHelper.Release(replaceRange);
                 }
             }
 
