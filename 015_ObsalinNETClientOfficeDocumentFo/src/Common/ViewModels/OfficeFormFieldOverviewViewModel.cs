@@ -1,7 +1,8 @@
 /*
  * The form-field overview of the active Word document: it lists the document's form fields in
- * document order and, through its command bindings, selects a field in the document (go to) or
- * reads the fields again (refresh). A field that can not be selected is reported in a message box.
+ * document order, read when it is made, and through its command bindings selects a field in the
+ * document (go to) or reads the fields again (refresh). A field that can not be selected is
+ * reported in a message box.
  */
 using System;
 using System.Collections.ObjectModel;
@@ -43,6 +44,8 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.ViewModels
 				new CommandBinding(GoToFormFieldCommand, GoToFormField_Executed, GoToFormField_CanExecute),
 				new CommandBinding(NavigationCommands.Refresh, (sender, e) => LoadFormFields())
 			};
+
+			LoadFormFields();
 		}
 
 		#endregion
