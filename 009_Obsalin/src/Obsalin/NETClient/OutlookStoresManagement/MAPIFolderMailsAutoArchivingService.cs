@@ -16,6 +16,7 @@ using System.Runtime.InteropServices;
 using System.Timers;
 using System.Windows.Threading;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.OutlookStoresManagement.Common;
 using Obsalin.NETClient.StaticData;
@@ -531,7 +532,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
             // folder that was never set up yields an item.
             var storageItemWithStorageData = mapiFolderOfStorageItem.GetStorage(ARCHIVING_DATA_STORAGEITEM_NAME, OlStorageIdentifierType.olIdentifyBySubject);
             var result = GetPropertyValueFrom(storageItemWithStorageData, property);
-            Marshal.ReleaseComObject(storageItemWithStorageData);
+            ComHelper.Release(storageItemWithStorageData);
 
             return result;
         }
@@ -554,7 +555,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
 
             var storageItemWithStorageData = mapiFolderOfStorageItem.GetStorage(ARCHIVING_DATA_STORAGEITEM_NAME, OlStorageIdentifierType.olIdentifyBySubject);
             SetPropertyValueIn(storageItemWithStorageData, property, value, overwriteIfExists);
-            Marshal.ReleaseComObject(storageItemWithStorageData);
+            ComHelper.Release(storageItemWithStorageData);
         }
 
         /// <summary>
@@ -585,7 +586,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
             }
 
             storageItemWithStorageData.Save();
-            Marshal.ReleaseComObject(storageItemWithStorageData);
+            ComHelper.Release(storageItemWithStorageData);
         }
 
         /// <summary>
@@ -630,7 +631,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                 storageItemWithStorageData.Save();
             }
 
-            Marshal.ReleaseComObject(storageItemWithStorageData);
+            ComHelper.Release(storageItemWithStorageData);
         }
         #endregion //METHODS
 
@@ -667,7 +668,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
 
                 if(restrictedItems != null)
                 {
-                    Marshal.ReleaseComObject(restrictedItems);
+                    ComHelper.Release(restrictedItems);
                 }
             } 
             catch 
@@ -790,7 +791,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                             exc);
                     }
 
-                    Marshal.ReleaseComObject(entryIdUserProperty);
+                    ComHelper.Release(entryIdUserProperty);
                 }
             }
 
@@ -827,7 +828,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                         }
                     }
 
-                    Marshal.ReleaseComObject(entryIdUserProperty);
+                    ComHelper.Release(entryIdUserProperty);
                 }
             }
 
@@ -862,7 +863,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                         }
                     }
 
-                    Marshal.ReleaseComObject(entryIdUserProperty);
+                    ComHelper.Release(entryIdUserProperty);
                 }
             }
 
@@ -942,7 +943,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
 
                                     // Each label and its colon are cut off by length, so the label
                                     // text must match the constants used when writing.
-                                    mapiFolderPart = mapiFolderPart.Substring(MAPI_FOLDER_LOGENTRY_PROPERTY_NAME.Length + 1);
+                                    mapiFolderPart = mapiFolderPart.TrimStart().Substring(MAPI_FOLDER_LOGENTRY_PROPERTY_NAME.Length + 1);
                                     mailPart = mailPart.Substring(MAIL_LOGENTRY_PROPERTY_NAME.Length + 1);
                                     archiveFolderPart = archiveFolderPart.Substring(ARCHIVEFOLDER_LOGENTRY_PROPERTY_NAME.Length + 1);
                                     var archivingTimePartRemovedPrefix = archivingTimePart.Substring(ARCHIVINGTIME_LOGENTRY_PROPERTY_NAME.Length + 1);
@@ -965,7 +966,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                             }                            
                         }
 
-                        Marshal.ReleaseComObject(logEntry);
+                        ComHelper.Release(logEntry);
                     }
                 }
             }
@@ -1002,7 +1003,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                         result.Add(entryIdUserProperty.Value.ToString());
                     }
 
-                    Marshal.ReleaseComObject(entryIdUserProperty);
+                    ComHelper.Release(entryIdUserProperty);
                 }
             }
 
@@ -1062,19 +1063,19 @@ namespace Obsalin.NETClient.OutlookStoresManagement
 
                 if(_archivingDataStorageItem != null)
                 {
-                    Marshal.ReleaseComObject(_archivingDataStorageItem);
+                    ComHelper.Release(_archivingDataStorageItem);
                     _archivingDataStorageItem = null;
                 }
 
                 if(MAPIFolderItems != null)
                 {
-                    Marshal.ReleaseComObject(MAPIFolderItems);
+                    ComHelper.Release(MAPIFolderItems);
                     MAPIFolderItems = null;
                 }
 
                 if(MAPIFolder != null)
                 {
-                    Marshal.ReleaseComObject(MAPIFolder);
+                    ComHelper.Release(MAPIFolder);
                     MAPIFolder = null;
                 }
 
@@ -1181,7 +1182,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                     {
                         if(mailItem != null)
                         {
-                            Marshal.ReleaseComObject(mailItem);
+                            ComHelper.Release(mailItem);
                         }
                     }
                     catch

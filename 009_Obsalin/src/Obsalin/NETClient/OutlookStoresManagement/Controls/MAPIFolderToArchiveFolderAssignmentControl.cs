@@ -11,6 +11,7 @@
  * sub-parts, which needs the converter that Initialize creates.
  */
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
@@ -540,7 +541,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Controls
                                 store.ExchangeStoreType == OlExchangeStoreType.olAdditionalExchangeMailbox ||
                                 store.ExchangeStoreType == OlExchangeStoreType.olPrimaryExchangeMailbox)
                             {
-                                MAPIFolder storeRootFolder = null;
+                                Microsoft.Office.Interop.Outlook.MAPIFolder storeRootFolder = null;
 
                                 try
                                 {
@@ -563,17 +564,17 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Controls
                                     // not build up while iterating.
                                     if (storeRootFolder != null)
                                     {
-                                        Marshal.ReleaseComObject(storeRootFolder);
+                                        ComHelper.Release(storeRootFolder);
                                     }
 
-                                    Marshal.ReleaseComObject(store);
+                                    ComHelper.Release(store);
                                 }
                             }
                         }
                     }
                     // After the loop, the Stores collection obtained from the session is released
                     // as well.
-                    Marshal.ReleaseComObject(OutlookApplication.Session.Stores);
+                    ComHelper.Release(OutlookApplication.Session.Stores);
                 }
 
                 // Assigned even when no store qualified, in which case the browser gets an empty

@@ -11,6 +11,7 @@
  * metadata or release them.
  */
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Outlook;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
@@ -18,7 +19,6 @@ using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.OutlookStoresManagement.Commands;
 using Obsalin.NETClient.OutlookStoresManagement.EventArgs;
 using Obsalin.NETClient.OutlookStoresManagement.Interfaces;
-using Obsalin.NETClient.OutlookStoresManagement.Internal;
 using Obsalin.NETClient.OutlookStoresManagement.Windows;
 using System;
 using System.Collections.Generic;
@@ -523,7 +523,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                     }                    
                     // Releases the runtime callable wrapper obtained from GetFolderFromID, so the
                     // COM folder is not held until garbage collection.
-                    Marshal.ReleaseComObject(mapiFolder);
+                    ComHelper.Release(mapiFolder);
                 }
             }
             catch (Exception e)
@@ -689,7 +689,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                         this.BusinessLayer.WindowStateManager.Register(mapiFolderToArchiveFolderAssignmentDialog);
                     // The owner is set through the interop window service so that the modal dialog
                     // belongs to the host window.
-                    Common.Services.CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(mapiFolderToArchiveFolderAssignmentDialog);
+                    CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(mapiFolderToArchiveFolderAssignmentDialog);
                     // ShowDialog returns a nullable bool. Only an explicit true, meaning
                     // confirmed, continues; cancelling or closing the dialog changes nothing.
                     if (mapiFolderToArchiveFolderAssignmentDialog.ShowDialog() == true)
@@ -720,7 +720,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                             // The message names the archive folder of the existing assignment, so
                             // the user can see what would be replaced.
                             string message = string.Format(StaticData.Messages.AssignmentAlreadyExists_Message_SameUser, foundMapiFolderAutomaticallyMailsArchivingManagementViewModel.ArchiveFolderName);
-                            if (Common.Services.CommonServiceManager.Instance.MessageBoxService.Show(null,
+                            if (CommonServiceManager.Instance.MessageBoxService.Show(null,
                                                                                                     StaticData.Messages.AssignmentAlreadyExists_Title,
                                                                                                     StaticData.Messages.AssignmentAlreadyExists_Header,
                                                                                                     message,
@@ -738,7 +738,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                                 catch (Exception ex)
                                 {
                                     this.LogError("While removing mapi folder from mapi folders list for which automatically mails archiving have to be done an error has occured.", ex);
-                                    Common.Services.CommonServiceManager.Instance.MessageBoxService.Show(null,
+                                    CommonServiceManager.Instance.MessageBoxService.Show(null,
                                                                                                          StaticData.Messages.DeactivationFailed,
                                                                                                          StaticData.Messages.DeActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderFailed,
                                                                                                          StaticData.Messages.WhileDeActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderAnErrorHasOccured,
@@ -762,7 +762,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                             // The message names the Outlook folder whose stored assignment would
                             // be overwritten.
                             string message = string.Format(StaticData.Messages.AssignmentAlreadyExists_Message_OtherUser,mapiFolder.Name);
-                            if (Common.Services.CommonServiceManager.Instance.MessageBoxService.Show(null,
+                            if (CommonServiceManager.Instance.MessageBoxService.Show(null,
                                                                                                     StaticData.Messages.AssignmentAlreadyExists_Title,
                                                                                                     StaticData.Messages.AssignmentAlreadyExists_Header,
                                                                                                     message,
@@ -814,7 +814,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                 // Start. The error is logged and the user sees a generic activation failure
                 // message.
                 this.LogError("While defining a new mapi folder for automatically mails archiving an error has occured.", ex);
-                Common.Services.CommonServiceManager.Instance.MessageBoxService.Show(null,
+                CommonServiceManager.Instance.MessageBoxService.Show(null,
                                                                                      StaticData.Messages.ActivationFailed,
                                                                                      StaticData.Messages.ActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderFailed,
                                                                                      StaticData.Messages.WhileActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderAnErrorHasOccured,
@@ -836,7 +836,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
             catch (Exception ex)
             {
                 this.LogError("While removing mapi folder from mapi folders list for which automatically mails archiving have to be done an error has occured.", ex);
-                Common.Services.CommonServiceManager.Instance.MessageBoxService.Show(null,
+                CommonServiceManager.Instance.MessageBoxService.Show(null,
                                                                                      StaticData.Messages.DeactivationFailed,
                                                                                      StaticData.Messages.DeActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderFailed,
                                                                                      StaticData.Messages.WhileDeActivatingAutomaticallyMailsArchivingForSelectedOutlookFolderAnErrorHasOccured,
