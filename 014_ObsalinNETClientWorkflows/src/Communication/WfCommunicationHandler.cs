@@ -253,7 +253,7 @@ namespace Obsalin.NETClient.Workflows.Communication
 
             // Goes straight to SendMessageInternal, which skips the handshake check that
             // SendMessage makes. This lets the handshake itself get through.
-            var message = new Message(MessageType.HandshakeFrameparent);
+            var message = new Message(MessageType.HandshakeFrameparent, null);
             SendMessageInternal(message);
         }
 

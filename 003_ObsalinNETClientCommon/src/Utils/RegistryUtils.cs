@@ -1,0 +1,36 @@
+using System;
+
+namespace Obsalin.NETClient.Common.Utils
+{
+  /// <summary>
+  /// Helper methods for registry values.
+  /// </summary>
+  public static class RegistryUtils
+  {
+    /// <summary>
+    /// Reads an int value under the given key, first from the machine, then from the user; the default if neither holds it as a number.
+    /// </summary>
+    public static int GetMachineOrUserInt(string registryKey, string valueName, int defaultValue)
+    {
+      foreach (var hive in new[] { Microsoft.Win32.Registry.LocalMachine, Microsoft.Win32.Registry.CurrentUser })
+      {
+        using (var key = hive.OpenSubKey(registryKey))
+        {
+          var value = key?.GetValue(valueName);
+          if (value == null)
+            continue;
+
+          try
+          {
+            return Convert.ToInt32(value);
+          }
+          catch (Exception)
+          {
+          }
+        }
+      }
+
+      return defaultValue;
+    }
+  }
+}
