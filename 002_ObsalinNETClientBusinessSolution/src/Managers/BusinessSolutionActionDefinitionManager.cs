@@ -370,7 +370,7 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
                     if (actionDefinition.Ribbon.Button.Glyph == null || (IsSmallIcon(icon.Name) && actionDefinition.Ribbon.ButtonGroup.Size == BusinessSolutionButtonSizeMode.Small))
                     {
                         actionDefinition.Ribbon.Button.Glyph = bytes;
-                        actionDefinition.Ribbon.Button.DisplaySize = IsSmallIcon(icon.Name) ? BusinessSolutionButtonSizeMode.Small : BusinessSolutionButtonSizeMode.Large;
+                        actionDefinition.Ribbon.Button.DisplaySize = IsSmallIcon(icon.Name) ? BusinessSolutionButtonSizeMode.Small : BusinessSolutionButtonSizeMode.Big;
                     }
                 }
             }

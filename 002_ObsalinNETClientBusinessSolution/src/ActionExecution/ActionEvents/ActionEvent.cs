@@ -512,7 +512,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
 
             switch (this.ServerComponent)
             {
-                case ActionExecutionServerComponent.IXS:
+                case ActionExecutionServerComponent.IX:
                     serverComponentArgs = new IndexServerFunctionArgs(this.ActionName, this.Configuration.RegisteredFunctionName, this.Configuration.Parameter, null);
                     break;
                 case ActionExecutionServerComponent.AS:
