@@ -30,6 +30,7 @@ using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Manager;
 
 namespace Obsalin.NETClient.Business
 {

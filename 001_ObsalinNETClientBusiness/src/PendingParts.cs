@@ -1,4 +1,4 @@
-// TEMPORARY: placeholders for types of parts 007, 014 and 015 that are being brought into the build
+// TEMPORARY: placeholders for types of parts 004 and 007 that are being brought into the build
 // in other trees. This file is deleted, and the parts referenced, as soon as they land in main.
 using System;
 using System.Collections.Generic;
@@ -19,39 +19,6 @@ namespace Obsalin.NETClient.Options.Service
         public IOptionValuesDataBase OptionValuesDataBase => null;
         public IOptionsMetaDataBase OptionsMetaDataBase => null;
         public void Dispose() => IsDisposed = true;
-    }
-}
-
-namespace Obsalin.NETClient.Business.Services
-{
-    public partial class ArchiveServices
-    {
-        public IWorkflowService WorkflowService => throw new NotSupportedException("014 is not in the build yet.");
-        public IArchiveEntryViewOptionsService ArchiveEntryViewOptionsService => throw new NotSupportedException("014 is not in the build yet.");
-    }
-}
-
-namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common
-{
-    public class OfficeFormField
-    {
-        public string Name { get; set; }
-        public string Value { get; set; }
-    }
-
-    public class WordFormFieldManager : Interfaces.IWordFormFieldManager
-    {
-        public Dictionary<string, OfficeFormField> GetFormFieldsAsDictionary(object document) => throw new NotSupportedException("015 is not in the build yet.");
-        public Dictionary<string, string> GetFormFieldsValuesAsDictionary(object document) => throw new NotSupportedException("015 is not in the build yet.");
-        public void SetValueOfFormField(object document, OfficeFormField field, string value) => throw new NotSupportedException("015 is not in the build yet.");
-    }
-
-    namespace Interfaces
-    {
-        public interface IWordFormFieldManager
-        {
-            Dictionary<string, string> GetFormFieldsValuesAsDictionary(object document);
-        }
     }
 }
 

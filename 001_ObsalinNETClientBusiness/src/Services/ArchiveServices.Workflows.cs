@@ -25,10 +25,21 @@ namespace Obsalin.NETClient.Business.Services
                 if (archiveEntryViewOptionsService == null)
                 {
                     var service = new ObsalinClientInfoViewOptionsService { BusinessLayer = BusinessLayer };
+                    // Starts loading the client infos of the connected archive in the background.
+                    if (BusinessLayer?.DataBase?.IXConnection != null)
+                        service.Initialize();
                     archiveEntryViewOptionsService = service;
                 }
                 return archiveEntryViewOptionsService;
             }
+        }
+
+        private void DisposeWorkflowServices()
+        {
+            (workflowService as System.IDisposable)?.Dispose();
+            archiveEntryViewOptionsService?.Dispose();
+            workflowService = null;
+            archiveEntryViewOptionsService = null;
         }
     }
 }

@@ -240,6 +240,7 @@ namespace Obsalin.NETClient.Business.Services
 
         public void Dispose()
         {
+            DisposeWorkflowServices();
             IsDisposed = true;
         }
     }
