@@ -50,6 +50,8 @@ namespace EloixClient.IndexServer
         public class FindDirectConst
         {
             public string FIELD_IDATE => "sord.idate";
+            public string FIELD_XDATE => "sord.xdate";
+            public string FIELD_TYPE => "sord.type";
             public string FIELD_MASK_ID => "sord.mask";
             public string FIELD_OBJ_KEY => "okey.";
             public string FIELD_OBJ_KEY_TOKENIZED => "okeytok.";

@@ -31,6 +31,7 @@ namespace EloixClient.IndexServer
         public ObjKey[] objKeys { get; set; }
         public AclItem[] aclItems { get; set; }
         public int access { get; set; }
+        public SordLink[] linksGoOut { get; set; }
         public bool deleted { get; set; }
         public int lockId { get; set; } = -1;
         public string lockName { get; set; }
@@ -228,6 +229,18 @@ namespace EloixClient.IndexServer
     public class DeleteOptions { public bool deleteFinally { get; set; } }
     public class JobState { public string jobGuid { get; set; } public bool jobRunning { get; set; } public int countErrors { get; set; } public int countProcessed { get; set; } }
     public class NavigationInfo { public string[] startIDs { get; set; } }
+    public class PreviewImageInfo
+    {
+        public string objectId { get; set; }
+        public string documentId { get; set; }
+        public int startPage { get; set; }
+        public int endPage { get; set; }
+        public int previewSize { get; set; }
+        public bool processDocument { get; set; }
+        public bool renderAnnotations { get; set; }
+        public bool renderAnnotationsData { get; set; }
+        public bool renderAnnotationsOnly { get; set; }
+    }
     public class ProcessCopyElements { public string targetParentId { get; set; } public bool copyOnlyBaseElement { get; set; } }
     public class ProcessInfo { public string desc { get; set; } public ProcessCopyElements procCopyElements { get; set; } }
 }

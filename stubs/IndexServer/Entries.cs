@@ -92,6 +92,7 @@ namespace EloixClient.IndexServer
             var sord = Copy(e.Sord);
             sord.access = AccessOf(s, e.Sord.aclItems);
             sord.refPaths = e.Sord.id == ROOT_ID ? new ArcPath[0] : new[] { e.Sord.parentId }.Concat(e.Refs).Select(PathTo).ToArray();
+            sord.linksGoOut = LinksOf(e.Sord.id);
             return sord;
         }
 
@@ -111,15 +112,22 @@ namespace EloixClient.IndexServer
                 .Select(v => { var c = Copy(v); c.url = Url + "/readdoc/" + v.id; return c; }).ToArray()
         };
 
-        internal EditInfo CheckoutSord(IXSession s, string objId, EditInfoZ z, LockZ lockZ, bool withDocument)
+        // With a docId (checkoutDoc) the document holds just that version.
+        internal EditInfo CheckoutSord(IXSession s, string objId, EditInfoZ z, LockZ lockZ, bool withDocument, string docId = null)
         {
             var e = Need(s, Resolve(objId), ACCESS_READ);
-            TakeLock(s, e, lockZ);
             var bits = z?.bset ?? 0;
+            var document = withDocument || (bits & EditInfoC.mbDocument) != 0 ? DocOf(e) : null;
+            if (document != null && !string.IsNullOrEmpty(docId))
+            {
+                document.docs = document.docs.Where(v => v.id.ToString() == docId).ToArray();
+                if (document.docs.Length == 0) throw Fail(ERR_NOT_FOUND, "Document version not found", docId);
+            }
+            TakeLock(s, e, lockZ);
             return new EditInfo
             {
                 sord = ToClient(s, e),
-                document = withDocument || (bits & EditInfoC.mbDocument) != 0 ? DocOf(e) : null,
+                document = document,
                 maskNames = (bits & EditInfoC.mbMaskNames) != 0 ? MaskNames() : null,
                 sordTypes = (bits & EditInfoC.mbSordTypes) != 0 ? Copy(sordTypes.ToArray()) : null
             };

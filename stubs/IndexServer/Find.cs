@@ -3,7 +3,8 @@ namespace EloixClient.IndexServer
 {
     public class FindByIndex { public string name { get; set; } public string maskId { get; set; } public ObjKey[] objKeys { get; set; } }
     public class FindChildren { public string parentId { get; set; } public int endLevel { get; set; } = 1; public bool mainParent { get; set; } }
-    public class FindDirect { public string query { get; set; } }
+    public class FindDirect { public string query { get; set; } public ContextTerm[] contextTerms { get; set; } }
+    public class ContextTerm { public string term { get; set; } public int max { get; set; } }
     public class FindOptions { public bool inclDeleted { get; set; } }
 
     public class FindInfo

@@ -120,7 +120,7 @@ namespace EloixClient.IndexServer
         }
 
         // Direct queries: field:word, field:(words), field:"phrase", field:[from TO to], bare words, AND / OR / NOT and brackets.
-        // Fields: sord.name, sord.idate, sord.xdate, sord.mask, sord.vownerid, and okey./okeytok./okeydate./okeynum. followed by an index line's key.
+        // Fields: sord.name, sord.idate, sord.xdate, sord.mask, sord.vownerid, sord.type, and okey./okeytok./okeydate./okeynum. followed by an index line's key.
         class Query
         {
             readonly List<KeyValuePair<char, string>> t = new List<KeyValuePair<char, string>>();
@@ -235,6 +235,7 @@ namespace EloixClient.IndexServer
                     case "sord.xdate": return new[] { e.Sord.XDateIso };
                     case "sord.mask": return new[] { e.Sord.mask.ToString(), e.Sord.maskName };
                     case "sord.vownerid": return new[] { e.Sord.ownerId.ToString(), e.Sord.ownerName };
+                    case "sord.type": return new[] { e.Sord.type.ToString() };
                 }
                 if (dot > 0 && f.StartsWith("okey"))
                 {

@@ -23,7 +23,7 @@ namespace EloixClient.IndexServer
         public EditInfo checkoutSord(string objId, EditInfoZ editInfoZ, LockZ lockZ) => Do(() => A.CheckoutSord(S, objId, editInfoZ, lockZ, false));
         public Sord checkoutSord(string objId, SordZ sordZ, LockZ lockZ) => Do(() => A.CheckoutSord(S, objId, null, lockZ, false).sord);
         public void checkoutSord(string objId, EditInfoZ editInfoZ, LockZ lockZ, BAsyncResult<EditInfo> asyncResult) => Async(asyncResult, () => checkoutSord(objId, editInfoZ, lockZ));
-        public EditInfo checkoutDoc(string objId, string docId, EditInfoZ editInfoZ, LockZ lockZ) => Do(() => A.CheckoutSord(S, objId, editInfoZ, lockZ, true));
+        public EditInfo checkoutDoc(string objId, string docId, EditInfoZ editInfoZ, LockZ lockZ) => Do(() => A.CheckoutSord(S, objId, editInfoZ, lockZ, true, docId));
         public EditInfo createSord(string parentId, string maskId, EditInfoZ editInfoZ) => Do(() => A.CreateSord(S, parentId, maskId, editInfoZ, false));
         public EditInfo createDoc(string parentId, string maskId, string docTemplate, EditInfoZ editInfoZ) => Do(() => A.CreateSord(S, parentId, maskId, editInfoZ, true));
         public int checkinSord(Sord sord, SordZ sordZ, LockZ unlockZ) => Do(() => A.CheckinSord(S, sord, unlockZ, false));

@@ -37,7 +37,7 @@ namespace Obsalin.NETClient.Common.Helpers
             }
             else
             {
-                UIDispatcher.Invoke(action, priority);
+                UIDispatcher.Invoke(priority, action);
             }
         }
 

@@ -150,8 +150,9 @@ namespace Obsalin.NETClient.Common.Helpers
 		IndexField,
 		MailFrom,
 		MailTo,
-		DirectSearchMaskLine,
-		DocumentMask
+		// the same filters under the other names the search code uses
+		DirectSearchMaskLine = IndexField,
+		DocumentMask = Mask
 	}
 
 
@@ -464,14 +465,15 @@ namespace Obsalin.NETClient.Common.Helpers
 		Waiting,
 		Warning,
 		Canceled,
-		Completed,
-		Done,
 		Error,
-		Failed,
-		InProgress,
 		NotStarted,
 		Success,
-		SuccessfullyExecuted
+		// the same states under the other names the tasks and their callers use
+		Completed = Success,
+		Done = Success,
+		SuccessfullyExecuted = Success,
+		Failed = Error,
+		InProgress = Running
 	}
 
 	public enum FilterConditions
@@ -492,7 +494,8 @@ namespace Obsalin.NETClient.Common.Helpers
 		LessThanOrEqualTo,
 		NoFilter,
 		NotEquals,
-		StartsWidth
+		StartsWidth,
+		Equals = EqualTo
 	}
 
 
@@ -621,7 +624,10 @@ namespace Obsalin.NETClient.Common.Helpers
 		SearchDialogAddIndexField = 120,
 		SearchDialogIndexData = 121,
 		SearchDialogRecentSearches = 122,
-		SendToSmtpAddress = 123
+		SendToSmtpAddress = 123,
+		Print = 124,
+		ToClipboard = 125,
+		UnDelete = 126
 	}
 
 	public enum GoToSection
@@ -1036,10 +1042,11 @@ namespace Obsalin.NETClient.Common.Helpers
 		Unknown,
 		DirectSearch,
 		IndexDataSearch,
-		DIRECTSEARCH,
-		Direct,
-		Index,
-		NotDefined
+		NotDefined,
+		// the same types under the other names the search code uses
+		DIRECTSEARCH = DirectSearch,
+		Direct = DirectSearch,
+		Index = IndexDataSearch
 	}
 
 	public enum SortDirection

@@ -15,6 +15,14 @@ namespace Obsalin.NETClient.Common.Wrapper
 {
 	public class XpsDocumentWriterWrapper : INotifyPropertyChanged
 	{
+		public XpsDocumentWriterWrapper(XpsDocumentWriter core)
+		{
+			Core = core;
+			Core.WritingCompleted += XpsDocWriter_WritingCompleted;
+			Core.WritingProgressChanged += XpsDocWriter_WritingProgressChanged;
+			Core.WritingPrintTicketRequired += XpsDocWriter_WritingPrintTicketRequired;
+		}
+
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		public event WritingCompletedEventHandler WritingCompleted;

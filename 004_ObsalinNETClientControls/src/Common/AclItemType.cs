@@ -6,6 +6,10 @@ namespace Obsalin.NETClient.Controls.Common
 		Group = 0,
 		Inherit = 100,
 		Owner = 200,
-		Key = 10
+		Key = 10,
+		AccessIdentityGroup = Group,
+		Inherted = Inherit,
+		PlainText = Key,
+		NotDeletable = Owner
 	}
 }

@@ -1,15 +1,12 @@
 using Obsalin.NETClient.Common.Collections;
 using Obsalin.NETClient.Common.Controls.Settings;
 using Obsalin.NETClient.Common.Controls.Windows;
-using Obsalin.NETClient.Common.DataTemplates;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Settings;
-using Obsalin.NETClient.Common.Keyboard;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Controls.Annotations;
-using Obsalin.NETClient.Controls.Behaviors;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.Common;
 using Obsalin.NETClient.Controls.Common.Comparer;
 using Obsalin.NETClient.Controls.Common.Events;
@@ -20,10 +17,8 @@ using Obsalin.NETClient.Controls.CustomListView.Filter;
 using Obsalin.NETClient.Controls.CustomListView.Helpers;
 using Obsalin.NETClient.Controls.CustomListView.Interfaces;
 using Obsalin.NETClient.Controls.CustomListView.Interfaces.Filter;
-using Obsalin.NETClient.Controls.CustomListView.Interfaces.ViewModes;
 using Obsalin.NETClient.Controls.CustomListView.View;
 using Obsalin.NETClient.Controls.CustomListView.ViewModes;
-using Obsalin.NETClient.Controls.Helpers.ListViewColumnFilter;
 using Obsalin.NETClient.Controls.Settings;
 using Obsalin.NETClient.Controls.Windows;
 using Obsalin.NETClient.StaticData;
@@ -127,6 +122,8 @@ namespace Obsalin.NETClient.Controls.CustomListView
         #region Static constructor
         static SfgListView()
         {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SfgListView), new FrameworkPropertyMetadata(typeof(SfgListView)));
+
             AscendingSortedColumnHeaderTemplateProperty = DependencyProperty.Register(
                 "AscendingSortedColumnHeaderTemplate", typeof(DataTemplate), typeof(SfgListView),
                 new FrameworkPropertyMetadata(null));
@@ -613,6 +610,32 @@ namespace Obsalin.NETClient.Controls.CustomListView
             {
                 dpObject.LogError($"An exception was thrown while the sfg data was changed.", ex);
             }
+        }
+        #endregion
+
+        #region Sorting and grouping switches
+        public static readonly DependencyProperty IsSortingEnabledProperty =
+            DependencyProperty.Register("IsSortingEnabled", typeof(bool), typeof(SfgListView), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty IsGroupingEnabledProperty =
+            DependencyProperty.Register("IsGroupingEnabled", typeof(bool), typeof(SfgListView), new PropertyMetadata(true));
+
+        /// <summary>
+        /// Gets or sets whether the sorting entries of the context menu can be used.
+        /// </summary>
+        public bool IsSortingEnabled
+        {
+            get { return (bool)GetValue(IsSortingEnabledProperty); }
+            set { SetValue(IsSortingEnabledProperty, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the grouping entries of the context menu can be used.
+        /// </summary>
+        public bool IsGroupingEnabled
+        {
+            get { return (bool)GetValue(IsGroupingEnabledProperty); }
+            set { SetValue(IsGroupingEnabledProperty, value); }
         }
         #endregion
 
@@ -3407,7 +3430,7 @@ namespace Obsalin.NETClient.Controls.CustomListView
 
         #endregion
 
-        private DependencyPropertyEventState _scrollEventState = DependencyPropertyEventState.Enabled;
+        private DependencyPropertyEventState _scrollEventState = DependencyPropertyEventState.Active;
 
     }
 }

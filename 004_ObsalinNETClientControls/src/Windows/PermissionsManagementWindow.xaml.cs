@@ -4,7 +4,7 @@ using System.Windows.Media;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.ViewModels;
 using System.ComponentModel;
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Interfaces.Business;
-using Obsalin.NETClient.Controls.Properties;
 using Obsalin.NETClient.Controls.ViewModels;
 
 namespace Obsalin.NETClient.Controls.Windows

@@ -117,6 +117,8 @@ namespace Microsoft.Office.Interop.Outlook
     public string SenderEmailType { get; internal set; }
     public AddressEntry Sender => SenderEmailAddress == null ? null : new AddressEntryData(SenderEmailAddress);
     public DateTime ReceivedTime { get; internal set; } = NoDate;
+    // The stand-in keeps its items in memory: a change is kept as soon as it is made.
+    public void Save() { }
   }
 
   public class ContactItem : ItemBase, _ContactItem { }

@@ -18,5 +18,13 @@ namespace Obsalin.NETClient.Common.Helpers.Archive
         public string Name { get; set; }
         public int RootSordId { get; set; }
         public bool IsUserDefined { get; private set; }
+
+        /// <summary>
+        /// Whether the other view shows the same root under the same name.
+        /// </summary>
+        public bool Matches(ArchiveView other)
+        {
+            return other != null && string.Equals(Name, other.Name) && RootSordId == other.RootSordId;
+        }
     }
 }

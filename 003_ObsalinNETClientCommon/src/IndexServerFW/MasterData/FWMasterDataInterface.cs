@@ -1,6 +1,6 @@
 /*
- * The master data of a connection: document masks, colours and keyword lists, each created on
- * first use, and the factory that wraps their server objects.
+ * The master data of a connection: document masks, colours, keyword lists and the images of the
+ * sord types, each created on first use, and the factory that wraps their server objects.
  */
 namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
 {
@@ -11,6 +11,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
         private FWDocMasks _docMasks;
         private FWColors _colors;
         private FWKeywords _keywords;
+        private FWImageList _imageList;
 
         public FWMasterDataInterface(FWConnection conn)
         {
@@ -27,6 +28,8 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
         public FWColors Colors => _colors ?? (_colors = new FWColors(this));
 
         public FWKeywords Keywords => _keywords ?? (_keywords = new FWKeywords(this));
+
+        public FWImageList ImageList => _imageList ?? (_imageList = new FWImageList(this));
     }
 
     public class FWMasterDataClassFactory

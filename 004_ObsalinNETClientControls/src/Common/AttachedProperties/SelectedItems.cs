@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Obsalin.NETClient.Common.Extensions;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 
 
 namespace Obsalin.NETClient.Controls.Common.AttachedProperties

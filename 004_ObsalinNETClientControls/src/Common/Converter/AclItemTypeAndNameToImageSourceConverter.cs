@@ -41,29 +41,29 @@ namespace Obsalin.NETClient.Controls.Common.Converter
 
                 if (isAndGroup)
                 {
-                    returnValue = Images.ANDGroup16;
+                    returnValue = StaticData.Images.ANDGroup16;
                 }
                 else
                 {
                     switch (aclItemType)
                     {
                         case (int)AclItemType.AccessIdentityGroup:
-                            returnValue = aclItemNumber == 9999 ? Images.ImgEveryone16 : Images.ImgGroup16;
+                            returnValue = aclItemNumber == 9999 ? StaticData.Images.ImgEveryone16 : StaticData.Images.ImgGroup16;
                             break;
                         case (int)AclItemType.Inherted:
-                            returnValue = Images.InheritIcon16;
+                            returnValue = StaticData.Images.InheritIcon16;
                             break;
 
                         case (int)AclItemType.PlainText:
-                            returnValue = Images.KeyIcon16;
+                            returnValue = StaticData.Images.KeyIcon16;
                             break;
 
                         case (int)AclItemType.NotDeletable:
-                            returnValue = Images.SuchtoolsAbgelegtvon16;
+                            returnValue = StaticData.Images.SuchtoolsAbgelegtvon16;
                             break;
 
                         case (int)AclItemType.User:
-                            returnValue = (aclItemNumber == userId) ? Images.ImgPersonal16 : Images.ImgUser16;
+                            returnValue = (aclItemNumber == userId) ? StaticData.Images.ImgPersonal16 : StaticData.Images.ImgUser16;
                             break;
                         default:
                             returnValue = null;

@@ -67,11 +67,11 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                     {
                         if (currentCultureInfo.Name.Equals(DE))
                         {
-                            imageSource = Images.De16;
+                            imageSource = StaticData.Images.De16;
                         }
                         else if (currentCultureInfo.Name.Equals(EN))
                         {
-                            imageSource = Images.En16;
+                            imageSource = StaticData.Images.En16;
                         }
 
                         return imageSource;

@@ -8,7 +8,6 @@ using Obsalin.NETClient.Common.Interfaces.DataBase;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Common.Windows;
 using Obsalin.NETClient.Controls.Common.Tasks;
 using Obsalin.NETClient.Controls.Windows.TaskOptionsWindow;
 using Obsalin.NETClient.StaticData;
@@ -470,10 +469,10 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                             finally
                                             {
                                                 if (mailAttachment != null)
-                                                    Marshal.ReleaseComObject(mailAttachment);
+                                                    ComHelper.Release(mailAttachment);
                                             }
                                         }
-                                        Marshal.ReleaseComObject(mailItem.Attachments);
+                                        ComHelper.Release(mailItem.Attachments);
                                     }
                                 }
 
@@ -530,7 +529,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                 {
                     if (otlkItem != null)
                     {
-                        Marshal.ReleaseComObject(otlkItem);
+                        ComHelper.Release(otlkItem);
                     }
                 }
             }
@@ -676,10 +675,10 @@ namespace Obsalin.NETClient.Controls.Common.Converter
             finally
             {
                 if (folderToArchiveFrom != null)
-                    Marshal.ReleaseComObject(folderToArchiveFrom);
+                    ComHelper.Release(folderToArchiveFrom);
 
                 if (olNs != null)
-                    Marshal.ReleaseComObject(olNs);
+                    ComHelper.Release(olNs);
             }
 
             return tasks;
@@ -724,7 +723,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                         {
                             if (entry != null)
                             {
-                                Marshal.ReleaseComObject(entry);
+                                ComHelper.Release(entry);
                                 entry = null;
                             }
                         }
@@ -734,7 +733,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                 {
                     if (subFolders != null)
                     {
-                        Marshal.ReleaseComObject(subFolders);
+                        ComHelper.Release(subFolders);
                     }
                 }
 
@@ -772,7 +771,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                             {
                                 if (otlkItem != null)
                                 {
-                                    Marshal.ReleaseComObject(otlkItem);
+                                    ComHelper.Release(otlkItem);
                                 }
                             }
                         }
@@ -781,7 +780,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                     {
                         if (entries != null)
                         {
-                            Marshal.ReleaseComObject(entries);
+                            ComHelper.Release(entries);
                         }
                     }
                 }
@@ -817,16 +816,16 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                 dlgMailArchivingSettingsQuery.VerificationDetails = Messages.YouCanActivateThisDialogInConfiguration;
 
                 // Custom buttons
-                ImageSource cmdStoreOnlyMailImageSource = Images.CmdStoreOnlyMail32;
+                ImageSource cmdStoreOnlyMailImageSource = StaticData.Images.CmdStoreOnlyMail32;
                 dlgMailArchivingSettingsQuery.CommandButtons.Add(new TaskOptionsWindowButton(1, Messages.ArchiveOnlyMail, Messages.MailWillBeArchivedWithoutAttachments, cmdStoreOnlyMailImageSource));
 
-                ImageSource cmdStoreEmailAndAttachmentsTogetherImageSource = Images.CmdStoreEmailAndAttachmentsTogether32;
+                ImageSource cmdStoreEmailAndAttachmentsTogetherImageSource = StaticData.Images.CmdStoreEmailAndAttachmentsTogether32;
                 dlgMailArchivingSettingsQuery.CommandButtons.Add(new TaskOptionsWindowButton(2, Messages.StoreEmailAndAttachmentsTogether, Messages.EmailWillBeTogetherWithTheirAttachmentsCheckedIntoArchive, cmdStoreEmailAndAttachmentsTogetherImageSource));
 
-                ImageSource cmdStoreEmailAndAttachmentsSeparatelyImageSource = Images.CmdStoreEmailAndAttachmentsSeparately32;
+                ImageSource cmdStoreEmailAndAttachmentsSeparatelyImageSource = StaticData.Images.CmdStoreEmailAndAttachmentsSeparately32;
                 dlgMailArchivingSettingsQuery.CommandButtons.Add(new TaskOptionsWindowButton(3, Messages.StoreEmailAndAttachmentsSeparately, Messages.SeparateStorageOfEmailAndAttachmentInSameFolder, cmdStoreEmailAndAttachmentsSeparatelyImageSource));
 
-                ImageSource cmdStoreOnlyAttachmentsImageSource = Images.CmdStoreOnlyAttachments32;
+                ImageSource cmdStoreOnlyAttachmentsImageSource = StaticData.Images.CmdStoreOnlyAttachments32;
                 dlgMailArchivingSettingsQuery.CommandButtons.Add(new TaskOptionsWindowButton(4, Messages.ArchiveOnlyMailAttachments, Messages.OnlyMailAttachmentsWillBeArchived, cmdStoreOnlyAttachmentsImageSource));
 
                 Obsalin.NETClient.Common.Services.CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(dlgMailArchivingSettingsQuery);
@@ -967,7 +966,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                                     {
                                                         if (attachment != null)
                                                         {
-                                                            Marshal.ReleaseComObject(attachment);
+                                                            ComHelper.Release(attachment);
                                                         }
                                                     }
                                                 }
@@ -977,7 +976,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                         {
                                             if (attachmentCollection != null)
                                             {
-                                                Marshal.ReleaseComObject(attachmentCollection);
+                                                ComHelper.Release(attachmentCollection);
                                             }
                                         }
                                     }
@@ -1045,7 +1044,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                                 try
                                                 {
                                                     attachment.Delete();
-                                                    Marshal.ReleaseComObject(attachment);
+                                                    ComHelper.Release(attachment);
                                                 }
                                                 catch (Exception ex)
                                                 {
@@ -1054,7 +1053,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                             }
                                         }
 
-                                        Marshal.ReleaseComObject(mail.Attachments);
+                                        ComHelper.Release(mail.Attachments);
                                     }
                                     LoggingExtensions.LogDebug(this, "Preparing mail attachments done successfully...", null);
                                     break;
@@ -1093,12 +1092,12 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                         catch
                         {
                         }
-                        Marshal.FinalReleaseComObject(otlkItem);
+                        ComHelper.Release(otlkItem);
                     }
 
                     if (defaultDraftsFolder != null)
                     {
-                        Marshal.FinalReleaseComObject(defaultDraftsFolder);
+                        ComHelper.Release(defaultDraftsFolder);
                     }
                 }
             }
@@ -1296,7 +1295,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                             {
                                 if (mailItem != null)
                                 {
-                                    Marshal.ReleaseComObject(mailItem);
+                                    ComHelper.Release(mailItem);
                                 }
                             }
 
@@ -1345,18 +1344,18 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                                 {
                                     foundSelectedMailEntryId = mailItem.EntryID;
                                     foundEntryID = true;
-                                    Marshal.ReleaseComObject(mailItem);
+                                    ComHelper.Release(mailItem);
                                     break;
                                 }
                                 else
                                 {
-                                    Marshal.ReleaseComObject(mailItem);
+                                    ComHelper.Release(mailItem);
                                 }
                             }
                         }
                     }
 
-                    Marshal.ReleaseComObject(explorer);
+                    ComHelper.Release(explorer);
                 }
             }
 

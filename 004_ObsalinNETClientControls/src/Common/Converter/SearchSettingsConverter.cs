@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.Common.Interfaces.Search;
 using Obsalin.NETClient.Controls.Common.Search;
 using Obsalin.NETClient.Controls.ViewModels;
@@ -144,7 +144,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         /// <exception cref="ArgumentNullException">viewModel</exception>
         public virtual string GetTitle([NotNull] ISearchExtensionViewModel viewModel)
         {
-            var searchModel = (viewModel as DirectSearchViewModel)?.DirectSearchModel ??
+            var searchModel = (ISearchModel)(viewModel as DirectSearchViewModel)?.DirectSearchModel ??
                               (viewModel as IndexDataSearchViewModel)?.Model;
             return GetTitle(searchModel, viewModel);
         }
@@ -206,7 +206,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         /// <exception cref="ArgumentNullException">viewModel</exception>
         public virtual string GetToolTip([NotNull] ISearchExtensionViewModel viewModel)
         {
-            var searchModel = (viewModel as DirectSearchViewModel)?.DirectSearchModel ??
+            var searchModel = (ISearchModel)(viewModel as DirectSearchViewModel)?.DirectSearchModel ??
                               (viewModel as IndexDataSearchViewModel)?.Model;
             return GetToolTip(searchModel, viewModel);
         }

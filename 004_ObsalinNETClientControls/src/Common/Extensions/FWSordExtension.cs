@@ -12,7 +12,7 @@ using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.MasterData;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.Windows;
 using Obsalin.NETClient.StaticData;
 

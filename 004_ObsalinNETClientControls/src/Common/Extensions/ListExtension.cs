@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 
 namespace Obsalin.NETClient.Controls.Common.Extensions
 {

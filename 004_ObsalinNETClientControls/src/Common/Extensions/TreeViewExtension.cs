@@ -6,7 +6,6 @@ using System.Windows.Media;
 using Obsalin.NETClient.Controls.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Panels;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
-using Obsalin.NETClient.Controls.Views.ArchiveTree;
 
 namespace Obsalin.NETClient.Controls.Common.Extensions
 {

@@ -1,4 +1,3 @@
-using Obsalin.NETClient.Common.Enumerations;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.IndexServerFW.Content;

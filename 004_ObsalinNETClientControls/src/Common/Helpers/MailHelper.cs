@@ -31,7 +31,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
                         {
                             mailboxes.Add(acc.SmtpAddress);
                         }
-                        Marshal.ReleaseComObject(acc);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(acc);
                     }
                 }
                 mainMailbox = olNS.CurrentUser;
@@ -44,15 +44,15 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             {
                 if (mainMailbox != null)
                 {
-                    Marshal.ReleaseComObject(mainMailbox);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(mainMailbox);
                 }
                 if (accounts != null)
                 {
-                    Marshal.ReleaseComObject(accounts);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(accounts);
                 }
                 if (olNS != null)
                 {
-                    Marshal.ReleaseComObject(olNS);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(olNS);
                 }
             }
             return mailboxes;
@@ -134,7 +134,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             finally
             {
                 if (mailItem != null)
-                    Marshal.ReleaseComObject(mailItem);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(mailItem);
             }
         }
 

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Obsalin.NETClient.Common.Utils;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.Common.Mail;
 using MimeKit;
 
@@ -732,7 +732,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
                 var filename = GetValidPath(path, GetFileNameFromAttachment(attachment, "noFilenameFound"));
                 using (FileStream fileStream = FileUtils.CreateFileAuto(ref filename))
                 {
-                    attachment.ContentObject.DecodeTo(fileStream);
+                    attachment.Content.DecodeTo(fileStream);
                     resultList.Add(filename);
                 }
             }

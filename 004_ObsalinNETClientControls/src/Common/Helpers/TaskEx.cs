@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using System.Windows.Threading;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.Controls.Common.Helpers.Threading;
 
 namespace Obsalin.NETClient.Controls.Common.Helpers

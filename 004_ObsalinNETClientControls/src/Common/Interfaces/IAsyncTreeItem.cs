@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 
 namespace Obsalin.NETClient.Controls.Common.Interfaces
 {

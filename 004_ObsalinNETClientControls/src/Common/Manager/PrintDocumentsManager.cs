@@ -4,7 +4,6 @@ using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Controls.Common.Interfaces.Handler;
 using Obsalin.NETClient.Controls.Common.Handler.PrintHandler;
-using Obsalin.NETClient.Controls.Common.Interfaces.DragDrop;
 
 namespace Obsalin.NETClient.Controls.Common.Manager {
 	/// <summary>

@@ -346,7 +346,7 @@ namespace Obsalin.NETClient.Controls.Common.Processor
                 if (urlStream != null)
                     urlStream.Dispose();
                 if (mapiFolderToArchive != null)
-                    Marshal.ReleaseComObject(mapiFolderToArchive);
+                    ComHelper.Release(mapiFolderToArchive);
             }
         }
 
@@ -440,7 +440,7 @@ namespace Obsalin.NETClient.Controls.Common.Processor
                 throw new InvalidOperationException("Detecting actions which have to be applied on mails that have to be archived failed.");
 
             bool deleteMailsAfterArchiving = this.BusinessLayer.OptionsServices
-                .OptionValue.GetValue(ObsalinOptions.DeleteMailsAfterArchivingPerDragAndDrop, false);
+                .OptionValue.GetValue(ObsalinOptions.DeleteMailsAfterArchivingPerDragAndDrop, false) as bool? ?? false;
 
             ActionsOnArchivedMail actionsToApplyOnMails = ActionsOnArchivedMail.None;
             if (this.BusinessLayer.DataBase.OutlookApp != null)

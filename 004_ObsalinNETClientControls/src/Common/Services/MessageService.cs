@@ -32,6 +32,11 @@ namespace Obsalin.NETClient.Controls.Common.Services
             return CustomMessageBoxWindow.Show(title, headerText, message, msgBoxImg, msgButton, topMost, owner);
         }
 
+        public bool? Show(Window owner, string caption, string instruction, string details)
+        {
+            return CustomMessageBoxWindow.Show(caption, instruction, details, MessageBoxImage.Information, MessageBoxButton.OK, false, owner);
+        }
+
         #endregion
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Controls.Properties;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
 
 namespace Obsalin.NETClient.Controls.Common.StyleSelectors

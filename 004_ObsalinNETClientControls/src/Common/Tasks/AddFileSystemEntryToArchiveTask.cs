@@ -1,6 +1,7 @@
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
+using Obsalin.NETClient.Common.Helpers.TasksBase;
 using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
@@ -368,7 +369,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
 
                                     if (dialogResult)
                                     {
-                                        newFolder = indexDataManagementViewModel.GetSordWithNewIndexData();
+                                        newFolder = indexDataManagementViewModel.GetSordWithNewIndexData() as FWFolder;
                                     }
                                 }
                                 catch (Exception ex)
@@ -379,7 +380,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                     }
                     else
                     {
-                        newFolder = indexDataManagementViewModel.GetSordWithNewIndexData();
+                        newFolder = indexDataManagementViewModel.GetSordWithNewIndexData() as FWFolder;
                     }
 
                     if (dialogResult)

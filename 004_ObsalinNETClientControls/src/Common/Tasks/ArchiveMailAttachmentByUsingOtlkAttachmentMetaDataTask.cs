@@ -7,6 +7,7 @@ using Obsalin.NETClient.Common;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
+using Obsalin.NETClient.Common.Helpers.TasksBase;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.StaticData;
@@ -188,15 +189,15 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                     #region Releasing of COM objects
                     if (targetedAttachment != null)
                     {
-                        Marshal.ReleaseComObject(targetedAttachment);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(targetedAttachment);
                     }
                     if (targetedItem != null)
                     {
-                        Marshal.ReleaseComObject(targetedItem);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(targetedItem);
                     }
                     if (mapi != null)
                     {
-                        Marshal.ReleaseComObject(mapi);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(mapi);
                     }
                     #endregion
 

@@ -175,12 +175,12 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             {
                 if (itemToSave != null)
                 {
-                    Marshal.ReleaseComObject(itemToSave);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(itemToSave);
                 }
 
                 if (mapiNameSpace != null)
                 {
-                    Marshal.ReleaseComObject(mapiNameSpace);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(mapiNameSpace);
                 }
 
                 // delete the entries of the application's temp file directory
@@ -274,11 +274,11 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 {
                     if (itemAttachment != null)
                     {
-                        Marshal.ReleaseComObject(itemAttachment);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(itemAttachment);
                     }
                     if (itemAttachments != null)
                     {
-                        Marshal.ReleaseComObject(itemAttachments);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(itemAttachments);
                     }
                 }
             }
@@ -315,7 +315,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             {
                 if (mailAttachments != null)
                 {
-                    Marshal.ReleaseComObject(mailAttachments);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(mailAttachments);
                 }
             }
 
@@ -365,7 +365,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                                     {
                                         if (pa != null)
                                         {
-                                            Marshal.ReleaseComObject(pa);
+                                            Obsalin.NETClient.Common.Helpers.ComHelper.Release(pa);
                                         }
                                     }
                                 }
@@ -374,7 +374,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                             {
                                 if (a != null)
                                 {
-                                    Marshal.ReleaseComObject(a);
+                                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(a);
                                 }
                             }
                         }
@@ -390,17 +390,17 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 {
                     if (attachments != null)
                     {
-                        Marshal.ReleaseComObject(attachments);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(attachments);
                     }
 
                     if (mailNewFromTemplate != null)
                     {
-                        Marshal.ReleaseComObject(mailNewFromTemplate);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(mailNewFromTemplate);
                     }
 
                     if (outbox != null)
                     {
-                        Marshal.ReleaseComObject(outbox);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(outbox);
                     }
                 }
             }

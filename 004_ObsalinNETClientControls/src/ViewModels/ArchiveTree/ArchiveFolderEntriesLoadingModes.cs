@@ -7,5 +7,6 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
   {
     OnExpandingArchiveEntry = 0x01,
     OnSelectingArchiveEntry = 0x02,
+    OnlyFolders = 0x04,
   }
 }

@@ -91,7 +91,9 @@ public interface ICheckedOutDocumentsManager : INotifyPropertyChanged, IDisposab
     /// ICheckedOutEntry binds to this overload and gets its defaults.
     /// </summary>
     bool DiscardChanges(ICheckedOutEntry entry, bool forceRemoveLock = false, bool showDialog = true);
-    bool DiscardChanges([NotNull] ICheckedOutDocument document, bool forceRemoveLock = true, bool showDialog = true);
+    /// <param name="deleteCheckedOutDocument">Whether the local checked-out file is deleted.</param>
+    /// <param name="updateDocList">Whether the list of checked-out documents is reloaded (not while a folder is discarded document by document).</param>
+    bool DiscardChanges([NotNull] ICheckedOutDocument document, bool forceRemoveLock = true, bool showDialog = true, bool deleteCheckedOutDocument = true, bool updateDocList = true);
     bool DiscardChanges([NotNull] ICheckedOutFolder folder, bool forceRemoveLock = false);
 
     /// <summary>

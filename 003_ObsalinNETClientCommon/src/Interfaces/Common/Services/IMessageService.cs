@@ -37,6 +37,16 @@ namespace Obsalin.NETClient.Common.Interfaces.Common.Services
 
 
       /// <summary>
+      /// Shows an information with an OK button.
+      /// </summary>
+      /// <param name="owner">The owner which should be used to determine the startup location. Can be null if the owner should be unset.</param>
+      /// <param name="caption">The title to show in a window header.</param>
+      /// <param name="instruction">The header text to show in the window header.</param>
+      /// <param name="details">The message to show in the window body.</param>
+      bool? Show(Window owner, string caption, string instruction, string details);
+
+
+      /// <summary>
       /// Shows the specified dialog window with an OK button and an optional  dynamic image.
       /// </summary>
       /// <param name="owner">The owner which should be used to determine the startup location. Can be null if the owner should be unset.</param>

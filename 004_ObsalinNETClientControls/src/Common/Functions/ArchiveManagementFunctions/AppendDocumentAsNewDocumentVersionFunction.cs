@@ -37,7 +37,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
          {
             if (icon == null)
             {
-               Icon = Images.CmdNewVersion16;
+               Icon = StaticData.Images.CmdNewVersion16;
             }
 
             return icon;
@@ -294,10 +294,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
          taskOptionsWindow.MainInstruction = Messages.IdenticallyDocumentVersion;
          taskOptionsWindow.MainInstructionDetails = string.Format(Messages.SelectedDocumentFileIsTheSameAsActuallyDocumentWorkVersion);
 
-         ImageSource abortDocumentFileIcon = Images.CmdAbortInsertNewVersion32;
+         ImageSource abortDocumentFileIcon = StaticData.Images.CmdAbortInsertNewVersion32;
          taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(1, Messages.AbortLoadingNewVersion, null, abortDocumentFileIcon));
 
-         ImageSource insertNewDocumentFileVersionIcon = Images.CmdAppendNewVersion32;
+         ImageSource insertNewDocumentFileVersionIcon = StaticData.Images.CmdAppendNewVersion32;
          taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(2, Messages.StoreNewVersionDespiteOfIdenticalDocument, null, insertNewDocumentFileVersionIcon));
 
          if(businessLayer?.WindowStateManager != null && businessLayer.WindowStateManager.IsInitialized)

@@ -1,6 +1,5 @@
 using System;
 
-using Obsalin.NETClient.Common.Interfaces.Functions;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
@@ -8,9 +7,7 @@ using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.StaticData;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.Common.Manager;
-using Obsalin.NETClient.Common.DataBaseAccess;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
-using Obsalin.NETClient.Common.Constants;
 
 namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 {
@@ -33,7 +30,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.FctIconChangeSortOrder16;
+                    Icon = StaticData.Images.FctIconChangeSortOrder16;
                 }
 
                 return icon;

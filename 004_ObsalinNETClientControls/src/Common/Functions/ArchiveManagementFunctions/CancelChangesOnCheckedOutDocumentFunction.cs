@@ -10,13 +10,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
     using Obsalin.NETClient.Common.Interfaces.Business;
     using Obsalin.NETClient.Common.Interfaces.Documents;
     using Obsalin.NETClient.Common.Services;
-    using Obsalin.NETClient.Common.XmlDocuments.Forms;
     using Obsalin.NETClient.Controls.Common.Commands;
     using Obsalin.NETClient.Controls.Common.Events;
     using Obsalin.NETClient.Controls.Common.Functions;
-    using Obsalin.NETClient.Controls.Common.Interfaces.ArchiveBrowsing;
     using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
-    using Obsalin.NETClient.Controls.Common.Services.DocumentService;
     using Obsalin.NETClient.Controls.Windows.TaskOptionsWindow;
     using Obsalin.NETClient.StaticData;
 
@@ -36,7 +33,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         /// </summary>
         public CancelChangesOnCheckedOutDocumentFunction()
         {
-            this.ObsalinFunction = Helpers.Functions.CancelChangesOnCheckedOutDocumentFunction;
+            this.ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.CancelChangesOnCheckedOutDocumentFunction;
             this.Name = Messages.CancelDocumentChanges;
             this.GUID = FUNCTION_GUID;
             this.ToolTip = string.Empty;
@@ -55,7 +52,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.CancelChanges16;
+                    this.Icon = StaticData.Images.CancelChanges16;
                 }
 
                 return icon;
@@ -304,7 +301,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 document.Refresh();
                 bool hasUserRightToExecuteFunction = functionExecutionDataProvider.BusinessLayer
-                    .UserRightServices.HasUserRightToExecuteFunctionFor(document, Helpers.Functions.CancelChangesOnCheckedOutDocumentFunction);
+                    .UserRightServices.HasUserRightToExecuteFunctionFor(document, Obsalin.NETClient.Common.Helpers.Functions.CancelChangesOnCheckedOutDocumentFunction);
 
                 var checkedOutDoc = functionExecutionDataProvider.BusinessLayer.CheckedOutDocumentsManager
                     .GetCheckedOutDocument(document);
@@ -395,14 +392,14 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     businessLayer.WindowStateManager.Register(taskOptionsDialog);
                 }
 
-                var kickOutUserIcon = Images.CmdCancelCheckInOut32;
+                var kickOutUserIcon = StaticData.Images.CmdCancelCheckInOut32;
                 taskOptionsDialog.CommandButtons.Add(new TaskOptionsWindowButton(
                     1,
                     Messages.CheckInOrCheckOutIsActuallyExecutingByAnotherApplication,
                     Messages.DocumentChangesWillNotBeCanceledYouCanCancelItLaterWhenTheOtherProcessIsFinished,
                     kickOutUserIcon));
 
-                var saveDocWithoutUserIcon = Images.CmdForceCheckInOut32;
+                var saveDocWithoutUserIcon = StaticData.Images.CmdForceCheckInOut32;
                 taskOptionsDialog.CommandButtons.Add(new TaskOptionsWindowButton(
                     2,
                     Messages.NoOtherProcessIsActive,

@@ -11,22 +11,16 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.Helpers.Office;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
-using Obsalin.NETClient.Common.Interfaces.View;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Common.Types.Application;
-using Obsalin.NETClient.Controls.Commands;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Extensions;
-using Obsalin.NETClient.Controls.Common.Functions.SessionFunctions;
 using Obsalin.NETClient.Controls.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Interfaces;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
-using Obsalin.NETClient.Controls.Common.Interfaces.Services;
 using Obsalin.NETClient.Controls.Preview.Handler.Controls;
 using Obsalin.NETClient.Controls.Common.Manager;
 using Obsalin.NETClient.Controls.ViewModels;
-using Obsalin.NETClient.Controls.ViewModels.ViewerApplications;
 using Obsalin.NETClient.Controls.Windows;
 using Obsalin.NETClient.Controls.Windows.TaskOptionsWindow;
 using Obsalin.NETClient.StaticData;
@@ -63,7 +57,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.Auschecken16;
+                    Icon = StaticData.Images.Auschecken16;
                 }
 
                 return icon;
@@ -336,10 +330,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     businessLayer.WindowStateManager.Register(taskOptionsWindow);
                 }
 
-                ImageSource CancelOptionIcon = Images.CmdCancelCheckInOut32;
+                ImageSource CancelOptionIcon = StaticData.Images.CmdCancelCheckInOut32;
                 taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(1, Messages.CheckInOrCheckOutIsActuallyExecutingByAnotherApplication, Messages.DocumentWillNotBeCheckedOutYouCanCheckOutItWhenOtherProcessIsFinished, CancelOptionIcon));
 
-                ImageSource ForceCheckInOrCOOptionIcon = Images.CmdForceCheckInOut32;
+                ImageSource ForceCheckInOrCOOptionIcon = StaticData.Images.CmdForceCheckInOut32;
                 taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(2, Messages.NoOtherProcessIsActive, Messages.CheckOutWillBeForcedAttentionDataCanBeLostIfAnotherProcessIsStllRunning, ForceCheckInOrCOOptionIcon));
 
                 taskOptionsWindow.ShowDialog();

@@ -5,8 +5,6 @@ using System.Windows.Media;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
-using Obsalin.NETClient.Common.Types.Application;
-using Obsalin.NETClient.Controls.Commands;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Extensions;
@@ -46,7 +44,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.CopyArchiveEntry16;
+                    Icon = StaticData.Images.CopyArchiveEntry16;
                 }
 
                 return icon;

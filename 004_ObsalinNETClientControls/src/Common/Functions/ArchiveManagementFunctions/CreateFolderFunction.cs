@@ -10,18 +10,13 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.Helpers.Office;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
-using Obsalin.NETClient.Common.Interfaces.View;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Common.Types.Application;
-using Obsalin.NETClient.Controls.Commands;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Extensions;
-using Obsalin.NETClient.Controls.Common.Functions.SessionFunctions;
 using Obsalin.NETClient.Controls.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Interfaces;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
-using Obsalin.NETClient.Controls.Common.Interfaces.Services;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
 using Obsalin.NETClient.Controls.Windows;
@@ -59,7 +54,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.Neu16;
+                    Icon = StaticData.Images.Neu16;
                 }
 
                 return icon;

@@ -54,7 +54,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
     /// </summary>
     public override ImageSource Icon
       {
-      get { if (icon == null) Icon = Images.Documentfromtemplate16; return icon; }
+      get { if (icon == null) Icon = StaticData.Images.Documentfromtemplate16; return icon; }
       }
 
 

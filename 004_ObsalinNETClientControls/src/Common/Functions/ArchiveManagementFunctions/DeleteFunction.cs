@@ -9,15 +9,12 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
     using Obsalin.NETClient.Common.Helpers;
     using Obsalin.NETClient.Common.IndexServerFW.Content;
     using Obsalin.NETClient.Common.Interfaces.Business;
-    using Obsalin.NETClient.Common.Interfaces.Helpers;
-    using Obsalin.NETClient.Common.Logging;
     using Obsalin.NETClient.Common.Services;
     using Obsalin.NETClient.Controls.Common.Commands;
     using Obsalin.NETClient.Controls.Common.Events;
     using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
     using Obsalin.NETClient.Controls.Windows.TaskOptionsWindow;
     using Obsalin.NETClient.StaticData;
-    using Obsalin.NETClient.Utils;
 
     using EloixClient.IndexServer;
 
@@ -39,7 +36,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         /// </summary>
         public DeleteFunction()
         {
-            this.ObsalinFunction = Functions.Delete;
+            this.ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.Delete;
             this.Name = Messages.Delete;
             this.GUID = FUNCTION_GUID;
             this.ToolTip = string.Empty;
@@ -56,7 +53,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.Loeschen16;
+                    this.Icon = StaticData.Images.Loeschen16;
                 }
 
                 return this.icon;
@@ -148,7 +145,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         try
                         {
                             selectedSord.Refresh();
-                            bool hasDeleteSordsRight = ed.BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(selectedSord, Functions.Delete);
+                            bool hasDeleteSordsRight = ed.BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(selectedSord, Obsalin.NETClient.Common.Helpers.Functions.Delete);
 
                             if (!hasDeleteSordsRight || selectedSord.Core.deleted || selectedSord.LockId != -1)
                             {
@@ -189,9 +186,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                             winReferenceOptions.MainInstruction = Messages.EntryWithReferenceDeleting;
                                             winReferenceOptions.MainInstructionDetails = string.Format(Messages.EntryHasAReferenceWhatHaveToBeDeleted, selectedSord.Name);
                                             string referenceName = (selectedSord.Conn.Content.RootFolder.Name + selectedSord.RefPaths[1].pathAsString + "¶" + selectedSord.Name).Replace("¶", " // ");
-                                            ImageSource imgOnlyOriginal = Images.CmdDeleteOriginal32;
+                                            ImageSource imgOnlyOriginal = StaticData.Images.CmdDeleteOriginal32;
                                             winReferenceOptions.CommandButtons.Add(new TaskOptionsWindowButton(1, Messages.DeleteOnlyOriginalEntry, string.Format(Messages.DeleteOnlySelectedEntryAtThisReferenceOnItWillBeDeletedFirstAndReplacesByOrignalEntryAsSecond, referenceName), imgOnlyOriginal));
-                                            ImageSource imgBoth = Images.CmdDeleteOriginalAndReference32;
+                                            ImageSource imgBoth = StaticData.Images.CmdDeleteOriginalAndReference32;
                                             winReferenceOptions.CommandButtons.Add(new TaskOptionsWindowButton(2, Messages.DeleteOriginalAndReference, Messages.OriginalEntryAndReferencesOnItWillBeDeleted, imgBoth));
                                             winReferenceOptions.ShowDialog();
                                             if (winReferenceOptions.Result.CommandButton != null)
@@ -214,9 +211,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                         {
                                             winReferenceOptions.MainInstruction = Messages.DeleteReference;
                                             winReferenceOptions.MainInstructionDetails = string.Format(Messages.EntryIsReferenceWhatHaveToBeDeleted, selectedSord.Name);
-                                            ImageSource imgOnlyRef = Images.CmdDeleteReference32;
+                                            ImageSource imgOnlyRef = StaticData.Images.CmdDeleteReference32;
                                             winReferenceOptions.CommandButtons.Add(new TaskOptionsWindowButton(1, Messages.DeleteOnlyThisReference, Messages.OnlyTheReferenceWillBeDeleted, imgOnlyRef));
-                                            ImageSource imgBoth = Images.CmdDeleteOriginalAndReference32;
+                                            ImageSource imgBoth = StaticData.Images.CmdDeleteOriginalAndReference32;
                                             winReferenceOptions.CommandButtons.Add(new TaskOptionsWindowButton(2, Messages.DeleteOriginalAndReference, Messages.OriginalEntryAndReferencesOnItWillBeDeleted, imgBoth));
                                             winReferenceOptions.ShowDialog();
                                             if (winReferenceOptions.Result.CommandButton != null)

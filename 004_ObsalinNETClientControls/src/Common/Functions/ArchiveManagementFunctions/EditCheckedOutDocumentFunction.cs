@@ -12,8 +12,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
     using Obsalin.NETClient.Common.Helpers.Office;
     using Obsalin.NETClient.Common.IndexServerFW.Content;
     using Obsalin.NETClient.Common.Interfaces.Business;
-    using Obsalin.NETClient.Common.Interfaces.Helpers;
-    using Obsalin.NETClient.Common.Logging;
     using Obsalin.NETClient.Common.Services;
     using Obsalin.NETClient.Controls.Common.Commands;
     using Obsalin.NETClient.Controls.Common.Events;
@@ -21,7 +19,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
     using Obsalin.NETClient.Controls.Common.Interfaces.View;
     using Obsalin.NETClient.Controls.Preview.Handler.Controls;
     using Obsalin.NETClient.StaticData;
-    using Obsalin.NETClient.Utils;
 
     /// <summary>
     /// Function for opening the selected document for editing.
@@ -41,7 +38,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         /// </summary>
         public EditCheckedOutDocumentFunction()
         {
-            this.ObsalinFunction = Functions.EditDocument;
+            this.ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.EditDocument;
             this.Name = Messages.Edit_Document;
             this.GUID = FUNCTION_GUID;
             this.ToolTip = string.Empty;
@@ -58,7 +55,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.Editdocument16;
+                    this.Icon = StaticData.Images.Editdocument16;
                 }
                 return this.icon;
             }

@@ -46,7 +46,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         public EditDocumentVersionsFunction()
         {
             ShowDialogModal = true;
-            this.ObsalinFunction = Functions.DocumentVersionManagement;
+            this.ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.DocumentVersionManagement;
             this.Name = Messages.DocumentVersions;
             this.GUID = FUNCTION_GUID;
             this.ToolTip = string.Empty;
@@ -62,7 +62,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    this.Icon = Images.Versionen16;
+                    this.Icon = StaticData.Images.Versionen16;
                 }
 
                 return icon;
@@ -181,7 +181,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
                         // Determine whether the user has right to manage the versions of the selected document.
                         bool hasUserRightToDocVersionManagement = execDataProvider.BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(
-                            sord, Functions.DocumentVersionManagement);
+                            sord, Obsalin.NETClient.Common.Helpers.Functions.DocumentVersionManagement);
 
                         bool allowEditOfDocVersions = ((document.LockId == -1 || document.LockId == execDataProvider.DataBaseLayer.IXConnection.Session.User.id) &
                             hasUserRightToDocVersionManagement);

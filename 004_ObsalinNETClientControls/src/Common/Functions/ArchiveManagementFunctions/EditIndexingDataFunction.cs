@@ -30,7 +30,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         /// </summary>
         public EditIndexingDataFunction()
         {
-            this.ObsalinFunction = Functions.Indexing;
+            this.ObsalinFunction = Obsalin.NETClient.Common.Helpers.Functions.Indexing;
             this.Name = Messages.Keywording;
             this.GUID = FUNCTION_GUID;
             this.ToolTip = string.Empty;
@@ -46,7 +46,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if(icon == null)
                 {
-                    this.Icon = Images.Verschlagwortung16;
+                    this.Icon = StaticData.Images.Verschlagwortung16;
                 }
 
                 return icon;
@@ -113,7 +113,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
                             // Determine whether the user has right to execute indexing data management function for the selected archive entry.
                             bool hasUserRightForIndexingDataManagement = execDataProvider.BusinessLayer.UserRightServices.HasUserRightToExecuteFunctionFor(
-                                sord, Functions.Indexing);
+                                sord, Obsalin.NETClient.Common.Helpers.Functions.Indexing);
 
                             bool allowIndexingDataEdit = hasUserRightForIndexingDataManagement;
 

@@ -380,7 +380,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.Berechtigungen16;
+                    this.Icon = StaticData.Images.Berechtigungen16;
                 }
 
                 return this.icon;

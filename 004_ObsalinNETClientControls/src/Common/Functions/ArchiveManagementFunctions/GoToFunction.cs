@@ -157,7 +157,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.GeheZu16;
+                    this.Icon = StaticData.Images.GeheZu16;
                 }
 
                 return this.icon;

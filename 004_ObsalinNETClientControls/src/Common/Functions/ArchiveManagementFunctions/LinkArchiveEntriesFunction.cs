@@ -8,7 +8,6 @@ using System.Windows.Media;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Extensions;
 
-using Obsalin.NETClient.Common.IndexServerFW.DataProviders;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 
 using Obsalin.NETClient.Controls.Common.Functions;
@@ -18,9 +17,7 @@ using Obsalin.NETClient.Controls.Common.Interfaces;
 
 using Obsalin.NETClient.Controls.Windows;
 
-using Obsalin.NETClient.Controls.Common.ViewModels;
 using Obsalin.NETClient.Controls.Common.Commands;
-using Obsalin.NETClient.Controls.Common.Interfaces.Views;
 
 using Obsalin.NETClient.StaticData;
 
@@ -67,7 +64,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.Verlinkung16;
+                    Icon = StaticData.Images.Verlinkung16;
                 }
                 return icon;
             }

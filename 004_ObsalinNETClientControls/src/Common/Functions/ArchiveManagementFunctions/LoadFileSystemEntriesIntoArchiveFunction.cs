@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Extensions;
 
-using Obsalin.NETClient.Common.IndexServerFW.DataProviders;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 
 using Obsalin.NETClient.Controls.Common.Functions;
@@ -22,11 +21,9 @@ using Obsalin.NETClient.Controls.Common.Interfaces;
 
 using Obsalin.NETClient.Controls.Windows;
 
-using Obsalin.NETClient.Controls.Common.ViewModels;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
 using Obsalin.NETClient.Controls.Common.Commands;
-using Obsalin.NETClient.Controls.Common.Interfaces.Views;
 
 using Obsalin.NETClient.StaticData;
 
@@ -39,7 +36,6 @@ using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
 using Obsalin.NETClient.Controls.Common.Converter;
 using Obsalin.NETClient.Controls.Common.Manager;
-using Obsalin.NETClient.Common.ShellIntegration;
 using System.Globalization;
 
 namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
@@ -77,7 +73,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.AddFilesystementryToArchive16;
+                    Icon = StaticData.Images.AddFilesystementryToArchive16;
                 }
                 return icon;
             }

@@ -23,7 +23,6 @@ using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
 using Obsalin.NETClient.Common.Services;
 using System.Windows.Interop;
-using Obsalin.NETClient.Common.ShellIntegration;
 
 
 namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
@@ -59,7 +58,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.AlsLinkVersenden16;
+                    Icon = StaticData.Images.AlsLinkVersenden16;
                 }
                 return icon;
             }

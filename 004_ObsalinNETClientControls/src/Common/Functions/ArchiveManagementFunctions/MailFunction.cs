@@ -44,7 +44,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if(icon == null)
                 {
-                    Icon = Images.Versenden16;
+                    Icon = StaticData.Images.Versenden16;
                 }
                 return icon;
             }

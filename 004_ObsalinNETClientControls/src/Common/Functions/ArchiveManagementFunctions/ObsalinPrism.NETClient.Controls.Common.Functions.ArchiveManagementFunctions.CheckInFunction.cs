@@ -11,7 +11,6 @@ using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.Common.Extensions;
 using Obsalin.NETClient.StaticData;
-using Obsalin.NETClient.Common.Interfaces.Components;
 using System.Linq.Expressions;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.IndexServerFW.Common;
@@ -23,14 +22,12 @@ using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.Windows;
 using Obsalin.NETClient.Controls.Windows.TaskOptionsWindow;
 using byps;
-using Obsalin.NETClient.Controls.Windows.SearchWindowControl;
 using System.Security.Permissions;
 using System.Windows.Interop;
 using System.Security.Principal;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Common.Helpers.Office;
-using Obsalin.NETClient.Controls.Common.Behaviours;
 
 namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 {
@@ -60,7 +57,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (this.icon == null)
                 {
-                    this.Icon = Images.Einchecken16;
+                    this.Icon = StaticData.Images.Einchecken16;
                 }
                 return this.icon;
             }
@@ -279,12 +276,12 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         foreach (var filePath in Directory.EnumerateFiles(directoryName))
                         {
                             var fileExtension = Path.GetExtension(filePath);
-                            if (string.Equals(fileExtension, Constants.ES8_FILE_EXTENSION))
+                            if (string.Equals(fileExtension, Obsalin.NETClient.Common.IndexServerFW.Common.Constants.ES8_FILE_EXTENSION))
                             {
                                 continue;
                             }
 
-                            var metadataFilePath = filePath + Constants.ES8_FILE_EXTENSION;
+                            var metadataFilePath = filePath + Obsalin.NETClient.Common.IndexServerFW.Common.Constants.ES8_FILE_EXTENSION;
                             if (File.Exists(metadataFilePath))
                             {
                                 continue;
@@ -728,10 +725,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 {
                     businessLayer.WindowStateManager.Register(taskOptionsWindow);
                 }
-                var activeProcessImage = Images.CmdCancelCheckInOut32;
+                var activeProcessImage = StaticData.Images.CmdCancelCheckInOut32;
                 taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(0x01, Messages.CheckInOrCheckOutIsActuallyExecutingByAnotherApplication, Messages.DocumentWillNotBeCheckedInYouCanCheckInItWhenOtherProcessIsFinished, activeProcessImage));
 
-                var noActiveProcessImage = Images.CmdForceCheckInOut32;
+                var noActiveProcessImage = StaticData.Images.CmdForceCheckInOut32;
                 taskOptionsWindow.CommandButtons.Add(new TaskOptionsWindowButton(0x02, Messages.NoOtherProcessIsActive, Messages.CheckInWillBeForcedAttentionDataCanBeLostIfAnotherProcessIsStllRunning, noActiveProcessImage));
                 taskOptionsWindow.ShowDialog();
 

@@ -47,7 +47,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.OpenForView16;
+                    Icon = StaticData.Images.OpenForView16;
                 }
                 return icon;
             }

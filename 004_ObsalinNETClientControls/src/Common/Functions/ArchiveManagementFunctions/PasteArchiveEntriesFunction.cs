@@ -39,7 +39,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       {
         if (icon == null)
         {
-          Icon = Images.Paste16;
+          Icon = StaticData.Images.Paste16;
         }
         return icon;
       }

@@ -3,9 +3,7 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Office;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
-using Obsalin.NETClient.Common.Interfaces.Services;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Controls.Archive;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Extensions;
@@ -13,7 +11,6 @@ using Obsalin.NETClient.Controls.Common.Functions;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
 using Obsalin.NETClient.Controls.Common.Manager;
-using Obsalin.NETClient.Controls.Common.Views;
 using Obsalin.NETClient.Controls.Preview.Handler.Controls;
 using Obsalin.NETClient.StaticData;
 using System;
@@ -46,7 +43,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       {
         if (icon == null)
         {
-          Icon = Images.Print16;
+          Icon = StaticData.Images.Print16;
         }
         return icon;
       }

@@ -33,7 +33,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       {
         if (icon == null)
         {
-          Icon = Images.Aktualisieren16;
+          Icon = StaticData.Images.Aktualisieren16;
         }
         return icon;
       }

@@ -38,7 +38,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       {
         if (icon == null)
         {
-          Icon = Images.Wiederherstellen16;
+          Icon = StaticData.Images.Wiederherstellen16;
         }
         return icon;
       }

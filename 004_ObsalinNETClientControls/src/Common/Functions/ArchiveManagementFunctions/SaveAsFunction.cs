@@ -42,7 +42,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.SaveAs16;
+                    Icon = StaticData.Images.SaveAs16;
                 }
 
                 return icon;

@@ -31,7 +31,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.ReportToArchiveentry16;
+                    Icon = StaticData.Images.ReportToArchiveentry16;
                 }
 
                 return icon;

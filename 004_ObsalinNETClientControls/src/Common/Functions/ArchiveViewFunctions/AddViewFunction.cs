@@ -39,7 +39,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
             ToolTip = Messages.AddView_Tooltip;
             GUID = FUNCTION_GUID;
             Command = ArchiveViewCommands.CreateArchiveViewFromFolderCommand;
-            icon = Images.FctIconAddView16;
+            icon = StaticData.Images.FctIconAddView16;
         }
 
         #endregion Public Constructors

@@ -35,7 +35,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
             Name = Messages.DeleteArchiveView;
             GUID = FUNCTION_GUID;
             Command = ArchiveViewCommands.DirectDeleteArchiveViewCommand;
-            icon = Images.Loeschen16;
+            icon = StaticData.Images.Loeschen16;
         }
 
         #endregion Public Constructors

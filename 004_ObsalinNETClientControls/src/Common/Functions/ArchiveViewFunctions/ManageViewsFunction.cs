@@ -40,7 +40,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
             ToolTip = Messages.ManageViews_Tooltip;
             GUID = FUNCTION_GUID;
             Command = ArchiveViewCommands.ManageArchiveViewsCommand;
-            icon = Images.FctIconManageViews16;
+            icon = StaticData.Images.FctIconManageViews16;
         }
 
         #endregion Public Constructors

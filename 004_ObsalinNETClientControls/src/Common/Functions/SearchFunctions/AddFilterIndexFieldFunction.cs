@@ -52,7 +52,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
         /// </value>
         public override ImageSource Icon
         {
-            get { return icon ?? (Icon = Images.SuchtoolsIndexfeld16); }
+            get { return icon ?? (Icon = StaticData.Images.SuchtoolsIndexfeld16); }
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
             {
                 if (icon == null)
                 {
-                    Icon = Images.FctIconSaveSearchFavorite16;
+                    Icon = StaticData.Images.FctIconSaveSearchFavorite16;
                 }
 
                 return icon;

@@ -49,7 +49,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
         /// </value>
         public override ImageSource Icon
         {
-            get { return icon ?? (Icon = Images.SuchtoolsVerschlagwortungDurchsuchen16); }
+            get { return icon ?? (Icon = StaticData.Images.SuchtoolsVerschlagwortungDurchsuchen16); }
         }
 
         #endregion

@@ -51,7 +51,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
         /// </value>
         public override ImageSource Icon
         {
-            get { return icon ?? (Icon = Images.Loeschen16); }
+            get { return icon ?? (Icon = StaticData.Images.Loeschen16); }
         }
 
         #endregion

@@ -190,7 +190,7 @@ namespace Obsalin.NETClient.Controls.Common.Handler.PrintHandler
             {
                 if ( excelApp != null )
                 {
-                    Marshal.ReleaseComObject(excelApp);
+                    Obsalin.NETClient.Common.Helpers.ComHelper.Release(excelApp);
                 }
                 ComHelper.Release(wkb);
                 OnPrintingDone( EventArgs.Empty );

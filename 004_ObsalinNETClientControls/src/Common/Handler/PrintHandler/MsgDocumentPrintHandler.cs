@@ -138,12 +138,12 @@ namespace Obsalin.NETClient.Controls.Common.Handler.PrintHandler {
                     }
                 } finally {
                     if (item != null) {
-                        Marshal.ReleaseComObject(item);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(item);
                         item = null;
                     }
 
                     if (outlook != null) {
-                        Marshal.ReleaseComObject(outlook);
+                        Obsalin.NETClient.Common.Helpers.ComHelper.Release(outlook);
                         outlook = null;
                     }
 

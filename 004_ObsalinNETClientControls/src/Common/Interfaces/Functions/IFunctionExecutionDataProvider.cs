@@ -14,6 +14,7 @@ namespace Obsalin.NETClient.Controls.Common.Interfaces.Functions
     using Obsalin.NETClient.Controls.ViewModels.ArchiveViews;
     using Obsalin.NETClient.Common.Helpers.Generic;
     using Obsalin.NETClient.Common.Interfaces.Business;
+    using Obsalin.NETClient.Common.Interfaces.DataBase;
     using Obsalin.NETClient.UndoFramework.Common;
 
     public interface IFunctionExecutionDataProvider : INotifyPropertyChanged
@@ -33,6 +34,8 @@ namespace Obsalin.NETClient.Controls.Common.Interfaces.Functions
         SearchViewModel SearchViewModel { get; }
 
         IBusinessLayer BusinessLayer { get; }
+
+        IDataBase DataBaseLayer { get; }
 
         IFunctionsManager FunctionsManager { get; }
 

@@ -14,7 +14,7 @@ using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Interfaces.Filter;
 using Obsalin.NETClient.Controls.Common.Interfaces.Provider;
-using Obsalin.NETClient.Controls.Common.Manager.ArchiveTree;
+using Obsalin.NETClient.Controls.Common.Manager;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
 using Telerik.Windows.Controls;
@@ -39,7 +39,7 @@ namespace Obsalin.NETClient.Controls.Common.Interfaces.View
         RadTreeView ArchiveEntriesTreeView { get; set; }
         ArchiveFolderEntriesLoadingModes ArchiveFolderSubEntriesLoadingMode { get; }
 
-        ArchiveTreeDragAndDropManager ArchiveTreeDragAndDropManager { get; }
+        TreeViewDragAndDropManager ArchiveTreeDragAndDropManager { get; }
 
         IBusinessLayer BusinessLayer { get; }
 

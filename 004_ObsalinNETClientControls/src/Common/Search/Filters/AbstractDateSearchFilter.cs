@@ -1,4 +1,3 @@
-using Obsalin.NETClient.Callbacks;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Controls.Common.Constants;
@@ -7,7 +6,6 @@ using Obsalin.NETClient.Controls.Common.Exceptions;
 using Obsalin.NETClient.Controls.Common.Extensions;
 using Obsalin.NETClient.Controls.Common.Helpers;
 using Obsalin.NETClient.StaticData;
-using Obsalin.NETClient.StaticData.Helpers;
 using EloixClient.IndexServer;
 using System;
 using System.Collections.ObjectModel;

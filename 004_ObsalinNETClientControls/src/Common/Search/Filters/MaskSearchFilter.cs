@@ -1,5 +1,6 @@
 using EloixClient.IndexServer;
 using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.StaticData;
 using System;
 using System.Collections.ObjectModel;

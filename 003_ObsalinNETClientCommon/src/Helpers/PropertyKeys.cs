@@ -1,0 +1,23 @@
+namespace Obsalin.NETClient.Common.Helpers
+{
+    /// <summary>
+    /// Names of the properties kept in property bags, e.g. the data a task works on (DataToProcessByTaskMetaData.Properties).
+    /// </summary>
+    public static class PropertyKeys
+    {
+        /// <summary>
+        /// Path of the file a task processes.
+        /// </summary>
+        public const string FILE_PATH = "FilePath";
+
+        /// <summary>
+        /// Name the processed file gets in the archive (file name without extension).
+        /// </summary>
+        public const string FILENAME_WITHOUT_EXTENSION = "FileNameWithoutExtension";
+
+        /// <summary>
+        /// Entry id of the outlook item a task processes.
+        /// </summary>
+        public const string MAIL_ENTRY_ID = "MailEntryId";
+    }
+}

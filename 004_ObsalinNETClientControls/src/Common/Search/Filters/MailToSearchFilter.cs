@@ -1,0 +1,20 @@
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.StaticData;
+
+namespace Obsalin.NETClient.Controls.Common.Search.Filters
+{
+    /// <summary>
+    /// Filter by the recipients of archived mails.
+    /// </summary>
+    public class MailToSearchFilter : AbstractMailAddressSearchFilter
+    {
+        public MailToSearchFilter()
+        {
+            Name = Messages.SearchFilter_MailTo;
+            FilterType = DirectSearchFilterType.MailTo;
+            FilterTerm = Messages.SearchFilter_MailTo_Term;
+            DefaultFilterString = Messages.SearchFilter_MailTo_TermValue;
+            OutlookSearchKeyword = "to";
+        }
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Obsalin.NETClient.Common.Controls.Settings;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Settings;
+using Obsalin.NETClient.Controls.Common.Interfaces.Editors;
+using Obsalin.NETClient.StaticData;
+
+namespace Obsalin.NETClient.Controls.Settings.Editors
+{
+    /// <summary>
+    /// Edits the orientation of a stored two-pane layout in the options.
+    /// </summary>
+    public class OrientationChangeableControlSettingEditorUControl : UserControl, IUISettingsEditor
+    {
+        private readonly RadioButton horizontalRadioButton;
+        private readonly RadioButton verticalRadioButton;
+        private OrientationChangeableControlSetting setting;
+
+        public OrientationChangeableControlSettingEditorUControl()
+        {
+            horizontalRadioButton = new RadioButton { Content = Messages.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
+            verticalRadioButton = new RadioButton { Content = Messages.Vertical, Margin = new Thickness(0, 2, 0, 2) };
+            horizontalRadioButton.Checked += (s, e) => Orientation = Orientation.Horizontal;
+            verticalRadioButton.Checked += (s, e) => Orientation = Orientation.Vertical;
+
+            var header = new TextBlock { FontWeight = FontWeights.Bold };
+            header.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Name"));
+            var panel = new StackPanel { Margin = new Thickness(8) };
+            panel.Children.Add(header);
+            panel.Children.Add(horizontalRadioButton);
+            panel.Children.Add(verticalRadioButton);
+            Content = panel;
+        }
+
+        public event EventHandler SettingChanged;
+
+        public IBusinessLayer BusinessLayer { get; private set; }
+
+        public object Control => this;
+
+        public ISetting Setting => setting;
+
+        /// <summary>
+        /// Orientation of the panes; a change is written into the setting.
+        /// </summary>
+        public Orientation Orientation
+        {
+            get { return setting?.Orientation ?? Orientation.Horizontal; }
+            set
+            {
+                horizontalRadioButton.IsChecked = value == Orientation.Horizontal;
+                verticalRadioButton.IsChecked = value == Orientation.Vertical;
+                if (setting == null || setting.Orientation == value)
+                    return;
+                setting.Orientation = value;
+                SettingChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public void Initialize(IBusinessLayer businessLayer, ISetting setting)
+        {
+            BusinessLayer = businessLayer;
+            this.setting = setting as OrientationChangeableControlSetting;
+            DataContext = setting;
+            Orientation = this.setting?.Orientation ?? Orientation.Horizontal;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using Obsalin.NETClient.Common.Search;
+using Obsalin.NETClient.Controls.Common.Search;
+
+namespace Obsalin.NETClient.Controls.ViewModels
+{
+    /// <summary>
+    /// Renames, deletes and orders the search favourites on a working list; SaveValues hands the
+    /// result to the favourite manager.
+    /// </summary>
+    public class SearchFavoriteManagementViewModel : INotifyPropertyChanged
+    {
+        private readonly SearchFavoriteManager searchFavoriteManager;
+        private SearchFavorite selectedSearchFavorite;
+        private bool isEditing;
+
+        public SearchFavoriteManagementViewModel(SearchFavoriteManager searchFavoriteManager)
+        {
+            this.searchFavoriteManager = searchFavoriteManager;
+            foreach (var favorite in searchFavoriteManager.SearchFavorites)
+                favorite.EditedName = favorite.Name;
+            SearchFavorites = new ObservableCollection<SearchFavorite>(searchFavoriteManager.SearchFavorites);
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public ObservableCollection<SearchFavorite> SearchFavorites { get; }
+
+        public SearchFavorite SelectedSearchFavorite
+        {
+            get { return selectedSearchFavorite; }
+            set
+            {
+                selectedSearchFavorite = value;
+                IsEditing = false;
+                OnPropertyChanged(nameof(SelectedSearchFavorite));
+            }
+        }
+
+        /// <summary>
+        /// True while the name of the selected favourite is edited.
+        /// </summary>
+        public bool IsEditing
+        {
+            get { return isEditing; }
+            set
+            {
+                isEditing = value && selectedSearchFavorite != null;
+                OnPropertyChanged(nameof(IsEditing));
+            }
+        }
+
+        public void DeleteSelected()
+        {
+            if (selectedSearchFavorite != null)
+                SearchFavorites.Remove(selectedSearchFavorite);
+        }
+
+        public void MoveSelected(int offset)
+        {
+            int index = SearchFavorites.IndexOf(selectedSearchFavorite);
+            int newIndex = index + offset;
+            if (index >= 0 && newIndex >= 0 && newIndex < SearchFavorites.Count)
+                SearchFavorites.Move(index, newIndex);
+        }
+
+        /// <summary>
+        /// Takes over the names, removes the deleted favourites and keeps the new order.
+        /// </summary>
+        public void SaveValues()
+        {
+            foreach (var removed in searchFavoriteManager.SearchFavorites.Except(SearchFavorites).ToList())
+                searchFavoriteManager.Remove(removed);
+            for (int i = 0; i < SearchFavorites.Count; i++)
+            {
+                SearchFavorites[i].SaveValues();
+                searchFavoriteManager.Move(SearchFavorites[i], i - searchFavoriteManager.SearchFavorites.IndexOf(SearchFavorites[i]));
+            }
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

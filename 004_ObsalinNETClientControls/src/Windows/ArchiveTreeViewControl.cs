@@ -1,0 +1,74 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Controls.Common.Events;
+using Obsalin.NETClient.Controls.Common.Interfaces.View;
+using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
+
+namespace Obsalin.NETClient.Controls.Windows
+{
+    /// <summary>
+    /// Tree of the archive entries of an archive tree view model; folders load their sub entries
+    /// when expanded. Selecting an entry raises Selected, a double click ArchiveEntryDoubleClicked.
+    /// </summary>
+    public class ArchiveTreeViewControl : UserControl
+    {
+        private readonly TreeView treeView;
+        private IArchiveTreeView archiveTreeViewModel;
+
+        public ArchiveTreeViewControl()
+        {
+            var name = new FrameworkElementFactory(typeof(TextBlock));
+            name.SetBinding(TextBlock.TextProperty, new Binding("Name"));
+            var template = new HierarchicalDataTemplate(typeof(ArchiveEntryViewModel)) { VisualTree = name, ItemsSource = new Binding("SubEntries") };
+
+            var itemStyle = new Style(typeof(TreeViewItem));
+            itemStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding("IsExpanded") { Mode = BindingMode.TwoWay }));
+            itemStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding("IsSelected") { Mode = BindingMode.TwoWay }));
+
+            treeView = new TreeView { ItemTemplate = template, ItemContainerStyle = itemStyle };
+            treeView.SelectedItemChanged += TreeView_SelectedItemChanged;
+            treeView.MouseDoubleClick += TreeView_MouseDoubleClick;
+            Content = treeView;
+        }
+
+        public event EventHandler<ArchiveEntriesProviderRoutedEventArgs> Selected;
+
+        public event EventHandler<ArchiveEntryRoutedEventArgs> ArchiveEntryDoubleClicked;
+
+        public IArchiveTreeView ArchiveTreeViewModel
+        {
+            get { return archiveTreeViewModel; }
+            set
+            {
+                archiveTreeViewModel = value;
+                treeView.ItemsSource = value?.ArchiveEntries;
+            }
+        }
+
+        public ObservableCollection<FWSord> GetSelectedSords()
+        {
+            var result = new ObservableCollection<FWSord>();
+            if (treeView.SelectedItem is ArchiveEntryViewModel entry)
+                result.Add(entry.Core);
+            return result;
+        }
+
+        private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (archiveTreeViewModel != null && e.NewValue is ArchiveEntryViewModel entry)
+                archiveTreeViewModel.SelectArchiveEntry(entry, false);
+            Selected?.Invoke(this, new ArchiveEntriesProviderRoutedEventArgs(archiveTreeViewModel));
+        }
+
+        private void TreeView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (treeView.SelectedItem is ArchiveEntryDocumentViewModel document)
+                ArchiveEntryDoubleClicked?.Invoke(this, new ArchiveEntryRoutedEventArgs(document.Core));
+        }
+    }
+}
