@@ -1,4 +1,4 @@
-// TEMPORARY: placeholders for types of parts 004 and 007 that are being brought into the build
+// TEMPORARY: placeholders for types of part 007 that are being brought into the build
 // in other trees. This file is deleted, and the parts referenced, as soon as they land in main.
 using System;
 using System.Collections.Generic;
@@ -19,29 +19,5 @@ namespace Obsalin.NETClient.Options.Service
         public IOptionValuesDataBase OptionValuesDataBase => null;
         public IOptionsMetaDataBase OptionsMetaDataBase => null;
         public void Dispose() => IsDisposed = true;
-    }
-}
-
-namespace Obsalin.NETClient.Controls.Common.Constants
-{
-    internal static class MailDocMaskIndexFieldsKeys
-    {
-        public const string MAIL_INDEXFIELD_FROM = "#ELOOUTL1";
-        public const string MAIL_INDEXFIELD_TO = "#ELOOUTL2";
-    }
-}
-
-namespace Obsalin.NETClient.Controls.Common.Extensions
-{
-    internal static class DictionaryExtension
-    {
-        public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> entriesToAdd, bool overwriteExisting)
-        {
-            foreach (var entry in entriesToAdd)
-                if (!dictionary.ContainsKey(entry.Key) || overwriteExisting)
-                    dictionary[entry.Key] = entry.Value;
-        }
-
-        public static bool IsNullOrEmpty<TKey, TValue>(this IDictionary<TKey, TValue> dictionary) => dictionary == null || dictionary.Count == 0;
     }
 }

@@ -215,7 +215,7 @@ namespace Obsalin.NETClient.Business.Manager
             }
         }
 
-        public bool DiscardChanges(ICheckedOutDocument document, bool forceRemoveLock = true, bool showDialog = true)
+        public bool DiscardChanges(ICheckedOutDocument document, bool forceRemoveLock = true, bool showDialog = true, bool deleteCheckedOutDocument = true, bool updateDocList = true)
         {
             ThrowIfNotReady();
             if (document == null)
@@ -239,9 +239,12 @@ namespace Obsalin.NETClient.Business.Manager
             if (forceRemoveLock || archiveDocument.LockId == archiveDocument.Conn.Session.User.id)
                 archiveDocument.Unlock();
 
-            document.ComesFromSource?.RemoveCheckedOutDocumentFiles(archiveDocument);
+            if (deleteCheckedOutDocument)
+                document.ComesFromSource?.RemoveCheckedOutDocumentFiles(archiveDocument);
             lock (locker)
                 RemoveFromLists(document);
+            if (updateDocList)
+                Refresh();
             return true;
         }
 
@@ -252,7 +255,7 @@ namespace Obsalin.NETClient.Business.Manager
                 throw new ArgumentNullException(nameof(folder));
 
             foreach (var document in folder.Documents.ToList())
-                DiscardChanges(document, forceRemoveLock, false);
+                DiscardChanges(document, forceRemoveLock, false, true, false);
             if (forceRemoveLock || folder.Core.LockId == folder.Core.Conn.Session.User.id)
                 folder.Core.Unlock();
             folder.ComesFromSource?.RemoveCheckedOutFiles(folder.Core);

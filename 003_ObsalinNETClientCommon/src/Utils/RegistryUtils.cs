@@ -3,7 +3,7 @@ using System;
 namespace Obsalin.NETClient.Common.Utils
 {
   /// <summary>
-  /// Helper methods for registry values.
+  /// Helper methods for registry values and what the registry tells about installed applications.
   /// </summary>
   public static class RegistryUtils
   {
@@ -31,6 +31,20 @@ namespace Obsalin.NETClient.Common.Utils
       }
 
       return defaultValue;
+    }
+
+    /// <summary>
+    /// Tells whether an application registers the given programmatic id (e.g. "Excel.Application") with a class id.
+    /// </summary>
+    public static bool IsApplicationInstalledWithProgID(string progId)
+    {
+      if (string.IsNullOrEmpty(progId))
+        return false;
+
+      using (var key = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(progId + @"\CLSID"))
+      {
+        return !string.IsNullOrEmpty(key?.GetValue(null) as string);
+      }
     }
   }
 }
