@@ -189,6 +189,21 @@ namespace Obsalin.Tests.Business
         }
 
         [Fact]
+        public void AccessThroughNestedGroupsAndOnlyWithAllAndGroups()
+        {
+            int staff = archive.AddGroup("Staff");
+            int sales = archive.AddGroup("Sales", staff);
+            int managers = archive.AddGroup("Managers");
+            archive.AddUser("carol", "secret", 0, 0, sales);
+            var rights = layer.UserRightServices;
+            var carol = layer.UserService.GetUser("carol");
+
+            Assert.True(rights.HasUserRight(new[] { new AclItem { id = staff, access = 1 } }, carol, 1));
+            Assert.False(rights.HasUserRight(new[] { new AclItem { id = staff, access = 1 } }, carol, 2));
+            Assert.False(rights.HasUserRight(new[] { new AclItem { id = staff, access = 1, andGroups = new[] { new IdName { id = managers } } } }, carol, 1));
+        }
+
+        [Fact]
         public void MailCallReportsTheMappedMapiError()
         {
             var file = NewFile("Report.txt", "report");
