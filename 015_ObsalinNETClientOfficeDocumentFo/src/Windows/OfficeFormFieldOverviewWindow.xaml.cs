@@ -6,7 +6,6 @@
  */
 using System;
 using System.Windows;
-using Obsalin.NETClient.Controls.Extensions;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.ViewModels;
 using Obsalin.NETClient.OfficeDocument.FormFieldManagement.Controls;
 

@@ -5,6 +5,7 @@
  * reported in a message box.
  */
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.ViewModels
 			_wordApplication = wordApplication ?? throw new ArgumentNullException(nameof(wordApplication));
 			_formFieldManager = formFieldManager ?? throw new ArgumentNullException(nameof(formFieldManager));
 
-			CommandBindings = new CommandBindingCollection
+			CommandBindings = new List<CommandBinding>
 			{
 				new CommandBinding(GoToFormFieldCommand, GoToFormField_Executed, GoToFormField_CanExecute),
 				new CommandBinding(NavigationCommands.Refresh, (sender, e) => LoadFormFields())
@@ -54,7 +55,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.ViewModels
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
-		public CommandBindingCollection CommandBindings { get; private set; }
+		public List<CommandBinding> CommandBindings { get; private set; }
 
 		public ObservableCollection<OfficeFormFieldViewModel> FormFields
 		{
