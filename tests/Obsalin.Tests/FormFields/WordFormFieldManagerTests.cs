@@ -77,7 +77,7 @@ namespace Obsalin.Tests.FormFields
             var path = document.FullName;
             document.Close();
 
-            var values = manager.GetFormFieldsValuesAsDictionary(new Application().Documents.Open(path));
+            var values = manager.GetFormFieldsValuesAsDictionary(word.Documents.Open(path));
             Assert.Equal("1234", values["Amount"]);
             Assert.Equal("Contoso Ltd", values["Customer"]);
         }
