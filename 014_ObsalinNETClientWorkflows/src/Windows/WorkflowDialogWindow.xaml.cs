@@ -63,7 +63,7 @@ namespace Obsalin.NETClient.Controls.Windows
         private void NavigateToForm()
         {
             if (!string.IsNullOrEmpty(_viewModel?.Url))
-                Browser.Navigate(new Uri(_viewModel.Url));
+                Browser.Source = new Uri(_viewModel.Url);
         }
 
         private void DetachViewModel()

@@ -36,7 +36,8 @@ namespace Obsalin.Tests.BusinessSolutions
 
         public ActionDefinitionsTests()
         {
-            profile = Directory.CreateDirectory(Path.Combine(dir, "Archives\\Main")).FullName;
+            profile = Path.Combine(dir, "Archives\\Main");
+            Directory.CreateDirectory(profile);
             archive.AddUser("alice", "secret");
             var factory = new FWConnFactory(archive.Url, "Tests", "1.0");
             factory.SessionOptions[FWDirectoriesManager.IX_CLIENT_PROFILES_DIRECTORY_PATH] = Path.Combine(dir, "ix");

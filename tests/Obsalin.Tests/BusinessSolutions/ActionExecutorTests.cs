@@ -86,7 +86,8 @@ namespace Obsalin.Tests.BusinessSolutions
             Assert.Equal("1", (string)configuration["tree"]["objId"]);
 
             var events = Assert.Single(results).Events;
-            Assert.Equal(new[] { ActionEventType.Refresh, ActionEventType.GoTo, ActionEventType.Feedback, ActionEventType.Action, ActionEventType.Unknown }, events.Select(e => e.EventType));
+            Assert.Equal(new List<ActionEventType> { ActionEventType.Refresh, ActionEventType.GoTo, ActionEventType.Feedback, ActionEventType.Action, ActionEventType.Unknown },
+                         events.Select(e => e.EventType).ToList());
             Assert.Equal(4711, (int)events[0].Configuration.ObjectId);
             Assert.True(events[1].Configuration.RequiresCheckOut);
             Assert.Equal("Invoice created", events[2].Configuration.Message);

@@ -45,6 +45,11 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Content
             return GetSord(objId, FWAccessModes.Nothing);
         }
 
+        public FWSord GetSord(int objId)
+        {
+            return GetSord(objId.ToString());
+        }
+
         public virtual FWSord GetSord(string objId, FWAccessModes accessModes)
         {
             // Trivial and mbSord reads leave the document part out.
