@@ -616,7 +616,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
         /// Trims whitespace in a string builder
         /// </summary>
         /// <param name="s">String builder object to be trimmed</param>
-        private void TrimWhitespace([Controls.Annotations.NotNull] StringBuilder s)
+        private void TrimWhitespace([Common.Annotations.NotNull] StringBuilder s)
         {
             // Trim start
             for (int i = 0; i < s.Length; i++)
