@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using EloixClient.IndexServer;
+using Moq;
 using Obsalin.NETClient.BusinessSolutions;
 using Obsalin.NETClient.BusinessSolutions.ActionDefinition;
 using Obsalin.NETClient.BusinessSolutions.EventArgs;
@@ -42,8 +43,12 @@ namespace Obsalin.Tests.BusinessSolutions
             var factory = new FWConnFactory(archive.Url, "Tests", "1.0");
             factory.SessionOptions[FWDirectoriesManager.IX_CLIENT_PROFILES_DIRECTORY_PATH] = Path.Combine(dir, "ix");
             conn = factory.Create("alice", "secret");
-            var dataBase = new Fake<IDataBase>().With("IXConnection", conn).With("ApplicationFilesRootDirectory", profile).Object;
-            businessLayer = new Fake<IBusinessLayer>().With("DataBase", dataBase).Object;
+            var dataBase = new Mock<IDataBase>();
+            dataBase.Setup(d => d.IXConnection).Returns(conn);
+            dataBase.Setup(d => d.ApplicationFilesRootDirectory).Returns(profile);
+            var layer = new Mock<IBusinessLayer>();
+            layer.Setup(l => l.DataBase).Returns(dataBase.Object);
+            businessLayer = layer.Object;
         }
 
         public void Dispose()
