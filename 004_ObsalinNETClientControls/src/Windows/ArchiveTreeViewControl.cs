@@ -8,6 +8,7 @@ using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
+using Telerik.Windows.Controls;
 
 namespace Obsalin.NETClient.Controls.Windows
 {
@@ -17,7 +18,7 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class ArchiveTreeViewControl : UserControl
     {
-        private readonly TreeView treeView;
+        private readonly RadTreeView treeView;
         private IArchiveTreeView archiveTreeViewModel;
 
         public ArchiveTreeViewControl()
@@ -26,11 +27,11 @@ namespace Obsalin.NETClient.Controls.Windows
             name.SetBinding(TextBlock.TextProperty, new Binding("Name"));
             var template = new HierarchicalDataTemplate(typeof(ArchiveEntryViewModel)) { VisualTree = name, ItemsSource = new Binding("SubEntries") };
 
-            var itemStyle = new Style(typeof(TreeViewItem));
+            var itemStyle = new Style(typeof(RadTreeViewItem));
             itemStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding("IsExpanded") { Mode = BindingMode.TwoWay }));
             itemStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding("IsSelected") { Mode = BindingMode.TwoWay }));
 
-            treeView = new TreeView { ItemTemplate = template, ItemContainerStyle = itemStyle };
+            treeView = new RadTreeView { ItemTemplate = template, ItemContainerStyle = itemStyle };
             treeView.SelectedItemChanged += TreeView_SelectedItemChanged;
             treeView.MouseDoubleClick += TreeView_MouseDoubleClick;
             Content = treeView;
@@ -46,6 +47,8 @@ namespace Obsalin.NETClient.Controls.Windows
             set
             {
                 archiveTreeViewModel = value;
+                if (value != null)
+                    value.ArchiveEntriesTreeView = treeView;
                 treeView.ItemsSource = value?.ArchiveEntries;
             }
         }

@@ -97,6 +97,14 @@ namespace Obsalin.Tests.Controls
 
             Assert.Equal(new[] { 1, folder.Id, doc.Id }, docEntry.GetPathToEntryWithSectionIds().ToArray());
             Assert.Equal("¶1¶" + folder.Id + "¶" + doc.Id, docEntry.Path);
+
+            // A reference shows the document in another folder; its path goes through that folder.
+            var other = NewFolder("Copies");
+            alice.Ix.refSord(null, other.Id.ToString(), doc.Id.ToString(), -1);
+            root.Refresh();
+            var reference = ((ArchiveEntryFolderViewModel)root.GetSubEntry(other.Id)).GetSubEntry(doc.Id);
+            Assert.True(reference.IsReference);
+            Assert.Equal(new[] { 1, other.Id, doc.Id }, reference.GetPathToEntryWithSectionIds().ToArray());
         }
         static AclItem Acl(int id, string name, int type, int access) => new AclItem { id = id, name = name, type = type, access = access };
 

@@ -207,9 +207,10 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             var root = RootFolderArchiveEntryViewModel;
             if (root == null)
                 return;
+            // The root reads its sub entries anew; the way to the selected entry is opened again.
             var selectedPath = selectedArchiveEntry?.GetPathToEntryWithSectionIds();
-            foreach (var folder in LoadedFolders().ToList())
-                folder.Refresh();
+            selectedArchiveEntry = null;
+            root.Refresh();
             if (selectedPath != null)
                 GoTo(new GoToRequest(new IdPath(selectedPath.ToArray())));
         }
@@ -455,11 +456,6 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             List<ArchiveEntryViewModel> entries;
             return loadedEntries.TryGetValue(archiveEntryId, out entries) ? entries : Enumerable.Empty<ArchiveEntryViewModel>();
-        }
-
-        private IEnumerable<ArchiveEntryFolderViewModel> LoadedFolders()
-        {
-            return loadedEntries.Values.SelectMany(e => e).OfType<ArchiveEntryFolderViewModel>().Where(f => f.AreSubEntriesLoaded);
         }
 
         /// <summary>
