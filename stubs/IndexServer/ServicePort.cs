@@ -50,6 +50,8 @@ namespace EloixClient.IndexServer
         public void checkinCounters(CounterInfo[] counters, LockZ unlockZ) => Do(() => A.CheckinCounters(S, counters));
         public SordType[] checkoutSordTypes(SordTypeZ sordTypeZ, LockZ lockZ) => Do(() => A.CheckoutSordTypes());
         public UserInfo[] checkoutUsers(string[] ids, CheckoutUsersZ checkoutUsersZ, LockZ lockZ) => Do(() => A.CheckoutUsers(S, ids, checkoutUsersZ));
+        public UserProfile checkoutUserProfile(UserProfile userProfile, LockZ lockZ) => Do(() => A.CheckoutUserProfile(S, userProfile));
+        public void checkinUserProfile(UserProfile userProfile, LockZ unlockZ) => Do(() => A.CheckinUserProfile(S, userProfile));
 
         public int[] checkinReminder(Reminder reminder, UserName[] receivers, bool inclGroupMembers, LockZ unlockZ) => Do(() => A.CheckinReminder(S, reminder, receivers, inclGroupMembers));
         public void deleteReminders(int[] reminderIds, LockZ unlockZ) => Do(() => A.DeleteReminders(S, reminderIds));

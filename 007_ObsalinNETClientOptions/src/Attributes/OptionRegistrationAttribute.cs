@@ -12,13 +12,13 @@ namespace Obsalin.NETClient.Options.Attributes
     /// <summary>
     /// Constructor.
     /// </summary>
-    /// <param name="supportedDmsDesktopApplications">Array of <see cref="DmsDesktopClient"/> informing which applications are supporting
+    /// <param name="usedObsalinClients">Array of <see cref="DmsDesktopClient"/> informing which applications are supporting
     /// this option panel.</param>
     /// <param name="obsalinOption">Option affected by this option panel model.</param>
-    public OptionRegistrationAttribute(DmsDesktopClient[] supportedDmsDesktopApplications, ObsalinOptions obsalinOption)
+    public OptionRegistrationAttribute(DmsDesktopClient[] usedObsalinClients, ObsalinOptions obsalinOption)
     {
       this.ObsalinOption = obsalinOption;
-      this.SupportedClients = supportedDmsDesktopApplications;
+      this.SupportedClients = usedObsalinClients;
     }
 
     /// <summary>

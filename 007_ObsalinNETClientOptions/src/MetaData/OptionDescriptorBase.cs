@@ -100,7 +100,7 @@ namespace Obsalin.NETClient.Options.MetaData
         /// </summary>
         /// <param name="optionValueStorageDestination">
         /// Storage destination of the OBSALIN desktop client setting.
-        /// This can be database or configuration file (currently registry).</param>
+        /// This can be the registry, the archive side (database, user or common environment) or a configuration file.</param>
         /// <param name="applicationIdentifier">The OBSALIN desktop client application identifier for which the setting should be read.</param>
         /// <param name="optionKey">Key of option which value should be read.</param>
         /// <returns>Registry or configuration key.</returns>
@@ -116,7 +116,11 @@ namespace Obsalin.NETClient.Options.MetaData
             }
 
             string result = null;
-            if (optionValueStorageDestination == OptionValueStorageDestination.Registry)
+            if (optionValueStorageDestination == OptionValueStorageDestination.Registry
+                || optionValueStorageDestination == OptionValueStorageDestination.DataBase
+                || optionValueStorageDestination == OptionValueStorageDestination.Database
+                || optionValueStorageDestination == OptionValueStorageDestination.ObsalinUserEnvironment
+                || optionValueStorageDestination == OptionValueStorageDestination.ObsalinCommonEnvironment)
             {
                 result = string.Format("{0}.{1}", applicationIdentifier, optionKey);
             }

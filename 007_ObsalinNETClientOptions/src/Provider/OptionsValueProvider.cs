@@ -11,6 +11,7 @@ using Obsalin.NETClient.Common.IndexServerFW.MasterData;
 using Obsalin.NETClient.Common.Search;
 using Obsalin.NETClient.Common.Wrapper;
 using Obsalin.NETClient.Options.Common;
+using Obsalin.NETClient.Options.Service;
 using EloixClient.IndexServer;
 
 namespace Obsalin.NETClient.Options.Provider
