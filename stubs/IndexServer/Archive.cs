@@ -82,6 +82,9 @@ namespace EloixClient.IndexServer
 
         public int AddGroup(string name, params int[] parentGroupIds) => AddAccount(name, null, TYPE_GROUP, 0, 0, parentGroupIds);
 
+        // An option group: a group flagged with the highest bit, whose option values lie between the global and its members' values.
+        public int AddOptionGroup(string name) => AddAccount(name, null, TYPE_GROUP, int.MinValue, 0, null);
+
         int AddAccount(string name, string password, int type, int flags, int flags2, int[] groupIds)
         {
             lock (Sync)
