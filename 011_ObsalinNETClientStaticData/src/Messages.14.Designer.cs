@@ -55,6 +55,12 @@ namespace Obsalin.NETClient.StaticData {
             }
         }
         
+        public static string PowerPoint {
+            get {
+                return ResourceManager.GetString("PowerPoint", resourceCulture);
+            }
+        }
+        
         public static string Search_Favorites {
             get {
                 return ResourceManager.GetString("Search_Favorites", resourceCulture);

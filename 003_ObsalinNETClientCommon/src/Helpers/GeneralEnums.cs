@@ -451,7 +451,8 @@ namespace Obsalin.NETClient.Common.Helpers
 		VisibleiSearchFilters = 166,
 		_DocumentExtensionsToBeChecked = 167,
 		docNameInOptions = 168,
-		loadIndexDocumentWord = 169
+		loadIndexDocumentWord = 169,
+		ArchiveEntryCopyPermissions = 170
 	}
 
 

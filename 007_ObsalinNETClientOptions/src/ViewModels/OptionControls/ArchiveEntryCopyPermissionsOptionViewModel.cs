@@ -1,6 +1,5 @@
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Options;
-using Obsalin.NETClient.Common.Interfaces.DataBase.Options;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Options.Common;
 using Obsalin.NETClient.Options.Common.Extensions;
@@ -45,7 +44,7 @@ public class ArchiveEntryCopyPermissionsOptionViewModel : OptionViewModel
             throw new ArgumentNullException("dataBase");
         }
 
-        dataBase.DeleteOptionValue(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, UserId);
+        dataBase.DeleteOptionValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, UserId);
     }
 
     /// <summary>
@@ -54,16 +53,16 @@ public class ArchiveEntryCopyPermissionsOptionViewModel : OptionViewModel
     /// <returns>Returns an IEnumerable of current option values.</returns>
     public override IEnumerable<OptionValuePair> GetCurrentValues()
     {
-        yield return new OptionValuePair(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, PermissionCopyMode);
+        yield return new OptionValuePair(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, PermissionCopyMode);
     }
 
     protected override void InitializeCore()
     {
-        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions);
+        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions);
 
         if(option == null)
         {
-            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Common.Helpers.ObsalinOptions), Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions));
+            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Obsalin.NETClient.Common.Helpers.ObsalinOptions), Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions));
         }
 
         GroupTitle = option.OptionTitle;
@@ -76,7 +75,7 @@ public class ArchiveEntryCopyPermissionsOptionViewModel : OptionViewModel
             throw new ArgumentNullException("provider");
         }
 
-        var value = provider.GetExtendedOptValue(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, false, userId);
+        var value = provider.GetExtendedOptValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, false, userId);
 
         PermissionCopyMode = (PermissionCopyMode)value.Value;
 
@@ -90,12 +89,12 @@ public class ArchiveEntryCopyPermissionsOptionViewModel : OptionViewModel
             throw new ArgumentNullException("provider");
         }
 
-        provider.SetValue(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, PermissionCopyMode, UserId);
+        provider.SetValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions, PermissionCopyMode, UserId);
     }
 
     protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)
     {
-        return dataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions).Search(text);
+        return dataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.ArchiveEntryCopyPermissions).Search(text);
     }
 }
 }

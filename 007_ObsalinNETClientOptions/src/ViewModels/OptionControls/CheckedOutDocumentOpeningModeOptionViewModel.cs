@@ -1,6 +1,5 @@
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Options;
-using Obsalin.NETClient.Common.Interfaces.DataBase.Options;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Options.Common;
 using Obsalin.NETClient.Options.Common.Extensions;
@@ -34,21 +33,21 @@ public class CheckedOutDocumentOpeningModeOptionViewModel : OptionViewModel
 
     public override IEnumerable<OptionValuePair> GetCurrentValues()
     {
-        yield return new OptionValuePair(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, OpeningMode);
+        yield return new OptionValuePair(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, OpeningMode);
     }
 
     protected override void DeleteValueCore(IOptionValuesDataBase dataBase)
     {
-        dataBase.DeleteOptionValue(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, UserId);
+        dataBase.DeleteOptionValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, UserId);
     }
 
     protected override void InitializeCore()
     {
-        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode);
+        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode);
 
         if(option == null)
         {
-            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Common.Helpers.ObsalinOptions), Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode));
+            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Obsalin.NETClient.Common.Helpers.ObsalinOptions), Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode));
         }
 
         GroupTitle = option.OptionTitle;
@@ -56,7 +55,7 @@ public class CheckedOutDocumentOpeningModeOptionViewModel : OptionViewModel
 
     protected override ExtendedOptionValue LoadValueCore(IBasicOptionsValueProvider provider, int? userId)
     {
-        var value = provider.GetExtendedOptValue(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, false, userId);
+        var value = provider.GetExtendedOptValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, false, userId);
         OpeningMode = (CheckedOutDocumentOpeningMode)value.Value;
 
         return value;
@@ -64,12 +63,12 @@ public class CheckedOutDocumentOpeningModeOptionViewModel : OptionViewModel
 
     protected override void SaveValueCore(IOptionsValueProvider provider)
     {
-        provider.SetValue(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, OpeningMode, UserId);
+        provider.SetValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode, OpeningMode, UserId);
     }
 
     protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)
     {
-        return dataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode).Search(text);
+        return dataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.CheckedOutDocumentOpeningMode).Search(text);
     }
 }
 }

@@ -4,7 +4,6 @@ using Obsalin.NETClient.Common.Helpers.Options;
 using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.DataBase;
-using Obsalin.NETClient.Common.Interfaces.DataBase.Options;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Interfaces.Signatures;
 using Obsalin.NETClient.Common.Services;
@@ -127,21 +126,21 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
     public override IEnumerable<OptionValuePair> GetCurrentValues()
     {
         if(DocumentTemplateFolder != null)
-            yield return new OptionValuePair(Common.Helpers.ObsalinOptions.DocumentTemplateFolder, DocumentTemplateFolder.Id);
+            yield return new OptionValuePair(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder, DocumentTemplateFolder.Id);
     }
 
     protected override void DeleteValueCore(IOptionValuesDataBase dataBase)
     {
-        dataBase.DeleteOptionValue(Common.Helpers.ObsalinOptions.DocumentTemplateFolder, UserId);
+        dataBase.DeleteOptionValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder, UserId);
     }
 
     protected override void InitializeCore()
     {
-        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.DocumentTemplateFolder);
+        var option = BusinessLayer.OptionsServices.OptionsMetaDataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder);
 
         if(option == null)
         {
-            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Common.Helpers.ObsalinOptions), Common.Helpers.ObsalinOptions.DocumentTemplateFolder));
+            throw new InvalidOperationException("No meta data found for the option " + Enum.GetName(typeof(Obsalin.NETClient.Common.Helpers.ObsalinOptions), Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder));
         }
 
         GroupTitle = option.OptionTitle;
@@ -156,7 +155,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
             return null;
         }
 
-        var value = provider.GetExtendedOptValue(Common.Helpers.ObsalinOptions.DocumentTemplateFolder, false, userId);
+        var value = provider.GetExtendedOptValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder, false, userId);
         var folderId = (int)value.Value;
         FWFolder folder = null;
 
@@ -193,7 +192,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
     protected override void SaveValueCore(IOptionsValueProvider provider)
     {
         if(DocumentTemplateFolder != null)
-            provider.SetValue(Common.Helpers.ObsalinOptions.DocumentTemplateFolder, DocumentTemplateFolder.Id, UserId);
+            provider.SetValue(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder, DocumentTemplateFolder.Id, UserId);
     }
 
     private void ChooseFolder_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -265,7 +264,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
             }
             else
             {
-                CanUserNotAccessPath = !BusinessLayer.UserRightServices.HasUserAccess(DocumentTemplateFolder.AclItems, UserId, Common.Helpers.ObsalinRights.View);
+                CanUserNotAccessPath = !BusinessLayer.UserRightServices.HasUserAccess(DocumentTemplateFolder.AclItems, UserId, Obsalin.NETClient.Common.Helpers.ObsalinRights.View);
             }
         }
         catch(Exception ex)
@@ -281,7 +280,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
             return null;
         }
 
-        if(!BusinessLayer.UserRightServices.HasUserRightOn(DocumentTemplateFolder, User, Common.Helpers.ObsalinRights.View))
+        if(!BusinessLayer.UserRightServices.HasUserRightOn(DocumentTemplateFolder, User, Obsalin.NETClient.Common.Helpers.ObsalinRights.View))
         {
             return SD.Messages.FolderMayNotBeVisibleForUser;
         }
@@ -291,7 +290,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
 
     protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)
     {
-        return dataBase.GetMetaDataOfOption(Common.Helpers.ObsalinOptions.DocumentTemplateFolder).Search(text);
+        return dataBase.GetMetaDataOfOption(Obsalin.NETClient.Common.Helpers.ObsalinOptions.DocumentTemplateFolder).Search(text);
     }
 }
 }
