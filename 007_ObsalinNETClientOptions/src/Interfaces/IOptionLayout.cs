@@ -1,16 +1,17 @@
 using System.Collections.Generic;
-using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Options.Common;
 
 namespace Obsalin.NETClient.Options.Interfaces
 {
     /// <summary>
-    /// Layout of the options window: its pages, and the options each page shows in their order.
+    /// Layout of the options window, given by the application that opens it:
+    /// the pages and the view models of the options each page shows, in their order.
     /// </summary>
     public interface IOptionLayout
     {
         /// <summary>
-        /// Gets the pages with the options shown on each.
+        /// Creates the pages with the view models of the options of a user or option group.
         /// </summary>
-        IEnumerable<KeyValuePair<Common.OptionPage, IList<ObsalinOptions>>> GetPages();
+        IList<OptionPage> CreatePages(IOptionViewModelFactory factory, int userId);
     }
 }
