@@ -2,7 +2,6 @@ using System;
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Common.BoActions;
 
 namespace Obsalin.NETClient.Options.Controls.OptionControls
 {

@@ -1,7 +1,6 @@
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Common.BoActions;
 using Obsalin.NETClient.Options.ViewModels.OptionControls;
 
 namespace Obsalin.NETClient.Options.Controls.OptionControls

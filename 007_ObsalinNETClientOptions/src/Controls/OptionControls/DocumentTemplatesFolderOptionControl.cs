@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Common.BoActions;
 using Obsalin.NETClient.Options.ViewModels.OptionControls;
 
 namespace Obsalin.NETClient.Options.Controls.OptionControls

@@ -1,7 +1,6 @@
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Common.Business.Logging;
 using Obsalin.NETClient.Options.ViewModels.OptionControls;
 
 namespace Obsalin.NETClient.Options.Controls.OptionControls
