@@ -55,14 +55,12 @@ namespace Obsalin.NETClient.Options.Service
                 try
                 {
                     var registration = type.GetCustomAttribute<OptionRegistrationAttribute>(false);
-                    if (registration == null || type.IsAbstract || !typeof(OptionDescriptorBase).IsAssignableFrom(type))
+                    if (registration == null || type.IsAbstract)
                         continue;
                     if (isClientKnown && !(registration.SupportedClients ?? new DmsDesktopClient[0]).Contains(currentClient))
                         continue;
 
-                    var descriptor = (OptionDescriptorBase)Activator.CreateInstance(type);
-                    descriptor.Initialize(businessLayer);
-                    _descriptors[registration.ObsalinOption] = (IPredefinedOptionDescriptor)descriptor;
+                    _descriptors[registration.ObsalinOption] = CreateDescriptor(type, businessLayer);
                 }
                 catch (Exception e)
                 {
@@ -93,6 +91,13 @@ namespace Obsalin.NETClient.Options.Service
         {
             _descriptors.Clear();
             IsDisposed = true;
+        }
+
+        private static IPredefinedOptionDescriptor CreateDescriptor(Type type, IBusinessLayer businessLayer)
+        {
+            var descriptor = (OptionDescriptorBase)Activator.CreateInstance(type);
+            descriptor.Initialize(businessLayer);
+            return (IPredefinedOptionDescriptor)descriptor;
         }
 
         private static IEnumerable<Type> GetTypes(Assembly assembly)
