@@ -4,7 +4,7 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Options;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Options;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.Options.Common

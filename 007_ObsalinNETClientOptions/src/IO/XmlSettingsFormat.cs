@@ -12,7 +12,7 @@ using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Options.Common;
 using Obsalin.NETClient.Options.Interfaces;
-using Obsalin.NETClient.Controls.Annotations;
+using Obsalin.NETClient.Common.Annotations;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.Options.IO

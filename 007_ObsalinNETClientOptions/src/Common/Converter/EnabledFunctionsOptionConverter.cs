@@ -7,6 +7,7 @@ using Obsalin.NETClient.Common.Helpers;
 
 namespace Obsalin.NETClient.Options.Common.Converter
 {
+    using Functions = Obsalin.NETClient.Common.Helpers.Functions;
     /// <summary>
     /// Converts and parses option value into enabled functions of outlook add-in datatype.
     /// </summary>

@@ -13,6 +13,7 @@ using Obsalin.NETClient.Common.Helpers;
 
 namespace Obsalin.NETClient.Options.ViewModels.OptionControls
 {
+    using Functions = Obsalin.NETClient.Common.Helpers.Functions;
     public class EnabledFunctionsOptionViewModel : OptionViewModel
     {
         #region Private fields
@@ -79,7 +80,7 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
         /// <summary>
         /// All obsalin functions in application to change value for
         /// </summary>
-        public ICollection<Controls.Common.Functions.Function> ObsalinFunctions
+        public ICollection<Obsalin.NETClient.Controls.Common.Functions.Function> ObsalinFunctions
         {
             get;
             set;
