@@ -452,7 +452,8 @@ namespace Obsalin.NETClient.Common.Helpers
 		_DocumentExtensionsToBeChecked = 167,
 		docNameInOptions = 168,
 		loadIndexDocumentWord = 169,
-		ArchiveEntryCopyPermissions = 170
+		ArchiveEntryCopyPermissions = 170,
+		DocumentTemplateFolder = 171
 	}
 
 

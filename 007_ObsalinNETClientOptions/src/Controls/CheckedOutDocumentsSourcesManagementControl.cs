@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Obsalin.NETClient.Options.ViewModels;
+using Obsalin.NETClient.Options.ViewModels.OptionControls;
 
 namespace Obsalin.NETClient.Options.Controls
 {

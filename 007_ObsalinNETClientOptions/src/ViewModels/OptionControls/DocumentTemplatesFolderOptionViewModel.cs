@@ -210,7 +210,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
             win.ArchiveTreeViewModel = viewModel;
             win.ArchiveTreeViewModel.LoadArchiveEntries();
 
-            Services.CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(win);
+            Obsalin.NETClient.Common.Services.CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(win);
 
             win.ShowDialog();
             var res = (win.DialogResult.HasValue && win.DialogResult.Value);
@@ -264,7 +264,7 @@ public class DocumentTemplatesFolderOptionViewModel : OptionViewModel, IDataErro
             }
             else
             {
-                CanUserNotAccessPath = !BusinessLayer.UserRightServices.HasUserAccess(DocumentTemplateFolder.AclItems, UserId, Obsalin.NETClient.Common.Helpers.ObsalinRights.View);
+                CanUserNotAccessPath = !BusinessLayer.UserRightServices.HasUserAccess(DocumentTemplateFolder.AclItems.Items, UserId, Obsalin.NETClient.Common.Helpers.ObsalinRights.View);
             }
         }
         catch(Exception ex)

@@ -12,7 +12,7 @@ using Obsalin.NETClient.Common.Interfaces.Business.Manager;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.StaticData;
 
-namespace Obsalin.NETClient.Options.ViewModels
+namespace Obsalin.NETClient.Options.ViewModels.OptionControls
 {
     /// <summary>
     /// Manages the folders documents are checked out to (the checked out documents sources):
