@@ -160,21 +160,9 @@ namespace Obsalin.NETClient.StaticData {
             }
         }
         
-        public static string Search_Favorites {
-            get {
-                return ResourceManager.GetString("Search_Favorites", resourceCulture);
-            }
-        }
-        
         public static string Search_InOutlook {
             get {
                 return ResourceManager.GetString("Search_InOutlook", resourceCulture);
-            }
-        }
-        
-        public static string Search_RecentSearches {
-            get {
-                return ResourceManager.GetString("Search_RecentSearches", resourceCulture);
             }
         }
         

@@ -5,7 +5,6 @@ using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.DataBase;
 using Obsalin.NETClient.Common.Interfaces.Options;
-using Obsalin.NETClient.Common.Interfaces.Signatures;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
