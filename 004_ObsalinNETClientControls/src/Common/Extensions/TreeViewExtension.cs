@@ -97,7 +97,7 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
             return 0;
         }
 
-        public static TreeViewItem GetTreeViewItem(ItemsControl container, object item)
+        public static TreeViewItem GetTreeViewItem(this ItemsControl container, object item)
         {
             if (container != null)
             {

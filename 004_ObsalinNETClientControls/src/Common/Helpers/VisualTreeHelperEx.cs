@@ -111,7 +111,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         /// <param name="element">Element das gesucht werden soll.</param>
         /// <param name="doEvents">Das Dispatcher-Event aufgerufen werden soll</param>
         /// <returns>Das TreeViewItem Element</returns>
-        public static TreeViewItem GetTreeViewItemFromElement(object element, bool doEvents = true)
+        public static TreeViewItem GetTreeViewItemFromElement(this object element, bool doEvents = true)
         {
             var foo = element as FrameworkElement;
             TreeViewItem item = null;
