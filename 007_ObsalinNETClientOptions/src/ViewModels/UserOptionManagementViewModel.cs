@@ -136,7 +136,7 @@ namespace Obsalin.NETClient.Options.ViewModels
                     _commandBindings = new List<CommandBinding>
                     {
                         new CommandBinding(ApplicationCommands.Save, (s, e) => SaveChanges(), (s, e) => e.CanExecute = HasChanges()),
-                        new CommandBinding(ApplicationCommands.Delete, (s, e) => DeleteOptionsOfSelectedUser(), (s, e) => e.CanExecute = SelectedUserOptions != null),
+                        new CommandBinding(ApplicationCommands.Delete, (s, e) => DeleteOptions(e.Parameter as IOptionViewModel), (s, e) => e.CanExecute = SelectedUserOptions != null),
                         new CommandBinding(ApplicationCommands.SaveAs, (s, e) => ExportOptions(), (s, e) => e.CanExecute = SelectedUser != null),
                         new CommandBinding(ApplicationCommands.Open, (s, e) => ImportOptions(), (s, e) => e.CanExecute = SelectedUserOptions != null),
                         new CommandBinding(ApplicationCommands.Close, (s, e) => RequestClose?.Invoke(this, EventArgs.Empty))
@@ -318,9 +318,27 @@ namespace Obsalin.NETClient.Options.ViewModels
             }
         }
 
-        private void DeleteOptionsOfSelectedUser()
+        /// <summary>
+        /// Deletes the value of one option (the parameter of the command) or, after asking, all values of the selected user.
+        /// </summary>
+        private void DeleteOptions(IOptionViewModel option)
         {
             var userOptions = SelectedUserOptions;
+            if (option != null)
+            {
+                try
+                {
+                    option.Delete(BusinessLayer.OptionsServices.OptionValuesDataBase);
+                    option.LoadFrom(BusinessLayer.OptionsServices.OptionValue);
+                }
+                catch (Exception ex)
+                {
+                    this.LogError($"Deleting the value of option view model {option.GetType().Name} failed.", ex);
+                    ShowMessage(Messages.Options_RemoveIndividualSettings_Header, ex.Message, MessageBoxImage.Error);
+                }
+                return;
+            }
+
             var message = userOptions.User.id == OptionConstants.USER_ID_GLOBAL_OPTION_VALUES ? Messages.Options_DeleteAllOptions_Message_Everyone
                 : userOptions.User.IsGroup() ? Messages.Options_DeleteAllOptions_Message_OptionGroup : Messages.Options_DeleteAllOptions_Message_User;
             if (ShowMessage(Messages.Options_DeleteAllOptions_Header, message, MessageBoxImage.Question) != true)
