@@ -249,12 +249,13 @@ namespace Obsalin.NETClient.Options.ViewModels
                 show(search());
                 return;
             }
+            var dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             Task.Run(search).ContinueWith(t =>
             {
                 if (t.IsFaulted)
                     this.LogError("Searching in the options failed.", t.Exception);
                 else
-                    DispatcherHelper.CheckInvokeOnUI(() => show(t.Result));
+                    dispatcher.BeginInvoke(new Action(() => show(t.Result)));
             });
         }
 
