@@ -104,10 +104,11 @@ namespace Obsalin.Tests.Options
         }
 
         [Fact]
-        public void OnlyTheAdministratorWritesGlobalValues()
+        public void ValueThatCannotBeStoredIsNotTaken()
         {
             var alice = Open("alice", "secret");
 
+            // the index server lets only the administrator write the global values
             Assert.ThrowsAny<Exception>(() => alice.SetOptionValue(ObsalinOptions.MaximumNumberOfSearchResults, "1", Global));
             Assert.Equal("100", alice.GetOptionValue(ObsalinOptions.MaximumNumberOfSearchResults, Global));
         }
