@@ -19,5 +19,15 @@ namespace Obsalin.NETClient.Common.Helpers
         /// Entry id of the outlook item a task processes.
         /// </summary>
         public const string MAIL_ENTRY_ID = "MailEntryId";
+
+        /// <summary>
+        /// Directory the application writes its log files to when no other is configured (application database).
+        /// </summary>
+        public const string INITIAL_LOG_FILES_DIRECTORY = "InitialLogFilesDirectory";
+
+        /// <summary>
+        /// Name of the application's log file without extension (application database).
+        /// </summary>
+        public const string LOG_FILE_NAME_WITHOUT_EXT = "LogFileNameWithoutExtension";
     }
 }

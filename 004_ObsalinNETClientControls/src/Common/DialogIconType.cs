@@ -9,6 +9,7 @@ namespace Obsalin.NETClient.Controls.Common
 		Information,
 		Error,
 		Question,
-		Shield
+		Shield,
+		None
 	}
 }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Interfaces.Options;
-using Obsalin.NETClient.Common.ViewModel;
 using Obsalin.NETClient.Controls.Common.Interfaces.Editors;
 using Obsalin.NETClient.Controls.Settings.Editors;
 using Obsalin.NETClient.Controls.Settings.Observer;
