@@ -648,6 +648,9 @@ namespace Obsalin.NETClient.StaticData {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to 0.
+        /// </summary>
         public static string Zero {
             get {
                 return ResourceManager.GetString("Zero", resourceCulture);

@@ -1,3 +1,4 @@
+using EloixClient.IndexServer;
 using Obsalin.NETClient.Common.Helpers;
 
 namespace Obsalin.NETClient.Controls.ViewModels
@@ -14,7 +15,22 @@ namespace Obsalin.NETClient.Controls.ViewModels
             Text = text;
         }
 
+        /// <summary>
+        /// An object type of one sord type, shown with the sord type's image (e.g. the archive type of mails with attachments).
+        /// The image (an ImageSource) is kept as object, so that the type loads where WPF does not (tests under Mono).
+        /// </summary>
+        public ObjectType(IXObjectType type, string text, SordType sordType, object image)
+            : this(type, sordType?.id ?? -1, text)
+        {
+            SordType = sordType;
+            Image = image;
+        }
+
         public IXObjectType Type { get; private set; }
+
+        public SordType SordType { get; private set; }
+
+        public object Image { get; private set; }
 
         /// <summary>
         /// The sord type of a specific object type; -1 else.

@@ -24,7 +24,7 @@ namespace Obsalin.Tests.Business
         readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obsalin-bl-" + Guid.NewGuid())).FullName;
         readonly string registryRoot = "Software\\ObsalinTests\\" + Guid.NewGuid().ToString("N");
         readonly IndexServerArchive archive = IndexServerArchive.Create("http://localhost/ix-" + Guid.NewGuid().ToString("N"));
-        readonly OBSALINBusinessLayer layer = new OBSALINBusinessLayer();
+        readonly OBSALINBusinessLayer layer = new LayerWithoutOptions();
         readonly IXServer profile;
         readonly int maskId;
         readonly int folderId;
@@ -92,7 +92,7 @@ namespace Obsalin.Tests.Business
             Assert.Equal("alice", layer.UserService.CurrentUser.name);
             Assert.Same(profile, layer.IXServerProvider.LastConnectedIXServer);
 
-            var other = new OBSALINBusinessLayer { DataBase = NewDataBase() };
+            var other = new LayerWithoutOptions { DataBase = NewDataBase() };
             var otherProfile = new IXServer("Archive", archive.Url);
             Assert.Throws<byps.BException>(() => other.LogInServices.LogIn(otherProfile, "alice", "wrong"));
             Assert.Null(other.DataBase.IXConnection);
@@ -181,7 +181,7 @@ namespace Obsalin.Tests.Business
             Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.CheckIn, ArchiveElementTypes.Document));
             Assert.False(rights.HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Remove, ArchiveElementTypes.Document));
 
-            var bob = new OBSALINBusinessLayer { DataBase = NewDataBase() };
+            var bob = new LayerWithoutOptions { DataBase = NewDataBase() };
             bob.LogInServices.LogIn(new IXServer("Archive", archive.Url), "bob", "secret");
             var bobsDocument = bob.DataBase.IXConnection.Content.GetDocument(document.Id);
             Assert.False(bob.UserRightServices.HasUserRightToExecuteFunctionFor(bobsDocument, Functions.CheckIn, ArchiveElementTypes.Document));
@@ -212,5 +212,12 @@ namespace Obsalin.Tests.Business
 
             Assert.Equal(MapiErrorCode.MAPI_E_NO_LIBRARY, error.ErrorCode);
         }
+    }
+
+    // Option values go through WPF value converters, which Mono lacks: here the jobs run as they do
+    // while no options are available, a branch each of them has.
+    class LayerWithoutOptions : OBSALINBusinessLayer
+    {
+        public override Obsalin.NETClient.Common.Interfaces.Business.Services.IOptionsManagementService OptionsServices => null;
     }
 }

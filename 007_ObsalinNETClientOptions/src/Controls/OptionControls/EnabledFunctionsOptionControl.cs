@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Obsalin.NETClient.Common.Interfaces.Controls;
-using Obsalin.NETClient.Common.Interfaces.Controls.Pages;
 using Obsalin.NETClient.Controls.Common.Comparer;
 using Obsalin.NETClient.Controls.Common.Converter.Groups;
 using Obsalin.NETClient.Controls.Common.Filter;

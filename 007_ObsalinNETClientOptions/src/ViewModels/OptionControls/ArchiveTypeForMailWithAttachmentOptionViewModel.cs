@@ -7,6 +7,7 @@ using Obsalin.NETClient.Common.Interfaces.DataBase;
 using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.Common.Extensions;
+using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Options.Common;
 using Obsalin.NETClient.Common.Interfaces;
 using Obsalin.NETClient.Options.Common.Extensions;
