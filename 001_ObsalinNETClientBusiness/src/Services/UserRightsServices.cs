@@ -394,7 +394,10 @@ namespace Obsalin.NETClient.Business.Services
         /// <returns><c>true</c> if the user has the required user right (rights), otherwise <c>false</c>.</returns>
         public virtual bool HasUserRightToExecuteFunctionFor(FWSord archiveEntry, Functions functionToExecute, ArchiveElementTypes type = ArchiveElementTypes.Unspecified)
         {
-            // The command is checked under the rights function of the same name (case and
+            if (RightFunctionsOfCommands.TryGetValue(functionToExecute, out UserRightFunctions mappedFunction))
+                return HasUserRightToExecuteFunctionFor(archiveEntry, mappedFunction, type);
+
+            // Other commands are checked under the rights function of the same name (case and
             // underscores aside: CheckIn is Check_in).
             string name = functionToExecute.ToString();
             foreach (UserRightFunctions rightFunction in Enum.GetValues(typeof(UserRightFunctions)))
@@ -404,6 +407,24 @@ namespace Obsalin.NETClient.Business.Services
             }
             return false;
         }
+
+        /// <summary>
+        /// Commands whose right is the one of a rights function of another name.
+        /// </summary>
+        private static readonly Dictionary<Functions, UserRightFunctions> RightFunctionsOfCommands = new Dictionary<Functions, UserRightFunctions>
+        {
+            { Functions.AddArchiveEntry, UserRightFunctions.New },
+            { Functions.CreateFolder, UserRightFunctions.New },
+            { Functions.AddDocVersion, UserRightFunctions.Check_in },
+            { Functions.CancelChangesOnCheckedOutDocumentFunction, UserRightFunctions.Check_in },
+            { Functions.ChangeSortOrder, UserRightFunctions.Modify },
+            { Functions.MapAndAddLink, UserRightFunctions.Modify },
+            { Functions.Delete, UserRightFunctions.Remove },
+            { Functions.DocumentAccess, UserRightFunctions.View },
+            { Functions.DocumentMail, UserRightFunctions.View },
+            { Functions.SendToSmtpAddress, UserRightFunctions.View },
+            { Functions.EditUserPermissions, UserRightFunctions.Permissions },
+        };
 
         /// <summary>
         /// Tests if the use has necessary rights to execute the given rights function on the archive entry.

@@ -180,6 +180,9 @@ namespace Obsalin.Tests.Business
             Assert.True(rights.HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Modify, ArchiveElementTypes.Document));
             Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.CheckIn, ArchiveElementTypes.Document));
             Assert.False(rights.HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Remove, ArchiveElementTypes.Document));
+            // Commands of other names are checked under their rights function.
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.DocumentMail));
+            Assert.False(rights.HasUserRightToExecuteFunctionFor(document, Functions.Delete));
 
             var bob = new LayerWithoutOptions { DataBase = NewDataBase() };
             bob.LogInServices.LogIn(new IXServer("Archive", archive.Url), "bob", "secret");
