@@ -251,7 +251,6 @@ namespace Obsalin.NETClient.Business.Services
     /// </summary>
     public class LinkManagementServices : ILinkManagementServices
     {
-        public const string LINKS_INDEX_LINE = "LINKS";
         private readonly ArchiveServices archiveServices;
 
         public LinkManagementServices(ArchiveServices archiveServices)
@@ -261,42 +260,37 @@ namespace Obsalin.NETClient.Business.Services
 
         public IList<FWSord> GetComeOutLinks(FWSord sourceLinkElement)
         {
-            return TargetsOf(sourceLinkElement).Select(g => sourceLinkElement.Conn.Content.TryGetSord(g)).Where(s => s != null).ToList();
+            return LinkedSords(sourceLinkElement);
         }
 
+        // The index server keeps a link both ways: what links to an entry is what it links to.
         public IList<FWSord> GetComeInLinks(FWSord sourceLinkElement)
         {
-            var find = new FindInfo { findByIndex = new FindByIndex { objKeys = new[] { new ObjKey { name = LINKS_INDEX_LINE, data = new[] { sourceLinkElement.Guid } } } } };
-            var result = sourceLinkElement.Conn.Content.FindSords(find);
-            var list = new List<FWSord>();
-            for (int i = 0; i < result.Count; i++)
-                list.Add(result[i]);
-            return list;
+            return LinkedSords(sourceLinkElement);
         }
 
         public LinkingResult LinkSord(FWSord sourceLinkElement, string[] targetLinkElements)
         {
-            return Update(sourceLinkElement, TargetsOf(sourceLinkElement).Union(targetLinkElements ?? new string[0]));
+            return Run(() => ((IXServicePortIFAuth)sourceLinkElement.Conn.Ix).linkSords(sourceLinkElement.Id.ToString(), targetLinkElements ?? new string[0], new LinkSordZ()));
         }
 
         public LinkingResult UnLinkSord(FWSord sourceLinkElement, string[] targetLinkElements)
         {
-            return Update(sourceLinkElement, TargetsOf(sourceLinkElement).Except(targetLinkElements ?? new string[0]));
+            return Run(() => ((IXServicePortIFAuth)sourceLinkElement.Conn.Ix).unlinkSords(sourceLinkElement.Id.ToString(), targetLinkElements ?? new string[0], new UnlinkSordZ()));
         }
 
-        private static IEnumerable<string> TargetsOf(FWSord sord)
+        private static IList<FWSord> LinkedSords(FWSord sord)
         {
-            return sord?.ObjKeys.Items?.FirstOrDefault(k => k.name == LINKS_INDEX_LINE)?.data ?? new string[0];
+            var content = sord.Conn.Content;
+            var links = content.TryGetSord(sord.Id.ToString())?.Core.linksGoOut ?? new SordLink[0];
+            return links.Select(l => content.TryGetSord(l.toId.ToString())).Where(s => s != null).ToList();
         }
 
-        private static LinkingResult Update(FWSord sord, IEnumerable<string> targets)
+        private static LinkingResult Run(Action link)
         {
             try
             {
-                var keys = (sord.ObjKeys.Items ?? new ObjKey[0]).Where(k => k.name != LINKS_INDEX_LINE).ToList();
-                keys.Add(new ObjKey { name = LINKS_INDEX_LINE, data = targets.Distinct().ToArray() });
-                sord.ObjKeys.Items = keys.ToArray();
-                sord.Checkin();
+                link();
                 return new LinkingResult { IsSuccessful = true };
             }
             catch (Exception ex)

@@ -156,6 +156,21 @@ namespace Obsalin.Tests.Business
         }
 
         [Fact]
+        public void LinksTwoEntriesBothWaysAndUnlinksThem()
+        {
+            var order = Archive(NewFile("Order2.txt", "order"), "Acme");
+            var invoice = Archive(NewFile("Invoice2.txt", "invoice"), "Acme");
+            var links = layer.ArchiveServices.LinkManagtementServices;
+
+            Assert.True(links.LinkSord(order, new[] { invoice.Id.ToString() }).IsSuccessful);
+            Assert.Equal(new[] { invoice.Id }, links.GetComeOutLinks(order).Select(s => s.Id));
+            Assert.Equal(new[] { order.Id }, links.GetComeInLinks(invoice).Select(s => s.Id));
+
+            Assert.True(links.UnLinkSord(order, new[] { invoice.Id.ToString() }).IsSuccessful);
+            Assert.Empty(links.GetComeOutLinks(order));
+        }
+
+        [Fact]
         public void ReadsIndexDataFromTheBuiltInPropertiesOfAnExcelWorkbook()
         {
             var file = Path.Combine(dir, "Budget.xlsx");
