@@ -12,10 +12,14 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Functions;
+using Obsalin.NETClient.Controls.Common.Interfaces.View;
+using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
+using ArchiveEntrySelectionWindow = Obsalin.NETClient.Controls.Windows.ArchiveEntrySelectionWindow;
 using Obsalin.NETClient.StaticData;
 using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 
@@ -66,7 +70,7 @@ namespace Obsalin.NETClient.BusinessSolutions.Functions
 
             var executor = new ActionExecutor(ixConnection,
                                               (types, locale) => SelectSolutionType(ixConnection, types, locale),
-                                              (selectTree, root, locale) => SelectTreeEntry(ixConnection, selectTree, root, locale),
+                                              (selectTree, root, locale) => SelectTreeEntry(dataProvider.BusinessLayer, selectTree, root, locale),
                                               ShowError);
             string solutionName = actionDefinition.Action.SolutionName;
 
@@ -150,16 +154,29 @@ namespace Obsalin.NETClient.BusinessSolutions.Functions
             return solutionType;
         }
 
-        private static TreeSelection SelectTreeEntry(FWConnection ixConnection, ActionDefinitionSelectTree selectTree, string root, ActionDefinitionLocale locale)
+        private static TreeSelection SelectTreeEntry(IBusinessLayer businessLayer, ActionDefinitionSelectTree selectTree, string root, ActionDefinitionLocale locale)
         {
             TreeSelection treeSelection = null;
             DispatcherHelper.CheckInvokeOnUI(() =>
             {
-                var window = new ArchiveEntrySelectionWindow(ixConnection, selectTree, root, locale);
-                CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(window);
-                if (window.ShowDialog() == true)
+                var rootEntry = businessLayer.DataBase.IXConnection.Content.GetSord(string.IsNullOrEmpty(root) ? "1" : root);
+                var loadingMode = selectTree.AreDocumentsSelectable ? ArchiveFolderEntriesLoadingModes.OnExpandingArchiveEntry : ArchiveFolderEntriesLoadingModes.OnlyFolders;
+                IArchiveTreeView viewModel = new ArchiveTreeViewModel(rootEntry, selectTree.AreDocumentsSelectable, false, true, loadingMode, businessLayer);
+
+                var window = new ArchiveEntrySelectionWindow
                 {
-                    treeSelection = new TreeSelection(window.SelectedArchiveEntry.Name, window.SelectedArchiveEntry.Id.ToString());
+                    BusinessLayer = businessLayer,
+                    WindowTitle = locale?.TreeDialogTitle ?? Messages.SelectArchiveEntry,
+                    AdditionalHeader = locale?.TreeDialogHeader,
+                    ArchiveTreeViewModel = viewModel
+                };
+                viewModel.LoadArchiveEntries();
+                CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(window);
+
+                var selected = window.ShowDialog() == true ? viewModel.SelectedArchiveEntry?.Core : null;
+                if (selected != null && (selected.IsDocument() ? selectTree.AreDocumentsSelectable : selectTree.AreFoldersSelectable))
+                {
+                    treeSelection = new TreeSelection(selected.Name, selected.Id.ToString());
                 }
             });
 
