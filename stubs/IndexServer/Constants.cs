@@ -49,6 +49,12 @@ namespace EloixClient.IndexServer
         public class DocMaskConst { public string GUID_EMAIL => "(C0DE0000-0000-0000-0000-00000000E3A1)"; }
         public class FindDirectConst
         {
+            public string FIELD_NAME => "sord.name";
+            public string FIELD_DESC => "sord.desc";
+            public string FIELD_VERSION_COMMENT => "doc.comment";
+            public string FIELD_FILE_NAME => "doc.filename";
+            public string FIELD_FULLTEXT => "doc.fulltext";
+            public string FIELD_NOTE => "note.";
             public string FIELD_IDATE => "sord.idate";
             public string FIELD_XDATE => "sord.xdate";
             public string FIELD_TYPE => "sord.type";

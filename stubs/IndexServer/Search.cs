@@ -49,7 +49,7 @@ namespace EloixClient.IndexServer
             IEnumerable<Entry> found = fc != null ? Children(Resolve(fc.parentId), fc.endLevel, fc.mainParent) : entries.Values.Where(e => e.Sord.id != ROOT_ID).OrderBy(e => e.Sord.id);
             var fi = info.findByIndex;
             var mask = string.IsNullOrEmpty(fi?.maskId) ? null : ResolveMask(fi.maskId);
-            var query = string.IsNullOrEmpty(info.findDirect?.query) ? null : new Query(info.findDirect.query).Parse();
+            var query = string.IsNullOrEmpty(info.findDirect?.query) ? null : new Query(this, info.findDirect.query).Parse();
             var deleted = info.findOptions?.inclDeleted == true;
             var items = found.Where(e => (deleted || !e.Sord.deleted) && (AccessOf(s, e.Sord.aclItems) & ACCESS_READ) != 0
                     && (fi == null || Like(e.Sord.name, fi.name) && (mask == null || e.Sord.mask == mask.id) && (fi.objKeys ?? new ObjKey[0]).All(k => KeyMatches(e, k)))
@@ -120,14 +120,17 @@ namespace EloixClient.IndexServer
         }
 
         // Direct queries: field:word, field:(words), field:"phrase", field:[from TO to], bare words, AND / OR / NOT and brackets.
-        // Fields: sord.name, sord.idate, sord.xdate, sord.mask, sord.vownerid, sord.type, and okey./okeytok./okeydate./okeynum. followed by an index line's key.
+        // Fields: sord.name, sord.desc, sord.idate, sord.xdate, sord.mask, sord.vownerid, sord.type, okey./okeytok./okeydate./okeynum. followed by an index line's key
+        // (* for every line), doc.comment, doc.filename and doc.fulltext of the live versions (the text of the work version's file), and note.<type> (no notes are kept).
         class Query
         {
             readonly List<KeyValuePair<char, string>> t = new List<KeyValuePair<char, string>>();
+            readonly IndexServerArchive archive;
             int pos;
 
-            public Query(string q)
+            public Query(IndexServerArchive archive, string q)
             {
+                this.archive = archive;
                 for (int i = 0; i < q.Length;)
                 {
                     char c = q[i];
@@ -213,7 +216,7 @@ namespace EloixClient.IndexServer
                     return r.Length == 2 && (r[0].Trim() == "*" || Compare(v, r[0].Trim(), '0') >= 0) && (r[1].Trim() == "*" || Compare(v, r[1].Trim(), '9') <= 0);
                 }
                 if (p.Key == '"') return Like(v, p.Value) || tokenized && v.IndexOf(p.Value, StringComparison.OrdinalIgnoreCase) >= 0;
-                return Like(v, p.Value) || tokenized && v.Split(' ', ',', ';', '.', '-', '/', '¶', '\t').Any(w => Like(w, p.Value));
+                return Like(v, p.Value) || tokenized && v.Split(' ', ',', ';', '.', '-', '/', '¶', '\t', '\r', '\n').Any(w => Like(w, p.Value));
             }
 
             // Numbers compare as numbers; ISO dates compare as text, a short bound padded to a full timestamp.
@@ -224,13 +227,18 @@ namespace EloixClient.IndexServer
                 return string.CompareOrdinal(v, bound.All(char.IsDigit) && bound.Length < 14 ? bound.PadRight(14, pad) : bound);
             }
 
-            static IEnumerable<string> FieldValues(Entry e, string field)
+            IEnumerable<string> FieldValues(Entry e, string field)
             {
                 var f = field.ToLowerInvariant();
                 var dot = f.IndexOf('.');
+                var versions = (e.Versions ?? new List<DocVersion>()).Where(v => !v.deleted);
                 switch (f)
                 {
                     case "sord.name": return new[] { e.Sord.name };
+                    case "sord.desc": return new[] { e.Sord.desc };
+                    case "doc.comment": return versions.Select(v => v.comment);
+                    case "doc.filename": return versions.Select(v => e.Sord.name + (string.IsNullOrEmpty(v.ext) ? "" : "." + v.ext));
+                    case "doc.fulltext": return versions.Where(v => v.workVersion && archive.files.ContainsKey(v.id)).Select(v => System.IO.File.ReadAllText(archive.files[v.id]));
                     case "sord.idate": return new[] { e.Sord.IDateIso };
                     case "sord.xdate": return new[] { e.Sord.XDateIso };
                     case "sord.mask": return new[] { e.Sord.mask.ToString(), e.Sord.maskName };
@@ -240,8 +248,9 @@ namespace EloixClient.IndexServer
                 if (dot > 0 && f.StartsWith("okey"))
                 {
                     var key = field.Substring(dot + 1);
-                    return (e.Sord.objKeys ?? new ObjKey[0]).Where(k => string.Equals(k.name, key, StringComparison.OrdinalIgnoreCase)).SelectMany(k => k.data ?? new string[0]);
+                    return (e.Sord.objKeys ?? new ObjKey[0]).Where(k => key == "*" || string.Equals(k.name, key, StringComparison.OrdinalIgnoreCase)).SelectMany(k => k.data ?? new string[0]);
                 }
+                if (f.StartsWith("note.")) return new string[0];
                 throw Fail(ERR_INVALID, "Unknown search field", field);
             }
         }

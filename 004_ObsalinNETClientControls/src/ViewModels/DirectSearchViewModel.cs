@@ -283,10 +283,16 @@ namespace Obsalin.NETClient.Controls.ViewModels
             if (words.Count == 0)
                 return string.Empty;
 
-            var onlyShortName = SearchOptions[DirectSearchOption.IsShortNameSearched] && !SearchOptions[DirectSearchOption.IsIndexFieldsSearched]
-                                && !SearchOptions[DirectSearchOption.IsFullTextSearched] && !SearchOptions[DirectSearchOption.IsExtraTextSearched];
-            var terms = string.Join(" ", words);
-            return onlyShortName ? "sord.name:(" + terms + ")" : "(" + terms + ")";
+            // each searched part is its own index server field; the parts are joined by OR
+            var terms = "(" + string.Join(" ", words) + ")";
+            var fields = SearchDataProvider?.IxConnection?.CONST.FIND_DIRECT;
+            var parts = fields == null ? new List<string>() : new Dictionary<DirectSearchOption, string>
+            {
+                { DirectSearchOption.IsShortNameSearched, fields.FIELD_NAME }, { DirectSearchOption.IsFullTextSearched, fields.FIELD_FULLTEXT },
+                { DirectSearchOption.IsIndexFieldsSearched, fields.FIELD_OBJ_KEY_TOKENIZED + "*" }, { DirectSearchOption.IsExtraTextSearched, fields.FIELD_DESC },
+                { DirectSearchOption.IsVersionCommentSearched, fields.FIELD_VERSION_COMMENT }
+            }.Where(f => SearchOptions[f.Key]).Select(f => f.Value + ":" + terms).ToList();
+            return parts.Count == 0 ? terms : "(" + string.Join(" OR ", parts) + ")";
         }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)

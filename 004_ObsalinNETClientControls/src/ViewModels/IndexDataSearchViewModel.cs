@@ -143,8 +143,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
             var parts = new List<string>();
             AddDateQuery(parts, connection?.CONST.FIND_DIRECT.FIELD_XDATE, Model.DocumentDate, connection);
             AddDateQuery(parts, connection?.CONST.FIND_DIRECT.FIELD_IDATE, Model.FilingDate, connection);
-            foreach (var text in new[] { Model.FullText, Model.AdditionalText, Model.FileName, Model.NotesText }.Where(t => !string.IsNullOrWhiteSpace(t)))
-                parts.Add("(" + SearchTermHelper.EscapeSearchTerm(text.Trim()) + ")");
+            var fields = connection?.CONST.FIND_DIRECT;
+            var noteType = Model.NoteType == IXNoteType.NotDefined || Model.NoteType == IXNoteType.None ? "*" : ((int)Model.NoteType).ToString();
+            var texts = new[] { Tuple.Create(fields?.FIELD_FULLTEXT, Model.FullText), Tuple.Create(fields?.FIELD_DESC, Model.AdditionalText),
+                Tuple.Create(fields?.FIELD_FILE_NAME, Model.FileName), Tuple.Create(fields?.FIELD_NOTE + noteType, Model.NotesText) };
+            foreach (var text in texts.Where(t => !string.IsNullOrWhiteSpace(t.Item2)))
+                parts.Add(text.Item1 + ":(" + SearchTermHelper.EscapeSearchTerm(text.Item2.Trim()) + ")");
             var objectType = GetObjectType(Model.ObjectType, Model.SordTypeId);
             if (objectType != null)
             {

@@ -9,6 +9,8 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
+using Obsalin.NETClient.Common.Interfaces.Validator.License;
+using LicenseException = Obsalin.NETClient.Licensing.Exceptions.LicenseException;
 
 namespace Obsalin.NETClient.Controls.Common.Manager
 {
@@ -16,6 +18,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
     /// Executes a list of tasks one after the other (by their order, else as listed) on a background thread.
     /// Stop pauses after the running task (Start goes on with the next one), Cancel skips all tasks not yet run.
     /// Started and Finished are raised on the UI thread, TaskExecuting on the executing thread.
+    /// Given a business layer, the manager asks its licence manager before the tasks run and after; a refusal fails every task.
     /// </summary>
     public class TasksExecutionManager : ITasksManager
     {
@@ -156,6 +159,12 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
         private void ExecuteTasks()
         {
+            if (_nextTaskIndex == 0 && !ValidateLicense(validator => validator.ValidateExecuting(Tasks, BusinessLayer)))
+            {
+                FinishExecution();
+                return;
+            }
+
             while (true)
             {
                 ITask task;
@@ -187,7 +196,39 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 }
             }
 
+            if (!_isCancelRequested)
+                ValidateLicense(validator =>
+                {
+                    validator.ValidateExecuted(Tasks, Tasks.All(t => t == null || t.ExecutionState == ExecutionState.Success), BusinessLayer);
+                    return true;
+                });
             FinishExecution();
+        }
+
+        private bool ValidateLicense(Func<ITasksExecutionLicenseValidator, bool> validate)
+        {
+            if (BusinessLayer?.LicenseManager == null)
+                return true;
+
+            string refusal = null;
+            try
+            {
+                var validator = BusinessLayer.LicenseManager.GetLicenseValidator<ITasksExecutionLicenseValidator>();
+                if (validator == null || validate(validator))
+                    return true;
+            }
+            catch (LicenseException exc)
+            {
+                this.LogInfo($"License validation result: {exc.Message}", exc);
+                refusal = exc.Message;
+            }
+
+            foreach (var task in Tasks.OfType<Obsalin.NETClient.Common.Helpers.TasksBase.Task>())
+            {
+                task.Description = refusal ?? task.Description;
+                task.ExecutionState = ExecutionState.Failed;
+            }
+            return false;
         }
 
         private void FinishExecution()

@@ -6,6 +6,7 @@ using Obsalin.NETClient.Common.IndexServerFW;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
+using Obsalin.NETClient.Common.Interfaces.Validator.License;
 using Obsalin.NETClient.Common.Services;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.Windows;
@@ -96,6 +97,8 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
 
                 if (_archiveElementType == ArchiveElementType.Document)
                 {
+                    BusinessLayer.LicenseManager?.GetLicenseValidator<ILoadFilesIntoArchiveLicenseValidator>()?.Validate(Path.GetExtension(_fileSystemEntryToAdd), BusinessLayer);
+
                     #region filtering
 
                     var isFilteringAllowed

@@ -5,7 +5,7 @@ using Obsalin.NETClient.Controls.Common.Helpers;
 namespace Obsalin.NETClient.Controls.Common.Search.Filters
 {
     /// <summary>
-    /// Base of the filters by a mail address or name: the text is searched for as a phrase in the archive and, in outlook's instant search, in the given mail field.
+    /// Base of the filters by a mail address or name: the text is searched for as a phrase in the mail field's index line and, in outlook's instant search, in the given mail field.
     /// </summary>
     public abstract class AbstractMailAddressSearchFilter : AbstractDirectSearchFilter
     {
@@ -37,11 +37,16 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         }
 
         /// <summary>
-        /// The archive keeps the mail addresses in the index data of the mails: they are searched for in all fields.
+        /// The key of the mail mask's index line that holds the mail field (MailDocMaskIndexFieldsKeys).
+        /// </summary>
+        protected string IndexFieldKey { get; set; }
+
+        /// <summary>
+        /// The archive keeps the mail addresses in the index data of the mails: they are searched for in the mail field's index line.
         /// </summary>
         protected override string GetDataBaseFieldName(FWConnection ixConnection)
         {
-            return string.Empty;
+            return ixConnection == null ? string.Empty : ixConnection.CONST.FIND_DIRECT.FIELD_OBJ_KEY_TOKENIZED + IndexFieldKey.TrimStart('#');
         }
     }
 }

@@ -1,4 +1,5 @@
 using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Controls.Common.Constants;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.Controls.Common.Search.Filters
@@ -15,6 +16,7 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             FilterTerm = Messages.SearchFilter_MailFrom_Term;
             DefaultFilterString = Messages.SearchFilter_MailFrom_TermValue;
             OutlookSearchKeyword = "from";
+            IndexFieldKey = MailDocMaskIndexFieldsKeys.MAIL_INDEXFIELD_FROM;
         }
     }
 }

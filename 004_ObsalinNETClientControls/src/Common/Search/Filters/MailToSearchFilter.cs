@@ -1,4 +1,5 @@
 using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Controls.Common.Constants;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.Controls.Common.Search.Filters
@@ -15,6 +16,7 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             FilterTerm = Messages.SearchFilter_MailTo_Term;
             DefaultFilterString = Messages.SearchFilter_MailTo_TermValue;
             OutlookSearchKeyword = "to";
+            IndexFieldKey = MailDocMaskIndexFieldsKeys.MAIL_INDEXFIELD_TO;
         }
     }
 }
