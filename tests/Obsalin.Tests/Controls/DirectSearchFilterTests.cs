@@ -201,15 +201,26 @@ namespace Obsalin.Tests.Controls
         }
 
         [Fact]
-        public void MailFiltersSearchPhrasesAndApplyToOutlook()
+        public void MailFiltersSearchTheMailFieldsAndApplyToOutlook()
         {
+            // a filed mail keeps sender and recipients in the mail mask's lines; the invoice names Globex only as its customer
+            var mailMask = archive.AddMask("Mail", new[] { new DocMaskLine { key = "ELOOUTL1", name = "From" }, new DocMaskLine { key = "ELOOUTL2", name = "To" } });
+            var mail = alice.Content.CreateDocument(1, mailMask.id);
+            mail.Name = "Order confirmation";
+            mail.ObjKeys.Items.Single(k => k.name == "ELOOUTL1").data = new[] { "sales@globex.example" };
+            mail.ObjKeys.Items.Single(k => k.name == "ELOOUTL2").data = new[] { "buyer@acme.example" };
+            mail.LocalFile = Path.Combine(dir, "mail.msg");
+            File.WriteAllText(mail.LocalFile, "From: sales@globex.example");
+            mail.Checkin();
+
             var mailFrom = Filter<MailFromSearchFilter>();
             SearchTermFilterHelper.ParseSearchTerm("From:(Globex) From:(Acme)", new IDirectSearchFilter[] { mailFrom });
 
             Assert.True(mailFrom.IsFilterApplyingForOutlook);
             Assert.Equal("from:(Globex) OR from:(Acme)", mailFrom.GetOutlookFilterQuery().Trim());
-            Assert.Equal(new[] { "Invoice 1", "Invoice 2", "Invoice 3" }, Search("From:(Globex) From:(Acme)", Filter<MailFromSearchFilter>()));
-            Assert.Equal(new[] { "Invoice 2" }, Search("From:(Globex)", Filter<MailFromSearchFilter>()));
+            Assert.Equal(new[] { "Order confirmation" }, Search("From:(Globex) From:(Acme)", Filter<MailFromSearchFilter>()));
+            Assert.Equal(new[] { "Order confirmation" }, Search("To:(Acme)", Filter<MailToSearchFilter>()));
+            Assert.Empty(Search("From:(Acme)", Filter<MailFromSearchFilter>()));
         }
     }
 }

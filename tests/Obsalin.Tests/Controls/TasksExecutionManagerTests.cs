@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Threading;
+using Moq;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
+using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
 using Obsalin.NETClient.Controls.Common.Manager;
+using Obsalin.NETClient.Controls.Common.Tasks;
+using Obsalin.NETClient.Licensing;
 using Xunit;
 using TaskBase = Obsalin.NETClient.Common.Helpers.TasksBase.Task;
 
@@ -79,6 +84,29 @@ namespace Obsalin.Tests.Controls
             Assert.False(RunToEnd(canceled));
             Assert.Equal(new[] { "mail" }, executed);
             Assert.Equal(ExecutionState.Canceled, skipped.ExecutionState);
+        }
+
+        [Fact]
+        public void WithoutALicenseTheTasksFailAndNothingIsLoaded()
+        {
+            // no licence is installed here: loading files (and dropped data) is refused before any task runs, and each file on its own
+            var file = Path.GetTempFileName();
+            var businessLayer = new Mock<IBusinessLayer>(MockBehavior.Strict);
+            businessLayer.SetupGet(b => b.LicenseManager).Returns(new LicenseManager());
+            var task = new AddFileSystemEntryToArchiveTask(file, 1, -1, 0, businessLayer.Object);
+            var manager = new TasksExecutionManager(new ObservableCollection<ITask> { task }, businessLayer.Object);
+            manager.TaskExecuting += (s, e) => executed.Add(e.Task.Name);
+
+            Assert.False(RunToEnd(manager));
+            Assert.Empty(executed);
+            Assert.Equal(ExecutionState.Failed, task.ExecutionState);
+            Assert.Equal("No license for ITasksExecutionLicenseValidator.", task.Description);
+
+            task.Execute();
+            File.Delete(file);
+            Assert.Equal(ExecutionState.Failed, task.ExecutionState);
+            Assert.Contains("No license for ILoadFilesIntoArchiveLicenseValidator.", task.Description);
+            Assert.Null(task.ExecutionResult);
         }
     }
 }

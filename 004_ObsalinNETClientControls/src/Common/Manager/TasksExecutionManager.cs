@@ -196,12 +196,11 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 }
             }
 
-            if (!_isCancelRequested)
-                ValidateLicense(validator =>
-                {
-                    validator.ValidateExecuted(Tasks, Tasks.All(t => t == null || t.ExecutionState == ExecutionState.Success), BusinessLayer);
-                    return true;
-                });
+            ValidateLicense(validator =>
+            {
+                validator.ValidateExecuted(Tasks, !_isCancelRequested && Tasks.All(t => t == null || t.ExecutionState == ExecutionState.Success), BusinessLayer);
+                return true;
+            });
             FinishExecution();
         }
 
