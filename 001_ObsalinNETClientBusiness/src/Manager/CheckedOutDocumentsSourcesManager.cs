@@ -1,8 +1,8 @@
 /*
  * The local checkout locations of the connected archive. The application's own checkout directory
  * is the main source; further locations are kept as descriptors under the sources' registry key of
- * the archive and each gets its source object. Sources can be added, removed, activated and
- * deactivated.
+ * the archive (Windows-client, DMS-desktop and custom ones) and each gets the source object of its
+ * kind. Sources can be added, removed, activated, deactivated and read again.
  */
 using System;
 using System.Collections.Generic;
@@ -15,6 +15,7 @@ using Obsalin.NETClient.Common.CheckOut.DocumentSources;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
+using Obsalin.NETClient.Common.Helpers.Provider;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Business.Manager;
 using Obsalin.NETClient.Common.Interfaces.Documents.Sources;
@@ -27,6 +28,7 @@ namespace Obsalin.NETClient.Business.Manager
         private readonly CheckOutDocumentsSourcesRegistry registry = new CheckOutDocumentsSourcesRegistry();
         private readonly Dictionary<Guid, ICheckedOutDocumentsSource> instances = new Dictionary<Guid, ICheckedOutDocumentsSource>();
         private CheckedOutDocumentsSourceDescriptor mainSource;
+        private CheckedOutDocumentsSourcesMetaDataProvider metaDataProvider;
         #endregion
 
         #region Events
@@ -56,28 +58,7 @@ namespace Obsalin.NETClient.Business.Manager
 
             mainSource = new CustomCheckedOutDocumentsSourceDescriptor(Guid.Empty, connectedIXServer.ArchiveName, initialAppCheckedOutDir);
             AddInstance(mainSource);
-
-            using (var root = Registry.CurrentUser.OpenSubKey(SourcesSettingsRootRegistryKey))
-            {
-                foreach (var name in root?.GetSubKeyNames() ?? new string[0])
-                {
-                    using (var key = root.OpenSubKey(name))
-                    {
-                        if (!CustomCheckedOutDocumentsSourceDescriptor.ContainsRegistryKeyMetaDataOfSource(key))
-                            continue;
-                        var descriptor = CustomCheckedOutDocumentsSourceDescriptor.LoadSourceMetaDataFromRegistry(key);
-                        CheckedOutDocumentsSourceDescriptor.SetRegistryKeyIn(descriptor, SourcesSettingsRootRegistryKey + "\\" + name);
-                        try
-                        {
-                            AddInstance(descriptor);
-                        }
-                        catch (Exception ex)
-                        {
-                            this.LogError($"The checked-out documents source {descriptor.Name} could not be loaded.", ex);
-                        }
-                    }
-                }
-            }
+            LoadSources();
             IsInitialized = true;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsInitialized)));
         }
@@ -89,14 +70,9 @@ namespace Obsalin.NETClient.Business.Manager
 
         public void AddSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
         {
-            var custom = sourceDescriptor as CustomCheckedOutDocumentsSourceDescriptor
-                ?? throw new NotSupportedException("Only custom checkout directories can be added.");
-            AddInstance(custom);
-            string keyName = SourcesSettingsRootRegistryKey + "\\" + custom.SourceId.ToString("B");
-            using (var key = Registry.CurrentUser.CreateSubKey(keyName))
-                CustomCheckedOutDocumentsSourceDescriptor.SaveSourceMetaDataInRegistry(key, custom);
-            CheckedOutDocumentsSourceDescriptor.SetRegistryKeyIn(custom, keyName);
-            SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, custom));
+            AddInstance(sourceDescriptor);
+            metaDataProvider.SaveSourceMetaData(sourceDescriptor);
+            SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, sourceDescriptor));
         }
 
         public void RemoveSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
@@ -109,8 +85,7 @@ namespace Obsalin.NETClient.Business.Manager
                 instance.Dispose();
                 instances.Remove(sourceDescriptor.SourceId);
             }
-            if (!string.IsNullOrEmpty(sourceDescriptor.RegistryKeyWithSourceSettings))
-                Registry.CurrentUser.DeleteSubKeyTree(sourceDescriptor.RegistryKeyWithSourceSettings, false);
+            metaDataProvider.RemoveSourceMetaData(sourceDescriptor);
             SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, sourceDescriptor));
         }
 
@@ -134,15 +109,58 @@ namespace Obsalin.NETClient.Business.Manager
 
         public void Refresh()
         {
-            foreach (var source in instances.Values.Where(s => s.IsActive))
-                source.Clean();
+            foreach (var descriptor in Sources.Where(d => d != mainSource).ToList())
+            {
+                registry.Remove(descriptor);
+                instances[descriptor.SourceId].Dispose();
+                instances.Remove(descriptor.SourceId);
+            }
+            LoadSources();
             SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
+        // Reads the sources' descriptors under the registry key of the archive and creates their sources.
+        private void LoadSources()
+        {
+            Registry.CurrentUser.CreateSubKey(SourcesSettingsRootRegistryKey).Dispose();
+            metaDataProvider = new CheckedOutDocumentsSourcesMetaDataProvider(SourcesSettingsRootRegistryKey);
+            var descriptors = new CheckedOutDocumentsSourceDescriptor[] { metaDataProvider.GetObsalinWindowsClientSourceMetaData(), metaDataProvider.GetDmsDesktopSourceMetaData() };
+            foreach (var descriptor in descriptors.Concat(metaDataProvider.GetCustomDefinedSourcesMetaData()).Where(d => d != null))
+            {
+                try
+                {
+                    AddInstance(descriptor);
+                }
+                catch (Exception ex)
+                {
+                    this.LogError($"The checked-out documents source {descriptor.Name} could not be loaded.", ex);
+                }
+            }
+        }
+
+        // The source of the descriptor's kind; a Windows-client source reads the checkout directory of the profile its descriptor names as path.
         private void AddInstance(CheckedOutDocumentsSourceDescriptor descriptor)
         {
-            var source = new CustomCheckedOutDocumentsSource();
-            source.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path);
+            CheckedOutDocumentsSource source;
+            if (descriptor is ObsalinWindowsClientCheckedOutDocumentsSourceDescriptor)
+            {
+                var windowsClientSource = new WindowsClientCheckedOutDocumentsSource();
+                if (!windowsClientSource.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path))
+                    throw new InvalidOperationException($"The Windows client profile {descriptor.Path} was not found.");
+                source = windowsClientSource;
+            }
+            else if (descriptor is DmsDesktopCheckedOutDocumentsSourceDescriptor)
+            {
+                var dmsSource = new DMSCheckedOutDocumentsSource();
+                dmsSource.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path);
+                source = dmsSource;
+            }
+            else
+            {
+                var customSource = new CustomCheckedOutDocumentsSource();
+                customSource.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path);
+                source = customSource;
+            }
             source.IsMainSource = descriptor == mainSource;
             registry.Add(descriptor);
             instances[descriptor.SourceId] = source;

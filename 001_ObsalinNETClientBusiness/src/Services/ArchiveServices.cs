@@ -111,9 +111,10 @@ namespace Obsalin.NETClient.Business.Services
         public void MakeAnWriteAccessOnIXServer()
         {
             // Checking out and in the user's own archive root entry unchanged proves write access.
-            var root = Connection.Ix.checkoutSord("1", EditInfoC.mbSordLean, LockC.NO);
+            var root = Connection.Ix.checkoutSord("1", EditInfoC.mbSordLean, LockC.YES);
             if (root?.sord == null)
                 throw new InvalidOperationException("The archive root could not be read.");
+            Connection.Ix.checkinSord(root.sord, SordC.mbLean, LockC.YES);
         }
 
         public FunctionResult<bool, string> IsISearchAvailable()
@@ -246,8 +247,8 @@ namespace Obsalin.NETClient.Business.Services
     }
 
     /// <summary>
-    /// The links between archive entries, kept in the index line LINKS of the source entry as the
-    /// GUIDs of its targets.
+    /// The links between archive entries, made and removed through the index server's link calls and
+    /// read from the entries' outgoing links.
     /// </summary>
     public class LinkManagementServices : ILinkManagementServices
     {

@@ -451,8 +451,6 @@ namespace Obsalin.NETClient.Common.Helpers
 		UISettingsManagement = 165,
 		VisibleiSearchFilters = 166,
 		_DocumentExtensionsToBeChecked = 167,
-		docNameInOptions = 168,
-		loadIndexDocumentWord = 169,
 		ArchiveEntryCopyPermissions = 170,
 		DocumentTemplateFolder = 171
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using Obsalin.NETClient.Common.Extensions;
@@ -8,6 +9,7 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
+using Obsalin.NETClient.Controls.Windows;
 using Obsalin.NETClient.Workflows;
 using Obsalin.NETClient.Workflows.Communication;
 using Obsalin.NETClient.Workflows.Extensions;
@@ -25,6 +27,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
         private readonly FWSord _archiveEntry;
         private string _url;
         private bool _isDirty;
+        private UserNameViewModel _selectedUser;
 
         /// <param name="dataProvider">The execution data provider of the calling function</param>
         /// <param name="title">The title of the dialog</param>
@@ -145,10 +148,22 @@ namespace Obsalin.NETClient.Controls.ViewModels
             MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetGuidResponse(eventMessage, _archiveEntry?.Name, _archiveEntry?.Guid), null);
         }
 
+        // The user chosen in the picker that SELECT opened, else the logged-in user.
         public void OnGetUserFunction(JToken data, EventMessage eventMessage)
         {
             var user = _dataProvider?.BusinessLayer?.DataBase?.IXConnection?.Session?.User;
-            MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetUserResponse(eventMessage, user?.name, user?.id.ToString()), null);
+            MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetUserResponse(eventMessage, _selectedUser?.Text ?? user?.name, _selectedUser?.Id.ToString() ?? user?.id.ToString()), null);
+        }
+
+        public void OnSelectFunction(JToken data, EventMessage eventMessage)
+        {
+            var businessLayer = _dataProvider?.BusinessLayer;
+            if (businessLayer?.DataBase?.IXConnection == null)
+                return;
+
+            var window = new ExtendedUserSelectionWindow { ExtendedUserSelectionViewModel = new ExtendedUserSelectionViewModel(businessLayer) };
+            if (window.ShowDialog() == true)
+                _selectedUser = window.ExtendedUserSelectionViewModel.SelectedUsers.FirstOrDefault() ?? _selectedUser;
         }
 
         public void OnOpenBrowserFunction(JToken data, EventMessage eventMessage)
@@ -160,7 +175,6 @@ namespace Obsalin.NETClient.Controls.ViewModels
         }
 
         // The dialog shows no archive view, user profile or capture: these requests of the form are only logged.
-        public void OnSelectFunction(JToken data, EventMessage eventMessage) => LogUnhandled(eventMessage);
         public void OnViewFunction(JToken data, EventMessage eventMessage) => LogUnhandled(eventMessage);
         public void OnShowUserFunction(JToken data, EventMessage eventMessage) => LogUnhandled(eventMessage);
         public void OnTrackEvent(JToken data, EventMessage eventMessage) => LogUnhandled(eventMessage);

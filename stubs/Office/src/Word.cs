@@ -66,6 +66,7 @@ namespace Microsoft.Office.Interop.Word
     private static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
     private static readonly XNamespace W14 = "http://schemas.microsoft.com/office/word/2010/wordml";
     private static readonly XNamespace R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+    private static readonly XNamespace Ax = "http://schemas.microsoft.com/office/2006/activeX";
     private static readonly Dictionary<string, string> ActiveXClasses = new Dictionary<string, string>
     {
       ["{8BD21D10-EC42-11CE-9E0D-00AA006002F3}"] = "Forms.TextBox.1", ["{8BD21D20-EC42-11CE-9E0D-00AA006002F3}"] = "Forms.ListBox.1",
@@ -77,6 +78,8 @@ namespace Microsoft.Office.Interop.Word
     private readonly OfficeFile _file;
     private XDocument _body;
     private readonly List<Range> _anchors = new List<Range>();
+    // The ActiveX controls of this document's own body and the parts that keep their values (as the property "Value").
+    private readonly List<(string part, dynamic control)> _activeX = new List<(string, dynamic)>();
     internal string Text = "";
     internal Range SelectionRange;
 
@@ -117,6 +120,14 @@ namespace Microsoft.Office.Interop.Word
       {
         foreach (var control in ContentControls.Items) control.Write();
         foreach (var field in Fields) field.Write();
+        foreach (var (name, control) in _activeX)
+        {
+          var part = _file.Part(name);
+          part.Root.SetAttributeValue(Ax + "persistence", "persistPropertyBag");
+          part.Root.Elements(Ax + "ocxPr").Where(p => (string)p.Attribute(Ax + "name") == "Value").Remove();
+          part.Root.Add(new XElement(Ax + "ocxPr", new XAttribute(Ax + "name", "Value"), new XAttribute(Ax + "value", control.Value is bool on ? (on ? "1" : "0") : (string)control.Value)));
+          _file.SetPart(name, part);
+        }
         _file.SetPart("word/document.xml", _body);
       }
       _file.Save();
@@ -187,14 +198,17 @@ namespace Microsoft.Office.Interop.Word
         }
         if (e.Name == W + "control")
         {
-          string target = null, classId = null;
+          string target = null, classId = null, partName = null;
+          XDocument part = null;
           rels?.TryGetValue((string)e.Attribute(R + "id") ?? "", out target);
-          if (target != null) classId = (string)file.Part(target.StartsWith("/") ? target.Substring(1) : "word/" + target)?.Root.Attributes().FirstOrDefault(a => a.Name.LocalName == "classid");
+          if (target != null) classId = (string)(part = file.Part(partName = target.StartsWith("/") ? target.Substring(1) : "word/" + target))?.Root.Attributes().FirstOrDefault(a => a.Name.LocalName == "classid");
           if (classId != null && ActiveXClasses.TryGetValue(classId.ToUpperInvariant(), out var classType))
           {
             dynamic control = new ExpandoObject();
             control.Name = (string)e.Attribute(W + "name");
-            control.Value = classType.Contains("Box.1") && !classType.Contains("Check") ? (object)"" : false;
+            var saved = (string)part.Root.Elements(Ax + "ocxPr").FirstOrDefault(p => (string)p.Attribute(Ax + "name") == "Value")?.Attribute(Ax + "value");
+            control.Value = classType.Contains("Box.1") && !classType.Contains("Check") ? (object)(saved ?? "") : saved == "1" || string.Equals(saved, "true", StringComparison.OrdinalIgnoreCase);
+            if (file == _file) _activeX.Add((partName, control));
             InlineShapes.Items.Add(new InlineShape(this, Anchor(offset + sb.Length, offset + sb.Length + 1), new OLEFormat(classType, control)));
             sb.Append('\u0001');
           }

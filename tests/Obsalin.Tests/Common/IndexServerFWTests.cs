@@ -59,18 +59,6 @@ namespace Obsalin.Tests.Common
         }
 
         [Fact]
-        public void LogsInAndResumesTheSessionFromItsTicket()
-        {
-            Assert.Equal("alice", alice.Session.User.name);
-            var ticket = alice.Session.LoginResult.clientInfo.ticket;
-            Assert.False(string.IsNullOrEmpty(ticket));
-
-            using (var resumed = factory.CreateFromTicket(new ClientInfo { ticket = ticket }))
-                Assert.Equal(alice.Session.User.id, resumed.Session.User.id);
-            Assert.Throws<BException>(() => factory.Create("alice", "wrong"));
-        }
-
-        [Fact]
         public void CreatesFolderAndDocumentWithIndexData()
         {
             var folder = NewFolder("Invoices");

@@ -80,6 +80,7 @@ namespace Obsalin.Tests.FormFields
             var values = manager.GetFormFieldsValuesAsDictionary(word.Documents.Open(path));
             Assert.Equal("1234", values["Amount"]);
             Assert.Equal("Contoso Ltd", values["Customer"]);
+            Assert.Equal("1", values["Approved"]);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using Obsalin.NETClient.Common.CheckOut.DocumentSources;
 namespace Obsalin.NETClient.Common.Helpers.Descriptor
 {
     /// <summary>
-    /// Meta data of a WindowsClientCheckedOutDocumentsSource.
+    /// Meta data of a WindowsClientCheckedOutDocumentsSource; its path is the name of the Windows client profile whose checkout directory the source reads.
     /// </summary>
     public class ObsalinWindowsClientCheckedOutDocumentsSourceDescriptor : CheckedOutDocumentsSourceDescriptor
     {
