@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers.Configuration;
+using Obsalin.NETClient.OfficeClients.Interfaces.ADXCollectionItem;
+using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
+using Obsalin.NETClient.OfficeClients.PresentationLayer;
+
+namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
+{
+    /// <summary>
+    /// The client of an Office host, created by the host's add-in module once the host is initialized.
+    /// </summary>
+    public abstract class ObsalinClientForMicrosoftOfficeAddInModule : ObsalinClientForMicrosoftOfficeBase
+    {
+        protected ObsalinClientForMicrosoftOfficeAddInModule(IMicrosoftOffice officeApplication, Func<IntPtr> activeWindowHandle, ApplicationConfiguration appConfiguration)
+        {
+            this.OfficeApplication = officeApplication ?? throw new ArgumentNullException(nameof(officeApplication));
+            this.AppConfiguration = appConfiguration ?? throw new ArgumentNullException(nameof(appConfiguration));
+
+            ObsalinClientForMicrosoftOfficePresentationLayer.OfficeApplication = officeApplication;
+            ObsalinClientForMicrosoftOfficePresentationLayer.ActiveWindowHandle = activeWindowHandle;
+        }
+
+        public IMicrosoftOffice OfficeApplication { get; }
+
+        public ApplicationConfiguration AppConfiguration { get; }
+
+        /// <summary>
+        /// The version of the running Office host, read before the host hands over its application object.
+        /// </summary>
+        public static OfficeApplicationVersion ResolveOfficeApplicationVersion()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Creates the task pane descriptors of an add-in: every type of the namespace that implements the item interface,
+        /// through its constructor taking the add-in's container.
+        /// </summary>
+        public static List<IOfficeTaskPanesCollectionItem> LoadTaskPaneIntegrationDescriptorItems(Assembly assembly, string itemsNamespace, Type itemInterface, IContainer container)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Runs an action; what it throws is logged, not passed on.
+        /// </summary>
+        public static void CatchExceptionOf(Action action)
+        {
+            try
+            {
+                action?.Invoke();
+            }
+            catch (Exception ex)
+            {
+                typeof(ObsalinClientForMicrosoftOfficeAddInModule).LogError("An unexpected error has occured.", ex);
+            }
+        }
+
+        /// <summary>
+        /// The descriptors of the host's kind, main task pane first.
+        /// </summary>
+        protected static IEnumerable<TItem> LoadedTaskPanes<TItem>(IEnumerable<IOfficeTaskPanesCollectionItem> taskPaneDescriptors)
+            where TItem : class, IOfficeTaskPanesCollectionItem
+        {
+            return (taskPaneDescriptors ?? Enumerable.Empty<IOfficeTaskPanesCollectionItem>()).OfType<TItem>().OrderBy(item => item.IsMainTaskPane ? 0 : 1);
+        }
+
+        // IntegrateComponents (ribbon and menus)
+    }
+}

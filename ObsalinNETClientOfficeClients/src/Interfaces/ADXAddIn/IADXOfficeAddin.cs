@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using AddinExpress.MSO;
+
+namespace Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn
+{
+    /// <summary>
+    /// The add-in module of an Office host.
+    /// </summary>
+    public interface IADXOfficeAddin
+    {
+        ADXAddinModule AddInModule { get; }
+
+        List<ADXRibbonTab> RibbonTabs { get; }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Obsalin.NETClient.Business.Services;
+using Obsalin.NETClient.BusinessSolutions.Functions;
+using Obsalin.NETClient.Common.Helpers.Configuration;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Controls.ViewModels;
+using Obsalin.NETClient.OfficeClients.Application;
+using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
+using Obsalin.NETClient.Options.Functions;
+
+namespace Obsalin.NETClient.OfficeClients.PresentationLayer
+{
+    /// <summary>
+    /// The client of one document window (of the Outlook client: its only one): its business layer, its log-in and its
+    /// archive management, the data provider of the functions.
+    /// </summary>
+    public abstract class ObsalinClientForMicrosoftOfficePresentationLayer : IDisposable
+    {
+        private static readonly Dictionary<IntPtr, ObsalinClientForMicrosoftOfficePresentationLayer> PresentationLayers = new Dictionary<IntPtr, ObsalinClientForMicrosoftOfficePresentationLayer>();
+
+        protected ObsalinClientForMicrosoftOfficePresentationLayer(IntPtr windowHandle, DocumentService documentServices)
+        {
+            this.WindowHandle = windowHandle;
+            this.CommonDataLayer = new ObsalinClientForMicrosoftOfficeCommonDataLayer(ApplicationConfiguration.Instance, documentServices);
+            this.LogInViewModel = new LogInViewModel(this.BusinessLayer);
+            this.ArchivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
+
+            lock (PresentationLayers)
+            {
+                PresentationLayers[windowHandle] = this;
+            }
+        }
+
+        /// <summary>
+        /// The assemblies beside 004 whose functions the archive management offers: 002, 007 and this one.
+        /// </summary>
+        private static Assembly[] FunctionAssemblies => new[]
+        {
+            typeof(ExecuteBusinessSolutionActionFunction).Assembly,
+            typeof(EditApplicationConfigurationFunction).Assembly,
+            typeof(ObsalinClientForMicrosoftOfficePresentationLayer).Assembly,
+        };
+
+        /// <summary>
+        /// The Office host, set by the host's client module from its adapter.
+        /// </summary>
+        public static IMicrosoftOffice OfficeApplication { get; set; }
+
+        /// <summary>
+        /// Gives the handle of the host's active document window; set by the host's client module from its adapter.
+        /// </summary>
+        public static Func<IntPtr> ActiveWindowHandle { get; set; }
+
+        /// <summary>
+        /// The presentation layer of the active window, else the only one (Outlook), else null.
+        /// </summary>
+        public static ObsalinClientForMicrosoftOfficePresentationLayer Active
+        {
+            get
+            {
+                lock (PresentationLayers)
+                {
+                    ObsalinClientForMicrosoftOfficePresentationLayer presentationLayer;
+                    if (ActiveWindowHandle != null && PresentationLayers.TryGetValue(ActiveWindowHandle(), out presentationLayer))
+                    {
+                        return presentationLayer;
+                    }
+
+                    return PresentationLayers.Count == 1 ? PresentationLayers.Values.First() : null;
+                }
+            }
+        }
+
+        public IntPtr WindowHandle { get; }
+
+        public ObsalinClientForMicrosoftOfficeCommonDataLayer CommonDataLayer { get; private set; }
+
+        public IBusinessLayer BusinessLayer => this.CommonDataLayer?.BusinessLayer;
+
+        public LogInViewModel LogInViewModel { get; private set; }
+
+        public ArchivManagementViewModel ArchivManagementViewModel { get; private set; }
+
+        /// <summary>
+        /// To be called by the log-in control once the log-in service has connected the window's business layer.
+        /// </summary>
+        public void OnLoggedIn()
+        {
+            this.CommonDataLayer.OnLoggedIn();
+        }
+
+        public virtual void Dispose()
+        {
+            lock (PresentationLayers)
+            {
+                ObsalinClientForMicrosoftOfficePresentationLayer registered;
+                if (PresentationLayers.TryGetValue(this.WindowHandle, out registered) && registered == this)
+                {
+                    PresentationLayers.Remove(this.WindowHandle);
+                }
+            }
+
+            this.ArchivManagementViewModel?.Dispose();
+            this.ArchivManagementViewModel = null;
+            this.LogInViewModel = null;
+            this.CommonDataLayer?.Dispose();
+            this.CommonDataLayer = null;
+        }
+    }
+}

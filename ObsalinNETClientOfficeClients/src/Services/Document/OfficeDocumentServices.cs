@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using Obsalin.NETClient.Business.Services;
+
+namespace Obsalin.NETClient.OfficeClients.Services.Document
+{
+    /// <summary>
+    /// Document services of an Office host: the business layer's document services, which can also copy an archive
+    /// document into a temporary folder, e.g. to show it as a preview in the host.
+    /// </summary>
+    public class OfficeDocumentServices : DocumentService
+    {
+        /// <summary>
+        /// Copies the file of an archive document into the destination folder, under the document's (valid) name and
+        /// the file's extension; a name that is taken gets a number appended.
+        /// </summary>
+        /// <returns>the path of the copy</returns>
+        public virtual string CopyArchiveDocumentIntoTempFolder(int documentId, string documentName, string filePathToDocumentFile, string destinationFolder)
+        {
+            if (documentId <= 0)
+            {
+                throw new ArgumentException("Invalid id of archive document. Archive document id must be greater or equal 1.", nameof(documentId));
+            }
+
+            if (string.IsNullOrEmpty(filePathToDocumentFile) || !File.Exists(filePathToDocumentFile))
+            {
+                throw new FileNotFoundException("Document file does not exists or could not be found.", filePathToDocumentFile);
+            }
+
+            string destinationFile = this.VerifyDestinationPathForANewFile(destinationFolder, this.ValidateFileName(documentName), Path.GetExtension(filePathToDocumentFile));
+            File.Copy(filePathToDocumentFile, destinationFile);
+            File.SetAttributes(destinationFile, FileAttributes.Normal);
+
+            return destinationFile;
+        }
+    }
+}
