@@ -2,14 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Win32;
 using Obsalin.NETClient.Business.Services;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.BusinessSolutions.Functions;
 using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.OfficeClients.Application;
+using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
 using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
 using Obsalin.NETClient.Options.Functions;
+using HostApplication = Obsalin.NETClient.Common.Helpers.OfficeApplication;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 {
@@ -27,6 +31,15 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             this.CommonDataLayer = new ObsalinClientForMicrosoftOfficeCommonDataLayer(ApplicationConfiguration.Instance, documentServices);
             this.LogInViewModel = new LogInViewModel(this.BusinessLayer);
             this.ArchivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
+            this.BusinessLayer.GoToService = new ArchiveGoToService(this.ArchivManagementViewModel);
+
+            EditApplicationConfigurationFunction editApplicationConfigurationFunction = this.ArchivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
+            if (editApplicationConfigurationFunction != null)
+            {
+                editApplicationConfigurationFunction.Layout = new ObsalinClientForMicrosoftOfficeOptionLayout(ApplicationConfiguration.Instance.DataProvider.HostApplication);
+            }
+
+            this.BusinessLayer.ThemeManager.ApplyTheme(ResolveOfficeColorScheme());
 
             lock (PresentationLayers)
             {
@@ -71,6 +84,45 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
                     return PresentationLayers.Count == 1 ? PresentationLayers.Values.First() : null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// The colour scheme of the host: its version's themes, in the variant the user has chosen in Office.
+        /// </summary>
+        private static OfficeColorScheme ResolveOfficeColorScheme()
+        {
+            ObsalinClientForMicrosoftOfficeConfigDataBase configuration = ApplicationConfiguration.Instance.DataProvider as ObsalinClientForMicrosoftOfficeConfigDataBase;
+            int version = (int)(configuration?.OfficeApplicationVersion ?? OfficeApplicationVersion.Office2016);
+            int uiTheme;
+            using (RegistryKey common = Registry.CurrentUser.OpenSubKey($@"Software\Microsoft\Office\{version}.0\Common"))
+            {
+                uiTheme = common?.GetValue(version <= (int)OfficeApplicationVersion.Excel2010 ? "Theme" : "UI Theme") as int? ?? 0;
+            }
+
+            if (version <= (int)OfficeApplicationVersion.Excel2010)
+            {
+                return uiTheme == 1 ? OfficeColorScheme.Office2010Blue : uiTheme == 3 ? OfficeColorScheme.Office2010Black : OfficeColorScheme.Office2010Silver;
+            }
+
+            OfficeColorScheme scheme;
+            if (version == (int)OfficeApplicationVersion.MicrosoftOffice2013)
+            {
+                scheme = uiTheme == 1 ? OfficeColorScheme.Office2013LightGrayOBSALIN : uiTheme == 2 ? OfficeColorScheme.Office2013DarkGrayOBSALIN : OfficeColorScheme.Office2013WhiteOBSALIN;
+            }
+            else
+            {
+                scheme = uiTheme == 3 || uiTheme == 4 ? OfficeColorScheme.Office2016DarkGrayOBSALIN : uiTheme == 5 ? OfficeColorScheme.Office2016WhiteOBSALIN : OfficeColorScheme.Office2016ColorfulOBSALIN;
+            }
+
+            // each variant lists OBSALIN, Word, Excel, PowerPoint, Outlook in this order
+            switch (configuration?.HostApplication)
+            {
+                case HostApplication.Word: return scheme + 1;
+                case HostApplication.Excel: return scheme + 2;
+                case HostApplication.PowerPoint: return scheme + 3;
+                case HostApplication.Outlook: return scheme + 4;
+                default: return scheme;
             }
         }
 

@@ -31,11 +31,22 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
         public ApplicationConfiguration AppConfiguration { get; }
 
         /// <summary>
-        /// The version of the running Office host, read before the host hands over its application object.
+        /// The version of the running Office host, read before the host hands over its application object: the major file
+        /// version of the host's program, which is the process's own program file (e.g. EXCEL.EXE 16.0.x), or, where a
+        /// managed program hosts the add-in, its entry assembly.
         /// </summary>
         public static OfficeApplicationVersion ResolveOfficeApplicationVersion()
         {
-            throw new NotImplementedException();
+            string hostProgram = Assembly.GetEntryAssembly()?.Location;
+            if (string.IsNullOrEmpty(hostProgram))
+            {
+                using (Process hostProcess = Process.GetCurrentProcess())
+                {
+                    hostProgram = hostProcess.MainModule.FileName;
+                }
+            }
+
+            return (OfficeApplicationVersion)FileVersionInfo.GetVersionInfo(hostProgram).FileMajorVersion;
         }
 
         /// <summary>
@@ -44,7 +55,12 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
         /// </summary>
         public static List<IOfficeTaskPanesCollectionItem> LoadTaskPaneIntegrationDescriptorItems(Assembly assembly, string itemsNamespace, Type itemInterface, IContainer container)
         {
-            throw new NotImplementedException();
+            return assembly.GetTypes()
+                           .Where(type => type.Namespace == itemsNamespace && type.IsClass && !type.IsAbstract && itemInterface.IsAssignableFrom(type))
+                           .Select(type => type.GetConstructor(new[] { typeof(IContainer) }))
+                           .Where(constructor => constructor != null)
+                           .Select(constructor => (IOfficeTaskPanesCollectionItem)constructor.Invoke(new object[] { container }))
+                           .ToList();
         }
 
         /// <summary>

@@ -1,0 +1,32 @@
+using System.Threading.Tasks;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Interfaces.Common.Services;
+using Obsalin.NETClient.Controls.ViewModels;
+
+namespace Obsalin.NETClient.OfficeClients.PresentationLayer
+{
+    /// <summary>
+    /// Goes to an archive entry in the archive tree of a window's archive management.
+    /// </summary>
+    public class ArchiveGoToService : IGoToService
+    {
+        private readonly ArchivManagementViewModel _archivManagementViewModel;
+
+        public ArchiveGoToService(ArchivManagementViewModel archivManagementViewModel)
+        {
+            this._archivManagementViewModel = archivManagementViewModel;
+        }
+
+        public bool GoToArchiveEntry(GoToRequest request)
+        {
+            var archiveTree = this._archivManagementViewModel.ArchiveTreeViewModel;
+
+            return request != null && archiveTree != null && archiveTree.GoTo(request);
+        }
+
+        public Task<bool> GoToArchiveEntryAsync(GoToRequest request)
+        {
+            return Task.FromResult(this.GoToArchiveEntry(request));
+        }
+    }
+}
