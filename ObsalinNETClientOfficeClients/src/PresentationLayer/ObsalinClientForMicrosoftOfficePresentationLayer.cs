@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Win32;
+using Obsalin.NETClient.Business;
 using Obsalin.NETClient.Business.Services;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.BusinessSolutions.Functions;
@@ -31,7 +32,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             this.CommonDataLayer = new ObsalinClientForMicrosoftOfficeCommonDataLayer(ApplicationConfiguration.Instance, documentServices);
             this.LogInViewModel = new LogInViewModel(this.BusinessLayer);
             this.ArchivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
-            this.BusinessLayer.GoToService = new ArchiveGoToService(this.ArchivManagementViewModel);
+            ((OBSALINBusinessLayer)this.BusinessLayer).GoToService = new ArchiveGoToService(this.ArchivManagementViewModel);
 
             EditApplicationConfigurationFunction editApplicationConfigurationFunction = this.ArchivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
             if (editApplicationConfigurationFunction != null)

@@ -46,7 +46,7 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
                 }
             }
 
-            return (OfficeApplicationVersion)FileVersionInfo.GetVersionInfo(hostProgram).FileMajorVersion;
+            return (OfficeApplicationVersion)FileVersionInfo.GetVersionInfo(hostProgram).FileMajorPart;
         }
 
         /// <summary>
