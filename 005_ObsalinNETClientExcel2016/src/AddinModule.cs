@@ -13,7 +13,6 @@ using Obsalin.NETClient.Excel2016.Common.Wrapper;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.AddInModules;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
-using Obsalin.NETClient.OfficeClients.Common.Wrapper;
 using Obsalin.NETClient.OfficeClients.Controls;
 using Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn;
 using AddinExpress.MSO;

@@ -39,7 +39,7 @@ namespace Obsalin.NETClient.Common.Extensions
          catch (Exception) { }
       }
 
-      public static void LogError(this object instance, object message, Exception exception = null)
+      public static void LogError(this object instance, object messageStatement, Exception exObj = null)
       {
          if (instance == null)
          {
@@ -49,7 +49,7 @@ namespace Obsalin.NETClient.Common.Extensions
          try
          {
             var logger = GetLogger(instance);
-            logger.Error(message, exception);
+            logger.Error(messageStatement, exObj);
          }
          catch (Exception) { }
       }

@@ -179,6 +179,7 @@ namespace Microsoft.Office.Interop.Excel
     internal Window(Workbook workbook) { Workbook = workbook; }
 
     internal Workbook Workbook { get; }
+    public object Parent => Workbook;
     public int Hwnd { get; } = OfficeFile.NextHwnd();
     public bool Visible { get; set; } = true;
 

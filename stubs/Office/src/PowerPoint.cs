@@ -18,9 +18,22 @@ namespace Microsoft.Office.Interop.PowerPoint
     Presentations Presentations { get; }
   }
 
-  public class Application : _Application
+  public delegate void EApplication_PresentationCloseEventHandler(Presentation Pres);
+
+  public interface EApplication_Event
+  {
+    event EApplication_PresentationCloseEventHandler PresentationClose;
+  }
+
+  public class Application : _Application, EApplication_Event
   {
     public Application() { Presentations = new Presentations(this); }
+
+    public event EApplication_PresentationCloseEventHandler PresentationClose;
+
+    internal void Closing(Presentation presentation) => PresentationClose?.Invoke(presentation);
+
+    public CommandBars CommandBars { get; } = new CommandBars();
 
     public MsoTriState Visible { get; set; } = MsoTriState.msoFalse;
     // The stand-in opens no file in protected view.
@@ -36,7 +49,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     }
   }
 
-  public class Presentations
+  public class Presentations : System.Collections.IEnumerable
   {
     private readonly Application _app;
     internal readonly List<Presentation> Items = new List<Presentation>();
@@ -44,6 +57,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     internal Presentations(Application app) { _app = app; }
 
     public int Count => Items.Count;
+    public System.Collections.IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();
 
     public Presentation Open(string FileName, MsoTriState ReadOnly = MsoTriState.msoFalse, MsoTriState Untitled = MsoTriState.msoFalse, MsoTriState WithWindow = MsoTriState.msoTrue)
     {
@@ -92,6 +106,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public void Close()
     {
+      _app.Closing(this);
       _app.Presentations.Items.Remove(this);
       if (_app.Active == Window) _app.Active = _app.Presentations.Items.LastOrDefault(p => p.Window != null)?.Window;
     }
@@ -175,7 +190,7 @@ namespace Microsoft.Office.Interop.PowerPoint
   {
     internal DocumentWindow(Presentation presentation) { Presentation = presentation; }
 
-    internal Presentation Presentation { get; }
+    public Presentation Presentation { get; }
     public int HWND { get; } = OfficeFile.NextHwnd();
 
     public void Activate() => Presentation.App.Active = this;

@@ -16,20 +16,32 @@ namespace Microsoft.Office.Interop.Word
     bool Visible { get; set; }
     ProtectedViewWindow ActiveProtectedViewWindow { get; }
     Windows Windows { get; }
+    Window ActiveWindow { get; }
     Documents Documents { get; }
     Document ActiveDocument { get; }
     Selection Selection { get; }
     void Quit(object SaveChanges = null, object OriginalFormat = null, object RouteDocument = null);
   }
 
-  public class Application : _Application
+  public delegate void ApplicationEvents4_DocumentBeforeCloseEventHandler(Document Doc, ref bool Cancel);
+
+  public interface ApplicationEvents4_Event
+  {
+    event ApplicationEvents4_DocumentBeforeCloseEventHandler DocumentBeforeClose;
+  }
+
+  public class Application : _Application, ApplicationEvents4_Event
   {
     public Application() { Documents = new Documents(this); }
 
+    public event ApplicationEvents4_DocumentBeforeCloseEventHandler DocumentBeforeClose;
+
+    public CommandBars CommandBars { get; } = new CommandBars();
     public bool Visible { get; set; }
     // The stand-in opens no file in protected view.
     public ProtectedViewWindow ActiveProtectedViewWindow => null;
     public Windows Windows => new Windows(Documents.Items.Where(d => d.Visible).Select(d => d.Window));
+    public Window ActiveWindow => ActiveDocument.Window;
     public Documents Documents { get; }
     internal Document Active { get; set; }
     public Document ActiveDocument => Active ?? throw OfficeFile.Error("This command is not available because no document is open.");
@@ -39,9 +51,17 @@ namespace Microsoft.Office.Interop.Word
     {
       foreach (var document in Documents.Items.ToArray()) document.Close(SaveChanges);
     }
+
+    // Raises DocumentBeforeClose; true when a handler cancels the close.
+    internal bool BeforeClose(Document document)
+    {
+      var cancel = false;
+      DocumentBeforeClose?.Invoke(document, ref cancel);
+      return cancel;
+    }
   }
 
-  public class Documents
+  public class Documents : IEnumerable
   {
     private readonly Application _app;
     internal readonly List<Document> Items = new List<Document>();
@@ -49,6 +69,7 @@ namespace Microsoft.Office.Interop.Word
     internal Documents(Application app) { _app = app; }
 
     public int Count => Items.Count;
+    public IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();
 
     public Document Open(object FileName, object ConfirmConversions = null, object ReadOnly = null, object AddToRecentFiles = null, object PasswordDocument = null,
       object PasswordTemplate = null, object Revert = null, object WritePasswordDocument = null, object WritePasswordTemplate = null, object Format = null,
@@ -130,6 +151,7 @@ namespace Microsoft.Office.Interop.Word
 
     public void Close(object SaveChanges = null, object OriginalFormat = null, object RouteDocument = null)
     {
+      if (_app.BeforeClose(this)) return;
       if (SaveChanges is bool save && save || SaveChanges is int mode && mode == -1) Save();
       _app.Documents.Items.Remove(this);
       if (_app.Active == this) _app.Active = _app.Documents.Items.LastOrDefault();
@@ -312,6 +334,7 @@ namespace Microsoft.Office.Interop.Word
 
     internal Window(Document document) { _document = document; }
 
+    public Document Document => _document;
     public int Hwnd { get; } = OfficeFile.NextHwnd();
 
     public void Activate() => _document.Activate();

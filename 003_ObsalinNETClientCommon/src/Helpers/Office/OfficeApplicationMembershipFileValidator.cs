@@ -74,7 +74,7 @@ namespace Obsalin.NETClient.Common.Helpers.Office
         public static IList<string> PowerPointExtensions => _powerPointExtensions;
         public static IList<string> OutlookExtension => _outlookExtension;
 
-        public static OfficeApplication FileCanBeOpenedBy(string filename)
+        public static OfficeApplication FileCanBeOpenedBy(this string filename)
         {
             var file = new FileInfo(filename);
             var application = OfficeApplication.Unknown;

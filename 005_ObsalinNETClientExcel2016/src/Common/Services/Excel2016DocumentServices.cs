@@ -3,26 +3,16 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Obsalin.NETClient.Business.Base.DirectoryPaths;
 using Obsalin.NETClient.Business.Helpers;
-using Obsalin.NETClient.Business.Repositories;
 using Obsalin.NETClient.Business.Services;
-using Obsalin.NETClient.Common.ColumnSets;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Office;
 using Obsalin.NETClient.Common.Wrapper;
-using Obsalin.NETClient.Controls.UserControls;
 using Obsalin.NETClient.Excel2016.Common.Wrapper;
-using Obsalin.NETClient.Excel2016.Forms;
-using Obsalin.NETClient.Excel2016.Helpers;
-using Obsalin.NETClient.Excel2016.StaticData;
-using Obsalin.NETClient.Options.Settings;
 using Obsalin.NETClient.OfficeClients.Common.Helpers;
 using Obsalin.NETClient.OfficeClients.Common.Settings.OfficeDocument;
 using Obsalin.NETClient.OfficeClients.Services.Document;
 using Obsalin.NETClient.StaticData;
-using Obsalin.NETClient.StaticData.DownloadItems;
-using Obsalin.NETClient.Business.ExceptionManagement;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 
 namespace Obsalin.NETClient.Excel2016.Common.Services
@@ -109,7 +99,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Services
 
                 int countOfMergedWorksheets = 0;
 
-                for (int i = 1; i < visibleExternalWorksheets.Count; i++)
+                for (int i = 1; i <= visibleExternalWorksheets.Count; i++)
                 {
                     Worksheet externalWorksheet = visibleExternalWorksheets[i];
                     // copy worksheet after last worksheet in the destination workbook

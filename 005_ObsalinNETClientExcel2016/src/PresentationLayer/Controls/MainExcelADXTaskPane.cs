@@ -2,7 +2,8 @@ using AddinExpress.MSO;
 using AddinExpress.XL;
 using Obsalin.NETClient.Excel2016.Common.Wrapper;
 using Obsalin.NETClient.Excel2016.Extensions;
-using Obsalin.NETClient.OfficeClients.Extensions;
+using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.OfficeClients.Common.Helpers;
 using Obsalin.NETClient.OfficeClients.Interfaces.Clients.PresentationLayer;
 using Obsalin.NETClient.OfficeClients.Interfaces.View;
 using Obsalin.NETClient.OfficeClients.UserControls;
@@ -13,6 +14,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using LoggingExtensions = Obsalin.NETClient.Common.Extensions.LoggingExtensions;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
 {
@@ -93,6 +95,18 @@ namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
       private System.Windows.Forms.CreateParams _createParams;
 
       #endregion Fields
+
+      #region Constructors
+
+      public MainExcelADXTaskPane()
+      {
+         this.InitializeComponent();
+
+         this.Activated += this.MainADXTaskPane_Activated;
+         this.Shown += this.MainExcelADXTaskPane_Shown;
+      }
+
+      #endregion Constructors
 
       #region public
 
@@ -264,6 +278,86 @@ namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
       #endregion protected
 
       #region private/internal elements
+
+      private void MainExcelADXTaskPane_Shown(object sender, EventArgs e)
+      {
+         try
+         {
+            this.Shown -= this.MainExcelADXTaskPane_Shown;
+            this.Visible = false;
+
+            if (this.IsWindowOpenedInProtectedView)
+            {
+               LoggingExtensions.LogDebug(this, "Document has been openend in protected view. TaskPane will be hidden now.");
+               this.Hide();
+
+               return;
+            }
+
+            this.Invalidated += this.MainExcelADXTaskPane_Invalidated;
+
+            Excel.Window window = (Excel.Window)this.WindowObj;
+            ExcelWindowWrapper existingExcelWindow = ExcelApplicationWrapper.Instance.GetWindow(new IntPtr(window.Hwnd));
+
+            if (existingExcelWindow == null)
+            {
+               this._excelWindow = ExcelApplicationWrapper.Instance.CreateNewWindow(window);
+            }
+            else
+            {
+               if (existingExcelWindow.ObsalinClientForMicrosoftExcelPresentationLayer.ControlsStore.MainTaskPane != null)
+               {
+                  this.NavigationBarUserControl.Visibility = Visibility.Collapsed;
+
+                  return;
+               }
+
+               this._excelWindow = existingExcelWindow;
+            }
+
+            this._excelWindow.ObsalinClientForMicrosoftExcelPresentationLayer.ControlsStore.MainTaskPane = this;
+
+            IBusinessLayer businessLayer = this._excelWindow.BusinessLayer;
+
+            try
+            {
+               this._dummyWpfAppWindow = new Window { Content = this.NavigationBarUserControl };
+            }
+            catch
+            {
+            }
+
+            this.NavigationBarUserControl.MainADXTaskPane = this;
+            this.NavigationBarUserControl.PresentationLayerControlUnit = this._excelWindow.ObsalinClientForMicrosoftExcelPresentationLayer.ControlsStore;
+
+            this.NavigationBarUserControl.Loaded -= this.NavigationBar_Loaded;
+            this.NavigationBarUserControl.Loaded += this.NavigationBar_Loaded;
+
+            this.NavigationBarUserControl.PreviewMouseDown -= this.NavigationBar_PreviewMouseDown;
+            this.NavigationBarUserControl.PreviewMouseDown += this.NavigationBar_PreviewMouseDown;
+
+            this.HandleDestroyed -= this.MainExcelADXTaskPane_HandleDestroyed;
+            this.HandleDestroyed += this.MainExcelADXTaskPane_HandleDestroyed;
+
+            if (businessLayer?.ThemeManager != null && businessLayer.ThemeManager.IsInitialized)
+            {
+               businessLayer.ThemeManager.RegisterResourceDictionaryForStyles(this.NavigationBarUserControl.PART_LogIn_Control.Resources);
+               businessLayer.ThemeManager.RegisterResourceDictionaryForStyles(this.NavigationBarUserControl.ArchiveTreeContainerUserCtrl.Resources);
+               businessLayer.ThemeManager.RegisterResourceDictionaryForStyles(this.NavigationBarUserControl.EditingDocumentsControlContainerUserCtrl.Resources);
+               businessLayer.ThemeManager.RegisterResourceDictionaryForStyles(this.NavigationBarUserControl.SearchCtrlContainerUserControl.Resources);
+            }
+
+            RenderingHelper.AddDelayedRenderOnMaximize(this);
+
+            this.wpfElementHost.Visible = true;
+            this.Visible = true;
+            this._isInitialized = true;
+         }
+         catch (Exception ex)
+         {
+            LoggingExtensions.LogError(this, "While initialization of " + typeof(MainExcelADXTaskPane).Name + " an error has occured.", ex);
+         }
+      }
 
       #region Component Designer generated code
 

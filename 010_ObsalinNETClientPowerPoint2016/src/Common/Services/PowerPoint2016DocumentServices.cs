@@ -6,7 +6,6 @@ using Microsoft.Office.Interop.PowerPoint;
 
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Office;
-using Obsalin.NETClient.Common.Logger;
 using Obsalin.NETClient.OfficeClients.Services.Document;
 using Obsalin.NETClient.PowerPoint2016.Common.Wrapper;
 
@@ -36,7 +35,7 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.Services {
             try {
               presentation.Close();
             } finally {
-              Marshal.ReleaseComObject(presentation);
+              ComHelper.Release(presentation);
               presentation = null;
             }
           }

@@ -26,6 +26,16 @@ namespace Obsalin.NETClient.PowerPoint2016.PresentationLayer.Controls
         private bool _isInitialized = false;
         #endregion   //Fields
 
+        #region Constructors
+        public MainPowerPointADXTaskPane()
+        {
+            InitializeComponent();
+
+            Activated += MainADXTaskPane_Activated;
+            Shown += MainPowerPointADXTaskPane_Shown;
+        }
+        #endregion   //Constructors
+
         #region Properties
         public bool IsADXTaskPaneMinimized { get { return (this._isInitialized && (RegionState == ADXRegionState.adxrsMinimized)); } }
 

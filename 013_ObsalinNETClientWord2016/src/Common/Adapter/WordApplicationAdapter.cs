@@ -18,7 +18,6 @@ namespace Obsalin.NETClient.Word2016.Common.Adapter
     using Obsalin.NETClient.OfficeClients.Services.Document;
     using Obsalin.NETClient.OfficeClients.Wrapper;
     using Obsalin.NETClient.Word2016.Common.Wrapper;
-    using Obsalin.NETClient.Word2016.Handler;
     using System.Linq;
     using Exception = System.Exception;
 

@@ -28,6 +28,14 @@ namespace Obsalin.NETClient.Word2016.PresentationLayer.Controls
         private System.Windows.Forms.Integration.ElementHost wpfElementHost;
         private CreateParams _createParams;
 
+        public MainWordADXTaskPane()
+        {
+            InitializeComponent();
+
+            Activated += MainADXTaskPane_Activated;
+            Shown += MainWordADXTaskPane_Shown;
+        }
+
         public event EventHandler ADXTaskPaneMaximized;
 
         public bool IsADXTaskPaneMinimized
