@@ -47,7 +47,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
                 var provider = _businessLayer?.IXServerProvider;
                 PART_IXServers_ComboBox.ItemsSource = provider?.IXServers;
-                PART_IXServers_ComboBox.SelectedItem = provider?.LastConnectedIXServer ?? provider?.IXServers.FirstOrDefault();
+                PART_IXServers_ComboBox.SelectedItem = provider?.LastConnectedIXServer ?? provider?.IXServers?.FirstOrDefault();
                 UpdateState();
             }
         }

@@ -132,6 +132,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             if (_presentationLayer != null)
             {
+                foreach (var provider in _registeredProviders)
+                    ArchivManagementViewModel?.UnRegisterArchiveEntriesProvider(provider);
+                _registeredProviders.Clear();
                 ClearArchiveTree();
                 if (BusinessLayer?.DataBase != null)
                     BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;

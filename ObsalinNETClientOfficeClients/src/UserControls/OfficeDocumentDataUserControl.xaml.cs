@@ -17,7 +17,8 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 {
     /// <summary>
     /// The archive data of the document open in the window, when it is an archived one (checked out, or opened from
-    /// the archive for viewing): its index data, notes and links, read only.
+    /// the archive for viewing): its index data, notes and links, read only. The index server offers no call that
+    /// reads notes, so the notes part shows the entry's memo text.
     /// </summary>
     public partial class OfficeDocumentDataUserControl : IPresentationLayerControl, INotesManagementControl
     {
