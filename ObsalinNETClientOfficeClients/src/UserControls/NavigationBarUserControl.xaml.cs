@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.DataBase;
@@ -52,11 +51,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             set
             {
-                _presentationLayerControlUnit?.UnRegisterControl(this);
+                var presentationLayer = PresentationLayerControls.Register(this, _presentationLayerControlUnit, value);
                 _presentationLayerControlUnit = value;
-                _presentationLayerControlUnit?.RegisterControl(this);
-                // the store is handed over while its window is the active one
-                Attach(value != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Active : null);
+                Attach(presentationLayer);
             }
         }
 
@@ -231,14 +228,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
         private void LogInControl_LoggedIn(object sender, EventArgs e)
         {
-            try
-            {
-                _presentationLayer?.OnLoggedIn();
-            }
-            catch (Exception ex)
-            {
-                this.LogError("The checked-out documents of the archive could not be loaded after logging in.", ex);
-            }
+            PresentationLayerControls.OnLoggedIn(_presentationLayer, this);
             UpdateConnectionState();
         }
 

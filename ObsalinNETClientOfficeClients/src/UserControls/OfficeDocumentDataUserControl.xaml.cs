@@ -38,11 +38,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             set
             {
-                _presentationLayerControlUnit?.UnRegisterControl(this);
+                var presentationLayer = PresentationLayerControls.Register(this, _presentationLayerControlUnit, value);
                 _presentationLayerControlUnit = value;
-                _presentationLayerControlUnit?.RegisterControl(this);
-                // the store is handed over while its window is the active one
-                Attach(value != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Active : null);
+                Attach(presentationLayer);
             }
         }
 

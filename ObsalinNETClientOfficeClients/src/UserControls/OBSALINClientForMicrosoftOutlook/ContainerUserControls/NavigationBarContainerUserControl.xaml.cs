@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.DataBase;
@@ -38,10 +37,8 @@ namespace Obsalin.NETClient.OfficeClients.UserControls.OBSALINClientForMicrosoft
         {
             set
             {
-                _presentationLayerControlUnit?.UnRegisterControl(this);
+                _presentationLayer = PresentationLayerControls.Register(this, _presentationLayerControlUnit, value);
                 _presentationLayerControlUnit = value;
-                _presentationLayerControlUnit?.RegisterControl(this);
-                _presentationLayer = value != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Active : null;
                 PART_LogIn_Control.LogInViewModel = _presentationLayer?.LogInViewModel;
                 BusinessLayer = _presentationLayer?.BusinessLayer;
             }
@@ -101,14 +98,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls.OBSALINClientForMicrosoft
 
         private void LogInControl_LoggedIn(object sender, EventArgs e)
         {
-            try
-            {
-                _presentationLayer?.OnLoggedIn();
-            }
-            catch (Exception ex)
-            {
-                this.LogError("The checked-out documents of the archive could not be loaded after logging in.", ex);
-            }
+            PresentationLayerControls.OnLoggedIn(_presentationLayer, this);
         }
     }
 }
