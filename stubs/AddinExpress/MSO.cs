@@ -67,6 +67,23 @@ namespace AddinExpress.MSO
         string Caption { get; set; }
     }
 
+    // The Office windows (ribbons) a control shows in.
+    [Flags]
+    public enum ADXRibbons { msrExcelWorkbook = 1, msrWordDocument = 2, msrPowerPointPresentation = 4, msrOutlookExplorer = 8, msrOutlookMailRead = 16 }
+
+    public enum ADXRibbonXControlSize { Regular, Large }
+
+    public enum ADXRibbonControlPropertyType { Enabled }
+
+    public class ADXRibbonPropertyChangingEventArgs : EventArgs
+    {
+        public ADXRibbonPropertyChangingEventArgs(ADXRibbonControlPropertyType propertyType, object value) { PropertyType = propertyType; Value = value; }
+        public ADXRibbonControlPropertyType PropertyType { get; }
+        public object Value { get; set; }
+    }
+
+    public delegate void ADXRibbonPropertyChanging_EventHandler(object sender, ADXRibbonPropertyChangingEventArgs e);
+
     public class ADXRibbonControl : Component, IADXRibbonComponent
     {
         public ADXRibbonControl() { }
@@ -75,7 +92,20 @@ namespace AddinExpress.MSO
         public string Caption { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
+        public object Tag { get; set; }
+        public ADXRibbons Ribbons { get; set; }
         public List<ADXRibbonControl> Controls { get; } = new List<ADXRibbonControl>();
+
+        // Raised when Office asks for a state of the control; the handlers may change the value.
+        public event ADXRibbonPropertyChanging_EventHandler PropertyChanging;
+
+        // What the host does when it refreshes the control: the enabled state as the handlers give it.
+        public bool RefreshEnabled()
+        {
+            var e = new ADXRibbonPropertyChangingEventArgs(ADXRibbonControlPropertyType.Enabled, Enabled);
+            PropertyChanging?.Invoke(this, e);
+            return (bool)e.Value;
+        }
     }
 
     public class ADXRibbonTab : ADXRibbonControl
@@ -106,6 +136,9 @@ namespace AddinExpress.MSO
     {
         public ADXRibbonButton() { }
         public ADXRibbonButton(IContainer container) : base(container) { }
+        public System.Drawing.Image Glyph { get; set; }
+        public ADXRibbonXControlSize Size { get; set; }
+        public string ScreenTip { get; set; }
         public event EventHandler Click;
 
         // What the host does when the user clicks the button: disabled or hidden buttons do nothing.

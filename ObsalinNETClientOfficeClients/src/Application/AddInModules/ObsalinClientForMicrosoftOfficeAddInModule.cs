@@ -87,6 +87,13 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
             return (taskPaneDescriptors ?? Enumerable.Empty<IOfficeTaskPanesCollectionItem>()).OfType<TItem>().OrderBy(item => item.IsMainTaskPane ? 0 : 1);
         }
 
-        // IntegrateComponents (ribbon and menus)
+        /// <summary>
+        /// Builds the ribbon tabs and menus the definition asks for into the add-in module (its container holds them);
+        /// the module reads them back from the definition. Loads no WPF type: the buttons hold function ids.
+        /// </summary>
+        public static void IntegrateComponents(AddinExpress.MSO.ADXAddinModule addinModule, Controls.ControlDefinitionAddInModule controlDefinition)
+        {
+            controlDefinition.CreateControls(addinModule.GetContainer());
+        }
     }
 }

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using Microsoft.Office.Interop.Outlook;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Common.Interfaces.Tasks;
+using Obsalin.NETClient.Controls.Common.Events;
+using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
+using Obsalin.NETClient.Controls.Common.Tasks;
+using Obsalin.NETClient.StaticData;
+using Exception = System.Exception;
+using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
+
+namespace Obsalin.NETClient.OfficeClients.Functions
+{
+    /// <summary>
+    /// Files the mails selected in Outlook into the folder selected in the archive tree.
+    /// </summary>
+    public class ArchiveDirectlyOutlookMailsFunction : OfficeClientFunction
+    {
+        public static readonly Guid FUNCTION_GUID = new Guid("B5A662E1-D4ED-4F73-912B-77744238AB02");
+
+        public ArchiveDirectlyOutlookMailsFunction()
+        {
+            ObsalinFunction = FunctionsHelper.ArchiveDirectlyOutlookMails;
+            Name = Messages.ArchiveMail;
+            GUID = FUNCTION_GUID;
+            ToolTip = string.Empty;
+        }
+
+        protected virtual bool IsFolderSelectedInTree => true;
+
+        protected override bool InternalCanExecute(object args)
+        {
+            var dataProvider = GetFunctionExecutionDataProvider(args);
+            return IsConnected(dataProvider) && GetSelectedMails(dataProvider).Length > 0 && (!IsFolderSelectedInTree || GetSelectedFolder(dataProvider) != null);
+        }
+
+        protected override void InternalExecute(object args)
+        {
+            var dataProvider = GetFunctionExecutionDataProvider(args);
+            try
+            {
+                var businessLayer = dataProvider.BusinessLayer;
+                FWSord folder = IsFolderSelectedInTree ? GetSelectedFolder(dataProvider) : SelectArchiveFolder(businessLayer);
+                if (folder == null)
+                {
+                    OnExecuted(new FunctionEventArgs(this, false));
+                    return;
+                }
+
+                var tasks = GetSelectedMails(dataProvider).Select(m => (ITask)new ArchivingMsgItemByIDFromMAPIFolderTask(m.EntryID, folder.Id, false, businessLayer));
+                OnExecuted(new FunctionEventArgs(this, RunTasks(businessLayer, tasks)));
+            }
+            catch (Exception ex)
+            {
+                OnFailed(ex);
+            }
+        }
+
+        private static MailItem[] GetSelectedMails(IFunctionExecutionDataProvider dataProvider)
+        {
+            var selection = dataProvider?.DataBaseLayer?.OutlookApp?.ActiveExplorer()?.Selection;
+            return selection != null ? selection.OfType<MailItem>().ToArray() : new MailItem[0];
+        }
+    }
+
+    /// <summary>
+    /// Files the mails selected in Outlook into the archive folder the user chooses.
+    /// </summary>
+    public class SaveAsOutlookItemsInArchiveFunction : ArchiveDirectlyOutlookMailsFunction
+    {
+        public static readonly new Guid FUNCTION_GUID = new Guid("778CBBB1-B998-401B-B885-4180CCBFD072");
+
+        public SaveAsOutlookItemsInArchiveFunction()
+        {
+            ObsalinFunction = FunctionsHelper.SaveAsOutlookItemsInArchive;
+            Name = Messages.OfficeSaveAs;
+            GUID = FUNCTION_GUID;
+            ToolTip = Messages.ToolTip_SaveAsInOBSALIN;
+        }
+
+        protected override bool IsFolderSelectedInTree => false;
+    }
+}
