@@ -49,8 +49,11 @@ namespace Obsalin.NETClient.Excel2016.Common.Wrapper
 
         public void Initialize(Excel._Application application)
         {
+            RemoveHostEventHandlers();
             Application = application ?? throw new ArgumentNullException(nameof(application));
             Version = ObsalinClientForMicrosoftOfficeAddInModule.ResolveOfficeApplicationVersion();
+            ObsalinClientForMicrosoftExcelRibbonBar = new OBSALINClientForMicrosoftOfficeRibbonBarWrapper();
+            ObsalinClientForMicrosoftExcelOfficeMenu = new OfficeMenuWrapper();
 
             _applicationEventsSink = new ApplicationEventsSink(application);
             _applicationEventsSink.WorkbookOpen += OnWorkbookOpened;

@@ -51,6 +51,8 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.Wrapper
         {
             Application = application ?? throw new ArgumentNullException(nameof(application));
             Version = ObsalinClientForMicrosoftOfficeAddInModule.ResolveOfficeApplicationVersion();
+            ObsalinClientForMicrosoftPowerPointRibbonBar = new OBSALINClientForMicrosoftOfficeRibbonBarWrapper();
+            ObsalinClientForMicrosoftPowerPointOfficeMenu = new OfficeMenuWrapper();
             ((PowerPoint.EApplication_Event)application).PresentationClose += OnPresentationClose;
             IsInitialized = true;
         }

@@ -50,6 +50,8 @@ namespace Obsalin.NETClient.Word2016.Common.Wrapper
         {
             Application = application ?? throw new ArgumentNullException(nameof(application));
             Version = ObsalinClientForMicrosoftOfficeAddInModule.ResolveOfficeApplicationVersion();
+            ObsalinClientForMicrosoftWordRibbonBar = new OBSALINClientForMicrosoftOfficeRibbonBarWrapper();
+            ObsalinClientForMicrosoftWordOfficeMenu = new OfficeMenuWrapper();
             ((Word.ApplicationEvents4_Event)application).DocumentBeforeClose += OnDocumentBeforeClose;
             IsInitialized = true;
         }

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using Obsalin.NETClient.Excel2016;
+using Obsalin.NETClient.Excel2016.Common.Services;
+using Obsalin.NETClient.Excel2016.Common.Wrapper;
+using Obsalin.NETClient.StaticData;
+using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+
+namespace Obsalin.Tests.Excel2016
+{
+    // The Excel add-in below its panes: its module's version gate, and its application wrapper and document services on
+    // the Excel stand-in.
+    [Collection("FWDirectoriesManager")]
+    public class ExcelAddinTests : IDisposable
+    {
+        readonly AddinArchive archive = new AddinArchive();
+        readonly Excel.Application excel = new Excel.Application();
+
+        public ExcelAddinTests()
+        {
+            ExcelApplicationWrapper.Instance.Initialize(excel);
+        }
+
+        public void Dispose()
+        {
+            ExcelApplicationWrapper.Instance.Dispose();
+            archive.Dispose();
+        }
+
+        Excel.Workbook Open(string file) => excel.Workbooks.Open(file, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
+            Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+
+        static string[] SheetNames(Excel.Workbook workbook) => Enumerable.Range(1, workbook.Sheets.Count).Select(i => (string)workbook.Sheets[i].Name).ToArray();
+
+        // Where no Office program runs, the version is outside the gate: the module stays inert, and raising AddinInitialize
+        // runs nothing. Run by the host example as Excel 2013, the module integrates its ribbon.
+        [Fact]
+        public void AModuleOutsideItsVersionGateStaysInertAndOneInsideItIntegratesItsRibbon()
+        {
+            Assert.True(AddinArchive.StaysInert(typeof(AddinModule)));
+            Assert.Equal(0, AddinArchive.RunHostExample("Excel"));
+        }
+
+        [Fact]
+        public void ReplacesTheSheetsOfAnOpenWorkbookByThoseOfAnArchivedVersionAndSavesIt()
+        {
+            var archived = archive.Archive(archive.NewFile("Budget.xlsx", AddinArchive.Workbook("2025", "2026")));
+            var workbook = Open(archive.NewFile("Draft.xlsx", AddinArchive.Workbook("Draft")));
+            archived.Download();
+
+            new Excel2016DocumentServices().ReplaceWorkSheetsOfBy(ExcelApplicationWrapper.Instance.GetExcelDocumentFromFile(workbook.FullName), archived.LocalFile);
+
+            // The archived sheets take the places of the open ones, the first under the open sheet's name; the archived copy is closed again.
+            Assert.Equal(new[] { "Draft", "2026" }, SheetNames(workbook));
+            Assert.True(workbook.Saved);
+            Assert.Same(workbook, excel.Workbooks.Cast<Excel.Workbook>().Single());
+        }
+
+        [Fact]
+        public void TheTempCopyOfAnArchivedWorkbookGetsAUniqueNameWhileAWorkbookOfThatNameIsOpen()
+        {
+            var file = archive.NewFile("Report.xlsx", AddinArchive.Workbook("Q1"));
+            var services = new Excel2016DocumentServices();
+            var temp = Path.Combine(archive.Dir, "temp");
+
+            Assert.Equal("Report.xlsx", Path.GetFileName(services.CopyArchiveDocumentIntoTempFolder(7, "Report", file, temp)));
+
+            Open(file);
+            Assert.Equal($"Report\u00A0-\u00A0{Messages.Copy_Noun}.xlsx", Path.GetFileName(services.CopyArchiveDocumentIntoTempFolder(7, "Report", file, temp)));
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using Microsoft.Office.Core;
+using Obsalin.NETClient.Business;
+using Obsalin.NETClient.PowerPoint2016;
+using Obsalin.NETClient.PowerPoint2016.Common.Services;
+using Obsalin.NETClient.PowerPoint2016.Common.Wrapper;
+using Xunit;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+
+namespace Obsalin.Tests.PowerPoint2016
+{
+    // The PowerPoint add-in below its panes: its module's version gate, and its application wrapper and document services
+    // on the PowerPoint stand-in.
+    [Collection("FWDirectoriesManager")]
+    public class PowerPointAddinTests : IDisposable
+    {
+        readonly AddinArchive archive = new AddinArchive();
+        readonly PowerPoint.Application powerPoint = new PowerPoint.Application();
+
+        public PowerPointAddinTests()
+        {
+            PowerPointApplicationWrapper.Instance.Initialize(powerPoint);
+        }
+
+        public void Dispose()
+        {
+            archive.Dispose();
+        }
+
+        // The shell that would show the opened file.
+        class ShellRecordingServices : PowerPoint2016DocumentServices
+        {
+            public string Opened;
+            protected override void OpenDocumentInternal(string file) => Opened = file;
+        }
+
+        // Where no Office program runs, the version is outside the gate: the module stays inert, and raising AddinInitialize
+        // runs nothing. Run by the host example as PowerPoint 2016, the module integrates its ribbon.
+        [Fact]
+        public void AModuleOutsideItsVersionGateStaysInertAndOneInsideItIntegratesItsRibbon()
+        {
+            Assert.True(AddinArchive.StaysInert(typeof(AddinModule)));
+            Assert.Equal(0, AddinArchive.RunHostExample("PowerPoint"));
+        }
+
+        [Fact]
+        public void OpensAPresentationAsPdf()
+        {
+            var temp = Directory.CreateDirectory(Path.Combine(archive.Dir, "temp")).FullName;
+            var services = new ShellRecordingServices { DataBase = new DataBaseLayer { ApplicationTempFilesDirectory = temp } };
+
+            services.OpenDocument(archive.NewFile("Pitch.pptx", AddinArchive.Presentation(2)), false);
+
+            Assert.StartsWith(temp, services.Opened);
+            Assert.EndsWith("Pitch.pdf", services.Opened);
+            Assert.StartsWith("%PDF", File.ReadAllText(services.Opened));
+            Assert.Equal(0, powerPoint.Presentations.Count);
+        }
+    }
+}
