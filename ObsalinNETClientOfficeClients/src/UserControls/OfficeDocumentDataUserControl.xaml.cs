@@ -17,7 +17,8 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 {
     /// <summary>
     /// The archive data of the document open in the window, when it is an archived one (checked out, or opened from
-    /// the archive for viewing): its index data, notes and links, read only.
+    /// the archive for viewing): its index data, notes and links, read only. The index server offers no call that
+    /// reads notes, so the notes part shows the entry's memo text.
     /// </summary>
     public partial class OfficeDocumentDataUserControl : IPresentationLayerControl, INotesManagementControl
     {
@@ -37,11 +38,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             set
             {
-                _presentationLayerControlUnit?.UnRegisterControl(this);
+                var presentationLayer = PresentationLayerControls.Register(this, _presentationLayerControlUnit, value);
                 _presentationLayerControlUnit = value;
-                _presentationLayerControlUnit?.RegisterControl(this);
-                // the store is handed over while its window is the active one
-                Attach(value != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Active : null);
+                Attach(presentationLayer);
             }
         }
 
