@@ -37,7 +37,8 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             FunctionsHelper.Copy, FunctionsHelper.ToClipboard, FunctionsHelper.Delete, FunctionsHelper.UnDelete, FunctionsHelper.Print,
             FunctionsHelper.DocumentMail, FunctionsHelper.SendToSmtpAddress, FunctionsHelper.GenerateArchiveEntryTraceabilityCertificateReport,
             FunctionsHelper.ChangeSortOrder, FunctionsHelper.Refresh, FunctionsHelper.Undo, FunctionsHelper.Redo,
-            FunctionsHelper.ArchiveViewAdd, FunctionsHelper.ArchiveViewManage, FunctionsHelper.ArchiveViewDelete
+            FunctionsHelper.ArchiveViewAdd, FunctionsHelper.ArchiveViewManage, FunctionsHelper.ArchiveViewDelete,
+            FunctionsHelper.ShowApplicationHelp, FunctionsHelper.ShowApplicationInfo
         };
 
         private static readonly FunctionsHelper[] SearchFunctions =
@@ -94,6 +95,8 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.ArchiveViewAdd] = nameof(Messages.AddView),
             [FunctionsHelper.ArchiveViewManage] = nameof(Messages.ManageViews),
             [FunctionsHelper.ArchiveViewDelete] = nameof(Messages.DeleteArchiveView),
+            [FunctionsHelper.ShowApplicationHelp] = nameof(Messages.ToolTip_Help),
+            [FunctionsHelper.ShowApplicationInfo] = nameof(Messages.OfficeInfo),
             [FunctionsHelper.SearchDialogIndexData] = nameof(Messages.SearchInIndexData),
             [FunctionsHelper.DIRECTSEARCH_ADDFILTER_DATE] = nameof(Messages.ScreenTip_SearchFilter_Date),
             [FunctionsHelper.DIRECTSEARCH_ADDFILTER_FILEDBY] = nameof(Messages.ScreenTip_SearchFilter_FiledBy),
@@ -145,6 +148,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.Indexing] = "indexing.ico",
             [FunctionsHelper.Copy] = "cmd_copy.ico",
             [FunctionsHelper.Print] = "print_32.ico",
+            [FunctionsHelper.ShowApplicationInfo] = "info_32.ico",
             [FunctionsHelper.ArchiveViewAdd] = "fctIconAddView.ico",
             [FunctionsHelper.ArchiveViewManage] = "fctIconManageViews.ico",
             [FunctionsHelper.SEARCHFAVORITE_EXECUTE] = "fctIconFavorite.ico",
