@@ -7,62 +7,60 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Undoes the last action recorded in the undo history of the archive tree.
+    /// Undoes or redoes the last action of the undo history of the archive tree.
     /// </summary>
-    public class UndoFunction : OfficeClientFunction
+    public abstract class UndoRedoFunction : OfficeClientFunction
     {
-        public static readonly Guid FUNCTION_GUID = new Guid("2662A6C7-2AD1-403B-B4F0-F669BE080995");
+        private readonly bool isUndo;
 
-        public UndoFunction()
+        protected UndoRedoFunction(bool isUndo, Guid guid)
         {
-            ObsalinFunction = FunctionsHelper.Undo;
-            Name = Messages.Undo;
-            GUID = FUNCTION_GUID;
+            this.isUndo = isUndo;
+            ObsalinFunction = isUndo ? FunctionsHelper.Undo : FunctionsHelper.Redo;
+            Name = isUndo ? Messages.Undo : Messages.Redo;
+            GUID = guid;
             ToolTip = string.Empty;
-            Command = ApplicationCommands.Undo;
+            Command = isUndo ? ApplicationCommands.Undo : ApplicationCommands.Redo;
         }
 
         protected override bool InternalCanExecute(object args)
         {
             var archiveTree = GetFunctionExecutionDataProvider(args)?.ArchiveTreeViewModel;
-            return archiveTree?.UndoRedoActionsHistory != null && archiveTree.UndoRedoActionsHistory.CanUndo(archiveTree);
+            var history = archiveTree?.UndoRedoActionsHistory;
+            return history != null && (isUndo ? history.CanUndo(archiveTree) : history.CanRedo(archiveTree));
         }
 
         protected override void InternalExecute(object args)
         {
             var archiveTree = GetFunctionExecutionDataProvider(args).ArchiveTreeViewModel;
-            archiveTree.UndoRedoActionsHistory.Undo(archiveTree);
+            if (isUndo)
+            {
+                archiveTree.UndoRedoActionsHistory.Undo(archiveTree);
+            }
+            else
+            {
+                archiveTree.UndoRedoActionsHistory.Redo(archiveTree);
+            }
+
             OnExecuted(new FunctionEventArgs(this, true));
         }
     }
 
-    /// <summary>
-    /// Redoes the last action undone in the undo history of the archive tree.
-    /// </summary>
-    public class RedoFunction : OfficeClientFunction
+    public class UndoFunction : UndoRedoFunction
+    {
+        public static readonly Guid FUNCTION_GUID = new Guid("2662A6C7-2AD1-403B-B4F0-F669BE080995");
+
+        public UndoFunction() : base(true, FUNCTION_GUID)
+        {
+        }
+    }
+
+    public class RedoFunction : UndoRedoFunction
     {
         public static readonly Guid FUNCTION_GUID = new Guid("7F79AFA5-2B91-43A0-9266-643E7B514D53");
 
-        public RedoFunction()
+        public RedoFunction() : base(false, FUNCTION_GUID)
         {
-            ObsalinFunction = FunctionsHelper.Redo;
-            Name = Messages.Redo;
-            GUID = FUNCTION_GUID;
-            ToolTip = string.Empty;
-            Command = ApplicationCommands.Redo;
-        }
-
-        protected override bool InternalCanExecute(object args)
-        {
-            var archiveTree = GetFunctionExecutionDataProvider(args)?.ArchiveTreeViewModel;
-            return archiveTree?.UndoRedoActionsHistory != null && archiveTree.UndoRedoActionsHistory.CanRedo(archiveTree);
-        }
-
-        protected override void InternalExecute(object args)
-        {
-            var archiveTree = GetFunctionExecutionDataProvider(args).ArchiveTreeViewModel;
-            archiveTree.UndoRedoActionsHistory.Redo(archiveTree);
-            OnExecuted(new FunctionEventArgs(this, true));
         }
     }
 }
