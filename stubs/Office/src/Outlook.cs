@@ -15,20 +15,35 @@ namespace Microsoft.Office.Interop.Outlook
 
   public delegate void ItemEvents_10_BeforeAttachmentReadEventHandler(Attachment Attachment, ref bool Cancel);
 
+  public delegate void ExplorerEvents_10_FolderSwitchEventHandler();
+
+  public interface ApplicationEvents_11_Event
+  {
+    event ApplicationEvents_11_QuitEventHandler Quit;
+  }
+
   public interface _Application
   {
     Application Application { get; }
+    Explorers Explorers { get; }
     Explorer ActiveExplorer();
     NameSpace GetNamespace(string Type);
   }
 
-  public class Application : _Application
+  public class Application : _Application, ApplicationEvents_11_Event
   {
     public Application()
     {
       Session = new NameSpace(this);
       Explorers.Items.Add(new Explorer());
     }
+
+    private event ApplicationEvents_11_QuitEventHandler QuitEvent;
+
+    event ApplicationEvents_11_QuitEventHandler ApplicationEvents_11_Event.Quit { add => QuitEvent += value; remove => QuitEvent -= value; }
+
+    // What the host does when the user closes Outlook: it tells its add-ins before it goes.
+    public void Quit() => QuitEvent?.Invoke();
 
     Application _Application.Application => this;
     public NameSpace Session { get; }
@@ -62,6 +77,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     internal Application Application { get; }
     public Stores Stores { get; } = new Stores();
+    public Store DefaultStore => Stores.Items[0];
     public Accounts Accounts { get; } = new Accounts();
     public Recipient CurrentUser { get; }
 
@@ -97,6 +113,7 @@ namespace Microsoft.Office.Interop.Outlook
 
     internal Folder Root { get; }
     public OlExchangeStoreType ExchangeStoreType { get; }
+    public string DisplayName => Root.Name;
 
     public MAPIFolder GetRootFolder() => Root;
   }
@@ -135,6 +152,9 @@ namespace Microsoft.Office.Interop.Outlook
     internal IEnumerable<Folder> AllFolders => new[] { this }.Concat(Folders.Items.SelectMany(f => f.AllFolders));
 
     internal static string NewEntryID() => Guid.NewGuid().ToString("N").ToUpperInvariant();
+
+    // Deletes the folder with its subfolders and items.
+    public void Delete() => _parent?.Folders.Items.Remove(this);
 
     internal void Add(ItemBase item)
     {
@@ -255,7 +275,18 @@ namespace Microsoft.Office.Interop.Outlook
 
   public class Explorer
   {
+    private MAPIFolder _currentFolder;
+
     public Selection Selection { get; } = new Selection();
+    public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
+
+    // Showing another folder in the window raises FolderSwitch, as the user's click on it does.
+    public MAPIFolder CurrentFolder
+    {
+      get => _currentFolder;
+      set { _currentFolder = value; FolderSwitch?.Invoke(); }
+    }
+
     public CommandBars CommandBars { get; } = new CommandBars();
   }
 
@@ -263,8 +294,22 @@ namespace Microsoft.Office.Interop.Outlook
   {
     internal readonly List<Explorer> Items = new List<Explorer>();
 
+    public int Count => Items.Count;
+    public Explorer this[object Index] => Items[Convert.ToInt32(Index) - 1];
     public IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();
+    public event ExplorersEvents_NewExplorerEventHandler NewExplorer;
+
+    // Opens another window on the folder.
+    public Explorer Add(object Folder, object DisplayMode = null)
+    {
+      var explorer = new Explorer { CurrentFolder = Folder as MAPIFolder };
+      Items.Add(explorer);
+      NewExplorer?.Invoke(explorer);
+      return explorer;
+    }
   }
+
+  public delegate void ExplorersEvents_NewExplorerEventHandler(Explorer Explorer);
 
   public class Selection : IEnumerable
   {
