@@ -2,18 +2,14 @@ using AddinExpress.MSO;
 using AddinExpress.OL;
 using Obsalin.NETClient.BusinessSolutions.Helper;
 using Obsalin.NETClient.BusinessSolutions.Managers;
-using Obsalin.NETClient.BusinessSolutions.Managers.Core;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Controls.Helpers.HotKeys;
-using Obsalin.NETClient.Controls.UserControls;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.AddInModules;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
 using Obsalin.NETClient.OfficeClients.Controls;
-using Obsalin.NETClient.OfficeClients.Events.EventExecutionManager.Arguments;
 using Obsalin.NETClient.OfficeClients.Helpers.HotKeys;
 using Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn;
 using Obsalin.NETClient.OfficeClients.Interfaces.Clients;
@@ -235,6 +231,9 @@ namespace Obsalin.NETClient.Outlook2016
         base.AddinInitialize -= new AddinExpress.MSO.ADXEvents_EventHandler( AddinModule_AddinInitialize );
         base.AddinInitialize += new AddinExpress.MSO.ADXEvents_EventHandler( AddinModule_AddinInitialize );
 
+        base.AddinFinalize -= new AddinExpress.MSO.ADXEvents_EventHandler( AddinModule_AddinFinalize );
+        base.AddinFinalize += new AddinExpress.MSO.ADXEvents_EventHandler( AddinModule_AddinFinalize );
+
         base.BeforeUninstallControls -= new AddinExpress.MSO.ADXUninstallControls_EventHandler( AddinModule_BeforeUninstallControls );
         base.BeforeUninstallControls += new AddinExpress.MSO.ADXUninstallControls_EventHandler( AddinModule_BeforeUninstallControls );
 
@@ -336,6 +335,9 @@ namespace Obsalin.NETClient.Outlook2016
 
       CommonServiceManager.Instance.InteropWindowServices.MainWindowClosing -= this.InteropWindowServices_MainWindowClosing;
       CommonServiceManager.Instance.InteropWindowServices.MainWindowClosing += this.InteropWindowServices_MainWindowClosing;
+
+      ( (Microsoft.Office.Interop.Outlook.ApplicationEvents_11_Event)this.OutlookApp.Application ).Quit -= this.AddinModule_Quit;
+      ( (Microsoft.Office.Interop.Outlook.ApplicationEvents_11_Event)this.OutlookApp.Application ).Quit += this.AddinModule_Quit;
 
       this.LoadAddIn();
     }

@@ -10,7 +10,6 @@ using Obsalin.NETClient.StaticData;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Obsalin.NETClient.Controls.Helpers.HotKeys;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
