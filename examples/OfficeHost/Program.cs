@@ -1,7 +1,9 @@
 // The host example: plays the Office host's part for one add-in, named on the command line, on the stubs/Office
 // applications: it supplies the host version as an installed Office gives it, creates the add-in module with its host
 // application, raises AddinInitialize, pumps the dispatcher while the module's timer waits for a visible window with a
-// document (opened here), clicks a ribbon button, and raises the shutdown and AddinFinalize.
+// document (opened here), clicks a ribbon button, and raises the shutdown and AddinFinalize. Outlook, whose add-in
+// shows its own folder instead of documents, gets a default store with an inbox and two mails; the example shows the
+// OBSALIN folder and quits Outlook.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +13,9 @@ using System.Reflection.Emit;
 using System.Windows.Threading;
 using AddinExpress.MSO;
 using Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn;
+using Obsalin.NETClient.OfficeClients.Application;
 using Excel = Microsoft.Office.Interop.Excel;
+using Outlook = Microsoft.Office.Interop.Outlook;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -29,6 +33,7 @@ namespace Obsalin.Examples.OfficeHost
             public Func<ADXAddinModule> CreateModule;
             public Action<string> OpenDocument;
             public Action Show;
+            public Func<ADXAddinModule, int> AfterInitialize;
         }
 
         private static Host For(string name)
@@ -63,6 +68,19 @@ namespace Obsalin.Examples.OfficeHost
                         OpenDocument = file => powerPoint.Presentations.Open(file),
                         Show = () => powerPoint.Visible = Microsoft.Office.Core.MsoTriState.msoTrue,
                     };
+                case "Outlook":
+                    var outlook = NewOutlook();
+                    return new Host
+                    {
+                        Program = "OUTLOOK", Version = "16.0.4266.1001", Application = outlook,
+                        CreateModule = () =>
+                        {
+                            var module = new NETClient.Outlook2016.AddinModule();
+                            module.OnError += e => Console.WriteLine($"   the module's OnError logs: {e.ADXError.GetType().Name}: {e.ADXError.Message}");
+                            return module;
+                        },
+                        AfterInitialize = module => ShowObsalinFolderAndQuit((NETClient.Outlook2016.AddinModule)module, outlook),
+                    };
                 default:
                     return null;
             }
@@ -74,7 +92,7 @@ namespace Obsalin.Examples.OfficeHost
             Host host = For(name);
             if (host == null)
             {
-                Console.Error.WriteLine("usage: OfficeHost <Excel|Word|PowerPoint>");
+                Console.Error.WriteLine("usage: OfficeHost <Excel|Word|PowerPoint|Outlook>");
                 return 2;
             }
 
@@ -105,6 +123,10 @@ namespace Obsalin.Examples.OfficeHost
                 return 0;
             }
             Console.WriteLine("3. AddinInitialize raised");
+            if (host.AfterInitialize != null)
+            {
+                return host.AfterInitialize(module);
+            }
 
             string document = Path.Combine(Path.GetTempPath(), "OfficeHost Example" + host.DocumentExtension);
             File.WriteAllBytes(document, new byte[0]);
@@ -135,6 +157,44 @@ namespace Obsalin.Examples.OfficeHost
             module.RaiseAddinFinalize();
             Console.WriteLine("6. shutdown and AddinFinalize raised");
 
+            return 0;
+        }
+
+        // An Outlook whose default store holds an inbox with two mails.
+        private static Outlook.Application NewOutlook()
+        {
+            var outlook = new Outlook.Application();
+            Outlook.MAPIFolder inbox = outlook.Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
+            foreach (string subject in new[] { "Offer", "Invoice" })
+            {
+                string file = Path.Combine(Path.GetTempPath(), "OfficeHost " + subject + ".msg");
+                File.WriteAllText(file, "From: sender@example.com\r\nTo: " + Environment.UserName + "@example.com\r\nSubject: " + subject + "\r\n\r\nText\r\n");
+                outlook.CreateItemFromTemplate(file, inbox);
+            }
+
+            return outlook;
+        }
+
+        // Outlook shows the OBSALIN folder in its window, where the forms manager shows the add-in's forms; then it quits.
+        private static int ShowObsalinFolderAndQuit(NETClient.Outlook2016.AddinModule module, Outlook.Application outlook)
+        {
+            Outlook.MAPIFolder folder = outlook.Session.DefaultStore.GetRootFolder().Folders.Cast<Outlook.MAPIFolder>()
+                .FirstOrDefault(f => f.Name == Constants.OBSALIN_OUTLOOK_FOLDER_NAME);
+            if (folder != null)
+            {
+                outlook.ActiveExplorer().CurrentFolder = folder;
+                Console.WriteLine($"4. {folder.FullFolderPath} shown, {module.ADXOlFormsManager.Items.Count} form items registered");
+            }
+            else
+            {
+                Console.WriteLine("4. no OBSALIN folder in the default store: AddinInitialize stopped before LoadAddIn created it");
+            }
+
+            bool clientCreated = module.ObsalinClientForMicrosoftOutlook != null;
+            outlook.Quit();
+            module.RaiseAddinFinalize();
+            Console.WriteLine("5. Outlook quit and AddinFinalize raised: " + (!clientCreated ? "no client had been created"
+                : module.ObsalinClientForMicrosoftOutlook == null ? "the client is released" : "the client is still there"));
             return 0;
         }
 
