@@ -57,14 +57,15 @@ namespace Obsalin.Tests.Outlook2016
             Assert.Null(wrapper.IsObsalinFolderActive());
         }
 
-        // Here the module stays outside its version gate (no Office host program) and LoadAddIn stops at WPF, so the test plays
-        // AddinInitialize's part: it hands the module a client and subscribes the module's handler to Outlook's Quit.
+        // Here AddinInitialize stops at WPF before it creates the client, so the test plays its part: it hands a module (left
+        // unconstructed, as its constructor takes the test thread's dispatcher for the UI's) a client and subscribes the
+        // module's handler to Outlook's Quit.
         [Fact]
         public void QuittingOutlookReleasesTheClientAndTheWrapper()
         {
-            var module = new AddinModule { HostApplication = outlook };
+            var module = (AddinModule)FormatterServices.GetUninitializedObject(typeof(AddinModule));
             var wrapper = OutlookApplicationWrapper.Instance;
-            wrapper.Initialize(outlook, new OutlookObsalinModuleManager(module, outlook));
+            wrapper.Initialize(outlook, new OutlookObsalinModuleManager(null, outlook));
             var clientField = typeof(AddinModule).GetField("_obsalinClientForMicrosoftOutlookAddInModule", BindingFlags.NonPublic | BindingFlags.Instance);
             clientField.SetValue(module, FormatterServices.GetUninitializedObject(typeof(ObsalinClientForMicrosoftOutlookAddInModule)));
             ((ApplicationEvents_11_Event)outlook).Quit += (ApplicationEvents_11_QuitEventHandler)Delegate.CreateDelegate(typeof(ApplicationEvents_11_QuitEventHandler), module, "AddinModule_Quit");
