@@ -72,7 +72,7 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         /// <summary>
         /// Lets the user choose an archive folder in 004's archive-entry selection window.
         /// </summary>
-        protected static FWSord SelectArchiveFolder(IBusinessLayer businessLayer)
+        internal static FWSord SelectArchiveFolder(IBusinessLayer businessLayer)
         {
             var rootEntry = businessLayer.DataBase.IXConnection.Content.GetSord("1");
             IArchiveTreeView viewModel = new ArchiveTreeViewModel(rootEntry, false, false, true, ArchiveFolderEntriesLoadingModes.OnlyFolders, businessLayer);

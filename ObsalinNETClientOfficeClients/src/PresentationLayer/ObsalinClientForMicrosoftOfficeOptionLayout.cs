@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Options.Common;
 using Obsalin.NETClient.Options.Interfaces;
 using Obsalin.NETClient.Options.ViewModels.OptionControls;
+using Obsalin.NETClient.OutlookStoresManagement.Viewmodel;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
@@ -19,6 +21,12 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         {
             this._hostApplication = hostApplication;
         }
+
+        /// <summary>
+        /// Gives the Outlook client's management of the automatically archived Outlook folders (null until connected),
+        /// which the option of those folders shows.
+        /// </summary>
+        public Func<AutomaticallyMailArchivingManagementViewModel> AutomaticallyMailArchivingManagement { get; set; }
 
         public IList<OptionPage> CreatePages(IOptionViewModelFactory factory, int userId)
         {
@@ -62,10 +70,17 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
             if (this._hostApplication == OfficeApplication.Outlook)
             {
+                IOptionViewModel automaticArchivingOfMapiFolders = factory.Create<AutomaticArchivingOfMapiFoldersOptionViewModel>(userId);
+                AutomaticallyMailArchivingManagementViewModel automaticallyMailArchivingManagement = this.AutomaticallyMailArchivingManagement?.Invoke();
+                if (automaticallyMailArchivingManagement != null)
+                {
+                    (automaticArchivingOfMapiFolders as AutomaticArchivingOfMapiFoldersOptionViewModel)?.Initialize(automaticallyMailArchivingManagement);
+                }
+
                 pages.Add(Page(Messages.Outlook, null,
                                factory.Create<MailArchivingModeOptionViewModel>(userId),
                                factory.Create<ArchiveTypeForMailWithAttachmentOptionViewModel>(userId),
-                               factory.Create<AutomaticArchivingOfMapiFoldersOptionViewModel>(userId),
+                               automaticArchivingOfMapiFolders,
                                factory.Create(ObsalinOptions.DeleteEMailAfterArchivingInOutlook, userId),
                                factory.Create(ObsalinOptions.ArchiveAttachementsPrefixFilenameWithA, userId),
                                factory.Create(ObsalinOptions.IncludeMailSubjectIntoArchivedMailAttachmentName, userId),

@@ -5,7 +5,9 @@ using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn;
 using Obsalin.NETClient.OfficeClients.Interfaces.ADXCollectionItem;
 using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
+using Obsalin.NETClient.Common.Interfaces.DataBase;
 using System;
+using System.ComponentModel;
 using System.Linq;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
@@ -23,6 +25,25 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
       ObsalinClientForMicrosoftOutlook = new ObsalinClientForMicrosoftOutlook( ( (Outlook._Application)outlookAddin.AddInModule.HostApplication ).Application );
 
       RegisterOutlookForms( outlookAddin );
+
+      // the business-solution tabs follow the action definitions, which are updated from the archive once connected
+      _businessSolutionManager = businessSolutionManager;
+      if ( _businessSolutionManager != null && outlookAddin.BusinessSolutionRibbonManager != null )
+      {
+        _businessSolutionManager.ActionDefinitionsUpdated += outlookAddin.BusinessSolutionRibbonManager.OnActionDefinitionsUpdated;
+        ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+      }
+    }
+
+    private readonly BusinessSolutionActionDefinitionManager _businessSolutionManager;
+
+    private void DataBase_PropertyChanged( object sender, PropertyChangedEventArgs e )
+    {
+      var businessLayer = ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer;
+      if ( e.PropertyName == nameof( IDataBase.IXConnection ) && businessLayer?.DataBase.IXConnection != null )
+      {
+        _businessSolutionManager.UpdateActionDefinitionsAsyncFromServer( businessLayer );
+      }
     }
 
     public ObsalinClientForMicrosoftOutlook ObsalinClientForMicrosoftOutlook { get; private set; }
@@ -48,6 +69,11 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
 
     public void Dispose()
     {
+      if ( ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer?.DataBase != null )
+      {
+        ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+      }
+
       ObsalinClientForMicrosoftOutlook?.Dispose();
       ObsalinClientForMicrosoftOutlook = null;
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AddinExpress.MSO;
+using Obsalin.NETClient.OfficeClients.Manager;
 
 namespace Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn
 {
@@ -11,5 +12,7 @@ namespace Obsalin.NETClient.OfficeClients.Interfaces.ADXAddIn
         ADXAddinModule AddInModule { get; }
 
         List<ADXRibbonTab> RibbonTabs { get; }
+
+        BusinessSolutionRibbonManager BusinessSolutionRibbonManager { get; }
     }
 }

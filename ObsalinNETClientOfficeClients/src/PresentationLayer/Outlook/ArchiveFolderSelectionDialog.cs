@@ -1,10 +1,7 @@
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
-using Obsalin.NETClient.Common.Services;
-using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
-using Obsalin.NETClient.Controls.Windows;
+using Obsalin.NETClient.OfficeClients.Functions;
 using Obsalin.NETClient.OutlookStoresManagement.Interfaces;
-using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
 {
@@ -25,20 +22,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
 
     public bool? ShowDialog()
     {
-      var rootFolder = _businessLayer.DataBase.IXConnection.Content.RootFolder;
-      var viewModel = new ArchiveTreeViewModel( rootFolder, false, false, true, ArchiveFolderEntriesLoadingModes.OnlyFolders, _businessLayer );
-      var window = new ArchiveEntrySelectionWindow
-      {
-        BusinessLayer = _businessLayer,
-        WindowTitle = Messages.SelectArchiveEntry,
-        ArchiveTreeViewModel = viewModel
-      };
-      viewModel.LoadArchiveEntries();
-      CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner( window );
-
-      var result = window.ShowDialog();
-      SelectedArchiveFolder = result == true ? viewModel.SelectedArchiveEntry?.Core as FWFolder : null;
-      return result;
+      SelectedArchiveFolder = OfficeClientFunction.SelectArchiveFolder( _businessLayer ) as FWFolder;
+      return SelectedArchiveFolder != null;
     }
   }
 }

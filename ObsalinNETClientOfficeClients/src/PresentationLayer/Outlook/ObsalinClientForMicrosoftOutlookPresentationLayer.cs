@@ -8,6 +8,7 @@ using Obsalin.NETClient.Common.Interfaces.DataBase;
 using Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions;
 using Obsalin.NETClient.Controls.Common.Tasks;
 using Obsalin.NETClient.OutlookStoresManagement.Viewmodel;
+using Obsalin.NETClient.Options.Functions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,6 +31,11 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
       ArchivManagementViewModel.AdditionalProperties[OpenMailEntryForViewFunction.MAIL_ENTRIES_PROVIDER] = ControlsStore;
 
       BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+
+      if ( ArchivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>()?.Layout is ObsalinClientForMicrosoftOfficeOptionLayout optionLayout )
+      {
+        optionLayout.AutomaticallyMailArchivingManagement = () => AutomaticallyMailArchivingManagementViewModel;
+      }
     }
 
     public ObsalinClientForMicrosoftOutlookControlsStore ControlsStore { get; private set; }
