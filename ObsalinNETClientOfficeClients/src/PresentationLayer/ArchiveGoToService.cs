@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Common.Services;
-using Obsalin.NETClient.Controls.ViewModels;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 {
@@ -10,16 +9,16 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
     /// </summary>
     public class ArchiveGoToService : IGoToService
     {
-        private readonly ArchivManagementViewModel _archivManagementViewModel;
+        private readonly ObsalinClientForMicrosoftOfficePresentationLayer _presentationLayer;
 
-        public ArchiveGoToService(ArchivManagementViewModel archivManagementViewModel)
+        public ArchiveGoToService(ObsalinClientForMicrosoftOfficePresentationLayer presentationLayer)
         {
-            this._archivManagementViewModel = archivManagementViewModel;
+            this._presentationLayer = presentationLayer;
         }
 
         public bool GoToArchiveEntry(GoToRequest request)
         {
-            var archiveTree = this._archivManagementViewModel.ArchiveTreeViewModel;
+            var archiveTree = this._presentationLayer.ArchivManagementViewModel?.ArchiveTreeViewModel;
 
             return request != null && archiveTree != null && archiveTree.GoTo(request);
         }

@@ -31,16 +31,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             this.WindowHandle = windowHandle;
             this.CommonDataLayer = new ObsalinClientForMicrosoftOfficeCommonDataLayer(ApplicationConfiguration.Instance, documentServices);
             this.LogInViewModel = new LogInViewModel(this.BusinessLayer);
-            this.ArchivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
-            ((OBSALINBusinessLayer)this.BusinessLayer).GoToService = new ArchiveGoToService(this.ArchivManagementViewModel);
-
-            EditApplicationConfigurationFunction editApplicationConfigurationFunction = this.ArchivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
-            if (editApplicationConfigurationFunction != null)
-            {
-                editApplicationConfigurationFunction.Layout = new ObsalinClientForMicrosoftOfficeOptionLayout(ApplicationConfiguration.Instance.DataProvider.HostApplication);
-            }
-
-            this.BusinessLayer.ThemeManager.ApplyTheme(ResolveOfficeColorScheme());
+            ((OBSALINBusinessLayer)this.BusinessLayer).GoToService = new ArchiveGoToService(this);
 
             lock (PresentationLayers)
             {
@@ -135,7 +126,28 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
         public LogInViewModel LogInViewModel { get; private set; }
 
-        public ArchivManagementViewModel ArchivManagementViewModel { get; private set; }
+        /// <summary>
+        /// The window's archive management, the functions' data provider: created when first asked for (by the window's
+        /// panes and ribbon), with the options window's layout on its configuration function and the host's theme applied
+        /// to the window's controls; none once disposed.
+        /// </summary>
+        public ArchivManagementViewModel ArchivManagementViewModel =>
+            this._archivManagementViewModel ?? (this.CommonDataLayer == null ? null : this._archivManagementViewModel = this.CreateArchivManagementViewModel());
+
+        private ArchivManagementViewModel _archivManagementViewModel;
+
+        private ArchivManagementViewModel CreateArchivManagementViewModel()
+        {
+            ArchivManagementViewModel archivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
+            EditApplicationConfigurationFunction editApplicationConfigurationFunction = archivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
+            if (editApplicationConfigurationFunction != null)
+            {
+                editApplicationConfigurationFunction.Layout = new ObsalinClientForMicrosoftOfficeOptionLayout(ApplicationConfiguration.Instance.DataProvider.HostApplication);
+            }
+
+            this.BusinessLayer.ThemeManager.ApplyTheme(ResolveOfficeColorScheme());
+            return archivManagementViewModel;
+        }
 
         /// <summary>
         /// To be called by the log-in control once the log-in service has connected the window's business layer.
@@ -156,8 +168,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
                 }
             }
 
-            this.ArchivManagementViewModel?.Dispose();
-            this.ArchivManagementViewModel = null;
+            this._archivManagementViewModel?.Dispose();
+            this._archivManagementViewModel = null;
             this.LogInViewModel = null;
             this.CommonDataLayer?.Dispose();
             this.CommonDataLayer = null;

@@ -2,16 +2,19 @@ using System;
 using System.IO;
 using System.Linq;
 using Obsalin.NETClient.Excel2016;
+using Obsalin.NETClient.Excel2016.Common.Adapter;
 using Obsalin.NETClient.Excel2016.Common.Services;
 using Obsalin.NETClient.Excel2016.Common.Wrapper;
+using Obsalin.NETClient.OfficeClients.Application;
+using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
 using Obsalin.NETClient.StaticData;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Obsalin.Tests.Excel2016
 {
-    // The Excel add-in below its panes: its module's version gate, and its application wrapper and document services on
-    // the Excel stand-in.
+    // The Excel add-in below its panes: its module's version gate, and its application wrapper, a window wrapper as the
+    // panes create it, and the adapter and document services that the window's layers use, on the Excel stand-in.
     [Collection("FWDirectoriesManager")]
     public class ExcelAddinTests : IDisposable
     {
@@ -20,6 +23,8 @@ namespace Obsalin.Tests.Excel2016
 
         public ExcelAddinTests()
         {
+            // The configuration that the add-in module makes at its start, which the windows' layers read.
+            ObsalinClientForMicrosoftOfficeBase.InitializeMainAppConfigurationClass(new ObsalinClientForMicrosoftExcelConfigDataBase(OfficeApplicationVersion.Excel2013));
             ExcelApplicationWrapper.Instance.Initialize(excel);
         }
 
@@ -44,13 +49,14 @@ namespace Obsalin.Tests.Excel2016
         }
 
         [Fact]
-        public void ReplacesTheSheetsOfAnOpenWorkbookByThoseOfAnArchivedVersionAndSavesIt()
+        public void TheAdapterReplacesTheSheetsOfTheActiveWorkbookByThoseOfAnArchivedVersionAndSavesIt()
         {
             var archived = archive.Archive(archive.NewFile("Budget.xlsx", AddinArchive.Workbook("2025", "2026")));
             var workbook = Open(archive.NewFile("Draft.xlsx", AddinArchive.Workbook("Draft")));
-            archived.Download();
+            var window = ExcelApplicationWrapper.Instance.CreateNewWindow(workbook.Windows[1]);
+            window.BusinessLayer.DataBase.ApplicationDocumentPreviewFilesDirectory = Path.Combine(archive.Dir, "preview");
 
-            new Excel2016DocumentServices().ReplaceWorkSheetsOfBy(ExcelApplicationWrapper.Instance.GetExcelDocumentFromFile(workbook.FullName), archived.LocalFile);
+            new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance).ReplaceContentOfDocumentBy(ExcelApplicationWrapper.Instance.GetActiveExcelDocument(), archived);
 
             // The archived sheets take the places of the open ones, the first under the open sheet's name; the archived copy is closed again.
             Assert.Equal(new[] { "Draft", "2026" }, SheetNames(workbook));

@@ -3,15 +3,18 @@ using System.IO;
 using Microsoft.Office.Core;
 using Obsalin.NETClient.Business;
 using Obsalin.NETClient.PowerPoint2016;
+using Obsalin.NETClient.PowerPoint2016.Common.Adapter;
 using Obsalin.NETClient.PowerPoint2016.Common.Services;
 using Obsalin.NETClient.PowerPoint2016.Common.Wrapper;
+using Obsalin.NETClient.OfficeClients.Application;
+using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace Obsalin.Tests.PowerPoint2016
 {
-    // The PowerPoint add-in below its panes: its module's version gate, and its application wrapper and document services
-    // on the PowerPoint stand-in.
+    // The PowerPoint add-in below its panes: its module's version gate, and its application wrapper, a window wrapper as
+    // the panes create it, and the adapter and document services that the window's layers use, on the PowerPoint stand-in.
     [Collection("FWDirectoriesManager")]
     public class PowerPointAddinTests : IDisposable
     {
@@ -20,6 +23,8 @@ namespace Obsalin.Tests.PowerPoint2016
 
         public PowerPointAddinTests()
         {
+            // The configuration that the add-in module makes at its start, which the windows' layers read.
+            ObsalinClientForMicrosoftOfficeBase.InitializeMainAppConfigurationClass(new ObsalinClientForMicrosoftPowerPointConfigDataBase(OfficeApplicationVersion.OfficeApplicationVersion2016));
             PowerPointApplicationWrapper.Instance.Initialize(powerPoint);
         }
 
@@ -42,6 +47,20 @@ namespace Obsalin.Tests.PowerPoint2016
         {
             Assert.True(AddinArchive.StaysInert(typeof(AddinModule)));
             Assert.Equal(0, AddinArchive.RunHostExample("PowerPoint"));
+        }
+
+        [Fact]
+        public void TheAdapterReplacesTheSlidesOfTheActivePresentationByTheArchivedVersionAndSavesIt()
+        {
+            var archived = archive.Archive(archive.NewFile("Pitch.pptx", AddinArchive.Presentation(3)));
+            var presentation = powerPoint.Presentations.Open(archive.NewFile("Draft.pptx", AddinArchive.Presentation(1)));
+            var window = PowerPointApplicationWrapper.Instance.CreateNewWindow(powerPoint.ActiveWindow);
+            window.BusinessLayer.DataBase.ApplicationDocumentPreviewFilesDirectory = Path.Combine(archive.Dir, "preview");
+
+            new PowerPointApplicationAdapter(PowerPointApplicationWrapper.Instance).ReplaceContentOfDocumentBy(PowerPointApplicationWrapper.Instance.GetActivePowerPointDocument(), archived);
+
+            Assert.Equal(3, presentation.Slides.Count);
+            Assert.Equal(MsoTriState.msoTrue, presentation.Saved);
         }
 
         [Fact]
