@@ -216,7 +216,7 @@ namespace EloixClient.IndexServer
                     return r.Length == 2 && (r[0].Trim() == "*" || Compare(v, r[0].Trim(), '0') >= 0) && (r[1].Trim() == "*" || Compare(v, r[1].Trim(), '9') <= 0);
                 }
                 if (p.Key == '"') return Like(v, p.Value) || tokenized && v.IndexOf(p.Value, StringComparison.OrdinalIgnoreCase) >= 0;
-                return Like(v, p.Value) || tokenized && v.Split(' ', ',', ';', '.', '-', '/', '¶', '\t', '\r', '\n').Any(w => Like(w, p.Value));
+                return Like(v, p.Value) || tokenized && v.Split(' ', ',', ';', '.', '-', '/', '@', '¶', '\t', '\r', '\n').Any(w => Like(w, p.Value));
             }
 
             // Numbers compare as numbers; ISO dates compare as text, a short bound padded to a full timestamp.

@@ -528,7 +528,7 @@ namespace Obsalin.NETClient.Business.Services
               }
               finally
               {
-                if (mailItem != null) ComHelper.Release(mailItem);
+                if (mailItem != null) ComHelper.FinalRelease(mailItem);
               }
             }
 

@@ -14,5 +14,16 @@ namespace Obsalin.NETClient.Common.Helpers
                 Marshal.ReleaseComObject(comObject);
             }
         }
+
+        /// <summary>
+        /// Releases the runtime callable wrapper of a COM object finally; other objects and null are ignored.
+        /// </summary>
+        public static void FinalRelease(object comObject)
+        {
+            if (comObject != null && Marshal.IsComObject(comObject))
+            {
+                Marshal.FinalReleaseComObject(comObject);
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
@@ -28,6 +29,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
         private string _url;
         private bool _isDirty;
         private UserNameViewModel _selectedUser;
+        private List<UserNameViewModel> _selectedUsers;
 
         /// <param name="dataProvider">The execution data provider of the calling function</param>
         /// <param name="title">The title of the dialog</param>
@@ -148,9 +150,15 @@ namespace Obsalin.NETClient.Controls.ViewModels
             MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetGuidResponse(eventMessage, _archiveEntry?.Name, _archiveEntry?.Guid), null);
         }
 
-        // The user chosen in the picker that SELECT opened, else the logged-in user.
+        // The user chosen in the picker that SELECT opened (every chosen user if SELECT asked for multiple), else the logged-in user.
         public void OnGetUserFunction(JToken data, EventMessage eventMessage)
         {
+            if (_selectedUsers != null)
+            {
+                MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetUserResponse(eventMessage, _selectedUsers.Select(u => new User(u.Text, u.Id.ToString())).ToList()), null);
+                return;
+            }
+
             var user = _dataProvider?.BusinessLayer?.DataBase?.IXConnection?.Session?.User;
             MessageSender?.SendMessage(EventMessageFactory.Instance.CreateGetUserResponse(eventMessage, _selectedUser?.Text ?? user?.name, _selectedUser?.Id.ToString() ?? user?.id.ToString()), null);
         }
@@ -163,7 +171,10 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
             var window = new ExtendedUserSelectionWindow { ExtendedUserSelectionViewModel = new ExtendedUserSelectionViewModel(businessLayer) };
             if (window.ShowDialog() == true)
+            {
                 _selectedUser = window.ExtendedUserSelectionViewModel.SelectedUsers.FirstOrDefault() ?? _selectedUser;
+                _selectedUsers = data?[WfConstants.DATA_MULTIPLE].TryGetBoolValue() == true ? window.ExtendedUserSelectionViewModel.SelectedUsers.ToList() : null;
+            }
         }
 
         public void OnOpenBrowserFunction(JToken data, EventMessage eventMessage)

@@ -1092,12 +1092,12 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                         catch
                         {
                         }
-                        ComHelper.Release(otlkItem);
+                        ComHelper.FinalRelease(otlkItem);
                     }
 
                     if (defaultDraftsFolder != null)
                     {
-                        ComHelper.Release(defaultDraftsFolder);
+                        ComHelper.FinalRelease(defaultDraftsFolder);
                     }
                 }
             }

@@ -110,7 +110,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                 mailItem.SaveAs(newPath, OlSaveAsType.olMSGUnicode);
                                 try
                                 {
-                                    ComHelper.Release(mailItem);
+                                    ComHelper.FinalRelease(mailItem);
                                     mailItem = null;
                                 }
                                 catch (Exception ex)

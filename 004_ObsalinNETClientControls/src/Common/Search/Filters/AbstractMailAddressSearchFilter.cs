@@ -5,7 +5,7 @@ using Obsalin.NETClient.Controls.Common.Helpers;
 namespace Obsalin.NETClient.Controls.Common.Search.Filters
 {
     /// <summary>
-    /// Base of the filters by a mail address or name: the text is searched for as a phrase in the mail field's index line and, in outlook's instant search, in the given mail field.
+    /// Base of the filters by a mail address or name: the text is searched for in the mail field's index line (wildcards kept) and, in outlook's instant search, in the given mail field.
     /// </summary>
     public abstract class AbstractMailAddressSearchFilter : AbstractDirectSearchFilter
     {
@@ -28,7 +28,7 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected override string GetQueryRepresentationOfFilterModel(DirectSearchFilterViewModel filterViewModel)
         {
             var text = filterViewModel?.FilterString?.Trim();
-            return string.IsNullOrEmpty(text) ? string.Empty : "\"" + SearchTermHelper.EscapeSearchTerm(text) + "\"";
+            return string.IsNullOrEmpty(text) ? string.Empty : "(" + SearchTermHelper.EscapeSearchTerm(text) + ")";
         }
 
         protected override string GetSearchStringRepresentationOfFilterModel(DirectSearchFilterViewModel filterViewModel)
