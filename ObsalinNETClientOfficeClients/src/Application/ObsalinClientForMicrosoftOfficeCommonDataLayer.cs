@@ -14,7 +14,8 @@ namespace Obsalin.NETClient.OfficeClients.Application
 {
     /// <summary>
     /// The part of a client below its views: the business layer with its data base, filled from the application's
-    /// configuration, and the host's document services; after a log-in, the checked-out documents of the archive.
+    /// configuration (whose folders it creates), and the host's document services; after a log-in, the checked-out
+    /// documents of the archive.
     /// </summary>
     public class ObsalinClientForMicrosoftOfficeCommonDataLayer : IObsalinClientForMicrosoftOfficeCommonDataBase, IDisposable
     {
@@ -28,6 +29,7 @@ namespace Obsalin.NETClient.OfficeClients.Application
             IApplicationConfigurationDataProvider configuration = appConfiguration.DataProvider;
             string rootDirectory = ObsalinClientForMicrosoftOfficeBase.GetApplicationFilesRootDirectory(configuration);
             string tempFilesDirectory = Path.Combine(rootDirectory, configuration.TempFilesDirectoryName);
+            string logFilesDirectory = Path.Combine(rootDirectory, configuration.LogFilesDirectoryName);
 
             DataBaseLayer dataBase = new DataBaseLayer
             {
@@ -46,10 +48,17 @@ namespace Obsalin.NETClient.OfficeClients.Application
                 ApplicationArchivesRegistryKey = configuration.ArchivesRootRegistryKey,
                 ApplicationWindowStatesRegistryKey = configuration.WindowStatesDataRootRegistryKey,
             };
-            dataBase[PropertyKeys.INITIAL_LOG_FILES_DIRECTORY] = Path.Combine(rootDirectory, configuration.LogFilesDirectoryName);
+            dataBase[PropertyKeys.INITIAL_LOG_FILES_DIRECTORY] = logFilesDirectory;
             dataBase[PropertyKeys.LOG_FILE_NAME_WITHOUT_EXT] = configuration.LimitedApplicationName;
 
             this.CheckOutFilesDirectory = Path.Combine(rootDirectory, configuration.CheckOutFilesDirectoryName);
+
+            // the client's folders, which its services and functions expect to exist
+            foreach (string directory in new[] { dataBase.ApplicationTempFilesDirectory, dataBase.OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory,
+                dataBase.ApplicationDocumentPreviewFilesDirectory, dataBase.ApplicationCacheDirectory, this.CheckOutFilesDirectory, logFilesDirectory })
+            {
+                Directory.CreateDirectory(directory);
+            }
 
             // the data base first: the business layer's services read it when they are created
             OBSALINBusinessLayer businessLayer = new OBSALINBusinessLayer();

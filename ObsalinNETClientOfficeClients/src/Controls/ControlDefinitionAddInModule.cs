@@ -38,7 +38,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             FunctionsHelper.DocumentMail, FunctionsHelper.SendToSmtpAddress, FunctionsHelper.GenerateArchiveEntryTraceabilityCertificateReport,
             FunctionsHelper.ChangeSortOrder, FunctionsHelper.Refresh, FunctionsHelper.Undo, FunctionsHelper.Redo,
             FunctionsHelper.ArchiveViewAdd, FunctionsHelper.ArchiveViewManage, FunctionsHelper.ArchiveViewDelete,
-            FunctionsHelper.ShowApplicationHelp, FunctionsHelper.ShowApplicationInfo
+            FunctionsHelper.ShowApplicationConfiguration, FunctionsHelper.ShowApplicationInfo
         };
 
         private static readonly FunctionsHelper[] SearchFunctions =
@@ -95,7 +95,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.ArchiveViewAdd] = nameof(Messages.AddView),
             [FunctionsHelper.ArchiveViewManage] = nameof(Messages.ManageViews),
             [FunctionsHelper.ArchiveViewDelete] = nameof(Messages.DeleteArchiveView),
-            [FunctionsHelper.ShowApplicationHelp] = nameof(Messages.ToolTip_Help),
+            [FunctionsHelper.ShowApplicationConfiguration] = nameof(Messages.OfficeConfiguration),
             [FunctionsHelper.ShowApplicationInfo] = nameof(Messages.OfficeInfo),
             [FunctionsHelper.SearchDialogIndexData] = nameof(Messages.SearchInIndexData),
             [FunctionsHelper.DIRECTSEARCH_ADDFILTER_DATE] = nameof(Messages.ScreenTip_SearchFilter_Date),

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using EloixClient.IndexServer;
 using Microsoft.Win32;
 using Obsalin.NETClient.Business;
 using Obsalin.NETClient.Business.Services;
@@ -14,6 +15,8 @@ using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
 using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
 using Obsalin.NETClient.Options.Functions;
+using Obsalin.NETClient.Options.ViewModels;
+using Obsalin.NETClient.UndoFramework.Common;
 using HostApplication = Obsalin.NETClient.Common.Helpers.OfficeApplication;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
@@ -128,8 +131,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
         /// <summary>
         /// The window's archive management, the functions' data provider: created when first asked for (by the window's
-        /// panes and ribbon), with the options window's layout on its configuration function and the host's theme applied
-        /// to the window's controls; none once disposed.
+        /// panes and ribbon), with its undo history, the options window's layout on its configuration function and the
+        /// host's theme applied to the window's controls; none once disposed.
         /// </summary>
         public ArchivManagementViewModel ArchivManagementViewModel =>
             this._archivManagementViewModel ?? (this.CommonDataLayer == null ? null : this._archivManagementViewModel = this.CreateArchivManagementViewModel());
@@ -139,6 +142,9 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         private ArchivManagementViewModel CreateArchivManagementViewModel()
         {
             ArchivManagementViewModel archivManagementViewModel = new ArchivManagementViewModel(this.BusinessLayer, FunctionAssemblies);
+            UndoRedoCommonDataBase undoRedoCommonDataBase = new UndoRedoCommonDataBase();
+            undoRedoCommonDataBase.Initialize();
+            archivManagementViewModel.UndoRedoCommonDataBase = undoRedoCommonDataBase;
             EditApplicationConfigurationFunction editApplicationConfigurationFunction = archivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
             if (editApplicationConfigurationFunction != null)
             {
@@ -150,10 +156,18 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         }
 
         /// <summary>
-        /// To be called by the log-in control once the log-in service has connected the window's business layer.
+        /// To be called by the log-in control once the log-in service has connected the window's business layer: the
+        /// options window gets the options of the logged-in user.
         /// </summary>
         public void OnLoggedIn()
         {
+            EditApplicationConfigurationFunction editApplicationConfigurationFunction = this.ArchivManagementViewModel?.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
+            UserInfo currentUser = this.BusinessLayer.UserService?.CurrentUser;
+            if (editApplicationConfigurationFunction != null && currentUser != null)
+            {
+                editApplicationConfigurationFunction.CurrentUserOptions = new UserOptionsViewModel(currentUser);
+            }
+
             this.CommonDataLayer.OnLoggedIn();
         }
 
@@ -168,6 +182,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
                 }
             }
 
+            this._archivManagementViewModel?.UndoRedoCommonDataBase?.Dispose();
             this._archivManagementViewModel?.Dispose();
             this._archivManagementViewModel = null;
             this.LogInViewModel = null;

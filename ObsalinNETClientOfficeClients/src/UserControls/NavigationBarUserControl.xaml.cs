@@ -14,6 +14,7 @@ using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.Extensions;
 using Obsalin.NETClient.Controls.Common.Interfaces.Provider;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
+using Obsalin.NETClient.Controls.Common.UndoRedo.Monitor;
 using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.Controls.ViewModels.ArchiveTree;
@@ -34,6 +35,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private ObsalinClientForMicrosoftOfficePresentationLayer _presentationLayer;
         private IADXTaskPane _mainADXTaskPane;
         private ArchiveTreeViewModel _archiveTreeViewModel;
+        private ArchiveTreeViewUndoRedoMonitor _archiveTreeUndoRedoMonitor;
 
         public NavigationBarUserControl()
         {
@@ -174,6 +176,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
                     PresentationLayerControl = this,
                 };
                 _archiveTreeViewModel.LoadArchiveEntries();
+                var undoRedoActionsHistory = ArchivManagementViewModel.UndoRedoCommonDataBase.UndoRedoActionsHistory;
+                _archiveTreeViewModel.UndoRedoActionsHistory = undoRedoActionsHistory;
+                _archiveTreeUndoRedoMonitor = new ArchiveTreeViewUndoRedoMonitor(_archiveTreeViewModel, undoRedoActionsHistory, _archiveTreeViewModel);
+                _archiveTreeUndoRedoMonitor.Monitor(PART_ArchiveTreeView_Control);
                 ArchivManagementViewModel.ArchiveTreeViewModel = _archiveTreeViewModel;
                 PART_ArchiveTreeView_Control.ArchiveTreeViewModel = _archiveTreeViewModel;
                 SelectSection(OBSALINOutlookBarSections.Archive);
@@ -195,6 +201,8 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             if (ArchivManagementViewModel != null && ArchivManagementViewModel.ArchiveTreeViewModel == _archiveTreeViewModel)
                 ArchivManagementViewModel.ArchiveTreeViewModel = null;
             PART_ArchiveTreeView_Control.ArchiveTreeViewModel = null;
+            _archiveTreeUndoRedoMonitor.Dispose();
+            _archiveTreeUndoRedoMonitor = null;
             _archiveTreeViewModel.Dispose();
             _archiveTreeViewModel = null;
         }
