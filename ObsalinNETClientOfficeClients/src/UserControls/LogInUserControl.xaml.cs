@@ -35,7 +35,6 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         public LogInUserControl()
         {
             InitializeComponent();
-            SelectedIXServer = new ObservableCollection<IXServer>();
             CommandBindings.Add(new CommandBinding(UserLogInDataManagementCommands.AddIXServer, AddIXServer_Executed, BusinessLayer_CanExecute));
             CommandBindings.Add(new CommandBinding(UserLogInDataManagementCommands.EditIXServer, EditIXServer_Executed, SelectedIXServer_CanExecute));
             CommandBindings.Add(new CommandBinding(UserLogInDataManagementCommands.DeleteIXServer, DeleteIXServer_Executed, SelectedIXServer_CanExecute));
@@ -82,7 +81,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         /// </summary>
         public bool SavePassword => false;
 
-        public ObservableCollection<IXServer> SelectedIXServer { get; }
+        public ObservableCollection<IXServer> SelectedIXServer { get; } = new ObservableCollection<IXServer>();
 
         public void Disconnect()
         {
