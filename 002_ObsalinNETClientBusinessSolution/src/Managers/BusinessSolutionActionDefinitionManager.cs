@@ -115,7 +115,9 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
                         return;
                     }
 
-                    string profileFolderPath = businessLayer.DataBase?.ApplicationFilesRootDirectory;
+                    // the connected archive's profile folder, among the profiles the add-in reads at its start
+                    string profilesDirectory = businessLayer.DataBase.ApplicationProfilesDirectory;
+                    string profileFolderPath = string.IsNullOrEmpty(profilesDirectory) ? null : Path.Combine(profilesDirectory, businessLayer.DataBase.IXConnection.ArcName);
 
                     UpdateLocalData(profileFolderPath, newActionDefinitionsString);
 

@@ -2,6 +2,7 @@
  * The text place holders a dynamic archive path may hold: parts of the current date, the user
  * name and the mail address (or its domain) of the mail being archived.
  */
+using Microsoft.Office.Interop.Outlook;
 using Obsalin.NETClient.StaticData;
 
 namespace Obsalin.NETClient.Common.Text
@@ -18,5 +19,20 @@ namespace Obsalin.NETClient.Common.Text
         public static readonly TextPlaceHolderInfo MonthNameTextPlaceHolder = new TextPlaceHolderInfo(Messages.MonthNameVariable, "%MMMM%");
         public static readonly TextPlaceHolderInfo YearTextPlaceHolder = new TextPlaceHolderInfo(Messages.YearVariable, "%YYYY%");
         public static readonly TextPlaceHolderInfo ObsalinUserNameTextPlaceHolder = new TextPlaceHolderInfo(Messages.ObsalinUserNameVariable, "%USERNAME%");
+
+        /// <summary>
+        /// Fills the place holders of the mail address and its domain (the part after the @) from the sender of the mail.
+        /// </summary>
+        public static string ReplaceMailPlaceHolders(string text, MailItem mail)
+        {
+            if (string.IsNullOrEmpty(text) || mail == null)
+            {
+                return text;
+            }
+
+            string address = mail.SenderEmailAddress ?? string.Empty;
+            int at = address.LastIndexOf('@');
+            return text.Replace(MailAddressDomain.Value, at < 0 ? string.Empty : address.Substring(at + 1)).Replace(MailAddress.Value, address);
+        }
     }
 }

@@ -14,12 +14,13 @@ using Obsalin.NETClient.Controls.Common.Interfaces.Search;
 using Obsalin.NETClient.Controls.Common.Search;
 using Obsalin.NETClient.Controls.Common.Search.Filters;
 using Obsalin.NETClient.Controls.Common.Worker;
+using OlSearchScope = Microsoft.Office.Interop.Outlook.OlSearchScope;
 
 namespace Obsalin.NETClient.Controls.ViewModels
 {
     /// <summary>
     /// A direct search: the text the user types (with filter terms), the filters of all types, where and in which parts of the entries to search;
-    /// builds the index server query from them and runs it.
+    /// builds the index server query from them and runs it, and with it, when activated, Outlook's instant search.
     /// </summary>
     public class DirectSearchViewModel : ISearchExtensionViewModel, INotifyPropertyChanged, IDisposable
     {
@@ -236,6 +237,19 @@ namespace Obsalin.NETClient.Controls.ViewModels
             worker.ResultsLoaded += (sender, e) => OBSALINNumberOfResultsTerm = " (" + worker.Results.Count + (worker.IsFinished ? string.Empty : "+") + ")";
             SearchWorker = worker;
             worker.BeginLoadNextResults();
+
+            // Outlook's instant search runs beside it in the active explorer
+            if (IsOutlookInstantSearchActivated)
+            {
+                try
+                {
+                    SearchDataProvider.OutlookApplication?.ActiveExplorer()?.Search(GetOutlookQuery(), OlSearchScope.olSearchScopeAllFolders);
+                }
+                catch (Exception ex)
+                {
+                    this.LogError("While running outlook's instant search an error has occured.", ex);
+                }
+            }
             return true;
         }
 

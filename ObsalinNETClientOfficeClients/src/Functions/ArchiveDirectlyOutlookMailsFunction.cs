@@ -13,7 +13,7 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Files the mails selected in Outlook into the folder selected in the archive tree.
+    /// Files the mails selected in Outlook (or the mail open in its window) into the folder selected in the archive tree.
     /// </summary>
     public class ArchiveDirectlyOutlookMailsFunction : OfficeClientFunction
     {
@@ -57,9 +57,19 @@ namespace Obsalin.NETClient.OfficeClients.Functions
             }
         }
 
+        /// <summary>
+        /// The mail open in the active mail window, else the mails selected in the active explorer.
+        /// </summary>
         private static MailItem[] GetSelectedMails(IFunctionExecutionDataProvider dataProvider)
         {
-            var selection = dataProvider?.DataBaseLayer?.OutlookApp?.ActiveExplorer()?.Selection;
+            object window = dataProvider?.DataBaseLayer?.OutlookApp?.ActiveWindow();
+            var inspector = window as Inspector;
+            if (inspector != null)
+            {
+                return inspector.CurrentItem is MailItem mail ? new[] { mail } : new MailItem[0];
+            }
+
+            var selection = (window as Explorer)?.Selection;
             return selection != null ? selection.OfType<MailItem>().ToArray() : new MailItem[0];
         }
     }

@@ -38,6 +38,8 @@ namespace Obsalin.NETClient.OfficeClients.Functions
             try
             {
                 var businessLayer = dataProvider.BusinessLayer;
+                var shownEntries = new List<object>();
+                bool isShown = true;
                 foreach (object attachment in GetSelectedLinkAttachments(dataProvider))
                 {
                     string file = Path.Combine(businessLayer.DataBase.ApplicationTempFilesDirectory, (string)Invoke(attachment, "FileName", BindingFlags.GetProperty));
@@ -45,13 +47,18 @@ namespace Obsalin.NETClient.OfficeClients.Functions
 
                     ECDFile link = businessLayer.DocumentServices.LoadECDLinkDataFrom(file);
                     var archiveEntry = link != null ? businessLayer.DataBase.IXConnection.Content.GetSord(link.ObjGuid ?? link.ObjId) : null;
-                    if (archiveEntry != null)
+                    if (archiveEntry != null && businessLayer.GoToService.GoToArchiveEntry(new GoToRequest(archiveEntry)))
                     {
-                        businessLayer.GoToService.GoToArchiveEntry(new GoToRequest(archiveEntry));
+                        shownEntries.Add(archiveEntry);
+                    }
+                    else
+                    {
+                        isShown = false;
                     }
                 }
 
-                OnExecuted(new FunctionEventArgs(this, true));
+                // the entries shown, else that a link's entry could not be shown (e.g. no archive tree in view yet)
+                OnExecuted(isShown ? new FunctionEventArgs(this, (object)shownEntries) : new FunctionEventArgs(this, new InvalidOperationException("The archive entry of an attached link could not be shown in the archive.")));
             }
             catch (Exception ex)
             {
@@ -60,17 +67,17 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         }
 
         /// <summary>
-        /// The .ecd attachments selected in the active Outlook explorer.
+        /// The .ecd attachments selected in the active Outlook window (an explorer or a mail's window).
         /// </summary>
         private static List<object> GetSelectedLinkAttachments(IFunctionExecutionDataProvider dataProvider)
         {
             var attachments = new List<object>();
             try
             {
-                object explorer = dataProvider?.DataBaseLayer?.OutlookApp?.ActiveExplorer();
-                if (explorer != null)
+                object window = dataProvider?.DataBaseLayer?.OutlookApp?.ActiveWindow();
+                if (window != null)
                 {
-                    foreach (object attachment in (IEnumerable)Invoke(explorer, "AttachmentSelection", BindingFlags.GetProperty))
+                    foreach (object attachment in (IEnumerable)Invoke(window, "AttachmentSelection", BindingFlags.GetProperty))
                     {
                         if (string.Equals(Path.GetExtension((string)Invoke(attachment, "FileName", BindingFlags.GetProperty)), ".ecd", StringComparison.OrdinalIgnoreCase))
                         {

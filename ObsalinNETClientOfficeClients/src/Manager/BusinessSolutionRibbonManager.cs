@@ -10,6 +10,7 @@ using Obsalin.NETClient.BusinessSolutions.ActionDefinition;
 using Obsalin.NETClient.BusinessSolutions.EventArgs;
 using Obsalin.NETClient.BusinessSolutions.Helper;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.OfficeClients.Controls;
 using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 
@@ -58,22 +59,25 @@ namespace Obsalin.NETClient.OfficeClients.Manager
         }
 
         /// <summary>
-        /// Handler of <see cref="BusinessSolutions.Managers.BusinessSolutionActionDefinitionManager.ActionDefinitionsUpdated"/>:
-        /// the profile's definitions are replaced by the updated ones and the tabs are built again.
+        /// Handler of <see cref="BusinessSolutions.Managers.BusinessSolutionActionDefinitionManager.ActionDefinitionsUpdated"/>
+        /// (raised on the updating worker thread): on the UI thread, the profile's definitions are replaced by the updated ones and the tabs are built again.
         /// </summary>
         public void OnActionDefinitionsUpdated(object sender, ActionDefinitionsUpdatedEventArgs e)
         {
-            if (e.OldDefinitions != null)
+            DispatcherHelper.CheckInvokeOnUI(() =>
             {
-                _definitionsByProfile.Remove(e.OldDefinitions.ProfileName);
-            }
+                if (e.OldDefinitions != null)
+                {
+                    _definitionsByProfile.Remove(e.OldDefinitions.ProfileName);
+                }
 
-            if (e.UpdatedDefinitions != null)
-            {
-                _definitionsByProfile[e.UpdatedDefinitions.ProfileName] = e.UpdatedDefinitions;
-            }
+                if (e.UpdatedDefinitions != null)
+                {
+                    _definitionsByProfile[e.UpdatedDefinitions.ProfileName] = e.UpdatedDefinitions;
+                }
 
-            BuildRibbonTabs();
+                BuildRibbonTabs();
+            });
         }
 
         private void BuildRibbonTabs()

@@ -23,8 +23,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         }
 
         /// <summary>
-        /// Gives the Outlook client's management of the automatically archived Outlook folders (null until connected),
-        /// which the option of those folders shows.
+        /// Gives the option of the automatically archived Outlook folders a management of those folders of its own, which the
+        /// option disposes with the options window (null until connected).
         /// </summary>
         public Func<AutomaticallyMailArchivingManagementViewModel> AutomaticallyMailArchivingManagement { get; set; }
 

@@ -288,6 +288,54 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     public CommandBars CommandBars { get; } = new CommandBars();
+
+    // The items the window lists after its last instant search.
+    public IReadOnlyList<object> SearchResults { get; private set; } = new object[0];
+
+    // Outlook's instant search: the items of the folder shown (with its subfolders, or of every folder of its store) that
+    // match the query's terms. A term is a word of the subject or text, or "from:(...)" / "to:(...)" matching the sender's
+    // or a recipient's name or address; terms joined by OR match if one does, the others must all match.
+    public void Search(string Query, OlSearchScope SearchScope)
+    {
+      var folder = _currentFolder as Folder;
+      if (folder == null) { SearchResults = new object[0]; return; }
+      var folders = SearchScope == OlSearchScope.olSearchScopeCurrentFolder ? new[] { folder }
+        : SearchScope == OlSearchScope.olSearchScopeSubfolders ? folder.AllFolders
+        : folder.Store.Root.AllFolders;
+      var groups = new List<List<string>>();
+      var previousWasOr = false;
+      foreach (Match term in Regex.Matches(Query ?? "", @"\w+:\([^)]*\)|\S+"))
+      {
+        if (term.Value == "OR") { previousWasOr = true; continue; }
+        if (previousWasOr && groups.Count > 0) groups[groups.Count - 1].Add(term.Value); else groups.Add(new List<string> { term.Value });
+        previousWasOr = false;
+      }
+      SearchResults = folders.SelectMany(f => f.Contents).Where(item => groups.All(g => g.Any(t => Matches(item, t)))).ToList<object>();
+    }
+
+    private static bool Matches(ItemBase item, string term)
+    {
+      var keyed = Regex.Match(term, @"^(\w+):\((.*)\)$");
+      var text = keyed.Success ? keyed.Groups[2].Value.Trim() : term;
+      bool Contains(string value) => value != null && value.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
+      var mail = item as MailItem;
+      switch (keyed.Success ? keyed.Groups[1].Value.ToLowerInvariant() : null)
+      {
+        case null: return Contains(item.Subject) || Contains(item.Body);
+        case "from": return mail != null && (Contains(mail.SenderName) || Contains(mail.SenderEmailAddress));
+        case "to": return mail != null && mail.Recipients.Items.Any(r => Contains(r.Name) || Contains(r.Address));
+        default: return false;
+      }
+    }
+  }
+
+  public enum OlSearchScope
+  {
+    olSearchScopeCurrentFolder = 0,
+    olSearchScopeAllFolders = 1,
+    olSearchScopeAllOutlookItems = 2,
+    olSearchScopeSubfolders = 3,
+    olSearchScopeCurrentStore = 4,
   }
 
   public class Explorers : IEnumerable
@@ -323,6 +371,7 @@ namespace Microsoft.Office.Interop.Outlook
   public class Inspector
   {
     public CommandBars CommandBars { get; } = new CommandBars();
+    public object CurrentItem { get; internal set; }
   }
 
   public class Accounts : IEnumerable

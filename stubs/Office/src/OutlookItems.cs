@@ -26,7 +26,7 @@ namespace Microsoft.Office.Interop.Outlook
     public Attachments Attachments => _attachments;
     public PropertyAccessor PropertyAccessor { get; } = new PropertyAccessor();
 
-    public void Display(object Modal = null) { if (Application != null) Application.ActiveInspector = new Inspector(); }
+    public void Display(object Modal = null) { if (Application != null) Application.ActiveInspector = new Inspector { CurrentItem = this }; }
 
     public void Delete()
     {

@@ -31,7 +31,7 @@ namespace Obsalin.Tests.BusinessSolutions
         readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obsalin-bs-" + Guid.NewGuid())).FullName;
         // The program's profile folders are Windows paths: the profile's name follows the last backslash.
         readonly string profile;
-        readonly IndexServerArchive archive = IndexServerArchive.Create("http://localhost/ix-" + Guid.NewGuid().ToString("N"));
+        readonly IndexServerArchive archive = IndexServerArchive.Create("http://localhost/ix-" + Guid.NewGuid().ToString("N"), "Main");
         readonly FWConnection conn;
         readonly IBusinessLayer businessLayer;
 
@@ -45,7 +45,7 @@ namespace Obsalin.Tests.BusinessSolutions
             conn = factory.Create("alice", "secret");
             var dataBase = new Mock<IDataBase>();
             dataBase.Setup(d => d.IXConnection).Returns(conn);
-            dataBase.Setup(d => d.ApplicationFilesRootDirectory).Returns(profile);
+            dataBase.Setup(d => d.ApplicationProfilesDirectory).Returns(Path.Combine(dir, "Archives\\"));
             var layer = new Mock<IBusinessLayer>();
             layer.Setup(l => l.DataBase).Returns(dataBase.Object);
             businessLayer = layer.Object;

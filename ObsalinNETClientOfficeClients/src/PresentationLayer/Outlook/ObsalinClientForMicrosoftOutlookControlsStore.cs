@@ -1,22 +1,17 @@
 using AddinExpress.OL;
-using Obsalin.NETClient.Controls.Common.Interfaces.Provider;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
 using Obsalin.NETClient.Controls.Interfaces;
-using Obsalin.NETClient.Common.Helpers;
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Linq;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
 {
   /// <summary>
   ///   The controls of the outlook client: the form of the OBSALIN folder's main content, the form of the navigation
-  ///   section, and the controls registered by them. It provides the mails selected in a registered control that
-  ///   lists mails.
+  ///   section, and the controls registered by them.
   /// </summary>
-  public class ObsalinClientForMicrosoftOutlookControlsStore : IPresentationLayerControlUnit, IMailEntriesProvider
+  public class ObsalinClientForMicrosoftOutlookControlsStore : IPresentationLayerControlUnit
   {
     private readonly List<IPresentationLayerControl> _controls = new List<IPresentationLayerControl>();
     private ADXOlForm _mainContentContainer;
@@ -53,11 +48,6 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
     public void UnRegisterControl( IPresentationLayerControl control )
     {
       _controls.Remove( control );
-    }
-
-    public ObservableCollection<MailEntry> GetSelectedMailEntries()
-    {
-      return _controls.OfType<IMailEntriesProvider>().Select( provider => provider.GetSelectedMailEntries() ).FirstOrDefault( entries => entries != null && entries.Count > 0 );
     }
 
     public void Dispose()

@@ -68,6 +68,18 @@ namespace Obsalin.NETClient.Outlook2016.Common.Wrapper
     }
 
     /// <summary>
+    ///   Shows the OBSALIN folder in outlook's main window.
+    /// </summary>
+    public void ShowObsalinFolder()
+    {
+      var obsalinFolder = this._obsalinModuleManager?.ObsalinFolder;
+      if ( obsalinFolder != null && this._mainExplorer != null )
+      {
+        this._mainExplorer.CurrentFolder = obsalinFolder;
+      }
+    }
+
+    /// <summary>
     ///   Tells whether the explorer is outlook's main window, the first one it opened.
     /// </summary>
     public bool IsMainExplorer( Outlook.Explorer explorer )

@@ -42,6 +42,7 @@ namespace Obsalin.NETClient.Outlook2016.PresentationLayer.Controls
                     AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore.NavigationSectionContainer == null)
 				{
 					InitializeComponent();
+					this._obsalinOutlookNavigationBarContainerUControl1.SectionSelected += this.NavigationBar_SectionSelected;
 
 					AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore.NavigationSectionContainer = this;
 					var presentationLayerControl = _eHostOBSALINOutlookNavigation.Child as Obsalin.NETClient.Controls.Common.Interfaces.View.IPresentationLayerControl;
@@ -128,11 +129,30 @@ namespace Obsalin.NETClient.Outlook2016.PresentationLayer.Controls
 
 		}
 
+		/// <summary>
+		/// A section of the navigation pane was selected: the OBSALIN folder, where the archive tree and search live, is shown.
+		/// </summary>
+		private void NavigationBar_SectionSelected(object sender, RoutedEventArgs e)
+		{
+			try
+			{
+				OutlookApplicationWrapper.Instance.ShowObsalinFolder();
+			}
+			catch (Exception exc)
+			{
+				this.LogError("While showing the OBSALIN folder an error has occured.", exc);
+			}
+		}
+
 		private void ADXOlFormNavigationBarForm_Disposed(object sender, EventArgs e)
 		{
 			this.Load -= ADXOlFormNavigationBarForm_Load;
 			this.ADXAfterFormShow -= this.ADXOlFormNavigationBarForm_ADXAfterFormShow;
 			this.Disposed -= this.ADXOlFormNavigationBarForm_Disposed;
+			if (this._obsalinOutlookNavigationBarContainerUControl1 != null)
+			{
+				this._obsalinOutlookNavigationBarContainerUControl1.SectionSelected -= this.NavigationBar_SectionSelected;
+			}
 			if (_dummyAppWindow != null)
 			{
 				this._dummyAppWindow.Close();
