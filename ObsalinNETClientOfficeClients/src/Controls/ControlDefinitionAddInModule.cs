@@ -155,7 +155,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.ExecuteBusinessSolutionAction] = "fctIconScriptButton.ico",
         };
 
-        private static ResourceManager staticDataResources;
+        private static ResourceManager _staticDataResources;
 
         #endregion
 
@@ -279,13 +279,13 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             button.Size = ADXRibbonXControlSize.Large;
             try
             {
-                if (staticDataResources == null)
+                if (_staticDataResources == null)
                 {
                     var assembly = typeof(Messages).Assembly;
-                    staticDataResources = new ResourceManager(assembly.GetName().Name + ".g", assembly);
+                    _staticDataResources = new ResourceManager(assembly.GetName().Name + ".g", assembly);
                 }
 
-                var stream = staticDataResources.GetStream(("Icons/Icons32x32/" + imageName).ToLowerInvariant());
+                var stream = _staticDataResources.GetStream(("Icons/Icons32x32/" + imageName).ToLowerInvariant());
                 button.Glyph = stream != null ? new Icon(stream).ToBitmap() : null;
             }
             catch (Exception ex)

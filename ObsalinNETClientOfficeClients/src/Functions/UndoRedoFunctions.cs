@@ -11,11 +11,11 @@ namespace Obsalin.NETClient.OfficeClients.Functions
     /// </summary>
     public abstract class UndoRedoFunction : OfficeClientFunction
     {
-        private readonly bool isUndo;
+        private readonly bool _isUndo;
 
         protected UndoRedoFunction(bool isUndo, Guid guid)
         {
-            this.isUndo = isUndo;
+            _isUndo = isUndo;
             ObsalinFunction = isUndo ? FunctionsHelper.Undo : FunctionsHelper.Redo;
             Name = isUndo ? Messages.Undo : Messages.Redo;
             GUID = guid;
@@ -27,13 +27,13 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         {
             var archiveTree = GetFunctionExecutionDataProvider(args)?.ArchiveTreeViewModel;
             var history = archiveTree?.UndoRedoActionsHistory;
-            return history != null && (isUndo ? history.CanUndo(archiveTree) : history.CanRedo(archiveTree));
+            return history != null && (_isUndo ? history.CanUndo(archiveTree) : history.CanRedo(archiveTree));
         }
 
         protected override void InternalExecute(object args)
         {
             var archiveTree = GetFunctionExecutionDataProvider(args).ArchiveTreeViewModel;
-            if (isUndo)
+            if (_isUndo)
             {
                 archiveTree.UndoRedoActionsHistory.Undo(archiveTree);
             }

@@ -63,14 +63,19 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             set
             {
                 if (_businessLayer?.RecentlyUsedDocumentsProvider != null)
+                {
                     _businessLayer.RecentlyUsedDocumentsProvider.PropertyChanged -= RecentlyUsedDocumentsProvider_PropertyChanged;
+                }
+
                 _businessLayer = value;
                 PART_CheckedOutDocuments_ListView.BusinessLayer = value;
                 PART_LastAccessedDocuments_ListView.BusinessLayer = value;
                 PART_CheckedOutDocuments_ListView.Source = value?.CheckedOutDocumentsManager?.CheckedOutDocuments;
                 PART_LastAccessedDocuments_ListView.Source = value?.RecentlyUsedDocumentsProvider?.RecentlyUsedDocuments;
                 if (_businessLayer?.RecentlyUsedDocumentsProvider != null)
+                {
                     _businessLayer.RecentlyUsedDocumentsProvider.PropertyChanged += RecentlyUsedDocumentsProvider_PropertyChanged;
+                }
             }
         }
 
@@ -107,7 +112,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
+
             BusinessLayer = null;
             _checkedOutDocumentsProvider.Dispose();
             _lastAccessedDocumentsProvider.Dispose();
@@ -122,12 +130,16 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
                 ArchiveEntriesSelectionChanged?.Invoke(this, e);
                 var sord = ListArchiveEntriesProvider.SordOf(listView.SelectedItem);
                 if (sord != null)
+                {
                     EntryForPreviewSelected?.Invoke(this, new PreviewArgs(sord, section));
+                }
             };
             provider.ArchiveEntryDoubleClicked += (sender, e) =>
             {
                 if (ArchiveManagementCommands.OpenDocument.CanExecute(null, listView))
+                {
                     ArchiveManagementCommands.OpenDocument.Execute(null, listView);
+                }
             };
             return provider;
         }

@@ -25,13 +25,13 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
     /// </summary>
     public class ListArchiveEntriesProvider : IArchiveEntriesProvider
     {
-        private readonly ListView listView;
-        private readonly Action refresh;
+        private readonly ListView _listView;
+        private readonly Action _refresh;
 
         public ListArchiveEntriesProvider(ListView listView, ApplicationSections itemsOfSection, Action refresh)
         {
-            this.listView = listView;
-            this.refresh = refresh;
+            _listView = listView;
+            _refresh = refresh;
             ItemsOfSection = itemsOfSection;
             listView.SelectionChanged += ListView_SelectionChanged;
             listView.PreviewMouseDown += ListView_PreviewMouseDown;
@@ -56,9 +56,12 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             get
             {
-                DependencyObject element = listView;
+                DependencyObject element = _listView;
                 while (element != null && !(element is IPresentationLayerControl))
+                {
                     element = LogicalTreeHelper.GetParent(element) ?? (element is Visual ? VisualTreeHelper.GetParent(element) : null);
+                }
+
                 return element as IPresentationLayerControl;
             }
         }
@@ -75,12 +78,12 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
         public void Refresh(RefreshingArchiveEntriesProviderArgs args)
         {
-            refresh?.Invoke();
+            _refresh?.Invoke();
         }
 
         public ObservableCollection<FWSord> GetSelectedSords()
         {
-            return new ObservableCollection<FWSord>(listView.SelectedItems.Cast<object>().Select(SordOf).Where(s => s != null));
+            return new ObservableCollection<FWSord>(_listView.SelectedItems.Cast<object>().Select(SordOf).Where(s => s != null));
         }
 
         public IReadOnlyList<IdPath> GetSelectedPaths()
@@ -91,11 +94,14 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         public bool GoTo(GoToRequest request)
         {
             int id = request.Sord?.Id ?? request.Path.EntryId;
-            var item = listView.Items.Cast<object>().FirstOrDefault(i => SordOf(i)?.Id == id);
+            var item = _listView.Items.Cast<object>().FirstOrDefault(i => SordOf(i)?.Id == id);
             if (item == null)
+            {
                 return false;
-            listView.SelectedItem = item;
-            listView.ScrollIntoView(item);
+            }
+
+            _listView.SelectedItem = item;
+            _listView.ScrollIntoView(item);
             return true;
         }
 
@@ -109,9 +115,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
         public void Dispose()
         {
-            listView.SelectionChanged -= ListView_SelectionChanged;
-            listView.PreviewMouseDown -= ListView_PreviewMouseDown;
-            listView.MouseDoubleClick -= ListView_MouseDoubleClick;
+            _listView.SelectionChanged -= ListView_SelectionChanged;
+            _listView.PreviewMouseDown -= ListView_PreviewMouseDown;
+            _listView.MouseDoubleClick -= ListView_MouseDoubleClick;
             IsDisposed = true;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsDisposed)));
         }
@@ -128,9 +134,11 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
         private void ListView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            var sord = SordOf(listView.SelectedItem);
+            var sord = SordOf(_listView.SelectedItem);
             if (sord != null)
+            {
                 ArchiveEntryDoubleClicked?.Invoke(this, new ArchiveEntryRoutedEventArgs(sord));
+            }
         }
     }
 }

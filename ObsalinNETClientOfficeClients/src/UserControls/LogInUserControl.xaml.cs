@@ -58,10 +58,15 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             set
             {
                 if (_businessLayer?.DataBase != null)
+                {
                     _businessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+                }
+
                 _businessLayer = value;
                 if (_businessLayer?.DataBase != null)
+                {
                     _businessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+                }
 
                 var provider = _businessLayer?.IXServerProvider;
                 PART_IXServers_ComboBox.ItemsSource = provider?.IXServers;
@@ -186,7 +191,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             var ixServer = logInData.IXServerToConnect;
             PART_Message_TextBlock.Text = string.Empty;
             if (BusinessLayer == null)
+            {
                 return;
+            }
+
             if (ixServer == null)
             {
                 PART_Message_TextBlock.Text = Messages.LogInNotPossibleNoArchiveIsDefined;
@@ -247,7 +255,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void DataBase_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(BusinessLayer.DataBase.IXConnection))
+            {
                 Dispatcher.BeginInvoke(new Action(UpdateState));
+            }
         }
 
         private void UpdateState()

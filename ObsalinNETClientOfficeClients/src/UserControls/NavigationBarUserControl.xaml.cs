@@ -65,10 +65,15 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             set
             {
                 if (_mainADXTaskPane != null)
+                {
                     _mainADXTaskPane.ADXTaskPaneMaximized -= MainADXTaskPane_Maximized;
+                }
+
                 _mainADXTaskPane = value;
                 if (_mainADXTaskPane != null)
+                {
                     _mainADXTaskPane.ADXTaskPaneMaximized += MainADXTaskPane_Maximized;
+                }
             }
         }
 
@@ -109,10 +114,15 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             var archivManagementViewModel = ArchivManagementViewModel;
             if (archivManagementViewModel == null)
+            {
                 return;
+            }
 
             foreach (var provider in _registeredProviders)
+            {
                 archivManagementViewModel.UnRegisterArchiveEntriesProvider(provider);
+            }
+
             _registeredProviders.Clear();
 
             foreach (var provider in ArchiveEntriesProvider)
@@ -132,22 +142,35 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             if (_presentationLayer != null)
             {
                 foreach (var provider in _registeredProviders)
+                {
                     ArchivManagementViewModel?.UnRegisterArchiveEntriesProvider(provider);
+                }
+
                 _registeredProviders.Clear();
                 ClearArchiveTree();
                 if (BusinessLayer?.DataBase != null)
+                {
                     BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+                }
+
                 foreach (CommandBinding commandBinding in ArchivManagementViewModel?.CommandBindings ?? new List<CommandBinding>())
+                {
                     CommandBindings.Remove(commandBinding);
+                }
             }
 
             _presentationLayer = presentationLayer;
             if (presentationLayer != null)
             {
                 foreach (CommandBinding commandBinding in ArchivManagementViewModel.CommandBindings)
+                {
                     CommandBindings.Add(commandBinding);
+                }
+
                 if (BusinessLayer.DataBase != null)
+                {
                     BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+                }
 
                 PART_LogIn_Control.LogInViewModel = presentationLayer.LogInViewModel;
                 EditingDocumentsControlContainerUserCtrl.ArchiveManagementViewModel = ArchivManagementViewModel;
@@ -167,7 +190,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             var connection = BusinessLayer?.DataBase?.IXConnection;
             foreach (TabItem tabItem in PART_Sections_TabControl.Items)
+            {
                 tabItem.IsEnabled = connection != null || (OBSALINOutlookBarSections)tabItem.Tag == OBSALINOutlookBarSections.LogIn;
+            }
 
             if (connection != null && _archiveTreeViewModel == null)
             {
@@ -196,10 +221,15 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void ClearArchiveTree()
         {
             if (_archiveTreeViewModel == null)
+            {
                 return;
+            }
 
             if (ArchivManagementViewModel != null && ArchivManagementViewModel.ArchiveTreeViewModel == _archiveTreeViewModel)
+            {
                 ArchivManagementViewModel.ArchiveTreeViewModel = null;
+            }
+
             PART_ArchiveTreeView_Control.ArchiveTreeViewModel = null;
             _archiveTreeUndoRedoMonitor.Dispose();
             _archiveTreeUndoRedoMonitor = null;
@@ -211,17 +241,24 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             var tabItem = PART_Sections_TabControl.Items.Cast<TabItem>().FirstOrDefault(t => (OBSALINOutlookBarSections)t.Tag == section);
             if (tabItem != null && tabItem.IsEnabled)
+            {
                 PART_Sections_TabControl.SelectedItem = tabItem;
+            }
         }
 
         private void Sections_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (e.Source != PART_Sections_TabControl)
+            {
                 return;
+            }
 
             var dataBase = BusinessLayer?.DataBase;
             if (dataBase != null && SelectedSection != OBSALINOutlookBarSections.None)
+            {
                 dataBase.SelectedNavigationBarSection = SelectedSection;
+            }
+
             UpdateSelectedArchiveEntriesProviderAsSelected();
         }
 
@@ -229,9 +266,13 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             var dataBase = sender as IDataBase;
             if (e.PropertyName == nameof(dataBase.IXConnection))
+            {
                 Dispatcher.BeginInvoke(new Action(UpdateConnectionState));
+            }
             else if (e.PropertyName == nameof(dataBase.SelectedNavigationBarSection))
+            {
                 Dispatcher.BeginInvoke(new Action(() => SelectSection(dataBase.SelectedNavigationBarSection)));
+            }
         }
 
         private void LogInControl_LoggedIn(object sender, EventArgs e)
@@ -243,7 +284,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void ArchiveEntry_DoubleClicked(object sender, ArchiveEntryRoutedEventArgs e)
         {
             if (ArchiveManagementCommands.OpenDocument.CanExecute(null, this))
+            {
                 ArchiveManagementCommands.OpenDocument.Execute(null, this);
+            }
         }
 
         private void MainADXTaskPane_Maximized(object sender, EventArgs e)

@@ -63,9 +63,14 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         {
             var commandBindings = _presentationLayer?.ArchivManagementViewModel?.CommandBindings;
             if (commandBindings == null)
+            {
                 return;
+            }
+
             foreach (CommandBinding commandBinding in commandBindings.Where(c => !CommandBindings.Contains(c)))
+            {
                 CommandBindings.Add(commandBinding);
+            }
         }
 
         void IPresentationLayerControl.Focus()
@@ -76,17 +81,29 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void Attach(ObsalinClientForMicrosoftOfficePresentationLayer presentationLayer)
         {
             if (BusinessLayer?.DataBase != null)
+            {
                 BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+            }
+
             if (BusinessLayer?.CheckedOutDocumentsManager != null)
+            {
                 BusinessLayer.CheckedOutDocumentsManager.CheckedOutDocuments.CollectionChanged -= CheckedOutDocuments_CollectionChanged;
+            }
+
             CommandBindings.Clear();
 
             _presentationLayer = presentationLayer;
 
             if (BusinessLayer?.DataBase != null)
+            {
                 BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+            }
+
             if (BusinessLayer?.CheckedOutDocumentsManager != null)
+            {
                 BusinessLayer.CheckedOutDocumentsManager.CheckedOutDocuments.CollectionChanged += CheckedOutDocuments_CollectionChanged;
+            }
+
             UpdateCommandBindings();
             ShowArchivedDocument();
         }
@@ -127,12 +144,16 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             var officeApplication = ObsalinClientForMicrosoftOfficePresentationLayer.OfficeApplication;
             var activeDocument = officeApplication?.GetActiveOfficeDocument()?.Core;
             if (activeDocument == null)
+            {
                 return null;
+            }
 
             var checkedOutDocument = BusinessLayer.CheckedOutDocumentsManager?.CheckedOutDocuments.ToList()
                 .FirstOrDefault(d => d.Core != null && officeApplication.GetCheckOutOfficeDocumentOf(d.Core)?.Core == activeDocument);
             if (checkedOutDocument != null)
+            {
                 return checkedOutDocument.Core;
+            }
 
             return BusinessLayer.RecentlyUsedDocumentsProvider?.RecentlyUsedDocuments.ToList()
                 .FirstOrDefault(d => d.Core != null && officeApplication.GetPreviewOfficeDocumentOf(d.Core)?.Core == activeDocument)?.Core;
@@ -141,13 +162,17 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void OfficeDocumentDataUserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (IsVisible)
+            {
                 ShowArchivedDocument();
+            }
         }
 
         private void DataBase_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(BusinessLayer.DataBase.IXConnection))
+            {
                 Dispatcher.BeginInvoke(new Action(ShowArchivedDocument));
+            }
         }
 
         private void CheckedOutDocuments_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

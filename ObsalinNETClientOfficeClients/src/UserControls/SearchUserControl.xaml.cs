@@ -43,7 +43,9 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             _searchResultsProvider.ArchiveEntryDoubleClicked += (sender, e) =>
             {
                 if (ArchiveManagementCommands.OpenDocument.CanExecute(null, PART_SearchResults_ListView))
+                {
                     ArchiveManagementCommands.OpenDocument.Execute(null, PART_SearchResults_ListView);
+                }
             };
             CommandBindings.Add(new CommandBinding(SearchCommands.StartDirectSearch, (s, e) => StartDirectSearch(), (s, e) => e.CanExecute = IsISearchAvailable));
         }
@@ -122,7 +124,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             SearchExtensions = searchExtensions ?? new ObservableCollection<ISearchExtensionControl>();
             _searchViewModel.SearchDataProvider = this;
             if (ArchiveManagementViewModel != null)
+            {
                 ArchiveManagementViewModel.SearchViewModel = _searchViewModel;
+            }
+
             _isInitialized = true;
             OnPropertyChanged(nameof(BusinessLayer));
         }
@@ -153,7 +158,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
+
             _searchResultsProvider.Dispose();
             _searchViewModel.Dispose();
             IsDisposed = true;
@@ -166,12 +174,16 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void StartDirectSearch()
         {
             if (!_searchFilterDataProvider.IsInitialized && BusinessLayer != null)
+            {
                 _searchFilterDataProvider.Initialize(BusinessLayer);
+            }
 
             _searchViewModel.ActiveSearchType = SearchType.DirectSearch;
             _searchViewModel.ActiveDirectSearch.SearchText = PART_SearchBox.Text;
             if (!_searchViewModel.ExecuteActiveSearch())
+            {
                 return;
+            }
 
             var worker = _searchViewModel.ActiveDirectSearch.SearchWorker;
             PART_SearchResults_ListView.Source = worker.Results;

@@ -13,69 +13,69 @@ using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
 {
-  /// <summary>
-  ///   Starts the OBSALIN client in outlook: creates the client over the outlook host and registers the add-in's
-  ///   outlook forms (the <see cref="IADXOlFormCollectionItem"/> classes of its assembly) with its forms manager,
-  ///   so that outlook shows them.
-  /// </summary>
-  public class ObsalinClientForMicrosoftOutlookAddInModule : IDisposable
-  {
-    public ObsalinClientForMicrosoftOutlookAddInModule( IMicrosoftOutlook microsoftOutlook, IADXOutlookAddin outlookAddin, ApplicationConfiguration appConfiguration, BusinessSolutionActionDefinitionManager businessSolutionManager )
+    /// <summary>
+    ///   Starts the OBSALIN client in outlook: creates the client over the outlook host and registers the add-in's
+    ///   outlook forms (the <see cref="IADXOlFormCollectionItem"/> classes of its assembly) with its forms manager,
+    ///   so that outlook shows them.
+    /// </summary>
+    public class ObsalinClientForMicrosoftOutlookAddInModule : IDisposable
     {
-      ObsalinClientForMicrosoftOutlook = new ObsalinClientForMicrosoftOutlook( ( (Outlook._Application)outlookAddin.AddInModule.HostApplication ).Application );
-
-      RegisterOutlookForms( outlookAddin );
-
-      // the business-solution tabs follow the action definitions, which are updated from the archive once connected
-      _businessSolutionManager = businessSolutionManager;
-      if ( _businessSolutionManager != null && outlookAddin.BusinessSolutionRibbonManager != null )
-      {
-        _businessSolutionManager.ActionDefinitionsUpdated += outlookAddin.BusinessSolutionRibbonManager.OnActionDefinitionsUpdated;
-        ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
-      }
-    }
-
-    private readonly BusinessSolutionActionDefinitionManager _businessSolutionManager;
-
-    private void DataBase_PropertyChanged( object sender, PropertyChangedEventArgs e )
-    {
-      var businessLayer = ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer;
-      if ( e.PropertyName == nameof( IDataBase.IXConnection ) && businessLayer?.DataBase.IXConnection != null )
-      {
-        _businessSolutionManager.UpdateActionDefinitionsAsyncFromServer( businessLayer );
-      }
-    }
-
-    public ObsalinClientForMicrosoftOutlook ObsalinClientForMicrosoftOutlook { get; private set; }
-
-    private static void RegisterOutlookForms( IADXOutlookAddin outlookAddin )
-    {
-      var itemTypes = outlookAddin.GetType().Assembly.GetTypes()
-        .Where( type => typeof( IADXOlFormCollectionItem ).IsAssignableFrom( type ) && !type.IsAbstract && type.GetConstructor( Type.EmptyTypes ) != null );
-
-      foreach ( var itemType in itemTypes )
-      {
-        try
+        public ObsalinClientForMicrosoftOutlookAddInModule(IMicrosoftOutlook microsoftOutlook, IADXOutlookAddin outlookAddin, ApplicationConfiguration appConfiguration, BusinessSolutionActionDefinitionManager businessSolutionManager)
         {
-          var item = (IADXOlFormCollectionItem)Activator.CreateInstance( itemType );
-          outlookAddin.ADXOlFormsManager.Items.Add( (ADXOlFormsCollectionItem)item.Item );
+            ObsalinClientForMicrosoftOutlook = new ObsalinClientForMicrosoftOutlook(((Outlook._Application)outlookAddin.AddInModule.HostApplication).Application);
+
+            RegisterOutlookForms(outlookAddin);
+
+            // the business-solution tabs follow the action definitions, which are updated from the archive once connected
+            _businessSolutionManager = businessSolutionManager;
+            if (_businessSolutionManager != null && outlookAddin.BusinessSolutionRibbonManager != null)
+            {
+                _businessSolutionManager.ActionDefinitionsUpdated += outlookAddin.BusinessSolutionRibbonManager.OnActionDefinitionsUpdated;
+                ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+            }
         }
-        catch ( Exception exp )
+
+        private readonly BusinessSolutionActionDefinitionManager _businessSolutionManager;
+
+        private void DataBase_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-          typeof( ObsalinClientForMicrosoftOutlookAddInModule ).LogError( $"While registering the outlook form item {itemType} an error has occured.", exp );
+            var businessLayer = ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer;
+            if (e.PropertyName == nameof(IDataBase.IXConnection) && businessLayer?.DataBase.IXConnection != null)
+            {
+                _businessSolutionManager.UpdateActionDefinitionsAsyncFromServer(businessLayer);
+            }
         }
-      }
-    }
 
-    public void Dispose()
-    {
-      if ( ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer?.DataBase != null )
-      {
-        ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
-      }
+        public ObsalinClientForMicrosoftOutlook ObsalinClientForMicrosoftOutlook { get; private set; }
 
-      ObsalinClientForMicrosoftOutlook?.Dispose();
-      ObsalinClientForMicrosoftOutlook = null;
+        private static void RegisterOutlookForms(IADXOutlookAddin outlookAddin)
+        {
+            var itemTypes = outlookAddin.GetType().Assembly.GetTypes()
+              .Where(type => typeof(IADXOlFormCollectionItem).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null);
+
+            foreach (var itemType in itemTypes)
+            {
+                try
+                {
+                    var item = (IADXOlFormCollectionItem)Activator.CreateInstance(itemType);
+                    outlookAddin.ADXOlFormsManager.Items.Add((ADXOlFormsCollectionItem)item.Item);
+                }
+                catch (Exception exp)
+                {
+                    typeof(ObsalinClientForMicrosoftOutlookAddInModule).LogError($"While registering the outlook form item {itemType} an error has occured.", exp);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (ObsalinClientForMicrosoftOutlook?.CommonDataLayer?.BusinessLayer?.DataBase != null)
+            {
+                ObsalinClientForMicrosoftOutlook.CommonDataLayer.BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+            }
+
+            ObsalinClientForMicrosoftOutlook?.Dispose();
+            ObsalinClientForMicrosoftOutlook = null;
+        }
     }
-  }
 }

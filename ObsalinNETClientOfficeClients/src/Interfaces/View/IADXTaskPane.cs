@@ -2,14 +2,14 @@ using System;
 
 namespace Obsalin.NETClient.OfficeClients.Interfaces.View
 {
-  public interface IADXTaskPane
-  {
-    event EventHandler ADXTaskPaneMaximized;
+    public interface IADXTaskPane
+    {
+        event EventHandler ADXTaskPaneMaximized;
 
-    bool IsADXTaskPaneMinimized { get; }
+        bool IsADXTaskPaneMinimized { get; }
 
-    void MinimizeADXTaskPane();
+        void MinimizeADXTaskPane();
 
-    void MaximizeADXTaskPane();
-  }
+        void MaximizeADXTaskPane();
+    }
 }

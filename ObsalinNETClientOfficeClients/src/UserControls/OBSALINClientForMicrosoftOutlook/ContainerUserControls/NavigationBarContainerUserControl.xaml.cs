@@ -49,10 +49,16 @@ namespace Obsalin.NETClient.OfficeClients.UserControls.OBSALINClientForMicrosoft
             set
             {
                 if (_businessLayer?.DataBase != null)
+                {
                     _businessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
+                }
+
                 _businessLayer = value;
                 if (_businessLayer?.DataBase != null)
+                {
                     _businessLayer.DataBase.PropertyChanged += DataBase_PropertyChanged;
+                }
+
                 PART_LogIn_Control.BusinessLayer = value;
                 UpdateConnectionState();
             }
@@ -78,7 +84,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls.OBSALINClientForMicrosoft
         {
             var dataBase = _businessLayer?.DataBase;
             if (dataBase != null && SelectedSection != OBSALINOutlookBarSections.None)
+            {
                 dataBase.SelectedNavigationBarSection = SelectedSection;
+            }
+
             SelectedSectionChanged?.Invoke(this, new RoutedEventArgs());
             SectionSelected?.Invoke(this, new RoutedEventArgs());
         }
@@ -87,13 +96,19 @@ namespace Obsalin.NETClient.OfficeClients.UserControls.OBSALINClientForMicrosoft
         {
             var dataBase = sender as IDataBase;
             if (e.PropertyName == nameof(dataBase.IXConnection))
+            {
                 Dispatcher.BeginInvoke(new Action(UpdateConnectionState));
+            }
             else if (e.PropertyName == nameof(dataBase.SelectedNavigationBarSection))
+            {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
                     if (SelectedSection != dataBase.SelectedNavigationBarSection)
+                    {
                         SelectedSection = dataBase.SelectedNavigationBarSection;
+                    }
                 }));
+            }
         }
 
         private void LogInControl_LoggedIn(object sender, EventArgs e)
