@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
@@ -12,7 +13,7 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Saves the active Office document and files it into the folder selected in the archive tree, with the index data read from it.
+    /// Saves the active Office document and files a copy of it into the folder selected in the archive tree, with the index data read from it.
     /// </summary>
     public class ArchiveDirectlyOfficeDocumentFunction : OfficeClientFunction
     {
@@ -39,9 +40,12 @@ namespace Obsalin.NETClient.OfficeClients.Functions
             {
                 var document = OfficeApplication.GetActiveOfficeDocument();
                 document.Save();
-                string file = GetFileOf(document);
 
+                // the host holds the document open: its saved copy in the window's temp folder is filed
                 var businessLayer = dataProvider.BusinessLayer;
+                string file = Path.Combine(businessLayer.DataBase.ApplicationTempFilesDirectory, Path.GetFileName(GetFileOf(document)));
+                File.Copy(GetFileOf(document), file, true);
+
                 FWSord folder = IsFolderSelectedInTree ? GetSelectedFolder(dataProvider) : SelectArchiveFolder(businessLayer);
                 if (folder == null)
                 {

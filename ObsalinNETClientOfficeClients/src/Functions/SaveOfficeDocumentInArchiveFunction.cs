@@ -13,7 +13,7 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Saves the open Office document, checked out of the archive, and checks it in (through the check-in function).
+    /// Saves the open Office document, checked out of the archive, closes it and checks it in (through the check-in function).
     /// </summary>
     public class SaveOfficeDocumentInArchiveFunction : OfficeClientFunction
     {
@@ -46,8 +46,18 @@ namespace Obsalin.NETClient.OfficeClients.Functions
                     return;
                 }
 
-                OfficeApplication.GetActiveOfficeDocument().Save();
-                checkIn.Execute(Tuple.Create(new ObservableCollection<FWSord> { checkedOutDocument.Core }, dataProvider.BusinessLayer));
+                var document = OfficeApplication.GetActiveOfficeDocument();
+                document.Save();
+                var checkInArgs = Tuple.Create(new ObservableCollection<FWSord> { checkedOutDocument.Core }, dataProvider.BusinessLayer);
+                if (!checkIn.CanExecute(checkInArgs))
+                {
+                    OnExecuted(new FunctionEventArgs(this, false));
+                    return;
+                }
+
+                // the check-in refuses a document in use: the host closes it first
+                OfficeApplication.CloseDocument(document, OfficeApplication.GetDocumentClosingSettings());
+                checkIn.Execute(checkInArgs);
                 OnExecuted(new FunctionEventArgs(this, checkedOutDocument.Core));
             }
             catch (Exception ex)

@@ -1,5 +1,6 @@
 using System;
 using Obsalin.NETClient.Business.Services;
+using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.OfficeClients.Interfaces.Clients.PresentationLayer;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
@@ -16,6 +17,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         }
 
         public ObsalinClientForMicrosoftOfficeControlsStore<TTaskPane> ControlsStore { get; private set; }
+
+        protected override IPresentationLayerControlUnit ControlsUnit => this.ControlsStore;
 
         public override void Dispose()
         {

@@ -10,6 +10,7 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.BusinessSolutions.Functions;
 using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
@@ -61,6 +62,22 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         /// Gives the handle of the host's active document window; set by the host's client module from its adapter.
         /// </summary>
         public static Func<IntPtr> ActiveWindowHandle { get; set; }
+
+        /// <summary>
+        /// The presentation layer whose controls store is the given one, else null.
+        /// </summary>
+        public static ObsalinClientForMicrosoftOfficePresentationLayer Of(IPresentationLayerControlUnit controlsStore)
+        {
+            lock (PresentationLayers)
+            {
+                return PresentationLayers.Values.FirstOrDefault(presentationLayer => presentationLayer.ControlsUnit == controlsStore);
+            }
+        }
+
+        /// <summary>
+        /// The store of the window's views.
+        /// </summary>
+        protected abstract IPresentationLayerControlUnit ControlsUnit { get; }
 
         /// <summary>
         /// The presentation layer of the active window, else the only one (Outlook), else null.

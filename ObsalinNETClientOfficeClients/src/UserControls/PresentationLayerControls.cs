@@ -13,13 +13,13 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
     {
         /// <summary>
         /// Moves the control from the old store to the new one, and gives the presentation layer of the new store's
-        /// window: the store is handed over while its window is the active one.
+        /// window.
         /// </summary>
         public static ObsalinClientForMicrosoftOfficePresentationLayer Register(IPresentationLayerControl control, IPresentationLayerControlUnit oldUnit, IPresentationLayerControlUnit newUnit)
         {
             oldUnit?.UnRegisterControl(control);
             newUnit?.RegisterControl(control);
-            return newUnit != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Active : null;
+            return newUnit != null ? ObsalinClientForMicrosoftOfficePresentationLayer.Of(newUnit) : null;
         }
 
         /// <summary>

@@ -15,6 +15,7 @@ namespace Microsoft.Office.Interop.Excel
     bool DisplayAlerts { get; set; }
     ProtectedViewWindow ActiveProtectedViewWindow { get; }
     Windows Windows { get; }
+    Window ActiveWindow { get; }
   }
 
   public class Application : _Application, IConnectionPointContainer
@@ -38,6 +39,9 @@ namespace Microsoft.Office.Interop.Excel
     // The stand-in opens no file in protected view.
     public ProtectedViewWindow ActiveProtectedViewWindow => null;
     public Windows Windows => new Windows(_workbooks.Items.SelectMany(w => w.Windows.Items));
+    // The window last activated or opened, while its workbook is open; else that of the last workbook opened, or null.
+    public Window ActiveWindow => _workbooks.Items.Contains(_activeWindow?.Workbook) ? _activeWindow : _workbooks.Items.LastOrDefault()?.Windows[1];
+    internal Window _activeWindow;
 
     public void Quit()
     {
@@ -67,6 +71,7 @@ namespace Microsoft.Office.Interop.Excel
         if (existing != null) return existing;
         var workbook = new Workbook(_app, new OfficeFile(Filename, ReadOnly is bool ro && ro));
         Items.Add(workbook);
+        _app._activeWindow = workbook.Windows[1];
         _app.RaiseEvent("WorkbookOpen", workbook);
         return workbook;
       }
@@ -137,6 +142,7 @@ namespace Microsoft.Office.Interop.Excel
     public string FullName => _file.FullName;
     public string Path => _file.Path;
     public bool Saved { get => _file.Saved; set => _file.Saved = value; }
+    public bool ReadOnly => _file.ReadOnly;
     public Sheets Sheets { get; }
     public Windows Windows { get; }
     public object BuiltinDocumentProperties => _file.BuiltInProperties();
@@ -183,7 +189,11 @@ namespace Microsoft.Office.Interop.Excel
     public int Hwnd { get; } = OfficeFile.NextHwnd();
     public bool Visible { get; set; } = true;
 
-    public void Activate() => Workbook.App.RaiseEvent("WindowActivate", Workbook, this);
+    public void Activate()
+    {
+      Workbook.App._activeWindow = this;
+      Workbook.App.RaiseEvent("WindowActivate", Workbook, this);
+    }
   }
 
   public class ProtectedViewWindow

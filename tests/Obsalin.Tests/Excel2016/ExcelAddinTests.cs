@@ -7,6 +7,7 @@ using Obsalin.NETClient.Excel2016.Common.Services;
 using Obsalin.NETClient.Excel2016.Common.Wrapper;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
+using Obsalin.NETClient.OfficeClients.PresentationLayer;
 using Obsalin.NETClient.StaticData;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -75,6 +76,40 @@ namespace Obsalin.Tests.Excel2016
 
             Open(file);
             Assert.Equal($"Report\u00A0-\u00A0{Messages.Copy_Noun}.xlsx", Path.GetFileName(services.CopyArchiveDocumentIntoTempFolder(7, "Report", file, temp)));
+        }
+
+        // Excel raises no event for the workbook it starts with: the wrapper takes Excel's active window, so the
+        // window's pane finds its document.
+        [Fact]
+        public void TheWrapperKnowsTheWindowOfTheWorkbookExcelStartedWith()
+        {
+            ExcelApplicationWrapper.Instance.Dispose();
+            var workbook = Open(archive.NewFile("Start.xlsx", AddinArchive.Workbook("Start")));
+            ExcelApplicationWrapper.Instance.Initialize(excel);
+
+            var window = ExcelApplicationWrapper.Instance.CreateNewWindow(workbook.Windows[1]);
+
+            Assert.Same(window.Document, new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance).GetActiveOfficeDocument());
+        }
+
+        // A workbook viewed from the archive opens in the running Excel, read-only; checked out, for editing.
+        [Fact]
+        public void AnArchivedWorkbookOpensInTheRunningExcelReadOnlyForView()
+        {
+            var viewed = archive.NewFile("Offer.xlsx", AddinArchive.Workbook("Offer"));
+            var edited = archive.NewFile("Order.xlsx", AddinArchive.Workbook("Order"));
+            ObsalinClientForMicrosoftOfficePresentationLayer.OfficeApplication = new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance);
+            try
+            {
+                new Excel2016DocumentServices().OpenDocument(viewed, false);
+                new Excel2016DocumentServices().OpenDocument(edited, true);
+            }
+            finally
+            {
+                ObsalinClientForMicrosoftOfficePresentationLayer.OfficeApplication = null;
+            }
+
+            Assert.Equal(new[] { true, false }, excel.Workbooks.Cast<Excel.Workbook>().Select(w => w.ReadOnly).ToArray());
         }
     }
 }

@@ -194,7 +194,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Adapter
         public FunctionResult<object, Exception> OpenDocument(DocumentDescriptor documentDescriptor)
         {
             OfficeDocumentOpeningSettings openSettings =
-                new OfficeDocumentOpeningSettings(false);
+                new OfficeDocumentOpeningSettings(documentDescriptor.State == DocumentStates.Preview);
 
             var openDocumentResult = this.ExcelApplicationWrapper.OpenDocument(documentDescriptor, openSettings);
 

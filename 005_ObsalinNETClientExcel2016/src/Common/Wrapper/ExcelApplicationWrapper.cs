@@ -43,7 +43,11 @@ namespace Obsalin.NETClient.Excel2016.Common.Wrapper
 
         public OfficeMenuWrapper ObsalinClientForMicrosoftExcelOfficeMenu { get; private set; }
 
-        public IntPtr ActiveWindowHandle => _activeWindow == null ? IntPtr.Zero : new IntPtr(_activeWindow.Hwnd);
+        /// <summary>
+        /// The handle of the window last activated; while none is known (Excel raises no event for the workbook it
+        /// starts with), of Excel's active window.
+        /// </summary>
+        public IntPtr ActiveWindowHandle => (_activeWindow ?? (_activeWindow = Application?.ActiveWindow)) == null ? IntPtr.Zero : new IntPtr(_activeWindow.Hwnd);
 
         public ExcelWindowWrapper ActiveExcelWindow => GetWindow(ActiveWindowHandle);
 

@@ -95,7 +95,7 @@ namespace Obsalin.NETClient.Word2016.Common.Adapter
 
         public FunctionResult<object, Exception> OpenDocument(DocumentDescriptor documentDescriptor)
         {
-            var openDocumentResult = this.WordApplicationWrapper.OpenDocument(documentDescriptor, this.GetDocumentOpeningSettings(false));
+            var openDocumentResult = this.WordApplicationWrapper.OpenDocument(documentDescriptor, this.GetDocumentOpeningSettings(documentDescriptor.State == DocumentStates.Preview));
             return new FunctionResult<object, Exception>
             {
                 Exception = openDocumentResult.Exception,

@@ -8,6 +8,7 @@ using Obsalin.NETClient.Common.Interfaces.DataBase;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
 using Obsalin.NETClient.Common.Text;
 using Obsalin.NETClient.Controls.Common.Manager;
+using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.Common.Tasks;
 using Obsalin.NETClient.OutlookStoresManagement.Viewmodel;
 using Obsalin.NETClient.Options.Functions;
@@ -42,6 +43,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
         }
 
         public ObsalinClientForMicrosoftOutlookControlsStore ControlsStore { get; private set; }
+
+        protected override IPresentationLayerControlUnit ControlsUnit => ControlsStore;
 
         /// <summary>
         ///   Gets the management of the outlook folders whose mails are archived automatically, once connected; none while

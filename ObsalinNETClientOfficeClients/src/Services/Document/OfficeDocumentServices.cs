@@ -1,15 +1,46 @@
 using System;
 using System.IO;
 using Obsalin.NETClient.Business.Services;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Descriptor;
+using Obsalin.NETClient.Common.Helpers.Generic;
+using Obsalin.NETClient.Common.Helpers.Office;
+using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
+using Obsalin.NETClient.OfficeClients.PresentationLayer;
 
 namespace Obsalin.NETClient.OfficeClients.Services.Document
 {
     /// <summary>
     /// Document services of an Office host: the business layer's document services, which can also copy an archive
-    /// document into a temporary folder, e.g. to show it as a preview in the host.
+    /// document into a temporary folder, e.g. to show it as a preview in the host, and open the host's documents in it.
     /// </summary>
     public class OfficeDocumentServices : DocumentService
     {
+        /// <summary>
+        /// Opens a document of the running Office host in it, through the add-in's adapter (read-only for view); other
+        /// files as the business layer's document services do.
+        /// </summary>
+        public override void OpenDocument(string file, bool openInEditMode)
+        {
+            IMicrosoftOffice host = ObsalinClientForMicrosoftOfficePresentationLayer.OfficeApplication;
+            if (host == null || string.IsNullOrEmpty(file) || OfficeApplicationMembershipFileValidator.FileCanBeOpenedBy(file) != host.ApplicationType)
+            {
+                base.OpenDocument(file, openInEditMode);
+                return;
+            }
+
+            FunctionResult<object, Exception> result = host.OpenDocument(new DocumentDescriptor
+            {
+                DocumentFilePath = file,
+                IsFromArchive = true,
+                State = openInEditMode ? DocumentStates.CheckedOut : DocumentStates.Preview
+            });
+            if (!result.IsSuccessfullyExecuted)
+            {
+                throw result.Exception;
+            }
+        }
+
         /// <summary>
         /// Copies the file of an archive document into the destination folder, under the document's (valid) name and
         /// the file's extension; a name that is taken gets a number appended.
