@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
@@ -202,8 +203,9 @@ namespace Obsalin.NETClient.Excel2016.Common.Wrapper
 
             foreach (ExcelWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.ExcelDocument, workbook)).ToList())
             {
+                // disposed once the running job is done: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                window.Dispose();
+                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.ExcelDocument, workbook));

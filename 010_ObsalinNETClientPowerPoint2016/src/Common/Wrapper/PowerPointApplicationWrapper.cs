@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Microsoft.Office.Core;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
@@ -138,8 +139,9 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.Wrapper
         {
             foreach (PowerPointWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.PowerPointDocument, presentation)).ToList())
             {
+                // disposed once the running job is done: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                window.Dispose();
+                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.PowerPointDocument, presentation));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
@@ -158,8 +159,9 @@ namespace Obsalin.NETClient.Word2016.Common.Wrapper
 
             foreach (WordWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.WordDocument, document)).ToList())
             {
+                // disposed once the running job is done: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                window.Dispose();
+                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.WordDocument, document));
