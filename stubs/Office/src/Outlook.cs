@@ -292,16 +292,14 @@ namespace Microsoft.Office.Interop.Outlook
     // The items the window lists after its last instant search.
     public IReadOnlyList<object> SearchResults { get; private set; } = new object[0];
 
-    // Outlook's instant search: the items of the folder shown (with its subfolders, or of every folder of its store) that
-    // match the query's terms. A term is a word of the subject or text, or "from:(...)" / "to:(...)" matching the sender's
+    // Outlook's instant search over all folders: the items of every folder of the shown folder's store that match the
+    // query's terms. A term is a word of the subject or text, or "from:(...)" / "to:(...)" matching the sender's
     // or a recipient's name or address; terms joined by OR match if one does, the others must all match.
     public void Search(string Query, OlSearchScope SearchScope)
     {
       var folder = _currentFolder as Folder;
       if (folder == null) { SearchResults = new object[0]; return; }
-      var folders = SearchScope == OlSearchScope.olSearchScopeCurrentFolder ? new[] { folder }
-        : SearchScope == OlSearchScope.olSearchScopeSubfolders ? folder.AllFolders
-        : folder.Store.Root.AllFolders;
+      var folders = folder.Store.Root.AllFolders;
       var groups = new List<List<string>>();
       var previousWasOr = false;
       foreach (Match term in Regex.Matches(Query ?? "", @"\w+:\([^)]*\)|\S+"))
@@ -331,11 +329,7 @@ namespace Microsoft.Office.Interop.Outlook
 
   public enum OlSearchScope
   {
-    olSearchScopeCurrentFolder = 0,
     olSearchScopeAllFolders = 1,
-    olSearchScopeAllOutlookItems = 2,
-    olSearchScopeSubfolders = 3,
-    olSearchScopeCurrentStore = 4,
   }
 
   public class Explorers : IEnumerable
