@@ -2,6 +2,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Documents;
@@ -58,6 +60,14 @@ namespace Obsalin.NETClient.OfficeClients.Functions
                 // the check-in refuses a document in use: the host closes it first
                 OfficeApplication.CloseDocument(document, OfficeApplication.GetDocumentClosingSettings());
                 checkIn.Execute(checkInArgs);
+                if (File.Exists(checkedOutDocument.File) && dataProvider.BusinessLayer.CheckedOutDocumentsManager.CheckedOutDocuments.Contains(checkedOutDocument))
+                {
+                    // the check-in was cancelled or refused: the document opens again as it was
+                    OfficeApplication.OpenDocument(new DocumentDescriptor { DocumentFilePath = checkedOutDocument.File, IsFromArchive = true, State = DocumentStates.CheckedOut });
+                    OnExecuted(new FunctionEventArgs(this, false));
+                    return;
+                }
+
                 OnExecuted(new FunctionEventArgs(this, checkedOutDocument.Core));
             }
             catch (Exception ex)

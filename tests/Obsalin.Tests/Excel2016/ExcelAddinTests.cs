@@ -92,6 +92,23 @@ namespace Obsalin.Tests.Excel2016
             Assert.Same(window.Document, new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance).GetActiveOfficeDocument());
         }
 
+        // 004's open function views an archived workbook as a copy in the folder of documents opened for view, beside
+        // the side file that names it: the document-data pane finds the archive document as the active workbook's preview.
+        [Fact]
+        public void AWorkbookViewedFromTheArchiveIsThePreviewOfItsArchiveDocument()
+        {
+            var file = archive.NewFile("Offer.xlsx", AddinArchive.Workbook("Offer"));
+            var archived = archive.Archive(file);
+            var start = ExcelApplicationWrapper.Instance.CreateNewWindow(Open(archive.NewFile("Start.xlsx", AddinArchive.Workbook("Start"))).Windows[1]);
+            string copy = Path.Combine(start.BusinessLayer.DataBase.OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory, "Offer.xlsx");
+            File.Copy(file, copy, true);
+            archived.Conn.Content.DownloadManager.CreateEswFile(copy, archived.Id.ToString());
+            ExcelApplicationWrapper.Instance.CreateNewWindow(Open(copy).Windows[1]);
+
+            var adapter = new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance);
+            Assert.Same(adapter.GetActiveOfficeDocument(), adapter.GetPreviewOfficeDocumentOf(archived));
+        }
+
         // A workbook viewed from the archive opens in the running Excel, read-only; checked out, for editing.
         [Fact]
         public void AnArchivedWorkbookOpensInTheRunningExcelReadOnlyForView()

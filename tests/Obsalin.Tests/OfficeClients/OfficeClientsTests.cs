@@ -34,6 +34,7 @@ namespace Obsalin.Tests.OfficeClients
             var root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "OBSALIN Digital Office", "OBSALIN Client for Microsoft Word");
 
             Assert.Equal(OfficeApplication.Word, dataBase.HostApplication);
+            Assert.Equal("Word", dataBase.ApplicationTypeName);
             Assert.Equal(Path.Combine(root, "Temp"), dataBase.ApplicationTempFilesDirectory);
             Assert.Equal(Path.Combine(root, "Preview"), dataBase.ApplicationDocumentPreviewFilesDirectory);
             Assert.Equal(Path.Combine(root, "CheckOut"), dataLayer.CheckOutFilesDirectory);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -21,6 +22,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions
         /// The icon, set lazily by the functions.
         /// </summary>
         protected ImageSource icon;
+
+        private static int _runningFunctions;
+
+        private static readonly List<Action> _actionsAfterRunningFunctions = new List<Action>();
 
         #endregion
 
@@ -99,7 +104,36 @@ namespace Obsalin.NETClient.Controls.Common.Functions
             }
 
             Executing?.Invoke(this, new FunctionEventArgs(this));
-            InternalExecute(args);
+            _runningFunctions++;
+            try
+            {
+                InternalExecute(args);
+            }
+            finally
+            {
+                if (--_runningFunctions == 0)
+                {
+                    var actions = _actionsAfterRunningFunctions.ToArray();
+                    _actionsAfterRunningFunctions.Clear();
+                    Array.ForEach(actions, action => action());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the action once the running function has returned (at once if none runs), e.g. the disposal of a window's
+        /// layers that a function, which goes on with them, closes.
+        /// </summary>
+        public static void InvokeWhenNoFunctionRuns(Action action)
+        {
+            if (_runningFunctions == 0)
+            {
+                action();
+            }
+            else
+            {
+                _actionsAfterRunningFunctions.Add(action);
+            }
         }
 
         protected abstract bool InternalCanExecute(object args);

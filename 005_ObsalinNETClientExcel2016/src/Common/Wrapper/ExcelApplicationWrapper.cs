@@ -2,15 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Threading;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Controls.Common.Functions;
 using Obsalin.NETClient.Excel2016.Common.Interop;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.AddInModules;
 using Obsalin.NETClient.OfficeClients.Common.Settings.OfficeDocument;
+using Obsalin.NETClient.OfficeClients.Services.Document;
 using Obsalin.NETClient.OfficeClients.Wrapper;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -76,7 +77,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Wrapper
 
         public ExcelDocumentWrapper GetActiveExcelDocument() => ActiveExcelWindow?.Document;
 
-        public ExcelDocumentWrapper GetPreviewExcelDocumentOf(FWDocument archiveDocument) => GetExcelDocumentFromFile(archiveDocument?.DownloadFilePath);
+        public ExcelDocumentWrapper GetPreviewExcelDocumentOf(FWDocument archiveDocument) => GetExcelDocumentFromFile(OfficeDocumentServices.GetFileOpenedForViewOf(archiveDocument, ActiveExcelWindow?.BusinessLayer, Application.Workbooks.Cast<Excel._Workbook>().Select(w => w.FullName)));
 
         public ExcelDocumentWrapper GetCheckOutExcelDocumentOf(FWDocument archiveDocument) => GetExcelDocumentFromFile(archiveDocument?.CheckedoutFile);
 
@@ -203,9 +204,9 @@ namespace Obsalin.NETClient.Excel2016.Common.Wrapper
 
             foreach (ExcelWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.ExcelDocument, workbook)).ToList())
             {
-                // disposed once the running job is done: a function that closes the document goes on with the window's layers
+                // disposed once the running function has returned: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
+                Function.InvokeWhenNoFunctionRuns(window.Dispose);
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.ExcelDocument, workbook));

@@ -2,15 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Threading;
 using Microsoft.Office.Core;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Controls.Common.Functions;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.AddInModules;
 using Obsalin.NETClient.OfficeClients.Common.Settings.OfficeDocument;
+using Obsalin.NETClient.OfficeClients.Services.Document;
 using Obsalin.NETClient.OfficeClients.Wrapper;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
@@ -60,7 +61,7 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.Wrapper
 
         public PowerPointDocumentWrapper GetActivePowerPointDocument() => ActivePowerPointWindow?.Document;
 
-        public PowerPointDocumentWrapper GetPreviewPowerPointDocumentOf(FWDocument archiveDocument) => GetPowerPointDocumentFromFile(archiveDocument?.DownloadFilePath);
+        public PowerPointDocumentWrapper GetPreviewPowerPointDocumentOf(FWDocument archiveDocument) => GetPowerPointDocumentFromFile(OfficeDocumentServices.GetFileOpenedForViewOf(archiveDocument, ActivePowerPointWindow?.BusinessLayer, Application.Presentations.Cast<PowerPoint.Presentation>().Select(p => p.FullName)));
 
         public PowerPointDocumentWrapper GetCheckOutPowerPointDocumentOf(FWDocument archiveDocument) => GetPowerPointDocumentFromFile(archiveDocument?.CheckedoutFile);
 
@@ -139,9 +140,9 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.Wrapper
         {
             foreach (PowerPointWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.PowerPointDocument, presentation)).ToList())
             {
-                // disposed once the running job is done: a function that closes the document goes on with the window's layers
+                // disposed once the running function has returned: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
+                Function.InvokeWhenNoFunctionRuns(window.Dispose);
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.PowerPointDocument, presentation));

@@ -2,14 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Threading;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Controls.Common.Functions;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.AddInModules;
 using Obsalin.NETClient.OfficeClients.Common.Settings.OfficeDocument;
+using Obsalin.NETClient.OfficeClients.Services.Document;
 using Obsalin.NETClient.OfficeClients.Wrapper;
 using Word = Microsoft.Office.Interop.Word;
 
@@ -59,7 +60,7 @@ namespace Obsalin.NETClient.Word2016.Common.Wrapper
 
         public WordDocumentWrapper GetActiveWordDocument() => ActiveWordWindow?.Document;
 
-        public WordDocumentWrapper GetPreviewWordDocumentOf(FWDocument archiveDocument) => GetWordDocumentFromFile(archiveDocument?.DownloadFilePath);
+        public WordDocumentWrapper GetPreviewWordDocumentOf(FWDocument archiveDocument) => GetWordDocumentFromFile(OfficeDocumentServices.GetFileOpenedForViewOf(archiveDocument, ActiveWordWindow?.BusinessLayer, Application.Documents.Cast<Word.Document>().Select(d => d.FullName)));
 
         public WordDocumentWrapper GetCheckOutWordDocumentOf(FWDocument archiveDocument) => GetWordDocumentFromFile(archiveDocument?.CheckedoutFile);
 
@@ -159,9 +160,9 @@ namespace Obsalin.NETClient.Word2016.Common.Wrapper
 
             foreach (WordWindowWrapper window in _windows.Values.Where(w => ReferenceEquals(w.Document?.WordDocument, document)).ToList())
             {
-                // disposed once the running job is done: a function that closes the document goes on with the window's layers
+                // disposed once the running function has returned: a function that closes the document goes on with the window's layers
                 _windows.Remove(window.WindowHandle);
-                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(window.Dispose));
+                Function.InvokeWhenNoFunctionRuns(window.Dispose);
             }
 
             _documents.RemoveAll(d => ReferenceEquals(d.WordDocument, document));

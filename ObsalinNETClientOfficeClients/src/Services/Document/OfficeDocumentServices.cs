@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Obsalin.NETClient.Business.Services;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Descriptor;
 using Obsalin.NETClient.Common.Helpers.Generic;
 using Obsalin.NETClient.Common.Helpers.Office;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
+using Obsalin.NETClient.Common.IndexServerFW.Utils;
+using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
 using Obsalin.NETClient.OfficeClients.PresentationLayer;
 
@@ -39,6 +45,22 @@ namespace Obsalin.NETClient.OfficeClients.Services.Document
             {
                 throw result.Exception;
             }
+        }
+
+        /// <summary>
+        /// Of the open files, the copy of the archive document that 004's open function puts into the folder of documents
+        /// opened for view, beside the side file that names the document; null if none is open.
+        /// </summary>
+        public static string GetFileOpenedForViewOf(FWDocument archiveDocument, IBusinessLayer businessLayer, IEnumerable<string> openFiles)
+        {
+            string folder = businessLayer?.DataBase?.OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory;
+            if (archiveDocument == null || string.IsNullOrEmpty(folder))
+            {
+                return null;
+            }
+
+            return openFiles.FirstOrDefault(file => string.Equals(Path.GetDirectoryName(Path.GetFullPath(file)), Path.GetFullPath(folder), StringComparison.OrdinalIgnoreCase)
+                && new Es8File(file + NETClient.Common.IndexServerFW.Common.Constants.ES8_FILE_EXTENSION).ObjId == archiveDocument.Id.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>

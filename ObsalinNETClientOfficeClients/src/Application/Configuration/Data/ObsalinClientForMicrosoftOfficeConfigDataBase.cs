@@ -12,13 +12,16 @@ namespace Obsalin.NETClient.OfficeClients.Application.Configuration.Data
     {
         private const string COMPANY_NAME = "OBSALIN Digital Office";
 
+        private readonly string _clientName;
+
         protected ObsalinClientForMicrosoftOfficeConfigDataBase(OfficeApplication hostApplication, string hostName, OfficeApplicationVersion officeApplicationVersion, string windowClassName)
         {
             this.HostApplication = hostApplication;
             this.OfficeApplicationVersion = officeApplicationVersion;
             this.ApplicationName = "OBSALIN Client for Microsoft " + hostName;
             this.LimitedApplicationName = "OBSALIN " + hostName;
-            this.ApplicationTypeName = "ObsalinClientForMicrosoft" + hostName;
+            this._clientName = "ObsalinClientForMicrosoft" + hostName;
+            this.ApplicationTypeName = hostName;
             this.WindowClassName = windowClassName;
         }
 
@@ -36,7 +39,7 @@ namespace Obsalin.NETClient.OfficeClients.Application.Configuration.Data
 
         public string ApplicationTypeName { get; }
 
-        public string ApplicationIdentifier => this.ApplicationTypeName + "." + (int)this.OfficeApplicationVersion;
+        public string ApplicationIdentifier => this._clientName + "." + (int)this.OfficeApplicationVersion;
 
         public string LogFilesDirectoryName => "Logs";
 
@@ -54,7 +57,7 @@ namespace Obsalin.NETClient.OfficeClients.Application.Configuration.Data
 
         public string WindowClassName { get; }
 
-        public string MainRootRegistryKey => @"Software\" + COMPANY_NAME + @"\" + this.ApplicationTypeName;
+        public string MainRootRegistryKey => @"Software\" + COMPANY_NAME + @"\" + this._clientName;
 
         public string ArchivesRootRegistryKey => this.MainRootRegistryKey + @"\Archives";
 
