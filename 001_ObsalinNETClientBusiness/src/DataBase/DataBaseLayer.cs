@@ -18,14 +18,14 @@ namespace Obsalin.NETClient.Business
     public class DataBaseLayer : IDataBase
     {
         #region Felder
-        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        private readonly object syncRoot = new object();
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        private readonly object _syncRoot = new object();
         #endregion
 
         #region Properties
         public bool IsDisposed { get; private set; }
         public bool IsSynchronized => true;
-        public object SyncRoot => syncRoot;
+        public object SyncRoot => _syncRoot;
 
         public string ApplicationName { get => GetValue<string>(nameof(ApplicationName)); set => Set(nameof(ApplicationName), value); }
         public string ApplicationVersion { get => GetValue<string>(nameof(ApplicationVersion)); set => Set(nameof(ApplicationVersion), value); }
@@ -52,7 +52,7 @@ namespace Obsalin.NETClient.Business
 
         public string[] Elements
         {
-            get { lock (syncRoot) return values.Keys.ToArray(); }
+            get { lock (_syncRoot) return _values.Keys.ToArray(); }
         }
         #endregion
 
@@ -63,31 +63,33 @@ namespace Obsalin.NETClient.Business
         #region Methoden
         public object Get(string property)
         {
-            lock (syncRoot)
-                return values.TryGetValue(property, out var value) ? value : null;
+            lock (_syncRoot)
+                return _values.TryGetValue(property, out var value) ? value : null;
         }
 
         public void Set<T>(string property, T value)
         {
-            lock (syncRoot)
+            lock (_syncRoot)
             {
-                if (values.TryGetValue(property, out var old) && Equals(old, value))
+                if (_values.TryGetValue(property, out var old) && Equals(old, value))
+                {
                     return;
-                values[property] = value;
+                }
+                _values[property] = value;
             }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(property));
         }
 
         public bool Contains(string property)
         {
-            lock (syncRoot) return values.ContainsKey(property);
+            lock (_syncRoot) return _values.ContainsKey(property);
         }
 
         public void Dispose()
         {
-            lock (syncRoot)
+            lock (_syncRoot)
             {
-                values.Clear();
+                _values.Clear();
                 UserOptionsSettings.Clear();
             }
             IsDisposed = true;

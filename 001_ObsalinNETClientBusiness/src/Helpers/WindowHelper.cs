@@ -22,27 +22,37 @@ namespace Obsalin.NETClient.Business.Services
         public static void ShowWindowDialog(Window window)
         {
             if (window == null)
+            {
                 return;
+            }
             window.Dispatcher.Invoke(() =>
             {
                 // The worker may have closed the window before it was shown.
                 if (!(window.Tag is bool closed && closed))
+                {
                     window.ShowDialog();
+                }
             });
         }
 
         public static void CloseWindowAt(Window window, DateTime closeTime)
         {
             if (window == null)
+            {
                 return;
+            }
             var wait = closeTime - DateTime.Now;
             if (wait > TimeSpan.Zero)
+            {
                 System.Threading.Thread.Sleep(wait);
+            }
             window.Dispatcher.BeginInvoke(new Action(() =>
             {
                 window.Tag = true;
                 if (window.IsVisible)
+                {
                     window.Close();
+                }
             }), DispatcherPriority.Normal);
         }
     }

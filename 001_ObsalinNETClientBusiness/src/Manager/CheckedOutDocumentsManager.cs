@@ -25,7 +25,7 @@ namespace Obsalin.NETClient.Business.Manager
     public class CheckedOutDocumentsManager : ICheckedOutDocumentsManager
     {
         #region Felder
-        private readonly object locker = new object();
+        private readonly object _locker = new object();
         #endregion
 
         #region Konstruktoren
@@ -88,20 +88,26 @@ namespace Obsalin.NETClient.Business.Manager
         {
             ThrowIfNotReady();
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
 
             var source = MainCheckedOutDocumentsSource ?? throw new InvalidOperationException("No main source of checked-out documents exists.");
             if (forceRemovingSourceLockIfExistingByAnotherApp && IsMainCheckedOutDocumentsSourceLockedByAnotherApplication)
+            {
                 source.ForceUnLock();
+            }
 
             var checkedOut = source.CheckOutDocument(document);
             if (checkedOut != null)
             {
-                lock (locker)
+                lock (_locker)
                 {
                     var old = GetCheckedOutDocument(document);
                     if (old != null)
+                    {
                         RemoveFromLists(old);
+                    }
                     AddToLists(checkedOut);
                 }
             }
@@ -127,9 +133,13 @@ namespace Obsalin.NETClient.Business.Manager
         {
             ThrowIfNotReady();
             if (checkInProperties == null)
+            {
                 throw new ArgumentNullException(nameof(checkInProperties));
+            }
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
 
             FWDocument archiveDocument = document.Core;
             try
@@ -137,9 +147,13 @@ namespace Obsalin.NETClient.Business.Manager
                 archiveDocument.Refresh();
                 var currentUser = archiveDocument.Conn.Session.User.id;
                 if (archiveDocument.LockId != -1 && archiveDocument.LockId != currentUser && !forceRemoveLock)
+                {
                     return false;
+                }
                 if (archiveDocument.LockId == -1 && lockIfUnlocked)
+                {
                     archiveDocument.Conn.Content.LockDocument(archiveDocument.Id);
+                }
 
                 if (checkInProperties.ObjKeyData != null)
                 {
@@ -147,7 +161,9 @@ namespace Obsalin.NETClient.Business.Manager
                     foreach (var key in keys)
                     {
                         if (checkInProperties.ObjKeyData.TryGetValue(key.name, out var values))
+                        {
                             key.data = values;
+                        }
                     }
                     archiveDocument.ObjKeys.Items = keys;
                 }
@@ -160,15 +176,19 @@ namespace Obsalin.NETClient.Business.Manager
                     version.Comment = checkInProperties.Comment;
                     version.Milestone = checkInProperties.IsMileStone;
                     if (checkInProperties.EncryptionSet.HasValue)
+                    {
                         version.Core.encryptionSet = checkInProperties.EncryptionSet.Value;
+                    }
                 }
                 if (checkInProperties.AdjustDocDate)
+                {
                     archiveDocument.XDate = DateTime.Now;
+                }
 
                 archiveDocument.Checkin();
 
                 document.ComesFromSource?.RemoveCheckedOutDocumentFiles(archiveDocument);
-                lock (locker)
+                lock (_locker)
                     RemoveFromLists(document);
                 DocumentCheckIn?.Invoke(this, new EditingDocumentsProviderEventArgs());
                 return true;
@@ -184,18 +204,26 @@ namespace Obsalin.NETClient.Business.Manager
         {
             ThrowIfNotReady();
             if (checkInProperties == null)
+            {
                 throw new ArgumentNullException(nameof(checkInProperties));
+            }
             if (folder == null)
+            {
                 throw new ArgumentNullException(nameof(folder));
+            }
 
             foreach (var document in folder.Documents.ToList())
+            {
                 CheckIn(checkInProperties, document, forceRemoveLock, lockIfUnlocked);
+            }
 
             folder.Core.Checkin();
             if (forceRemoveLock)
+            {
                 folder.Core.Unlock();
+            }
             folder.ComesFromSource?.RemoveCheckedOutFiles(folder.Core);
-            lock (locker)
+            lock (_locker)
                 RemoveFromLists(folder);
             return true;
         }
@@ -219,7 +247,9 @@ namespace Obsalin.NETClient.Business.Manager
         {
             ThrowIfNotReady();
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
 
             if (showDialog)
             {
@@ -230,21 +260,29 @@ namespace Obsalin.NETClient.Business.Manager
                       document.Core.Name,
                       System.Windows.MessageBoxImage.Question,
                       System.Windows.MessageBoxButton.YesNo) != true)
+                {
                     return false;
+                }
             }
 
             DiscardingCheckedOutDocumentChanges?.Invoke(this, new EditingDocumentsProviderEventArgs());
             var archiveDocument = document.Core;
             archiveDocument.Refresh();
             if (forceRemoveLock || archiveDocument.LockId == archiveDocument.Conn.Session.User.id)
+            {
                 archiveDocument.Unlock();
+            }
 
             if (deleteCheckedOutDocument)
+            {
                 document.ComesFromSource?.RemoveCheckedOutDocumentFiles(archiveDocument);
-            lock (locker)
+            }
+            lock (_locker)
                 RemoveFromLists(document);
             if (updateDocList)
+            {
                 Refresh();
+            }
             return true;
         }
 
@@ -252,14 +290,20 @@ namespace Obsalin.NETClient.Business.Manager
         {
             ThrowIfNotReady();
             if (folder == null)
+            {
                 throw new ArgumentNullException(nameof(folder));
+            }
 
             foreach (var document in folder.Documents.ToList())
+            {
                 DiscardChanges(document, forceRemoveLock, false, true, false);
+            }
             if (forceRemoveLock || folder.Core.LockId == folder.Core.Conn.Session.User.id)
+            {
                 folder.Core.Unlock();
+            }
             folder.ComesFromSource?.RemoveCheckedOutFiles(folder.Core);
-            lock (locker)
+            lock (_locker)
                 RemoveFromLists(folder);
             return true;
         }
@@ -279,9 +323,13 @@ namespace Obsalin.NETClient.Business.Manager
         public ICheckedOutEntry GetCheckedOutEntry(FWSord sord)
         {
             if (sord is FWDocument document)
+            {
                 return GetCheckedOutDocument(document);
+            }
             if (sord is FWFolder folder)
+            {
                 return GetCheckedOutFolder(folder);
+            }
             return null;
         }
 
@@ -295,7 +343,9 @@ namespace Obsalin.NETClient.Business.Manager
         {
             var checkedOut = GetCheckedOutDocument(document);
             if (checkedOut != null)
+            {
                 return checkedOut.File;
+            }
             return ActiveSources.Select(s => s.GetCheckedOutFileOf(document)).FirstOrDefault(f => !string.IsNullOrEmpty(f));
         }
 
@@ -307,7 +357,9 @@ namespace Obsalin.NETClient.Business.Manager
         public ICheckedOutDocument GetCheckedOutDocumentFromFile(string checkedOutDocumentFile)
         {
             if (string.IsNullOrEmpty(checkedOutDocumentFile))
+            {
                 return null;
+            }
             string fullPath = Path.GetFullPath(checkedOutDocumentFile);
             return CheckedOutDocuments.FirstOrDefault(c => !string.IsNullOrEmpty(c.File) && string.Equals(Path.GetFullPath(c.File), fullPath, StringComparison.OrdinalIgnoreCase));
         }
@@ -315,7 +367,7 @@ namespace Obsalin.NETClient.Business.Manager
         public void Refresh()
         {
             ThrowIfNotReady();
-            lock (locker)
+            lock (_locker)
             {
                 CheckedOutDocuments.Clear();
                 CheckedOutFolders.Clear();
@@ -328,10 +380,14 @@ namespace Obsalin.NETClient.Business.Manager
                     foreach (var document in source.GetCheckedOutDocuments())
                     {
                         if (!byId.TryGetValue(document.Core.Id, out var existing) || Prefer(document, existing, main))
+                        {
                             byId[document.Core.Id] = document;
+                        }
                     }
                     foreach (var folder in source.GetCheckedOutFolders())
+                    {
                         AddToLists(folder);
+                    }
                 }
                 foreach (var document in byId.Values)
                 {
@@ -361,11 +417,15 @@ namespace Obsalin.NETClient.Business.Manager
         protected virtual void DeleteFilesOfCheckedOutDocument(FWDocument document)
         {
             foreach (var source in ActiveSources.Where(s => s.Contains(document)))
+            {
                 source.RemoveCheckedOutDocumentFiles(document);
+            }
             var checkedOut = GetCheckedOutDocument(document);
             if (checkedOut != null)
-                lock (locker)
+            {
+                lock (_locker)
                     RemoveFromLists(checkedOut);
+            }
         }
         #endregion
 
@@ -378,7 +438,9 @@ namespace Obsalin.NETClient.Business.Manager
                 DocumentAdded?.Invoke(this, new EditingDocumentsProviderEventArgs());
             }
             else if (entry is ICheckedOutFolder folder)
+            {
                 CheckedOutFolders.Add(folder);
+            }
             CheckedOutEntries.Add(entry);
             EntryAdded?.Invoke(this, new CheckedOutEntryEventArgs());
         }
@@ -386,24 +448,34 @@ namespace Obsalin.NETClient.Business.Manager
         private void RemoveFromLists(ICheckedOutEntry entry)
         {
             if (entry is ICheckedOutDocument document && CheckedOutDocuments.Remove(document))
+            {
                 DocumentRemoved?.Invoke(this, new EditingDocumentsProviderEventArgs());
+            }
             else if (entry is ICheckedOutFolder folder)
+            {
                 CheckedOutFolders.Remove(folder);
+            }
             if (CheckedOutEntries.Remove(entry))
+            {
                 EntryRemoved?.Invoke(this, new CheckedOutEntryEventArgs());
+            }
         }
 
         private void ThrowIfDisposed()
         {
             if (IsDisposed)
+            {
                 throw new ObjectDisposedException(GetType().FullName);
+            }
         }
 
         private void ThrowIfNotReady()
         {
             ThrowIfDisposed();
             if (!IsInitialized)
+            {
                 throw new InvalidOperationException("The component for management of checked out documents is not initialized.");
+            }
         }
 
         protected void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
@@ -411,7 +483,9 @@ namespace Obsalin.NETClient.Business.Manager
         public virtual void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
             CheckedOutDocuments.Clear();
             CheckedOutFolders.Clear();
             CheckedOutEntries.Clear();

@@ -25,10 +25,10 @@ namespace Obsalin.NETClient.Business.Manager
     public class CheckedOutDocumentsSourcesManager : ICheckedOutDocumentsSourcesManager
     {
         #region Felder
-        private readonly CheckOutDocumentsSourcesRegistry registry = new CheckOutDocumentsSourcesRegistry();
-        private readonly Dictionary<Guid, ICheckedOutDocumentsSource> instances = new Dictionary<Guid, ICheckedOutDocumentsSource>();
-        private CheckedOutDocumentsSourceDescriptor mainSource;
-        private CheckedOutDocumentsSourcesMetaDataProvider metaDataProvider;
+        private readonly CheckOutDocumentsSourcesRegistry _registry = new CheckOutDocumentsSourcesRegistry();
+        private readonly Dictionary<Guid, ICheckedOutDocumentsSource> _instances = new Dictionary<Guid, ICheckedOutDocumentsSource>();
+        private CheckedOutDocumentsSourceDescriptor _mainSource;
+        private CheckedOutDocumentsSourcesMetaDataProvider _metaDataProvider;
         #endregion
 
         #region Events
@@ -41,23 +41,27 @@ namespace Obsalin.NETClient.Business.Manager
         public bool IsInitialized { get; private set; }
         public IBusinessLayer BusinessLayer { get; private set; }
         public string SourcesSettingsRootRegistryKey { get; private set; }
-        public ReadOnlyCollection<CheckedOutDocumentsSourceDescriptor> Sources => registry.CheckedOutDocumentsSources;
-        public ReadOnlyCollection<ICheckedOutDocumentsSource> SourcesInstances => Sources.Where(d => instances.ContainsKey(d.SourceId)).Select(d => instances[d.SourceId]).ToList().AsReadOnly();
+        public ReadOnlyCollection<CheckedOutDocumentsSourceDescriptor> Sources => _registry.CheckedOutDocumentsSources;
+        public ReadOnlyCollection<ICheckedOutDocumentsSource> SourcesInstances => Sources.Where(d => _instances.ContainsKey(d.SourceId)).Select(d => _instances[d.SourceId]).ToList().AsReadOnly();
         #endregion
 
         #region Methoden
         public void Initialize(IBusinessLayer businessLayer, IXServer connectedIXServer, string initialAppCheckedOutDir)
         {
             if (IsDisposed)
+            {
                 throw new ObjectDisposedException(GetType().FullName);
+            }
             BusinessLayer = businessLayer ?? throw new ArgumentNullException(nameof(businessLayer));
             if (connectedIXServer == null)
+            {
                 throw new ArgumentNullException(nameof(connectedIXServer));
+            }
 
             SourcesSettingsRootRegistryKey = $"{businessLayer.DataBase.ApplicationMainRootRegistryKey}\\CheckedOutDocumentsSources\\{connectedIXServer.ArchiveName}";
 
-            mainSource = new CustomCheckedOutDocumentsSourceDescriptor(Guid.Empty, connectedIXServer.ArchiveName, initialAppCheckedOutDir);
-            AddInstance(mainSource);
+            _mainSource = new CustomCheckedOutDocumentsSourceDescriptor(Guid.Empty, connectedIXServer.ArchiveName, initialAppCheckedOutDir);
+            AddInstance(_mainSource);
             LoadSources();
             IsInitialized = true;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsInitialized)));
@@ -65,55 +69,61 @@ namespace Obsalin.NETClient.Business.Manager
 
         public ICheckedOutDocumentsSource GetMainCheckedOutDocumentsSource()
         {
-            return mainSource != null && instances.TryGetValue(mainSource.SourceId, out var source) ? source : null;
+            return _mainSource != null && _instances.TryGetValue(_mainSource.SourceId, out var source) ? source : null;
         }
 
         public void AddSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
         {
             AddInstance(sourceDescriptor);
-            metaDataProvider.SaveSourceMetaData(sourceDescriptor);
+            _metaDataProvider.SaveSourceMetaData(sourceDescriptor);
             SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, sourceDescriptor));
         }
 
         public void RemoveSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor)
         {
-            if (sourceDescriptor == null || sourceDescriptor.SourceId == mainSource?.SourceId)
+            if (sourceDescriptor == null || sourceDescriptor.SourceId == _mainSource?.SourceId)
+            {
                 throw new InvalidOperationException("The main source of checked-out documents can't be removed.");
-            registry.Remove(sourceDescriptor);
-            if (instances.TryGetValue(sourceDescriptor.SourceId, out var instance))
+            }
+            _registry.Remove(sourceDescriptor);
+            if (_instances.TryGetValue(sourceDescriptor.SourceId, out var instance))
             {
                 instance.Dispose();
-                instances.Remove(sourceDescriptor.SourceId);
+                _instances.Remove(sourceDescriptor.SourceId);
             }
-            metaDataProvider.RemoveSourceMetaData(sourceDescriptor);
+            _metaDataProvider.RemoveSourceMetaData(sourceDescriptor);
             SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, sourceDescriptor));
         }
 
         public void ActivateSource(CheckedOutDocumentsSourceDescriptor sourceToActivateDescriptor)
         {
-            if (sourceToActivateDescriptor != null && instances.TryGetValue(sourceToActivateDescriptor.SourceId, out var source) && !source.IsActive)
+            if (sourceToActivateDescriptor != null && _instances.TryGetValue(sourceToActivateDescriptor.SourceId, out var source) && !source.IsActive)
+            {
                 source.Activate();
+            }
         }
 
         public void DeActivateSource(CheckedOutDocumentsSourceDescriptor sourceToDeActivateDescriptor)
         {
-            if (sourceToDeActivateDescriptor != null && instances.TryGetValue(sourceToDeActivateDescriptor.SourceId, out var source) && source.IsActive)
+            if (sourceToDeActivateDescriptor != null && _instances.TryGetValue(sourceToDeActivateDescriptor.SourceId, out var source) && source.IsActive)
+            {
                 source.DeActivate();
+            }
         }
 
-        public bool ExistsSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor) => registry.Contains(sourceDescriptor);
+        public bool ExistsSource(CheckedOutDocumentsSourceDescriptor sourceDescriptor) => _registry.Contains(sourceDescriptor);
 
-        public bool ExistsSourceName(string sourceName) => registry.ExistsSourceName(sourceName);
+        public bool ExistsSourceName(string sourceName) => _registry.ExistsSourceName(sourceName);
 
-        public bool ExistsSourcePath(string sourcePath) => registry.ExistsSourcePath(sourcePath);
+        public bool ExistsSourcePath(string sourcePath) => _registry.ExistsSourcePath(sourcePath);
 
         public void Refresh()
         {
-            foreach (var descriptor in Sources.Where(d => d != mainSource).ToList())
+            foreach (var descriptor in Sources.Where(d => d != _mainSource).ToList())
             {
-                registry.Remove(descriptor);
-                instances[descriptor.SourceId].Dispose();
-                instances.Remove(descriptor.SourceId);
+                _registry.Remove(descriptor);
+                _instances[descriptor.SourceId].Dispose();
+                _instances.Remove(descriptor.SourceId);
             }
             LoadSources();
             SourcesListChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
@@ -123,9 +133,9 @@ namespace Obsalin.NETClient.Business.Manager
         private void LoadSources()
         {
             Registry.CurrentUser.CreateSubKey(SourcesSettingsRootRegistryKey).Dispose();
-            metaDataProvider = new CheckedOutDocumentsSourcesMetaDataProvider(SourcesSettingsRootRegistryKey);
-            var descriptors = new CheckedOutDocumentsSourceDescriptor[] { metaDataProvider.GetObsalinWindowsClientSourceMetaData(), metaDataProvider.GetDmsDesktopSourceMetaData() };
-            foreach (var descriptor in descriptors.Concat(metaDataProvider.GetCustomDefinedSourcesMetaData()).Where(d => d != null))
+            _metaDataProvider = new CheckedOutDocumentsSourcesMetaDataProvider(SourcesSettingsRootRegistryKey);
+            var descriptors = new CheckedOutDocumentsSourceDescriptor[] { _metaDataProvider.GetObsalinWindowsClientSourceMetaData(), _metaDataProvider.GetDmsDesktopSourceMetaData() };
+            foreach (var descriptor in descriptors.Concat(_metaDataProvider.GetCustomDefinedSourcesMetaData()).Where(d => d != null))
             {
                 try
                 {
@@ -146,7 +156,9 @@ namespace Obsalin.NETClient.Business.Manager
             {
                 var windowsClientSource = new WindowsClientCheckedOutDocumentsSource();
                 if (!windowsClientSource.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path))
+                {
                     throw new InvalidOperationException($"The Windows client profile {descriptor.Path} was not found.");
+                }
                 source = windowsClientSource;
             }
             else if (descriptor is DmsDesktopCheckedOutDocumentsSourceDescriptor)
@@ -161,19 +173,23 @@ namespace Obsalin.NETClient.Business.Manager
                 customSource.Initialize(descriptor.SourceId, BusinessLayer, descriptor.Name, descriptor.Path);
                 source = customSource;
             }
-            source.IsMainSource = descriptor == mainSource;
-            registry.Add(descriptor);
-            instances[descriptor.SourceId] = source;
+            source.IsMainSource = descriptor == _mainSource;
+            _registry.Add(descriptor);
+            _instances[descriptor.SourceId] = source;
         }
 
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
-            foreach (var source in instances.Values)
+            }
+            foreach (var source in _instances.Values)
+            {
                 source.Dispose();
-            instances.Clear();
-            registry.Dispose();
+            }
+            _instances.Clear();
+            _registry.Dispose();
             IsDisposed = true;
         }
         #endregion

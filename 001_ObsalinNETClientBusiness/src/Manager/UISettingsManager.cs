@@ -15,11 +15,11 @@ namespace Obsalin.NETClient.Business.Manager
 {
     public class UISettingsManager : IUISettingsManager
     {
-        private readonly ObservableCollection<ISetting> settings = new ObservableCollection<ISetting>();
+        private readonly ObservableCollection<ISetting> _settings = new ObservableCollection<ISetting>();
 
         public UISettingsManager()
         {
-            Settings = new ReadOnlyObservableCollection<ISetting>(settings);
+            Settings = new ReadOnlyObservableCollection<ISetting>(_settings);
         }
 
         public event EventHandler<PreviewSettingsReadingEventArgs> PreviewSettingsReading;
@@ -32,48 +32,58 @@ namespace Obsalin.NETClient.Business.Manager
 
         public void Initialize(IEnumerable<ISetting> initialSettings)
         {
-            settings.Clear();
+            _settings.Clear();
             foreach (var setting in initialSettings ?? Enumerable.Empty<ISetting>())
+            {
                 SetSetting(setting);
+            }
             IsInitialized = true;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsInitialized)));
         }
 
-        public bool ContainsSetting(string settingID) => settings.Any(s => s.ID == settingID);
+        public bool ContainsSetting(string settingID) => _settings.Any(s => s.ID == settingID);
 
         public ISetting GetSettingFor(string settingID)
         {
             PreviewSettingsReading?.Invoke(this, new PreviewSettingsReadingEventArgs());
-            return settings.FirstOrDefault(s => s.ID == settingID);
+            return _settings.FirstOrDefault(s => s.ID == settingID);
         }
 
         public void SetSetting(ISetting controlSetting, bool overWrite = true)
         {
             if (controlSetting == null)
+            {
                 throw new ArgumentNullException(nameof(controlSetting));
+            }
 
-            var existing = settings.FirstOrDefault(s => s.ID == controlSetting.ID);
+            var existing = _settings.FirstOrDefault(s => s.ID == controlSetting.ID);
             if (existing != null)
             {
                 if (!overWrite || existing.HasSameSettingValueAs(controlSetting))
+                {
                     return;
-                settings[settings.IndexOf(existing)] = controlSetting;
+                }
+                _settings[_settings.IndexOf(existing)] = controlSetting;
             }
             else
-                settings.Add(controlSetting);
+            {
+                _settings.Add(controlSetting);
+            }
             SettingChanged?.Invoke(this, new SettingChangedEventArgs(controlSetting));
         }
 
         public void RemoveSetting(ISetting setting)
         {
-            var existing = setting == null ? null : settings.FirstOrDefault(s => s.ID == setting.ID);
-            if (existing != null && settings.Remove(existing))
+            var existing = setting == null ? null : _settings.FirstOrDefault(s => s.ID == setting.ID);
+            if (existing != null && _settings.Remove(existing))
+            {
                 SettingChanged?.Invoke(this, new SettingChangedEventArgs(null));
+            }
         }
 
         public ReadOnlyCollection<string> GetSettingIDsOfType<T>() where T : ISetting
         {
-            return settings.OfType<T>().Select(s => s.ID).ToList().AsReadOnly();
+            return _settings.OfType<T>().Select(s => s.ID).ToList().AsReadOnly();
         }
 
         public void Update()
@@ -83,18 +93,20 @@ namespace Obsalin.NETClient.Business.Manager
 
         public void Clear()
         {
-            settings.Clear();
+            _settings.Clear();
         }
 
         public void ApplySettings()
         {
-            foreach (var setting in settings.ToList())
+            foreach (var setting in _settings.ToList())
+            {
                 SettingChanged?.Invoke(this, new SettingChangedEventArgs(setting));
+            }
         }
 
         public void Dispose()
         {
-            settings.Clear();
+            _settings.Clear();
             IsDisposed = true;
         }
     }

@@ -23,7 +23,9 @@ namespace Obsalin.NETClient.Business.Manager
         public void Initialize(string windowsStateRootRegistryKey)
         {
             if (string.IsNullOrEmpty(windowsStateRootRegistryKey))
+            {
                 throw new ArgumentNullException(nameof(windowsStateRootRegistryKey));
+            }
             WindowsStateRootRegistryKey = windowsStateRootRegistryKey;
             IsInitialized = true;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsInitialized)));
@@ -32,7 +34,9 @@ namespace Obsalin.NETClient.Business.Manager
         public void Register(Window window)
         {
             if (window == null || !IsInitialized)
+            {
                 return;
+            }
             window.SourceInitialized += (s, e) => Restore(window);
             window.Closing += (s, e) => Save(window);
         }
@@ -46,14 +50,18 @@ namespace Obsalin.NETClient.Business.Manager
                 using (var key = Registry.CurrentUser.OpenSubKey(KeyOf(window)))
                 {
                     if (key == null)
+                    {
                         return;
+                    }
                     window.WindowStartupLocation = WindowStartupLocation.Manual;
                     window.Left = Read(key, "Left", window.Left);
                     window.Top = Read(key, "Top", window.Top);
                     window.Width = Read(key, "Width", window.Width);
                     window.Height = Read(key, "Height", window.Height);
                     if (Enum.TryParse(key.GetValue("State") as string, out WindowState state) && state != WindowState.Minimized)
+                    {
                         window.WindowState = state;
+                    }
                 }
             }
             catch (Exception ex)

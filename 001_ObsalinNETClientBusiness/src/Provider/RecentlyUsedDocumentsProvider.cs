@@ -14,24 +14,24 @@ namespace Obsalin.NETClient.Business.Provider
 {
     public class RecentlyUsedDocumentsProvider : IRecentlyUsedDocumentsProvider
     {
-        private readonly List<ArchiveDocument> documents = new List<ArchiveDocument>();
-        private int maxNumberOfDocuments = 20;
+        private readonly List<ArchiveDocument> _documents = new List<ArchiveDocument>();
+        private int _maxNumberOfDocuments = 20;
 
         public IBusinessLayer BusinessLayer { get; private set; }
         public bool IsDisposed { get; private set; }
 
         public int MaxNumberOfDocuments
         {
-            get => maxNumberOfDocuments;
+            get => _maxNumberOfDocuments;
             set
             {
-                maxNumberOfDocuments = Math.Max(0, value);
+                _maxNumberOfDocuments = Math.Max(0, value);
                 Trim();
                 OnPropertyChanged(nameof(MaxNumberOfDocuments));
             }
         }
 
-        public IReadOnlyList<ArchiveDocument> RecentlyUsedDocuments => documents.AsReadOnly();
+        public IReadOnlyList<ArchiveDocument> RecentlyUsedDocuments => _documents.AsReadOnly();
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -50,23 +50,29 @@ namespace Obsalin.NETClient.Business.Provider
             int insertAt = 0;
             foreach (var document in newDocuments.Where(d => d != null))
             {
-                var existing = documents.FirstOrDefault(d => d.Core != null && d.Core.Id == document.Id);
+                var existing = _documents.FirstOrDefault(d => d.Core != null && d.Core.Id == document.Id);
                 if (existing != null)
                 {
                     existing.Core = document;
                     existing.LastAccessTime = DateTime.Now;
                     if (!moveToTop)
+                    {
                         continue;
-                    documents.Remove(existing);
-                    documents.Insert(insertAt++, existing);
+                    }
+                    _documents.Remove(existing);
+                    _documents.Insert(insertAt++, existing);
                 }
                 else
                 {
                     var entry = new ArchiveDocument { Core = document, LastAccessTime = DateTime.Now };
                     if (moveToTop)
-                        documents.Insert(insertAt++, entry);
+                    {
+                        _documents.Insert(insertAt++, entry);
+                    }
                     else
-                        documents.Add(entry);
+                    {
+                        _documents.Add(entry);
+                    }
                 }
             }
             Trim();
@@ -75,21 +81,25 @@ namespace Obsalin.NETClient.Business.Provider
 
         public void Refresh()
         {
-            foreach (var document in documents)
+            foreach (var document in _documents)
+            {
                 document.Refresh();
+            }
             OnPropertyChanged(nameof(RecentlyUsedDocuments));
         }
 
         public void Dispose()
         {
-            documents.Clear();
+            _documents.Clear();
             IsDisposed = true;
         }
 
         private void Trim()
         {
-            if (documents.Count > maxNumberOfDocuments)
-                documents.RemoveRange(maxNumberOfDocuments, documents.Count - maxNumberOfDocuments);
+            if (_documents.Count > _maxNumberOfDocuments)
+            {
+                _documents.RemoveRange(_maxNumberOfDocuments, _documents.Count - _maxNumberOfDocuments);
+            }
         }
 
         private void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));

@@ -5,16 +5,18 @@ namespace Obsalin.NETClient.Business.Services
 {
     public partial class ArchiveServices
     {
-        private IWorkflowService workflowService;
-        private IArchiveEntryViewOptionsService archiveEntryViewOptionsService;
+        private IWorkflowService _workflowService;
+        private IArchiveEntryViewOptionsService _archiveEntryViewOptionsService;
 
         public IWorkflowService WorkflowService
         {
             get
             {
-                if (workflowService == null)
-                    workflowService = new WorkflowService { BusinessLayer = BusinessLayer };
-                return workflowService;
+                if (_workflowService == null)
+                {
+                    _workflowService = new WorkflowService { BusinessLayer = BusinessLayer };
+                }
+                return _workflowService;
             }
         }
 
@@ -22,24 +24,26 @@ namespace Obsalin.NETClient.Business.Services
         {
             get
             {
-                if (archiveEntryViewOptionsService == null)
+                if (_archiveEntryViewOptionsService == null)
                 {
                     var service = new ObsalinClientInfoViewOptionsService { BusinessLayer = BusinessLayer };
                     // Starts loading the client infos of the connected archive in the background.
                     if (BusinessLayer?.DataBase?.IXConnection != null)
+                    {
                         service.Initialize();
-                    archiveEntryViewOptionsService = service;
+                    }
+                    _archiveEntryViewOptionsService = service;
                 }
-                return archiveEntryViewOptionsService;
+                return _archiveEntryViewOptionsService;
             }
         }
 
         private void DisposeWorkflowServices()
         {
-            (workflowService as System.IDisposable)?.Dispose();
-            archiveEntryViewOptionsService?.Dispose();
-            workflowService = null;
-            archiveEntryViewOptionsService = null;
+            (_workflowService as System.IDisposable)?.Dispose();
+            _archiveEntryViewOptionsService?.Dispose();
+            _workflowService = null;
+            _archiveEntryViewOptionsService = null;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Obsalin.NETClient.Business.Services
     public partial class ArchiveServices : IArchiveServices
     {
         #region Felder
-        private LinkManagementServices linkManagementServices;
+        private LinkManagementServices _linkManagementServices;
         #endregion
 
         #region Properties
@@ -38,7 +38,7 @@ namespace Obsalin.NETClient.Business.Services
 
         protected FWConnection Connection => BusinessLayer?.DataBase?.IXConnection ?? throw new InvalidOperationException("No connection to an archive exists.");
 
-        public ILinkManagementServices LinkManagtementServices => linkManagementServices ?? (linkManagementServices = new LinkManagementServices(this));
+        public ILinkManagementServices LinkManagtementServices => _linkManagementServices ?? (_linkManagementServices = new LinkManagementServices(this));
         #endregion
 
         #region Masks
@@ -113,7 +113,9 @@ namespace Obsalin.NETClient.Business.Services
             // Checking out and in the user's own archive root entry unchanged proves write access.
             var root = Connection.Ix.checkoutSord("1", EditInfoC.mbSordLean, LockC.YES);
             if (root?.sord == null)
+            {
                 throw new InvalidOperationException("The archive root could not be read.");
+            }
             Connection.Ix.checkinSord(root.sord, SordC.mbLean, LockC.YES);
         }
 
@@ -136,7 +138,9 @@ namespace Obsalin.NETClient.Business.Services
         public string GetSearchQueryStringFor(HashSet<int> archiveEntryTypeIds)
         {
             if (archiveEntryTypeIds == null || archiveEntryTypeIds.Count == 0)
+            {
                 return string.Empty;
+            }
             var extensions = GetFileExtensionsOf(archiveEntryTypeIds.Select(GetArchiveEntryType).Where(t => t != null).ToList());
             return string.Join(" OR ", extensions.Select(e => "sord.name:*." + e));
         }
@@ -191,9 +195,13 @@ namespace Obsalin.NETClient.Business.Services
         public bool ExistsCyclicDependencyBetweenFolders(FWFolder destinationFolder, FWFolder sourceFolder)
         {
             if (destinationFolder == null || sourceFolder == null)
+            {
                 return false;
+            }
             if (destinationFolder.Id == sourceFolder.Id)
+            {
                 return true;
+            }
             // A cycle arises if the source folder is one of the destination's ancestors.
             return destinationFolder.RefPaths.Any(p => (p.path ?? new IdName[0]).Any(n => n.id == sourceFolder.Id));
         }
@@ -201,7 +209,9 @@ namespace Obsalin.NETClient.Business.Services
         public IdPath GetAbsolutePath(IdPath path)
         {
             if (path.IsEmpty || !path.IsRelative)
+            {
                 return path;
+            }
             var first = Connection.Content.GetSord(path[0].ToString(CultureInfo.InvariantCulture));
             var parents = first.RefPaths.Length > 0 ? new IdPath(IdPath.RootId).Append(first.RefPaths[0]) : new IdPath(IdPath.RootId);
             return parents.Append(path);
@@ -215,7 +225,9 @@ namespace Obsalin.NETClient.Business.Services
             {
                 var sord = Connection.Content.TryGetSord(absolute[i].ToString(CultureInfo.InvariantCulture));
                 if (sord == null || (!allowReferences && i + 1 < absolute.Length && sord.IsLinked && sord.ParentId != absolute[i - 1]))
+                {
                     return absolute.Subpath(0, i);
+                }
             }
             return absolute;
         }
@@ -230,7 +242,9 @@ namespace Obsalin.NETClient.Business.Services
         public void UpdateFileNameInIndexdataOf(FWDocument document, string fileToUseForUpdating, bool updateOnlyDocNameExtension)
         {
             if (document == null || string.IsNullOrEmpty(fileToUseForUpdating))
+            {
                 return;
+            }
 
             string newName = updateOnlyDocNameExtension
                 ? Path.GetFileNameWithoutExtension(document.Name) + Path.GetExtension(fileToUseForUpdating)
@@ -252,11 +266,11 @@ namespace Obsalin.NETClient.Business.Services
     /// </summary>
     public class LinkManagementServices : ILinkManagementServices
     {
-        private readonly ArchiveServices archiveServices;
+        private readonly ArchiveServices _archiveServices;
 
         public LinkManagementServices(ArchiveServices archiveServices)
         {
-            this.archiveServices = archiveServices;
+            this._archiveServices = archiveServices;
         }
 
         public IList<FWSord> GetComeOutLinks(FWSord sourceLinkElement)

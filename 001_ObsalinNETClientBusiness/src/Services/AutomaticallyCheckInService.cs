@@ -16,11 +16,11 @@ namespace Obsalin.NETClient.Business.Services
 {
     public class AutomaticallyCheckInService : IAutomaticallyCheckInService
     {
-        private Timer timer;
+        private Timer _timer;
 
         public IBusinessLayer BusinessLayer { get; set; }
         public bool IsDisposed { get; private set; }
-        public bool IsRunning => timer != null;
+        public bool IsRunning => _timer != null;
 
         public event EventHandler<AutomaticallyCheckInServiceEventArgs> DocumentCheckedIn;
         public event PropertyChangedEventHandler PropertyChanged;
@@ -28,20 +28,24 @@ namespace Obsalin.NETClient.Business.Services
         public void Start(int interval)
         {
             if (IsDisposed)
+            {
                 throw new ObjectDisposedException(GetType().FullName);
+            }
             Stop();
-            timer = new Timer(interval) { AutoReset = true };
-            timer.Elapsed += (s, e) => CheckInModifiedDocuments();
-            timer.Start();
+            _timer = new Timer(interval) { AutoReset = true };
+            _timer.Elapsed += (s, e) => CheckInModifiedDocuments();
+            _timer.Start();
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsRunning)));
         }
 
         public void Stop()
         {
-            if (timer == null)
+            if (_timer == null)
+            {
                 return;
-            timer.Dispose();
-            timer = null;
+            }
+            _timer.Dispose();
+            _timer = null;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsRunning)));
         }
 
@@ -50,7 +54,9 @@ namespace Obsalin.NETClient.Business.Services
             var manager = BusinessLayer?.CheckedOutDocumentsManager;
             var documentService = BusinessLayer?.DocumentServices;
             if (manager == null || documentService == null || !manager.IsInitialized)
+            {
                 return;
+            }
 
             foreach (var checkedOut in manager.CheckedOutDocuments.ToList())
             {
@@ -58,11 +64,15 @@ namespace Obsalin.NETClient.Business.Services
                 {
                     var document = checkedOut.Core;
                     if (!checkedOut.IsAutomaticCheckinAllowed || documentService.IsDocumentInUse(checkedOut.File) || !documentService.IsCheckedOutFileModified(document))
+                    {
                         continue;
+                    }
 
                     var properties = new CheckInProperties { IsAutomaticallyCheckIn = true, IsDocumentFileModified = true };
                     if (manager.CheckIn(properties, checkedOut))
+                    {
                         DocumentCheckedIn?.Invoke(this, new AutomaticallyCheckInServiceEventArgs(document));
+                    }
                 }
                 catch (Exception ex)
                 {

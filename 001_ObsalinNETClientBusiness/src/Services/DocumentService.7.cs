@@ -42,7 +42,7 @@ namespace Obsalin.NETClient.Business.Services
         /// <summary>The custom document property that numbers the versions of an Office document.</summary>
         protected const string DOC_WORD_VERSION_PROPERTY = "DocWordVersion";
 
-        private IDataBase dataBase;
+        private IDataBase _dataBase;
         #endregion
 
         #region Properties
@@ -50,8 +50,8 @@ namespace Obsalin.NETClient.Business.Services
 
         public IDataBase DataBase
         {
-            get { return dataBase ?? BusinessLayer?.DataBase; }
-            set { dataBase = value; }
+            get { return _dataBase ?? BusinessLayer?.DataBase; }
+            set { _dataBase = value; }
         }
 
         public bool IsDisposed { get; private set; }
@@ -66,7 +66,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual void DeleteDirectoryEntries(string directory)
         {
             if (string.IsNullOrEmpty(directory) || !Directory.Exists(directory))
+            {
                 return;
+            }
 
             foreach (var file in Directory.GetFiles(directory))
             {
@@ -90,7 +92,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool IsDocumentInUse(string path)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            {
                 return false;
+            }
             try
             {
                 using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
@@ -117,7 +121,9 @@ namespace Obsalin.NETClient.Business.Services
         {
             string directory = pathToDirectoryOfNewFile;
             if (string.IsNullOrEmpty(directory) || !CanWriteInto(directory))
+            {
                 directory = DataBase?.ApplicationTempFilesDirectory ?? Path.GetTempPath();
+            }
             Directory.CreateDirectory(directory);
             return FileUtils.VerifyNewFilePath(directory, RemoveFileNameForbiddenChars(fileName), fileExt);
         }
@@ -130,7 +136,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual string CreateTempFileFor(FWDocument document)
         {
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
             document.Download();
             return CopyIntoTempFolder(document.LocalFile, document.Name);
         }
@@ -138,7 +146,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual string CreateTempFileForCheckedOutDocument(FWDocument checkedOutDocument)
         {
             if (checkedOutDocument == null)
+            {
                 throw new ArgumentNullException(nameof(checkedOutDocument));
+            }
             string file = BusinessLayer.CheckedOutDocumentsManager.GetCheckedOutFileOf(checkedOutDocument);
             return CopyIntoTempFolder(file, checkedOutDocument.Name);
         }
@@ -146,7 +156,9 @@ namespace Obsalin.NETClient.Business.Services
         protected virtual string CopyIntoTempFolder(string file, string name)
         {
             if (string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
                 throw new FileNotFoundException("The file of the document does not exist.", file);
+            }
             string tempFile = VerifyDestinationPathForANewFile(DataBase?.ApplicationTempFilesDirectory, name, Path.GetExtension(file));
             File.Copy(file, tempFile);
             File.SetAttributes(tempFile, FileAttributes.Normal);
@@ -175,12 +187,16 @@ namespace Obsalin.NETClient.Business.Services
         {
             string extension = Path.GetExtension(file ?? string.Empty);
             if (string.IsNullOrEmpty(extension))
+            {
                 return false;
+            }
             using (var extensionKey = Registry.ClassesRoot.OpenSubKey(extension))
             {
                 string progId = extensionKey?.GetValue(null) as string;
                 if (string.IsNullOrEmpty(progId))
+                {
                     return false;
+                }
                 using (var command = Registry.ClassesRoot.OpenSubKey(progId + "\\shell\\" + (openInEditMode ? "edit" : "open") + "\\command")
                                      ?? Registry.ClassesRoot.OpenSubKey(progId + "\\shell\\open\\command"))
                     return command != null;
@@ -190,7 +206,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual void OpenDocument(string file, bool openInEditMode)
         {
             if (string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
                 throw new FileNotFoundException("The file to open does not exist.", file);
+            }
 
             var attributes = File.GetAttributes(file);
             File.SetAttributes(file, openInEditMode ? attributes & ~FileAttributes.ReadOnly : attributes | FileAttributes.ReadOnly);
@@ -203,18 +221,24 @@ namespace Obsalin.NETClient.Business.Services
         {
             var document = archiveEntry as FWDocument;
             if (document?.Version == null)
+            {
                 return string.Empty;
+            }
 
             long size = document.Version.Size;
             if (size <= 0 && !string.IsNullOrEmpty(document.LocalFile) && File.Exists(document.LocalFile))
+            {
                 size = new FileInfo(document.LocalFile).Length;
+            }
             return string.Format(CultureInfo.CurrentCulture, "{0:N0} KB", Math.Ceiling(size / 1024.0));
         }
 
         public virtual string LoadFullTextDocumentOf(FWDocument document, LoadingFullTextArgs e)
         {
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
             var result = DataBase.IXConnection.Ix.executeRegisteredFunction("getText_FullText", new Any { type = 9, stringValue = document.Id.ToString(CultureInfo.InvariantCulture) });
             return result?.stringValue ?? string.Empty;
         }
@@ -222,21 +246,29 @@ namespace Obsalin.NETClient.Business.Services
         public virtual ReferenceType GetReferenceTypeOf(FWSord sord, int parentId)
         {
             if (sord == null)
+            {
                 return ReferenceType.None;
+            }
             if (sord.ParentId != parentId)
+            {
                 return ReferenceType.Reference;
+            }
             return sord.IsLinked ? ReferenceType.Original : ReferenceType.None;
         }
 
         public virtual void MoveDocToReferenceFolder(FWSord sord)
         {
             if (sord == null)
+            {
                 throw new ArgumentNullException(nameof(sord));
+            }
             // The first reference becomes the main parent: the entry leaves its folder and stays
             // only where it was referenced.
             var reference = sord.RefPaths.Skip(1).Select(p => p.path?.LastOrDefault()).FirstOrDefault(n => n != null);
             if (reference == null)
+            {
                 throw new InvalidOperationException($"The archive entry {sord.Name} has no reference.");
+            }
             DataBase.IXConnection.Ix.refSord(sord.ParentId.ToString(CultureInfo.InvariantCulture), reference.id.ToString(CultureInfo.InvariantCulture), sord.Id.ToString(CultureInfo.InvariantCulture), -1);
         }
 
@@ -255,7 +287,9 @@ namespace Obsalin.NETClient.Business.Services
             {
                 var sord = DataBase.IXConnection.Content.GetSord(id);
                 foreach (var parent in sord.RefPaths.Skip(1).Select(p => p.path?.LastOrDefault()).Where(n => n != null && n.id != sord.ParentId))
+                {
                     ix.deleteSord(parent.id.ToString(CultureInfo.InvariantCulture), id, LockC.NO, delOptions);
+                }
             }
             ix.deleteSord(null, id, LockC.NO, delOptions);
         }
@@ -263,7 +297,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual FWFolder CreateNewFolder(FWSord parentFolder, int defaultFolderMaskId, string folderName)
         {
             if (parentFolder == null)
+            {
                 throw new ArgumentNullException(nameof(parentFolder));
+            }
             var connection = DataBase.IXConnection;
             var editInfo = connection.Ix.createSord(parentFolder.Id.ToString(CultureInfo.InvariantCulture), defaultFolderMaskId.ToString(CultureInfo.InvariantCulture), EditInfoC.mbSord);
             var folder = connection.Content.ClassFactory.NewFolder(editInfo.sord);
@@ -275,7 +311,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool CheckInPermissions(FWSord sord, AclItem[] permissions)
         {
             if (sord == null)
+            {
                 throw new ArgumentNullException(nameof(sord));
+            }
             try
             {
                 sord.AclItems.Items = permissions;
@@ -293,7 +331,9 @@ namespace Obsalin.NETClient.Business.Services
         {
             var options = BusinessLayer?.OptionsServices;
             if (options == null || !options.IsInitialized || string.IsNullOrEmpty(fileExtension))
+            {
                 return -1;
+            }
 
             string extension = fileExtension.TrimStart('.');
             string mappings = options.OptionValue.GetValue(ObsalinOptions.FileDocMaskMappingOption) as string;
@@ -302,7 +342,9 @@ namespace Obsalin.NETClient.Business.Services
                 var parts = mapping.Split(',');
                 if (parts.Length >= 2 && string.Equals(parts[0].TrimStart('.'), extension, StringComparison.OrdinalIgnoreCase)
                     && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int maskId))
+                {
                     return maskId;
+                }
             }
             return -1;
         }
@@ -312,13 +354,19 @@ namespace Obsalin.NETClient.Business.Services
         public virtual string GetFromSordGoToPathWithSectionNames(FWSord sord)
         {
             if (sord == null)
+            {
                 return string.Empty;
+            }
             if (sord.Core.deleted)
+            {
                 return GetFromDeletedSordGoToPathWithSectionNames(sord);
+            }
 
             var names = new List<string> { sord.Conn.Content.RootFolder.Name };
             if (sord.RefPaths.Length > 0)
+            {
                 names.AddRange((sord.RefPaths[0].path ?? new IdName[0]).Select(n => n.name));
+            }
             names.Add(sord.Name);
             return "¶" + string.Join("¶", names);
         }
@@ -326,22 +374,32 @@ namespace Obsalin.NETClient.Business.Services
         public virtual string GetFromSordGoToPathWithSectionIds(FWSord sord)
         {
             if (sord == null)
+            {
                 return string.Empty;
+            }
             if (sord.Core.deleted)
+            {
                 return GetFromDeletedSordGoToPathWithSectionIds(sord);
+            }
             return ResolveGoToPath(sord).ToString();
         }
 
         public virtual IdPath ResolveGoToPath(FWSord sord)
         {
             if (sord == null)
+            {
                 return IdPath.Empty;
+            }
             if (sord.Core.deleted)
+            {
                 return IdPath.Parse(GetFromDeletedSordGoToPathWithSectionIds(sord));
+            }
 
             var path = new IdPath(IdPath.RootId);
             if (sord.RefPaths.Length > 0)
+            {
                 path = path.Append(sord.RefPaths[0]);
+            }
             return sord.Id == IdPath.RootId ? path : path.Append(sord.Id);
         }
         #endregion
@@ -360,7 +418,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool ContainsMailAttachments(MailItem mail)
         {
             if (mail == null)
+            {
                 return false;
+            }
             Attachments attachments = null;
             try
             {
@@ -383,7 +443,9 @@ namespace Obsalin.NETClient.Business.Services
             {
                 mail = DataBase.OutlookApp.CreateItemFromTemplate(fileName, Type.Missing) as MailItem;
                 if (mail == null)
+                {
                     return null;
+                }
                 return new Dictionary<string, string>
                 {
                     { MailDocMaskIndexFieldsKeys.MAIL_INDEXFIELD_FROM.TrimStart('#'), GetSenderSmtpAddress(mail) },
@@ -402,17 +464,25 @@ namespace Obsalin.NETClient.Business.Services
         {
             string version = docToIncreaseVersion?.Version?.Version;
             if (string.IsNullOrEmpty(version))
+            {
                 return "1";
+            }
 
             // The last run of digits is counted up; a version without digits gets ".1".
             int end = version.Length;
             while (end > 0 && !char.IsDigit(version[end - 1]))
+            {
                 end--;
+            }
             int start = end;
             while (start > 0 && char.IsDigit(version[start - 1]))
+            {
                 start--;
+            }
             if (start == end)
+            {
                 return version + ".1";
+            }
             long number = long.Parse(version.Substring(start, end - start), CultureInfo.InvariantCulture) + 1;
             return version.Substring(0, start) + number.ToString(CultureInfo.InvariantCulture) + version.Substring(end);
         }
@@ -420,9 +490,13 @@ namespace Obsalin.NETClient.Business.Services
         public virtual void AddFileAsWorkVersionTo(FWDocument destinationDocument, string fileToAdd, CheckInProperties versionToCreateSettings, bool updateFileNameInSord)
         {
             if (destinationDocument == null)
+            {
                 throw new ArgumentNullException(nameof(destinationDocument));
+            }
             if (string.IsNullOrEmpty(fileToAdd) || !File.Exists(fileToAdd))
+            {
                 throw new FileNotFoundException("The file of the new version does not exist.", fileToAdd);
+            }
 
             destinationDocument.LocalFile = fileToAdd;
             var version = destinationDocument.Version;
@@ -433,44 +507,60 @@ namespace Obsalin.NETClient.Business.Services
                 version.Milestone = versionToCreateSettings.IsMileStone;
                 UpdateObjKeys(destinationDocument.ObjKeys.Items, versionToCreateSettings.ObjKeyData);
                 if (versionToCreateSettings.AdjustDocDate)
+                {
                     destinationDocument.XDate = DateTime.Now;
+                }
             }
             if (updateFileNameInSord)
+            {
                 BusinessLayer.ArchiveServices.UpdateFileNameInIndexdataOf(destinationDocument, fileToAdd, true);
+            }
             destinationDocument.Checkin();
         }
 
         public virtual void LoadNewDocumentDataOnIX(FWDocument document, CheckInProperties properties)
         {
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
             if (properties == null)
+            {
                 return;
+            }
 
             var objKeys = document.ObjKeys.Items;
             bool changed = UpdateObjKeys(objKeys, properties.ObjKeyData);
             if (changed)
+            {
                 document.ObjKeys.Items = objKeys;
+            }
             if (properties.AdjustDocDate)
             {
                 document.XDate = DateTime.Now;
                 changed = true;
             }
             if (changed)
+            {
                 document.Checkin();
+            }
         }
 
         public virtual bool IsDocumentFileModified(FWDocument document)
         {
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
             return IsFileModifiedAgainstVersion(document, document.LocalFile);
         }
 
         public virtual bool IsCheckedOutFileModified(FWDocument document)
         {
             if (document == null)
+            {
                 throw new ArgumentNullException(nameof(document));
+            }
             return IsFileModifiedAgainstVersion(document, BusinessLayer.CheckedOutDocumentsManager.GetCheckedOutFileOf(document));
         }
 
@@ -480,12 +570,18 @@ namespace Obsalin.NETClient.Business.Services
         protected virtual bool IsFileModifiedAgainstVersion(FWDocument document, string file)
         {
             if (string.IsNullOrEmpty(file))
+            {
                 throw new ArgumentNullException("path");
+            }
             if (!File.Exists(file))
+            {
                 return false;
+            }
             string archivedChecksum = document.Version?.Core.md5;
             if (string.IsNullOrEmpty(archivedChecksum))
+            {
                 return new FileInfo(file).Length != document.Version?.Size;
+            }
             return !string.Equals(new MD5(file).ToString(), archivedChecksum, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -502,14 +598,18 @@ namespace Obsalin.NETClient.Business.Services
         protected static string ReadCustomProperty(string file, string propertyName)
         {
             if (string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
                 return null;
+            }
             try
             {
                 using (var package = Package.Open(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     var partUri = new Uri("/docProps/custom.xml", UriKind.Relative);
                     if (!package.PartExists(partUri))
+                    {
                         return null;
+                    }
                     using (var stream = package.GetPart(partUri).GetStream(FileMode.Open, FileAccess.Read))
                     {
                         var property = XDocument.Load(stream).Root?.Elements().FirstOrDefault(e => (string)e.Attribute("name") == propertyName);
@@ -527,7 +627,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool ProoveIfDocumentIsEncrypted(FWDocument document)
         {
             if (document == null)
+            {
                 return false;
+            }
             return document.Type == 4 || document.Type == 5
                 || document.Core.details?.encryptionSet > 0
                 || (document.Version != null && document.Version.Core.encryptionSet > 0);
@@ -554,14 +656,18 @@ namespace Obsalin.NETClient.Business.Services
         public virtual ECDFile LoadECDLinkDataFrom(string data)
         {
             if (string.IsNullOrEmpty(data))
+            {
                 return null;
+            }
             if (data.IndexOfAny(Path.GetInvalidPathChars()) < 0 && File.Exists(data))
             {
                 using (var stream = File.OpenRead(data))
                 {
                     var ecdFile = LoadECDLinkDataFrom(stream);
                     if (ecdFile != null)
+                    {
                         ecdFile.ECDLinkFileName = data;
+                    }
                     return ecdFile;
                 }
             }
@@ -571,7 +677,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual ECDFile LoadECDLinkDataFrom(Stream stream)
         {
             if (stream == null)
+            {
                 return null;
+            }
             using (var reader = new StreamReader(stream, Encoding.Default, true, 1024, true))
                 return ParseECDLinkData(reader, (stream as FileStream)?.Name);
         }
@@ -584,7 +692,9 @@ namespace Obsalin.NETClient.Business.Services
         {
             string line = reader.ReadLine();
             if (!string.Equals(line?.Trim(), "EP", StringComparison.Ordinal))
+            {
                 return null;
+            }
 
             string archiveName = null, guid = null, objId = null;
             var linkGuids = new List<string>();
@@ -592,7 +702,9 @@ namespace Obsalin.NETClient.Business.Services
             {
                 line = line.TrimEnd();
                 if (line.Length == 0 || line == "WTOP" || line == "T")
+                {
                     continue;
+                }
                 string value = line.Substring(1);
                 switch (line[0])
                 {
@@ -603,7 +715,9 @@ namespace Obsalin.NETClient.Business.Services
                 }
             }
             if (string.IsNullOrEmpty(guid) && string.IsNullOrEmpty(objId))
+            {
                 return null;
+            }
             return new ECDFile(fileName, objId, guid, linkGuids, archiveName, null);
         }
         #endregion
@@ -620,7 +734,7 @@ namespace Obsalin.NETClient.Business.Services
             if (isDisposing && !IsDisposed)
             {
                 BusinessLayer = null;
-                dataBase = null;
+                _dataBase = null;
             }
             IsDisposed = true;
         }

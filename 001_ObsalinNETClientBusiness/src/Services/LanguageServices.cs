@@ -19,7 +19,7 @@ namespace Obsalin.NETClient.Business.Services
 {
     public class LanguageServices : ILanguageServices
     {
-        private CultureInfo selectedLanguage;
+        private CultureInfo _selectedLanguage;
 
         public IBusinessLayer BusinessLayer { get; set; }
         public bool IsDisposed { get; private set; }
@@ -30,15 +30,19 @@ namespace Obsalin.NETClient.Business.Services
 
         public CultureInfo SelectedLanguage
         {
-            get => selectedLanguage;
+            get => _selectedLanguage;
             set
             {
-                if (Equals(selectedLanguage, value))
+                if (Equals(_selectedLanguage, value))
+                {
                     return;
+                }
                 LanguageChanging?.Invoke(this, new LanguageEventArgs());
-                selectedLanguage = value;
+                _selectedLanguage = value;
                 if (value != null)
+                {
                     Thread.CurrentThread.CurrentUICulture = value;
+                }
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedLanguage)));
                 LanguageChanged?.Invoke(this, new LanguageEventArgs());
             }
@@ -66,7 +70,9 @@ namespace Obsalin.NETClient.Business.Services
                 {
                     var culture = CultureInfo.GetCultures(CultureTypes.AllCultures).FirstOrDefault(c => c.Name.Length > 0 && string.Equals(c.Name, Path.GetFileName(dir), StringComparison.OrdinalIgnoreCase));
                     if (culture != null && !SupportedLanguages.Contains(culture))
+                    {
                         SupportedLanguages.Add(culture);
+                    }
                 }
             }
         }

@@ -44,23 +44,33 @@ namespace Obsalin.NETClient.Business.Services
         public virtual FWConnection LogIn(IXServer ixServer, string userName, string password)
         {
             if (IsDisposed)
+            {
                 throw new ObjectDisposedException(GetType().FullName);
+            }
             if (ixServer == null)
+            {
                 throw new ArgumentNullException(nameof(ixServer));
+            }
 
             var dataBase = BusinessLayer?.DataBase;
             var factory = new FWConnFactory(ixServer.Url, dataBase?.ApplicationName, dataBase?.ApplicationVersion);
             if (!string.IsNullOrEmpty(dataBase?.ApplicationProfilesDirectory))
+            {
                 factory.SessionOptions[Common.IndexServerFW.Content.FWDirectoriesManager.IX_CLIENT_PROFILES_DIRECTORY_PATH] = dataBase.ApplicationProfilesDirectory;
+            }
 
             FWConnection connection = factory.Create(userName, password);
             this.LogInfo($"Logged in to archive '{ixServer.ArchiveName}' as '{userName}'.");
 
             ixServer.IsConnected = true;
             if (dataBase != null)
+            {
                 dataBase.IXConnection = connection;
+            }
             if (BusinessLayer.IXServerProvider != null && BusinessLayer.IXServerProvider.IsInitialized)
+            {
                 BusinessLayer.IXServerProvider.LastConnectedIXServer = ixServer;
+            }
 
             return connection;
         }
@@ -73,17 +83,23 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool DisConnect(FWConnection ixConnection)
         {
             if (ixConnection == null)
+            {
                 return false;
+            }
 
             try
             {
                 ixConnection.Dispose();
                 var dataBase = BusinessLayer?.DataBase;
                 if (dataBase != null && dataBase.IXConnection == ixConnection)
+                {
                     dataBase.IXConnection = null;
+                }
                 var server = BusinessLayer?.IXServerProvider?.LastConnectedIXServer;
                 if (server != null)
+                {
                     server.IsConnected = false;
+                }
                 return true;
             }
             catch (Exception ex)
@@ -96,7 +112,9 @@ namespace Obsalin.NETClient.Business.Services
         public virtual bool IsReachable(IXServer ixServer)
         {
             if (ixServer == null || string.IsNullOrEmpty(ixServer.Url))
+            {
                 return false;
+            }
 
             try
             {
@@ -132,7 +150,9 @@ namespace Obsalin.NETClient.Business.Services
             var provider = BusinessLayer?.IXServerProvider;
             var server = provider?.LastConnectedIXServer;
             if (server == null)
+            {
                 return;
+            }
 
             var credentials = server.UsersLogInCredentials.FirstOrDefault(c => string.Equals(c.Username, userName, StringComparison.OrdinalIgnoreCase));
             if (credentials == null)

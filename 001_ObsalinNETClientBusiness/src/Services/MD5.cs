@@ -9,18 +9,18 @@ namespace Obsalin.NETClient.Business.Services
     /// </summary>
     public class MD5
     {
-        private readonly byte[] hash;
+        private readonly byte[] _hash;
 
         public MD5(string fileName)
         {
             using (var algorithm = System.Security.Cryptography.MD5.Create())
             using (var stream = File.OpenRead(fileName))
-                hash = algorithm.ComputeHash(stream);
+                _hash = algorithm.ComputeHash(stream);
         }
 
         public override string ToString()
         {
-            return BitConverter.ToString(hash).Replace("-", string.Empty);
+            return BitConverter.ToString(_hash).Replace("-", string.Empty);
         }
     }
 }

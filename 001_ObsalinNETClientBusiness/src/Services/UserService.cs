@@ -17,8 +17,8 @@ namespace Obsalin.NETClient.Business.Services
     public class UserService : IUserService
     {
         #region Felder
-        private readonly Dictionary<string, UserInfo> users = new Dictionary<string, UserInfo>(StringComparer.OrdinalIgnoreCase);
-        private FWFolder currentUserFolder;
+        private readonly Dictionary<string, UserInfo> _users = new Dictionary<string, UserInfo>(StringComparer.OrdinalIgnoreCase);
+        private FWFolder _currentUserFolder;
         #endregion
 
         #region Properties
@@ -32,15 +32,17 @@ namespace Obsalin.NETClient.Business.Services
         {
             get
             {
-                if (currentUserFolder == null && Connection != null && CurrentUser != null)
+                if (_currentUserFolder == null && Connection != null && CurrentUser != null)
                 {
                     // The personal folder is the folder below the archive root named after the user.
                     var find = new FindInfo { findChildren = new FindChildren { parentId = "1", endLevel = 1 }, findByIndex = new FindByIndex { name = CurrentUser.name } };
                     var result = Connection.Content.FindSords(find);
-                    for (int i = 0; i < result.Count && currentUserFolder == null; i++)
-                        currentUserFolder = result[i] as FWFolder;
+                    for (int i = 0; i < result.Count && _currentUserFolder == null; i++)
+                    {
+                        _currentUserFolder = result[i] as FWFolder;
+                    }
                 }
-                return currentUserFolder;
+                return _currentUserFolder;
             }
         }
         #endregion
@@ -56,15 +58,15 @@ namespace Obsalin.NETClient.Business.Services
 
         public UserInfo GetUser(string username)
         {
-            lock (users)
+            lock (_users)
             {
-                if (!users.TryGetValue(username, out var user))
+                if (!_users.TryGetValue(username, out var user))
                 {
                     user = Connection.Ix.checkoutUsers(new[] { username }, null, LockC.NO).FirstOrDefault();
                     if (user != null)
                     {
-                        users[user.id.ToString(CultureInfo.InvariantCulture)] = user;
-                        users[user.name] = user;
+                        _users[user.id.ToString(CultureInfo.InvariantCulture)] = user;
+                        _users[user.name] = user;
                     }
                 }
                 return user;
@@ -85,13 +87,19 @@ namespace Obsalin.NETClient.Business.Services
             {
                 int groupId = pending.Dequeue();
                 if (groups.Any(g => g.id == groupId))
+                {
                     continue;
+                }
                 var group = GetUser(groupId);
                 if (group == null)
+                {
                     continue;
+                }
                 groups.Add(group);
                 foreach (int parentId in group.groupList ?? new int[0])
+                {
                     pending.Enqueue(parentId);
+                }
             }
             return groups;
         }
@@ -105,9 +113,9 @@ namespace Obsalin.NETClient.Business.Services
 
         public void ClearCaches()
         {
-            lock (users)
-                users.Clear();
-            currentUserFolder = null;
+            lock (_users)
+                _users.Clear();
+            _currentUserFolder = null;
         }
         #endregion
     }

@@ -26,7 +26,9 @@ namespace Obsalin.NETClient.Business.Services
             using (var extensionKey = Registry.ClassesRoot.OpenSubKey(fileExtensionWithDot ?? string.Empty))
             {
                 if (extensionKey == null)
+                {
                     return Guid.Empty;
+                }
 
                 string clsid = ReadHandlerClsid(extensionKey);
                 if (clsid == null && extensionKey.GetValue(null) is string progId)
@@ -48,7 +50,9 @@ namespace Obsalin.NETClient.Business.Services
         {
             streamPreviewHandlerStreamToFile = null;
             if (previewHandlerGUID == Guid.Empty)
+            {
                 return null;
+            }
 
             var handlerType = Type.GetTypeFromCLSID(previewHandlerGUID);
             object handler = Activator.CreateInstance(handlerType);
@@ -76,7 +80,9 @@ namespace Obsalin.NETClient.Business.Services
         public void UpdatePreviewHandlerPreview(IComPreviewHandler previewHandler, IntPtr parentWindowHandleOfPreviewHandler, Rect previewAreaRectangle)
         {
             if (previewHandler == null)
+            {
                 return;
+            }
             RECT rect = ToRect(previewAreaRectangle);
             previewHandler.SetWindow(parentWindowHandleOfPreviewHandler, ref rect);
             previewHandler.SetRect(ref rect);
@@ -85,10 +91,14 @@ namespace Obsalin.NETClient.Business.Services
         public void UnloadPreviewHandler(IComPreviewHandler previewHandler)
         {
             if (previewHandler == null)
+            {
                 return;
+            }
             previewHandler.Unload();
             if (Marshal.IsComObject(previewHandler))
+            {
                 Marshal.FinalReleaseComObject(previewHandler);
+            }
         }
 
         public void Dispose()

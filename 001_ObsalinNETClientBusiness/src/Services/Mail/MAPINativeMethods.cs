@@ -30,7 +30,9 @@ namespace Obsalin.NETClient.Business.Services.Mail
                 var message = new MAPIMessage { Subject = subject, NoteText = body };
 
                 if (originator.HasValue)
+                {
                     message.Originator = Allocate(new[] { originator.Value }, allocated);
+                }
 
                 if (recipients != null && recipients.Count > 0)
                 {
@@ -42,7 +44,9 @@ namespace Obsalin.NETClient.Business.Services.Mail
                 {
                     var files = new List<MAPIFileDescriptor>();
                     foreach (var file in attachmentFiles)
+                    {
                         files.Add(new MAPIFileDescriptor { position = -1, path = file, name = Path.GetFileName(file) });
+                    }
                     message.FileCount = files.Count;
                     message.Files = Allocate(files, allocated);
                 }
@@ -66,7 +70,9 @@ namespace Obsalin.NETClient.Business.Services.Mail
             finally
             {
                 foreach (var block in allocated)
+                {
                     Marshal.FreeHGlobal(block);
+                }
             }
         }
 
@@ -76,7 +82,9 @@ namespace Obsalin.NETClient.Business.Services.Mail
             IntPtr block = Marshal.AllocHGlobal(size * items.Count);
             allocated.Add(block);
             for (int i = 0; i < items.Count; i++)
+            {
                 Marshal.StructureToPtr(items[i], new IntPtr(block.ToInt64() + i * size), false);
+            }
             return block;
         }
     }

@@ -20,7 +20,9 @@ namespace Obsalin.NETClient.Business.Services.Mail
         {
             MAPIRecipDesc? originator = null;
             if (sender != null)
+            {
                 originator = new MAPIRecipDesc { recipClass = MAPINativeMethods.MAPI_ORIG, name = sender.Name, address = sender.Address };
+            }
 
             var recipientDescs = (recipients ?? new List<Recipient>())
                 .Select(r => new MAPIRecipDesc { recipClass = MAPINativeMethods.MAPI_TO, name = r.Name, address = r.Address })
@@ -34,11 +36,15 @@ namespace Obsalin.NETClient.Business.Services.Mail
         {
             var outlook = BusinessLayer?.DataBase?.OutlookApp;
             if (outlook == null || string.IsNullOrEmpty(otlkPathToItemInOutlook))
+            {
                 return null;
+            }
 
             var names = otlkPathToItemInOutlook.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
             if (names.Length == 0)
+            {
                 return null;
+            }
 
             MAPIFolder folder = null;
             foreach (Store store in outlook.Session.Stores)
