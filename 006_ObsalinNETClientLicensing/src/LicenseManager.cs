@@ -17,11 +17,11 @@ namespace Obsalin.NETClient.Licensing
   /// </summary>
   public class LicenseManager : ILicenseManager, IDisposable
   {
-    private readonly LicenseProvider licenseProvider;
+    private readonly LicenseProvider _licenseProvider;
 
     public LicenseManager()
     {
-      this.licenseProvider = new InstalledLicenseProvider();
+      this._licenseProvider = new InstalledLicenseProvider();
     }
 
     public bool IsDisposed { get; private set; }
@@ -32,38 +32,44 @@ namespace Obsalin.NETClient.Licensing
     public T GetLicenseValidator<T>() where T : class
     {
       if (IsDisposed)
+      {
         throw new ObjectDisposedException(GetType().FullName);
+      }
 
-      return (T)new LicenseValidator(typeof(T), licenseProvider).GetTransparentProxy();
+      return (T)new LicenseValidator(typeof(T), _licenseProvider).GetTransparentProxy();
     }
 
     public void Dispose()
     {
       if (!IsDisposed)
-        licenseProvider.Dispose();
+      {
+        _licenseProvider.Dispose();
+      }
       IsDisposed = true;
     }
 
     private class LicenseValidator : RealProxy
     {
-      private readonly LicenseProvider provider;
-      private readonly LicenseContext context;
+      private readonly LicenseProvider _provider;
+      private readonly LicenseContext _context;
 
       public LicenseValidator(Type validatorType, LicenseProvider provider)
         : base(validatorType)
       {
-        this.provider = provider;
-        this.context = new LicenseContext(validatorType.Name);
+        this._provider = provider;
+        this._context = new LicenseContext(validatorType.Name);
       }
 
       public override IMessage Invoke(IMessage msg)
       {
         var call = (IMethodCallMessage)msg;
-        provider.Refresh(context);
-        using (var license = provider.GetLicense(context))
+        _provider.Refresh(_context);
+        using (var license = _provider.GetLicense(_context))
         {
           if (license == null)
-            return new ReturnMessage(new LicenseException($"No license for {context.Feature}."), call);
+          {
+            return new ReturnMessage(new LicenseException($"No license for {_context.Feature}."), call);
+          }
         }
         var returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
         return new ReturnMessage(returnType == typeof(bool) ? (object)true : null, null, 0, call.LogicalCallContext, call);
