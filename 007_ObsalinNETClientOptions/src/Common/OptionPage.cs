@@ -60,7 +60,9 @@ namespace Obsalin.NETClient.Options.Common
             set
             {
                 if (_title == value)
+                {
                     return;
+                }
                 _title = value;
                 OnPropertyChanged("Title");
             }
@@ -72,7 +74,9 @@ namespace Obsalin.NETClient.Options.Common
             set
             {
                 if (Equals(_icon, value))
+                {
                     return;
+                }
                 _icon = value;
                 OnPropertyChanged("Icon");
             }
@@ -84,7 +88,9 @@ namespace Obsalin.NETClient.Options.Common
             set
             {
                 if (_description == value)
+                {
                     return;
+                }
                 _description = value;
                 OnPropertyChanged("Description");
             }
@@ -96,7 +102,9 @@ namespace Obsalin.NETClient.Options.Common
             set
             {
                 if (Equals(_options, value))
+                {
                     return;
+                }
                 _options = value;
                 OnPropertyChanged("Options");
             }

@@ -9,7 +9,7 @@ namespace Obsalin.NETClient.Options.Common
     /// </summary>
     public static class OptionsDictionaryKeysList
     {
-        private static readonly Dictionary<OptionSetting, string> DictionaryKeys = new Dictionary<OptionSetting, string>
+        private static readonly Dictionary<OptionSetting, string> _dictionaryKeys = new Dictionary<OptionSetting, string>
         {
             // direct search settings: "d=0;f=1;m=1;i=0;n=0;v=1#u=0;l10d=1;l100d=0;fromto=0"
             { OptionSetting.DirectSearchSearchForDocMasks, "d" },
@@ -48,7 +48,7 @@ namespace Obsalin.NETClient.Options.Common
         public static string EnsureDictionaryKeyFor(OptionSetting setting)
         {
             string key;
-            return DictionaryKeys.TryGetValue(setting, out key) ? key : setting.ToString();
+            return _dictionaryKeys.TryGetValue(setting, out key) ? key : setting.ToString();
         }
     }
 }

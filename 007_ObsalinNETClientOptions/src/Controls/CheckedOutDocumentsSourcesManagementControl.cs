@@ -31,11 +31,19 @@ namespace Obsalin.NETClient.Options.Controls
             var oldViewModel = e.OldValue as CheckedOutDocumentsSourcesManagementViewModel;
             var newViewModel = e.NewValue as CheckedOutDocumentsSourcesManagementViewModel;
             if (oldViewModel != null)
+            {
                 foreach (CommandBinding binding in oldViewModel.CommandBindings)
+                {
                     control.CommandBindings.Remove(binding);
+                }
+            }
             if (newViewModel != null)
+            {
                 foreach (CommandBinding binding in newViewModel.CommandBindings)
+                {
                     control.CommandBindings.Add(binding);
+                }
+            }
             control.DataContext = newViewModel;
         }
     }

@@ -60,10 +60,14 @@ namespace Obsalin.NETClient.Options.Service
         {
             IOption option;
             if (_options.TryGetValue(optionKey, out option))
+            {
                 return option;
+            }
 
             if (excludeInheritedOptions || HigherLevelOptionValuesTable == null)
+            {
                 return null;
+            }
 
             return HigherLevelOptionValuesTable.GetOption(optionKey, false);
         }
@@ -93,7 +97,9 @@ namespace Obsalin.NETClient.Options.Service
         {
             var removed = _options.Remove(optionKey);
             if (removed)
+            {
                 OnPropertyChanged(optionKey.ToString());
+            }
             return removed;
         }
 

@@ -43,10 +43,14 @@ namespace Obsalin.NETClient.Options.Service
             set
             {
                 if (IsDisposed)
+                {
                     throw new ObjectDisposedException(nameof(OptionsManagementService));
+                }
                 var connection = value?.DataBase?.IXConnection;
                 if (_businessLayer == value && _connection == connection && IsInitialized)
+                {
                     return;
+                }
                 _businessLayer = value;
                 Initialize(connection);
             }
@@ -67,9 +71,13 @@ namespace Obsalin.NETClient.Options.Service
             IsInitialized = false;
             _connection = connection;
             if (_optionValuesDataBase != null)
+            {
                 _optionValuesDataBase.OptionValueChanged -= OptionValuesDataBase_OptionValueChanged;
+            }
             if (_businessLayer == null || connection == null)
+            {
                 return;
+            }
 
             _optionsMetaDataBase = new OptionsMetaDataBase();
             _optionsMetaDataBase.Initialize(_businessLayer);
@@ -89,7 +97,9 @@ namespace Obsalin.NETClient.Options.Service
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
             if (_optionValuesDataBase != null)
             {
                 _optionValuesDataBase.OptionValueChanged -= OptionValuesDataBase_OptionValueChanged;

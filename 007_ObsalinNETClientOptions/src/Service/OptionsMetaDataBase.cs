@@ -56,9 +56,13 @@ namespace Obsalin.NETClient.Options.Service
                 {
                     var registration = type.GetCustomAttribute<OptionRegistrationAttribute>(false);
                     if (registration == null || type.IsAbstract)
+                    {
                         continue;
+                    }
                     if (isClientKnown && !(registration.SupportedClients ?? new DmsDesktopClient[0]).Contains(currentClient))
+                    {
                         continue;
+                    }
 
                     _descriptors[registration.ObsalinOption] = CreateDescriptor(type, businessLayer);
                 }

@@ -71,7 +71,9 @@ namespace Obsalin.NETClient.Options.Service
             if (businessLayer == null) throw new ArgumentNullException(nameof(businessLayer));
             if (optionsMetaDataBase == null) throw new ArgumentNullException(nameof(optionsMetaDataBase));
             if (businessLayer.DataBase?.IXConnection == null)
+            {
                 throw new ArgumentException("Reference to index server connection in business layer is null.", nameof(businessLayer));
+            }
 
             IsInitialized = false;
             OptionsMetaDataBase = optionsMetaDataBase;
@@ -89,7 +91,9 @@ namespace Obsalin.NETClient.Options.Service
 
             var standardTable = new OptionValuesTable(Messages.OptionValuesTable_Standard, OptionValuesLevel.Standard, null, null);
             foreach (var option in optionsMetaDataBase.GetOptionsFromMetaData())
+            {
                 standardTable.SetOptionValue(option, option.Value);
+            }
             StandardOptionValuesTable = standardTable;
 
             LoadTables();
@@ -134,7 +138,9 @@ namespace Obsalin.NETClient.Options.Service
                     return option.Value;
                 }
                 if (excludeInheritedOptionValues)
+                {
                     break;
+                }
             }
             return null;
         }
@@ -159,21 +165,27 @@ namespace Obsalin.NETClient.Options.Service
             var template = GetTemplate(option);
             Store(table, template, null);
             if (table.RemoveOptionValue(option))
+            {
                 OnOptionValueChanged(table.GetOption(option, false) ?? template);
+            }
         }
 
         public void SaveOptionValuesOf(int userOptGrpId)
         {
             var table = GetOptionTableOf(userOptGrpId);
             foreach (var group in table.GetOptions().GroupBy(o => o.StorageDestination))
+            {
                 GetStore(group.Key).Write(table, group.ToDictionary(o => o.Key, o => o.Value));
+            }
         }
 
         public void RemoveOptionValuesTables()
         {
             _tables.Clear();
             if (IsInitialized)
+            {
                 LoadTables();
+            }
         }
 
         public void Dispose()
@@ -204,7 +216,9 @@ namespace Obsalin.NETClient.Options.Service
         {
             OptionValuesTable table;
             if (_tables.TryGetValue(userOptGrpId, out table))
+            {
                 return table;
+            }
 
             if (userOptGrpId == OptionConstants.USER_ID_GLOBAL_OPTION_VALUES)
             {
@@ -220,7 +234,9 @@ namespace Obsalin.NETClient.Options.Service
                     // the values of the user's option group lie between the global and the user's values
                     var optionGroup = userInfo.groupList.Select(GetUserInfo).FirstOrDefault(g => g != null && g.IsOptionGroup());
                     if (optionGroup != null)
+                    {
                         higherTable = GetTable(optionGroup.id);
+                    }
                 }
                 table = new OptionValuesTable(userInfo?.name ?? userOptGrpId.ToString(),
                     isGroup ? OptionValuesLevel.OptionGroup : OptionValuesLevel.User,
@@ -251,7 +267,9 @@ namespace Obsalin.NETClient.Options.Service
             {
                 var templates = group.ToDictionary(o => o.Key);
                 foreach (var pair in GetStore(group.Key).Read(table, templates.Keys))
+                {
                     table.SetOptionValue(templates[pair.Key], pair.Value);
+                }
             }
         }
 
@@ -260,7 +278,9 @@ namespace Obsalin.NETClient.Options.Service
             CheckInitialized();
             var template = StandardOptionValuesTable.GetOption(optionKey);
             if (template == null)
+            {
                 throw new InvalidOperationException("No metadata found for the given option: " + optionKey);
+            }
             return template;
         }
 
@@ -268,14 +288,18 @@ namespace Obsalin.NETClient.Options.Service
         {
             IOptionValuesStore store;
             if (!_stores.TryGetValue(destination, out store))
+            {
                 throw new InvalidOperationException("No storage for option values stored in " + destination);
+            }
             return store;
         }
 
         private void Store(IOptionValuesTable table, IOption template, string value)
         {
             if (table.Level == OptionValuesLevel.Standard)
+            {
                 throw new InvalidOperationException("The standard option values can not be changed.");
+            }
             GetStore(template.StorageDestination).Write(table, new Dictionary<string, string> { { template.Key, value } });
         }
 

@@ -69,7 +69,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (_isEnabled == value)
+                {
                     return;
+                }
                 _isEnabled = value;
                 OnPropertyChanged("IsEnabled");
                 IsEnabledChanged?.Invoke(this, EventArgs.Empty);
@@ -85,7 +87,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (_isDisableable == value)
+                {
                     return;
+                }
                 _isDisableable = value;
                 OnPropertyChanged("IsDisableable");
             }

@@ -64,7 +64,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (_fileType == value)
+                {
                     return;
+                }
                 _fileType = value;
                 OnPropertyChanged("FileType");
             }
@@ -76,7 +78,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (Equals(_docMask, value))
+                {
                     return;
+                }
                 _docMask = value;
                 OnPropertyChanged("DocMask");
             }
@@ -88,7 +92,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (_isPlaceholder == value)
+                {
                     return;
+                }
                 _isPlaceholder = value;
                 OnPropertyChanged("IsPlaceholder");
             }
@@ -100,7 +106,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (_isEditing == value)
+                {
                     return;
+                }
                 _isEditing = value;
                 OnPropertyChanged("IsEditing");
             }
@@ -116,9 +124,13 @@ namespace Obsalin.NETClient.Options.ViewModels
             get
             {
                 if (columnName == "FileType" && string.IsNullOrWhiteSpace((FileType ?? string.Empty).TrimStart('.')))
+                {
                     return Messages.EnterFileType;
+                }
                 if (columnName == "DocMask" && DocMask == null)
+                {
                     return Messages.EnterDocMask;
+                }
                 return null;
             }
         }

@@ -76,7 +76,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (value == null || ReferenceEquals(_selectedUser, value))
+                {
                     return;
+                }
                 try
                 {
                     _selectedUser = Users.FirstOrDefault(u => u.id == value.id) ?? value;
@@ -108,7 +110,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             set
             {
                 if (ReferenceEquals(_selectedPage, value))
+                {
                     return;
+                }
                 _selectedPage = value;
                 OnPropertyChanged("SelectedPage");
             }
@@ -160,7 +164,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             if (businessLayer == null) throw new ArgumentNullException(nameof(businessLayer));
             if (layout == null) throw new ArgumentNullException(nameof(layout));
             if (businessLayer.OptionsServices == null || !businessLayer.OptionsServices.IsInitialized)
+            {
                 throw new InvalidOperationException("The options service of the business layer is not initialized.");
+            }
 
             BusinessLayer = businessLayer;
             _layout = layout;
@@ -176,9 +182,13 @@ namespace Obsalin.NETClient.Options.ViewModels
             try
             {
                 foreach (var group in connection.Ix.checkoutUsers(null, CheckoutUsersC.ALL_GROUPS, LockC.NO).Where(g => g.IsOptionGroup()))
+                {
                     Users.Add(group);
+                }
                 foreach (var user in connection.Ix.checkoutUsers(null, CheckoutUsersC.ALL_USERS, LockC.NO).Where(u => u.id != currentUser.id))
+                {
                     Users.Add(user);
+                }
             }
             catch (Exception ex)
             {
@@ -192,13 +202,19 @@ namespace Obsalin.NETClient.Options.ViewModels
         public void AddOptions(UserOptionsViewModel userOptions)
         {
             if (userOptions == null)
+            {
                 return;
+            }
 
             _userOptions[userOptions.User.id] = userOptions;
             if (!userOptions.IsLoaded)
+            {
                 userOptions.Load(BusinessLayer, _layout, _factory, BusinessLayer.OptionsServices.OptionValue);
+            }
             if (Users.All(u => u.id != userOptions.User.id))
+            {
                 Users.Add(userOptions.User);
+            }
         }
 
         /// <summary>
@@ -211,7 +227,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             if (string.IsNullOrWhiteSpace(text) || userOptions == null)
             {
                 if (_pageBeforeSearch != null)
+                {
                     SelectedPage = _pageBeforeSearch;
+                }
                 _pageBeforeSearch = null;
                 SearchPage = null;
                 SearchCleared?.Invoke(this, EventArgs.Empty);
@@ -227,18 +245,26 @@ namespace Obsalin.NETClient.Options.ViewModels
                 {
                     var matches = page.Options.Where(o => o.SearchText(metaDataBase, text)).ToList();
                     if (matches.Count > 0 || (page.Title ?? string.Empty).IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                    {
                         found.FoundPages.Add(page);
+                    }
                     foreach (var match in matches.Where(m => !found.Options.Contains(m)))
+                    {
                         found.Options.Add(match);
+                    }
                 }
                 return found;
             };
             Action<SearchOptionPage> show = found =>
             {
                 if (searchNumber != _searchCount)
+                {
                     return;
+                }
                 if (_pageBeforeSearch == null)
+                {
                     _pageBeforeSearch = SelectedPage;
+                }
                 SearchPage = found;
                 SelectedPage = found;
                 SearchFinished?.Invoke(this, EventArgs.Empty);
@@ -253,9 +279,13 @@ namespace Obsalin.NETClient.Options.ViewModels
             Task.Run(search).ContinueWith(t =>
             {
                 if (t.IsFaulted)
+                {
                     this.LogError("Searching in the options failed.", t.Exception);
+                }
                 else
+                {
                     dispatcher.BeginInvoke(new Action(() => show(t.Result)));
+                }
             });
         }
 
@@ -265,18 +295,24 @@ namespace Obsalin.NETClient.Options.ViewModels
         public void HandleWindowClosing(object sender, CancelEventArgs e)
         {
             if (!HasChanges())
+            {
                 return;
+            }
 
             var answer = CommonServiceManager.Instance.MessageBoxService.Show(sender as Window, Messages.Options_UserSetting,
                 Messages.SettingsHaveChanged_DoYouWantToSave, Messages.DoYouWantToSaveChanges, MessageBoxImage.Question);
             if (answer == true)
+            {
                 e.Cancel = !SaveChanges();
+            }
         }
 
         public void Dispose()
         {
             foreach (var userOptions in _userOptions.Values)
+            {
                 userOptions.Dispose();
+            }
             _userOptions.Clear();
             IsDisposed = true;
         }
@@ -308,7 +344,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             try
             {
                 foreach (var userOptions in _userOptions.Values.Where(u => u.IsChanged))
+                {
                     userOptions.Save(services.OptionValue, services.OptionValuesDataBase);
+                }
                 return true;
             }
             catch (Exception ex)
@@ -343,7 +381,9 @@ namespace Obsalin.NETClient.Options.ViewModels
             var message = userOptions.User.id == OptionConstants.USER_ID_GLOBAL_OPTION_VALUES ? Messages.Options_DeleteAllOptions_Message_Everyone
                 : userOptions.User.IsGroup() ? Messages.Options_DeleteAllOptions_Message_OptionGroup : Messages.Options_DeleteAllOptions_Message_User;
             if (ShowMessage(Messages.Options_DeleteAllOptions_Header, message, MessageBoxImage.Question) != true)
+            {
                 return;
+            }
 
             var services = BusinessLayer.OptionsServices;
             try
@@ -362,7 +402,9 @@ namespace Obsalin.NETClient.Options.ViewModels
         {
             var dialog = new SaveFileDialog { Filter = _settingsFormat.Name + "|*" + string.Join(";*", _settingsFormat.FileExtensions), DefaultExt = _settingsFormat.FileExtensions.First() };
             if (dialog.ShowDialog() != true)
+            {
                 return;
+            }
 
             var services = BusinessLayer.OptionsServices;
             try
@@ -381,7 +423,9 @@ namespace Obsalin.NETClient.Options.ViewModels
         {
             var dialog = new OpenFileDialog { Filter = _settingsFormat.Name + "|*" + string.Join(";*", _settingsFormat.FileExtensions), CheckFileExists = true };
             if (dialog.ShowDialog() != true)
+            {
                 return;
+            }
 
             var services = BusinessLayer.OptionsServices;
             try

@@ -121,7 +121,9 @@ namespace Obsalin.NETClient.Options.ViewModels
         public void Save(IOptionsValueProvider provider, IOptionValuesDataBase dataBase)
         {
             foreach (var option in Options.Where(o => IsImported || o.IsChanged).ToList())
+            {
                 option.Save(provider);
+            }
             dataBase.SaveOptionValuesOf(User.id);
             IsImported = false;
             OnPropertyChanged("IsChanged");
@@ -133,7 +135,9 @@ namespace Obsalin.NETClient.Options.ViewModels
         public void Delete(IOptionValuesDataBase dataBase)
         {
             foreach (var option in Options)
+            {
                 option.Delete(dataBase);
+            }
             IsImported = false;
         }
 
@@ -146,7 +150,9 @@ namespace Obsalin.NETClient.Options.ViewModels
         private void DisposeOptions()
         {
             foreach (var option in Options.ToList())
+            {
                 option.Dispose();
+            }
         }
 
         protected virtual void OnPropertyChanged(string propertyName)

@@ -14,16 +14,18 @@ namespace Obsalin.NETClient.Options.Common.Converter
     /// </summary>
     public class JsonOptionConverter<T> : IValueConverter
     {
-        private static readonly JsonSerializerSettings SerializerSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+        private static readonly JsonSerializerSettings _serializerSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
 
         public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var json = value as string;
             if (string.IsNullOrWhiteSpace(json))
+            {
                 return default(T);
+            }
             try
             {
-                return JsonConvert.DeserializeObject<T>(json, SerializerSettings);
+                return JsonConvert.DeserializeObject<T>(json, _serializerSettings);
             }
             catch (JsonException ex)
             {
@@ -34,7 +36,7 @@ namespace Obsalin.NETClient.Options.Common.Converter
 
         public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is T ? JsonConvert.SerializeObject(value, typeof(T), SerializerSettings) : null;
+            return value is T ? JsonConvert.SerializeObject(value, typeof(T), _serializerSettings) : null;
         }
     }
 }

@@ -16,7 +16,9 @@ namespace Obsalin.NETClient.Options.Common.Converter
         {
             var setting = value as string;
             if (setting == null)
+            {
                 return null;
+            }
 
             var result = new Dictionary<string, bool>();
             foreach (var part in setting.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
@@ -24,7 +26,9 @@ namespace Obsalin.NETClient.Options.Common.Converter
                 var pair = part.Split('=');
                 bool flag;
                 if (pair.Length == 2 && bool.TryParse(pair[1], out flag))
+                {
                     result[pair[0].Trim()] = flag;
+                }
             }
             return result;
         }

@@ -15,14 +15,18 @@ namespace Obsalin.NETClient.Options.Common.Converter
         {
             bool flag;
             if (value is string && bool.TryParse((string)value, out flag))
+            {
                 return flag;
+            }
             return base.Convert(value, targetType, parameter, culture);
         }
 
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (SaveBoolAsNumber || !(value is bool))
+            {
                 return base.ConvertBack(value, targetType, parameter, culture);
+            }
             return ((bool)value).ToString();
         }
     }

@@ -14,7 +14,9 @@ namespace Obsalin.NETClient.Options.Common.Converter
         public StringToEnumValueConverter(Type enumType)
         {
             if (enumType == null || !enumType.IsEnum)
+            {
                 throw new ArgumentException("The type must be an enumeration.", nameof(enumType));
+            }
             EnumType = enumType;
         }
 
@@ -24,7 +26,9 @@ namespace Obsalin.NETClient.Options.Common.Converter
         {
             var name = value as string;
             if (string.IsNullOrEmpty(name))
+            {
                 return null;
+            }
             try
             {
                 return Enum.Parse(EnumType, name, true);

@@ -11,7 +11,9 @@ namespace Obsalin.NETClient.Options.Common.Extensions
         public static bool Search(this IPredefinedOptionDescriptor descriptor, string text)
         {
             if (descriptor == null || string.IsNullOrEmpty(text))
+            {
                 return false;
+            }
 
             return Contains(descriptor.OptionName, text) || Contains(descriptor.OptionTitle, text)
                 || Contains(descriptor.OptionLabel, text) || Contains(descriptor.OptionDescription, text);

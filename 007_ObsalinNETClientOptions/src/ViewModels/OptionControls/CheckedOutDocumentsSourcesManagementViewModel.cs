@@ -62,7 +62,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             set
             {
                 if (ReferenceEquals(_selectedSource, value))
+                {
                     return;
+                }
                 _selectedSource = value;
                 OnPropertyChanged("SelectedSource");
             }
@@ -74,7 +76,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             set
             {
                 if (_newSourceName == value)
+                {
                     return;
+                }
                 _newSourceName = value;
                 OnPropertyChanged("NewSourceName");
             }
@@ -86,7 +90,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             set
             {
                 if (_newSourcePath == value)
+                {
                     return;
+                }
                 _newSourcePath = value;
                 OnPropertyChanged("NewSourcePath");
             }
@@ -122,7 +128,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
 
             BusinessLayer = businessLayer;
             if (_sourcesManager != null)
+            {
                 _sourcesManager.SourcesListChanged -= SourcesManager_SourcesListChanged;
+            }
             _sourcesManager = sourcesManager;
             _sourcesManager.SourcesListChanged += SourcesManager_SourcesListChanged;
             RefreshSources();
@@ -131,7 +139,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
         public void Dispose()
         {
             if (_sourcesManager != null)
+            {
                 _sourcesManager.SourcesListChanged -= SourcesManager_SourcesListChanged;
+            }
             IsDisposed = true;
         }
 
@@ -144,7 +154,9 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
         {
             Sources.Clear();
             foreach (var source in _sourcesManager.Sources)
+            {
                 Sources.Add(source);
+            }
         }
 
         private void Execute(Action action)
