@@ -77,7 +77,9 @@ namespace Obsalin.NETClient.Controls.UControls
             {
                 var destination = sourceLinkArchiveEntry.Conn.Content.TryGetSord(link.toId.ToString());
                 if (destination == null)
+                {
                     continue;
+                }
                 DestinationLinks.Add(destination);
                 OriginallyListOfDestinationLinks.Add(destination);
             }
@@ -89,15 +91,21 @@ namespace Obsalin.NETClient.Controls.UControls
         public void SaveLinks()
         {
             if (IsReadOnly || SourceLinkArchiveEntry == null)
+            {
                 return;
+            }
             var ix = SourceLinkArchiveEntry.Conn.Ix;
             var sourceId = SourceLinkArchiveEntry.Id.ToString();
             var added = DestinationLinks.Where(d => OriginallyListOfDestinationLinks.All(o => o.Id != d.Id)).Select(d => d.Id.ToString()).ToArray();
             var removed = OriginallyListOfDestinationLinks.Where(o => DestinationLinks.All(d => d.Id != o.Id)).Select(o => o.Id.ToString()).ToArray();
             if (added.Length > 0)
+            {
                 ix.linkSords(sourceId, added, null);
+            }
             if (removed.Length > 0)
+            {
                 ix.unlinkSords(sourceId, removed, null);
+            }
         }
 
         public void Dispose()
@@ -110,14 +118,18 @@ namespace Obsalin.NETClient.Controls.UControls
             foreach (var sord in ArchiveEntriesProvider.GetSelectedSords())
             {
                 if (sord.Id != SourceLinkArchiveEntry.Id && DestinationLinks.All(d => d.Id != sord.Id))
+                {
                     DestinationLinks.Add(sord);
+                }
             }
         }
 
         private void RemoveSelectedLinks()
         {
             foreach (var sord in linksListBox.SelectedItems.Cast<FWSord>().ToList())
+            {
                 DestinationLinks.Remove(sord);
+            }
         }
     }
 }

@@ -87,9 +87,13 @@ namespace Obsalin.NETClient.Controls.UControls
         private void LeaveEditMode(bool restoreText)
         {
             if (!IsInEditMode)
+            {
                 return;
+            }
             if (restoreText)
+            {
                 Text = textBeforeEdit;
+            }
             IsInEditMode = false;
         }
     }

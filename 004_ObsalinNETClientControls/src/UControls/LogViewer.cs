@@ -30,7 +30,9 @@ namespace Obsalin.NETClient.Controls.UControls
             logFilesComboBox.SelectionChanged += (s, e) =>
             {
                 if (logFilesComboBox.SelectedItem is string file)
+                {
                     ShowFile(Path.Combine(LogFilesDirectory ?? string.Empty, file));
+                }
             };
             var panel = new DockPanel();
             DockPanel.SetDock(logFilesComboBox, Dock.Top);
@@ -60,9 +62,13 @@ namespace Obsalin.NETClient.Controls.UControls
         {
             var name = Path.GetFileName(logFile ?? string.Empty);
             if (logFilesComboBox.ItemsSource != null && logFilesComboBox.Items.Contains(name))
+            {
                 logFilesComboBox.SelectedItem = name;
+            }
             else
+            {
                 ShowFile(logFile);
+            }
         }
 
         private void ShowFile(string logFile)

@@ -44,7 +44,9 @@ namespace Obsalin.NETClient.Controls.UControls
             get
             {
                 if (setting == null)
+                {
                     return null;
+                }
                 setting.GridViewColumnSettings.Clear();
                 setting.HiddenColumnsSettings.Clear();
                 int order = 0;
@@ -67,11 +69,17 @@ namespace Obsalin.NETClient.Controls.UControls
                 visibleListBox.Items.Clear();
                 hiddenListBox.Items.Clear();
                 if (value == null)
+                {
                     return;
+                }
                 foreach (var column in value.GridViewColumnSettings.OrderBy(c => c.Order))
+                {
                     visibleListBox.Items.Add(column);
+                }
                 foreach (var column in value.HiddenColumnsSettings.OrderBy(c => c.Order))
+                {
                     hiddenListBox.Items.Add(column);
+                }
             }
         }
 
@@ -80,7 +88,9 @@ namespace Obsalin.NETClient.Controls.UControls
             foreach (GridViewColumnSetting column in from.SelectedItems.Cast<GridViewColumnSetting>().ToList())
             {
                 if (IsHiddenList(to) && column is SfgColumnSetting sfg && sfg.AlwaysVisible)
+                {
                     continue;
+                }
                 from.Items.Remove(column);
                 to.Items.Add(column);
             }
@@ -94,7 +104,9 @@ namespace Obsalin.NETClient.Controls.UControls
             int index = visibleListBox.SelectedIndex;
             int newIndex = index + offset;
             if (column == null || newIndex < 0 || newIndex >= visibleListBox.Items.Count)
+            {
                 return;
+            }
             visibleListBox.Items.RemoveAt(index);
             visibleListBox.Items.Insert(newIndex, column);
             visibleListBox.SelectedIndex = newIndex;
@@ -111,7 +123,9 @@ namespace Obsalin.NETClient.Controls.UControls
         {
             listBox.SelectionMode = SelectionMode.Extended;
             if (listBox == hiddenListBox)
+            {
                 listBox.Tag = "hidden";
+            }
             var panel = new DockPanel();
             var text = new TextBlock { Text = header };
             DockPanel.SetDock(text, Dock.Top);

@@ -38,7 +38,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
         public void AddSortBy(string propertyName, ListSortDirection sortDirection)
         {
             if (string.IsNullOrEmpty(propertyName))
+            {
                 return;
+            }
 
             sortByList.RemoveAll(s => s.Item1 == propertyName);
             sortByList.Add(Tuple.Create(propertyName, sortDirection));
@@ -55,7 +57,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
             {
                 var result = CompareProperty(x, y, sortBy.Item1);
                 if (result != 0)
+                {
                     return sortBy.Item2 == ListSortDirection.Descending ? -result : result;
+                }
             }
             return 0;
         }
@@ -77,7 +81,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
             foreach (var name in propertyName.Split('.'))
             {
                 if (item == null)
+                {
                     return null;
+                }
 
                 var property = item.GetType().GetProperty(name);
                 item = property?.GetValue(item, null);
@@ -91,7 +97,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
         protected virtual int CompareValues(object x, object y)
         {
             if (x == null || y == null)
+            {
                 return x == null ? (y == null ? 0 : -1) : 1;
+            }
 
             var xText = x as string;
             var yText = y as string;
@@ -104,7 +112,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
 
             var comparable = x as IComparable;
             if (comparable != null && x.GetType() == y.GetType())
+            {
                 return comparable.CompareTo(y);
+            }
 
             return string.Compare(Convert.ToString(x, CultureInfo.CurrentCulture), Convert.ToString(y, CultureInfo.CurrentCulture), StringComparison.CurrentCultureIgnoreCase);
         }
@@ -126,13 +136,17 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
                     var numberY = y.Substring(startY, j - startY).TrimStart('0');
                     var result = numberX.Length != numberY.Length ? numberX.Length.CompareTo(numberY.Length) : string.CompareOrdinal(numberX, numberY);
                     if (result != 0)
+                    {
                         return result;
+                    }
                 }
                 else
                 {
                     var result = string.Compare(x, i, y, j, 1, StringComparison.CurrentCultureIgnoreCase);
                     if (result != 0)
+                    {
                         return result;
+                    }
                     i++;
                     j++;
                 }

@@ -14,7 +14,9 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
         protected override object GetPropertyValue(object item, string propertyName)
         {
             if (item is UserNameViewModel user && propertyName == nameof(UserNameViewModel.Type))
+            {
                 return userTypeToStringConverter.Convert(user.Type, typeof(string), null, CultureInfo.CurrentCulture);
+            }
             return base.GetPropertyValue(item, propertyName);
         }
     }

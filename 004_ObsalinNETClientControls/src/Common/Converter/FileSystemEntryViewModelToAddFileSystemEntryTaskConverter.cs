@@ -21,10 +21,14 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         public FileSystemEntryViewModelToAddFileSystemEntryTaskConverter(IBusinessLayer businessLayer, int parentFolderToAddSystemEntries)
         {
             if (businessLayer == null)
+            {
                 throw new ArgumentNullException(nameof(businessLayer));
+            }
 
             if (parentFolderToAddSystemEntries < 1)
+            {
                 throw new ArgumentException("Given id of destination archive folder is invalid. Id must be greater or equal 1.");
+            }
 
             BusinessLayer = businessLayer;
             FolderIdToAddSystemEntriesTo = parentFolderToAddSystemEntries;

@@ -24,7 +24,9 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         {
             BusinessLayer = businessLayer ?? throw new ArgumentNullException(nameof(businessLayer));
             if (parentFolderToAddSystemEntries < 1)
+            {
                 throw new ArgumentException("Given id of destination archive folder is invalid. Id must be greater or equal 1.");
+            }
 
             FolderIdToAddSystemEntriesTo = parentFolderToAddSystemEntries;
         }

@@ -10,14 +10,20 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
         public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IDictionary<TKey, TValue> entriesToAdd, bool overwriteExisting)
         {
             if (dictionary == null || entriesToAdd == null)
+            {
                 return;
+            }
 
             foreach (var entry in entriesToAdd)
             {
                 if (!dictionary.ContainsKey(entry.Key))
+                {
                     dictionary.Add(entry.Key, entry.Value);
+                }
                 else if (overwriteExisting)
+                {
                     dictionary[entry.Key] = entry.Value;
+                }
             }
         }
 

@@ -12,15 +12,23 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
         public static void CheckAccess(this object source, Action action)
         {
             if (action == null)
+            {
                 return;
+            }
 
             var dispatcher = (source as DispatcherObject)?.Dispatcher;
             if (dispatcher == null)
+            {
                 DispatcherHelper.CheckInvokeOnUI(action);
+            }
             else if (dispatcher.CheckAccess())
+            {
                 action();
+            }
             else
+            {
                 dispatcher.Invoke(DispatcherPriority.Normal, action);
+            }
         }
     }
 }

@@ -12,15 +12,21 @@ namespace Obsalin.NETClient.Controls.Common.Filter
         protected override bool InternalFilterMethod(object itemToFilter)
         {
             if (itemToFilter == null || FiltersToApply == null)
+            {
                 return true;
+            }
 
             foreach (var textFilter in FiltersToApply.OfType<IListViewClmnTextValuesFilter>())
             {
                 var property = itemToFilter.GetType().GetProperty(GetPropertyToApplyFilterOn(textFilter) ?? string.Empty);
                 if (property == null)
+                {
                     continue;
+                }
                 if (!ApplyTextFilterOnValue(textFilter, property.GetValue(itemToFilter)?.ToString()))
+                {
                     return false;
+                }
             }
             return true;
         }

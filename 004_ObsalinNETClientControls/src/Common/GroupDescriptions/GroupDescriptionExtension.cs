@@ -37,11 +37,15 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
             public override object GroupNameFromItem(object item, int level, CultureInfo culture)
             {
                 if (item == null)
+                {
                     return base.GroupNameFromItem(item, level, culture);
+                }
 
                 var descriptor = descriptors.GetOrAdd(item.GetType(), t => TypeDescriptor.GetProperties(t)[PropertyName]);
                 if (descriptor == null)
+                {
                     return base.GroupNameFromItem(item, level, culture);
+                }
 
                 object value = descriptor.GetValue(item);
                 return Converter != null ? Converter.Convert(value, typeof(object), level, culture) : value;

@@ -19,7 +19,9 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
         public SpecialPropertyGroupDescription(string propertyName, IValueConverter converter)
         {
             if (string.IsNullOrEmpty(propertyName) || (propertyName[0] != '#' && propertyName[0] != '!'))
+            {
                 throw new ArgumentException("The property name must start with # or !.", nameof(propertyName));
+            }
 
             isPriorityField = propertyName[0] == '!';
             FieldName = propertyName.Substring(1);
@@ -46,7 +48,9 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
             int number;
             bool isNumber = int.TryParse(FieldName, out number);
             if (isPriorityField)
+            {
                 return isNumber ? sord.GetPriorityFieldContent(number) : null;
+            }
             return isNumber ? sord.GetObjKeyContent(number) : sord.GetObjKeyContent(FieldName);
         }
     }

@@ -48,7 +48,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             range = null;
             DateTime date;
             if (string.IsNullOrWhiteSpace(dateString) || CountDateParts(dateString) != 3 || !DateTime.TryParse(dateString.Trim(), CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out date))
+            {
                 return false;
+            }
 
             range = Range(date.Date, date.Date.AddDays(1));
             return true;
@@ -61,20 +63,26 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         {
             range = null;
             if (string.IsNullOrWhiteSpace(dateString) || CountDateParts(dateString) != 2)
+            {
                 return false;
+            }
 
             var format = CultureInfo.CurrentCulture.DateTimeFormat;
             var dayFirst = format.ShortDatePattern.IndexOf('d') < format.ShortDatePattern.IndexOf('M');
             var parts = SplitDateParts(dateString);
             int first, second;
             if (!int.TryParse(parts[0], out first) || !int.TryParse(parts[1], out second))
+            {
                 return false;
+            }
 
             var day = dayFirst ? first : second;
             var month = dayFirst ? second : first;
             var year = DateTime.Today.Year;
             if (month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month))
+            {
                 return false;
+            }
 
             var date = new DateTime(year, month, day);
             range = Range(date, date.AddDays(1));
@@ -89,7 +97,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             range = null;
             var month = GetMonthOfName(dateString);
             if (month < 1)
+            {
                 return false;
+            }
 
             var start = new DateTime(DateTime.Today.Year, month, 1);
             range = Range(start, start.AddMonths(1));
@@ -103,18 +113,26 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         {
             range = null;
             if (string.IsNullOrWhiteSpace(dateString) || CountDateParts(dateString) != 2)
+            {
                 return false;
+            }
 
             var parts = SplitDateParts(dateString);
             int year;
             if (parts[1].Length != 4 || !int.TryParse(parts[1], out year) || year < 1)
+            {
                 return false;
+            }
 
             int month;
             if (!int.TryParse(parts[0], out month))
+            {
                 month = GetMonthOfName(parts[0]);
+            }
             if (month < 1 || month > 12)
+            {
                 return false;
+            }
 
             var start = new DateTime(year, month, 1);
             range = Range(start, start.AddMonths(1));
@@ -129,7 +147,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             range = null;
             int year;
             if (string.IsNullOrWhiteSpace(dateString) || dateString.Trim().Length != 4 || !int.TryParse(dateString.Trim(), NumberStyles.None, CultureInfo.InvariantCulture, out year) || year < 1)
+            {
                 return false;
+            }
 
             var start = new DateTime(year, 1, 1);
             range = Range(start, start.AddYears(1));
@@ -143,16 +163,22 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         {
             range = null;
             if (string.IsNullOrWhiteSpace(dateString))
+            {
                 return false;
+            }
 
             var parts = dateString.Split(new[] { " " + PERIOD_DELIMITER + " " }, StringSplitOptions.None);
             if (parts.Length != 2)
+            {
                 return false;
+            }
 
             var from = ParseSingleDate(parts[0]);
             var until = ParseSingleDate(parts[1]);
             if (from == null || until == null || from.Item1 >= until.Item2)
+            {
                 return false;
+            }
 
             range = Range(from.Item1, until.Item2);
             return true;
@@ -167,7 +193,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             int days;
             if (string.IsNullOrWhiteSpace(dateString) || !dateString.Trim().StartsWith(PERIOD_DELIMITER)
                 || !int.TryParse(dateString.Trim().Substring(1), NumberStyles.None, CultureInfo.InvariantCulture, out days))
+            {
                 return false;
+            }
 
             range = Range(DateTime.Today.AddDays(-days), DateTime.Today.AddDays(1));
             return true;
@@ -179,11 +207,15 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public static Tuple<DateTime?, DateTime?> ParseDateFromString(string dateString)
         {
             if (string.IsNullOrWhiteSpace(dateString))
+            {
                 return null;
+            }
 
             Tuple<DateTime?, DateTime?> range;
             if (TryParseMinusDays(dateString, out range) || TryParsePeriod(dateString, out range))
+            {
                 return range;
+            }
 
             return ParseSingleDate(dateString);
         }
@@ -199,7 +231,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public static Tuple<string, string> GetFromUntilIsoDateStrings(FWConnection ixConnection, Tuple<DateTime?, DateTime?> fromUntil, bool withTime = false)
         {
             if (fromUntil == null || (!fromUntil.Item1.HasValue && !fromUntil.Item2.HasValue))
+            {
                 return null;
+            }
 
             Func<DateTime, string> toIso = date => ixConnection != null ? ixConnection.DateToIso(date) : date.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             string from = "*", until = "*";
@@ -221,7 +255,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public static string GetDateRangeForQuery(Tuple<string, string> fromUntilIsoStrings)
         {
             if (fromUntilIsoStrings == null || string.IsNullOrEmpty(fromUntilIsoStrings.Item1) || string.IsNullOrEmpty(fromUntilIsoStrings.Item2))
+            {
                 return string.Empty;
+            }
 
             return "[" + fromUntilIsoStrings.Item1 + " TO " + fromUntilIsoStrings.Item2 + "]";
         }
@@ -235,7 +271,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             Tuple<DateTime?, DateTime?> range;
             if (TryParseYear(dateString, out range) || TryParseMonth(dateString, out range) || TryParseDayAndMonth(dateString, out range)
                 || TryParseMonthAndYear(dateString, out range) || TryParseDate(dateString, out range))
+            {
                 return range;
+            }
 
             return null;
         }
@@ -267,7 +305,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         private static int GetMonthOfName(string name)
         {
             if (string.IsNullOrWhiteSpace(name))
+            {
                 return -1;
+            }
 
             var format = CultureInfo.CurrentCulture.DateTimeFormat;
             name = name.Trim().TrimEnd('.');
@@ -275,7 +315,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             {
                 if (string.Equals(format.MonthNames[i], name, StringComparison.CurrentCultureIgnoreCase)
                     || string.Equals(format.AbbreviatedMonthNames[i].TrimEnd('.'), name, StringComparison.CurrentCultureIgnoreCase))
+                {
                     return i + 1;
+                }
             }
             return -1;
         }

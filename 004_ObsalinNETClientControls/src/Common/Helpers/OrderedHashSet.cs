@@ -43,7 +43,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public bool Add(T item)
         {
             if (_nodes.ContainsKey(item))
+            {
                 return false;
+            }
 
             _nodes.Add(item, _items.AddLast(item));
             return true;
@@ -53,7 +55,9 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         {
             LinkedListNode<T> node;
             if (!_nodes.TryGetValue(item, out node))
+            {
                 return false;
+            }
 
             _nodes.Remove(item);
             _items.Remove(node);

@@ -147,7 +147,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
 
             foreach (var file in _savedFiles)
             {
@@ -174,7 +176,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
         {
             var image = FindRelatedPart(match.Groups[3].Value) as MimePart;
             if (image?.Content == null)
+            {
                 return match.Value;
+            }
 
             var fileName = image.FileName;
             if (string.IsNullOrEmpty(fileName) || fileName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
@@ -199,7 +203,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
             {
                 var index = _relatedStack[i].IndexOf(new Uri("cid:" + contentId));
                 if (index >= 0)
+                {
                     return _relatedStack[i][index];
+                }
             }
             return null;
         }

@@ -65,7 +65,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         public void Copy(ObservableCollection<FWSord> archiveEntries, IBusinessLayer businessLayer, bool canBeCopiedFromForeignDataBase)
         {
             if (archiveEntries == null)
+            {
                 throw new ArgumentNullException(nameof(archiveEntries));
+            }
 
             lock (_syncRoot)
             {
@@ -89,7 +91,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         public void Paste(FWFolder destinationFolder, IBusinessLayer businessLayer)
         {
             if (destinationFolder == null)
+            {
                 throw new ArgumentNullException(nameof(destinationFolder));
+            }
 
             var connection = businessLayer?.DataBase?.IXConnection ?? destinationFolder.Conn;
             List<FWSord> entriesToPaste;
@@ -98,7 +102,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 var isSameDataBase = _sourceBusinessLayer == null || _sourceBusinessLayer == businessLayer
                                      || _copiedArchiveEntries.All(s => s.Conn == null || s.Conn == destinationFolder.Conn);
                 if (!isSameDataBase && !_canBeCopiedFromForeignDataBase)
+                {
                     throw new InvalidOperationException("The copied archive entries belong to another archive and can not be pasted here.");
+                }
 
                 entriesToPaste = new List<FWSord>(_copiedArchiveEntries);
             }
@@ -120,10 +126,14 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 {
                     var copyWorker = (CopyArchiveEntryWorker)sender;
                     if (!copyWorker.IsSuccessFully)
+                    {
                         this.LogError("Pasting a copied archive entry failed: " + copyWorker.ExceptionMessage);
+                    }
 
                     if (System.Threading.Interlocked.Decrement(ref pending) == 0)
+                    {
                         OnPasteDone(new ArchiveEntryPasteEventArgs(destinationFolder));
+                    }
                 };
                 worker.Start();
             }

@@ -42,7 +42,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         public TasksExecutionManager(ObservableCollection<ITask> tasks, IBusinessLayer businessLayer)
         {
             if (tasks == null)
+            {
                 throw new ArgumentNullException(nameof(tasks));
+            }
 
             BusinessLayer = businessLayer;
             Tasks = new ReadOnlyCollection<ITask>(tasks.Select((task, index) => new { task, index }).OrderBy(t => t.task.Order).ThenBy(t => t.index).Select(t => t.task).ToList());
@@ -105,7 +107,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
             lock (_syncRoot)
             {
                 if (IsDisposed || IsRunning || IsFinished)
+                {
                     return;
+                }
 
                 _isStopRequested = false;
                 IsRunning = true;
@@ -120,7 +124,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
             lock (_syncRoot)
             {
                 if (IsRunning)
+                {
                     _isStopRequested = true;
+                }
             }
         }
 
@@ -135,7 +141,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
             // not running: nothing else will finish the execution
             if (finishNow)
+            {
                 FinishExecution();
+            }
         }
 
         public void Dispose()
@@ -171,7 +179,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 lock (_syncRoot)
                 {
                     if (_isCancelRequested || _nextTaskIndex >= Tasks.Count)
+                    {
                         break;
+                    }
 
                     if (_isStopRequested)
                     {
@@ -183,7 +193,9 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 }
 
                 if (task == null || task.IsCanceled)
+                {
                     continue;
+                }
 
                 try
                 {
@@ -207,14 +219,18 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         private bool ValidateLicense(Func<ITasksExecutionLicenseValidator, bool> validate)
         {
             if (BusinessLayer?.LicenseManager == null)
+            {
                 return true;
+            }
 
             string refusal = null;
             try
             {
                 var validator = BusinessLayer.LicenseManager.GetLicenseValidator<ITasksExecutionLicenseValidator>();
                 if (validator == null || validate(validator))
+                {
                     return true;
+                }
             }
             catch (LicenseException exc)
             {
@@ -235,12 +251,16 @@ namespace Obsalin.NETClient.Controls.Common.Manager
             lock (_syncRoot)
             {
                 if (IsFinished)
+                {
                     return;
+                }
 
                 if (_isCancelRequested)
                 {
                     foreach (var task in Tasks.Skip(_nextTaskIndex).OfType<Obsalin.NETClient.Common.Helpers.TasksBase.Task>())
+                    {
                         task.Cancel();
+                    }
                 }
 
                 IsRunning = false;

@@ -161,7 +161,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
         private static string FormatDates(Tuple<DateTime?, DateTime?> dates)
         {
             if (dates == null || (!dates.Item1.HasValue && !dates.Item2.HasValue))
+            {
                 return string.Empty;
+            }
 
             Func<DateTime?, string> format = d => d.HasValue ? d.Value.ToString(DateTimeHelper.SEARCH_STRING_DATE_FORMAT, CultureInfo.InvariantCulture) : string.Empty;
             return format(dates.Item1) + DATE_DELIMITER + format(dates.Item2);
@@ -171,7 +173,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
         {
             var parts = text?.Split(DATE_DELIMITER);
             if (parts == null || parts.Length != 2)
+            {
                 return null;
+            }
 
             DateTime? from, until;
             var hasFrom = DateTimeHelper.TryParseFromSearchString(parts[0], out from);
@@ -194,7 +198,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
         {
             var values = new Dictionary<int, string>();
             if (string.IsNullOrEmpty(text))
+            {
                 return values;
+            }
 
             var entry = new StringBuilder();
             for (var i = 0; i <= text.Length; i++)
@@ -215,7 +221,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
                 var delimiter = item.IndexOf(LINE_VALUE_DELIMITER);
                 int lineId;
                 if (delimiter > 0 && int.TryParse(item.Substring(0, delimiter), NumberStyles.Integer, CultureInfo.InvariantCulture, out lineId))
+                {
                     values[lineId] = item.Substring(delimiter + 1);
+                }
             }
             return values;
         }

@@ -29,7 +29,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
         public void Add(SearchFavorite searchFavorite, bool canNameBeOverwritten)
         {
             if (searchFavorite == null)
+            {
                 throw new ArgumentNullException(nameof(searchFavorite));
+            }
 
             var existing = SearchFavorites.FirstOrDefault(f => string.Equals(f.Name, searchFavorite.Name, StringComparison.CurrentCultureIgnoreCase));
             if (existing == null)
@@ -59,7 +61,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
             var index = SearchFavorites.IndexOf(searchFavorite);
             var newIndex = index + offset;
             if (index >= 0 && newIndex >= 0 && newIndex < SearchFavorites.Count)
+            {
                 SearchFavorites.Move(index, newIndex);
+            }
         }
     }
 }

@@ -138,14 +138,18 @@ namespace Obsalin.NETClient.Controls.Common.Search
                 {
                     users.AddRange((result.userNames ?? new UserName[0]).Select(u => new UserNameViewModel(u)));
                     if (!result.moreResults)
+                    {
                         break;
+                    }
                     result = connection.Ix.findNextUsers(result.searchId, users.Count, USERS_PAGE_SIZE);
                 }
             }
             finally
             {
                 if (result?.searchId != null)
+                {
                     connection.Ix.findClose(result.searchId);
+                }
             }
             return users;
         }

@@ -45,7 +45,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
         {
             var preamble = GetSearchStringPreamble(searchType);
             if (searchString == null || !searchString.StartsWith(preamble, StringComparison.Ordinal))
+            {
                 throw new FormatException("The search string does not start with " + preamble);
+            }
 
             var pairs = new List<KeyValuePair<string, string>>();
             var key = new StringBuilder();
@@ -81,7 +83,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
             }
             // the delimiter after the last pair may be missing
             if (hasPair)
+            {
                 pairs.Add(new KeyValuePair<string, string>(key.ToString(), value.ToString()));
+            }
 
             return pairs;
         }
@@ -92,7 +96,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
             foreach (var c in text)
             {
                 if (c == ESCAPE || c == KEY_VALUE_DELIMITER || c == PAIR_DELIMITER)
+                {
                     builder.Append(ESCAPE);
+                }
                 builder.Append(c);
             }
             return builder.ToString();

@@ -26,7 +26,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
                 foreach (var filter in filters)
                 {
                     if (filter == null || string.IsNullOrEmpty(filter.FilterTerm))
+                    {
                         continue;
+                    }
 
                     filter.ResetTermFilters();
                     var start = IndexOfTerm(remaining, filter.FilterTerm, 0);
@@ -56,7 +58,9 @@ namespace Obsalin.NETClient.Controls.Common.Search
                  index = text.IndexOf(pattern, index + 1, StringComparison.CurrentCultureIgnoreCase))
             {
                 if (index == 0 || char.IsWhiteSpace(text[index - 1]) || text[index - 1] == '(')
+                {
                     return index;
+                }
             }
             return -1;
         }
@@ -70,13 +74,19 @@ namespace Obsalin.NETClient.Controls.Common.Search
             {
                 var c = text[i];
                 if (c == '"')
+                {
                     inQuotes = !inQuotes;
+                }
                 else if (!inQuotes && c == '(')
+                {
                     depth++;
+                }
                 else if (!inQuotes && c == ')')
                 {
                     if (depth == 0)
+                    {
                         return i;
+                    }
                     depth--;
                 }
             }

@@ -30,7 +30,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             : base(businessLayer)
         {
             if (linkFromTask == null)
+            {
                 throw new ArgumentNullException(nameof(linkFromTask));
+            }
 
             _linkFromTask = linkFromTask;
             _linkToTasks = linkToTasks ?? new List<ITask>();

@@ -50,7 +50,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
 
                 var entry = _archiveEntryToReference;
                 if (entry == null && ParentTask != null && ParentTask.ExecutionState == ExecutionState.Success)
+                {
                     entry = ParentTask.ExecutionResult as FWSord;
+                }
                 if (entry == null)
                 {
                     Description = "The entry to reference was not archived.";
@@ -65,7 +67,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 {
                     var folder = startFolder;
                     foreach (var sord in structure ?? new List<Sord>())
+                    {
                         folder = CreateArchiveFolderInArchiveTask.GetOrCreateFolder(folder, sord.name, sord.mask, BusinessLayer);
+                    }
 
                     if (folder.Id != entry.ParentId)
                     {

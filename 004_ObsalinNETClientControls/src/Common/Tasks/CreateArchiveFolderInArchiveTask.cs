@@ -34,7 +34,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             : base(businessLayer)
         {
             if (folderStructure == null || folderStructure.Count == 0)
+            {
                 throw new ArgumentException("No folders to create were given.", nameof(folderStructure));
+            }
 
             _parentFolderId = parentFolderId;
             _folderStructure = folderStructure;
@@ -44,7 +46,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             : base(businessLayer)
         {
             if (string.IsNullOrWhiteSpace(folderName))
+            {
                 throw new ArgumentException("No name of the folder to create was given.", nameof(folderName));
+            }
 
             _parentFolderId = parentFolderId;
             _folderName = folderName;
@@ -115,7 +119,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
         private FWFolder GetParentFolder()
         {
             if (ParentTask == null)
+            {
                 return BusinessLayer.DataBase.IXConnection.Content.GetFolder(_parentFolderId);
+            }
 
             return ParentTask.ExecutionState == ExecutionState.Success ? ParentTask.ExecutionResult as FWFolder : null;
         }

@@ -18,7 +18,9 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             : base(businessLayer)
         {
             if (string.IsNullOrEmpty(mailEntryId))
+            {
                 throw new ArgumentException("No entry id of the mail was given.", nameof(mailEntryId));
+            }
 
             _mailEntryId = mailEntryId;
         }

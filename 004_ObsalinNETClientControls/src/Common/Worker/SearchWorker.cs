@@ -33,9 +33,13 @@ namespace Obsalin.NETClient.Controls.Common.Worker
         public SearchWorker(FWConnection connection, FindInfo findInfo, int blockSize, int maxNumberOfResults)
         {
             if (connection == null)
+            {
                 throw new ArgumentNullException(nameof(connection));
+            }
             if (findInfo == null)
+            {
                 throw new ArgumentNullException(nameof(findInfo));
+            }
 
             BlockSize = blockSize > 0 ? blockSize : 100;
             _maxNumberOfResults = maxNumberOfResults > 0 ? maxNumberOfResults : int.MaxValue;
@@ -95,7 +99,9 @@ namespace Obsalin.NETClient.Controls.Common.Worker
             lock (_search)
             {
                 if (IsRunning || IsFinished)
+                {
                     return;
+                }
                 IsRunning = true;
             }
             ThreadPool.QueueUserWorkItem(state => LoadNextResults());
@@ -122,7 +128,9 @@ namespace Obsalin.NETClient.Controls.Common.Worker
             DispatcherHelper.CheckInvokeOnUI(() =>
             {
                 foreach (var sord in sords)
+                {
                     Results.Add(sord);
+                }
 
                 IsFinished = Error != null || _search.IsFinished || sords.Length == 0 || Results.Count >= _maxNumberOfResults;
                 IsRunning = false;

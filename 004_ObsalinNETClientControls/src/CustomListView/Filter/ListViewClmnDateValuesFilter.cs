@@ -33,7 +33,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             set
             {
                 if (isFilteringTimePeriodSelected == value)
+                {
                     return;
+                }
                 isFilteringTimePeriodSelected = value;
                 OnPropertyChanged(nameof(IsFilteringByConditionsSelected));
                 OnInputChanged(nameof(IsFilteringTimePeriodSelected));

@@ -24,7 +24,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             set
             {
                 if (filterText == value)
+                {
                     return;
+                }
                 filterText = value;
                 OnInputChanged(nameof(FilterText));
             }

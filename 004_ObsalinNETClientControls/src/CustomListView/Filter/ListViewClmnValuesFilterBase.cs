@@ -38,7 +38,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             set
             {
                 if (isFilterEnabled == value)
+                {
                     return;
+                }
                 isFilterEnabled = value;
                 OnInputChanged(nameof(IsFilterEnabled));
             }
@@ -50,7 +52,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             set
             {
                 if (condition == value)
+                {
                     return;
+                }
                 condition = value;
                 OnInputChanged(nameof(Condition));
             }
@@ -67,10 +71,14 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             set
             {
                 if (isPopupOpen == value)
+                {
                     return;
+                }
                 isPopupOpen = value;
                 if (value)
+                {
                     FilterPopupOpening?.Invoke(this, new FilterRoutedEventArgs(this));
+                }
                 OnPropertyChanged(nameof(IsPopupOpen));
             }
         }
@@ -87,7 +95,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             bool hadInput = IsFilterEnabled;
             SetFilterData(null);
             if (hadInput)
+            {
                 FilterInputChanged?.Invoke(this, new FilterRoutedEventArgs(this));
+            }
         }
 
         public abstract object GetFilterData();

@@ -70,7 +70,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         public void ClearSortDirections()
         {
             if (sortDirections.Count == 0)
+            {
                 return;
+            }
             sortDirections.Clear();
             OnPropertyChanged(nameof(SortDirections));
         }
@@ -84,13 +86,17 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
             if (sortDirection == SortDirection.None)
             {
                 if (index < 0)
+                {
                     return;
+                }
                 sortDirections.RemoveAt(index);
             }
             else if (index >= 0)
             {
                 if (sortDirections[index].SortDirection == sortDirection)
+                {
                     return;
+                }
                 sortDirections[index] = new SortInfo(columnName, sortDirection);
             }
             else
@@ -103,7 +109,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         public void ClearGrouping()
         {
             if (groupInfos.Count == 0)
+            {
                 return;
+            }
             groupInfos.Clear();
             OnPropertyChanged(nameof(GroupInfos));
         }
@@ -115,11 +123,17 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         {
             int index = groupInfos.FindIndex(g => g.ColumnName == columnName);
             if (isGrouped == (index >= 0))
+            {
                 return;
+            }
             if (isGrouped)
+            {
                 groupInfos.Add(new GroupInfo(columnName));
+            }
             else
+            {
                 groupInfos.RemoveAt(index);
+            }
             OnPropertyChanged(nameof(GroupInfos));
         }
 
@@ -132,7 +146,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
             if (filterData == null)
             {
                 if (index < 0)
+                {
                     return;
+                }
                 filterInfos.RemoveAt(index);
             }
             else if (index >= 0)
@@ -167,11 +183,15 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         private void EndDefer()
         {
             if (--deferLevel > 0 || deferredProperties == null)
+            {
                 return;
+            }
             var properties = deferredProperties.ToList();
             deferredProperties = null;
             foreach (var property in properties)
+            {
                 OnPropertyChanged(property);
+            }
         }
 
         [OnDeserialized]

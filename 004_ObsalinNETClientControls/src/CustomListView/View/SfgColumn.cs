@@ -55,7 +55,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
             set
             {
                 if (Header is FrameworkElement header)
+                {
                     header.ToolTip = value;
+                }
             }
         }
 
@@ -69,7 +71,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
             {
                 content = value;
                 if (Header is ContentControl header)
+                {
                     header.Content = value;
+                }
             }
         }
 
@@ -94,7 +98,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
             set
             {
                 if (viewType == value)
+                {
                     return;
+                }
                 viewType = value;
                 ColumnFilter = null;
             }
@@ -111,9 +117,13 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
                 {
                     ListViewClmnValuesFilterBase filter;
                     if (ViewType == ColumnViewType.Date)
+                    {
                         filter = new ListViewClmnDateValuesFilter();
+                    }
                     else
+                    {
                         filter = new ListViewClmnTextValuesFilter();
+                    }
                     filter.ObjectPropertyToApplyFilterOn = ObjectPropertyName;
                     ColumnFilter = filter;
                 }

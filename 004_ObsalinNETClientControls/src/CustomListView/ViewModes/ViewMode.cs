@@ -43,7 +43,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.ViewModes
         {
             listView.View = View;
             if (ItemContainerStyle != null)
+            {
                 listView.ItemContainerStyle = ItemContainerStyle;
+            }
         }
     }
 

@@ -53,7 +53,9 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
                 horizontalRadioButton.IsChecked = value == Orientation.Horizontal;
                 verticalRadioButton.IsChecked = value == Orientation.Vertical;
                 if (setting == null || setting.Orientation == value)
+                {
                     return;
+                }
                 setting.Orientation = value;
                 SettingChanged?.Invoke(this, EventArgs.Empty);
             }

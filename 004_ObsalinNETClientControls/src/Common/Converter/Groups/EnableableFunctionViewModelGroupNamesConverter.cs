@@ -21,7 +21,9 @@ namespace Obsalin.NETClient.Controls.Common.Converter.Groups
         {
             var text = value as string;
             if (text != null)
+            {
                 return text.Length == 0 ? text : text.Substring(0, 1).ToUpper(culture ?? CultureInfo.CurrentCulture);
+            }
             return value?.ToString();
         }
 

@@ -99,7 +99,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         public virtual void Initialize(ISearchFilterDataProvider searchFilterDataProvider)
         {
             if (this.searchFilterDataProvider != null)
+            {
                 this.searchFilterDataProvider.SearchFilterDataRefreshed -= SearchFilterDataProvider_SearchFilterDataRefreshed;
+            }
 
             this.searchFilterDataProvider = searchFilterDataProvider;
             businessLayer = searchFilterDataProvider?.BusinessLayer;
@@ -118,7 +120,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         {
             var value = parameter as string;
             if (parameter != null && value == null)
+            {
                 value = GetStringRepresentationOfValue(parameter);
+            }
 
             return FilterTerm + TERM_VALUE_BEGIN + (string.IsNullOrEmpty(value) ? DefaultFilterString : value) + TERM_VALUE_END;
         }
@@ -129,7 +133,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         public virtual DirectSearchFilterViewModel AddTermFilter(string enteredString)
         {
             if (enteredString == null || termFilters.Count + uiFilters.Count >= MaxNumberOfFilters)
+            {
                 return null;
+            }
 
             var filterViewModel = CreateFilterViewModelFromFilterString(enteredString.Trim());
             if (filterViewModel != null)
@@ -175,7 +181,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         public virtual void ResetUIFilter(DirectSearchFilterViewModel filterViewModelToReset)
         {
             if (filterViewModelToReset == null || !uiFilters.Contains(filterViewModelToReset))
+            {
                 return;
+            }
 
             filterViewModelToReset.FilterValue = null;
             filterViewModelToReset.FilterString = string.Empty;
@@ -185,7 +193,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         public virtual void RemoveUIFilter(DirectSearchFilterViewModel filterViewModelToRemove)
         {
             if (filterViewModelToRemove == null || !uiFilters.Remove(filterViewModelToRemove))
+            {
                 return;
+            }
 
             filterViewModelToRemove.PropertyChanged -= UIFilter_PropertyChanged;
             UpdateUIFilterNamesAndToolTips();
@@ -203,9 +213,13 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             if (filterViewModel != null)
             {
                 if (filterViewModel.IsUIFilterRemovable)
+                {
                     RemoveUIFilter(filterViewModel);
+                }
                 else
+                {
                     ResetUIFilter(filterViewModel);
+                }
             }
             return GetActiveUIFiltersAsTermString();
         }
@@ -251,9 +265,13 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             {
                 var queryValue = GetQueryRepresentationOfFilterModel(filterViewModel);
                 if (!string.IsNullOrEmpty(queryValue))
+                {
                     parts.Add(string.IsNullOrEmpty(fieldName) ? queryValue : fieldName + ":" + queryValue);
+                }
                 else if (!string.IsNullOrEmpty(filterViewModel.FilterString))
+                {
                     throw new SearchFilterValueNotValidException(FilterType, FilterTerm, filterViewModel.FilterString);
+                }
             }
             return parts.Count == 0 ? string.Empty : " (" + string.Join(OR, parts) + ")";
         }
@@ -273,14 +291,20 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         {
             var fieldName = GetDataBaseFieldName(businessLayer?.DataBase?.IXConnection ?? searchFilterDataProvider?.IXConnection);
             if (findInfo == null || string.IsNullOrEmpty(fieldName))
+            {
                 return;
+            }
 
             if (findInfo.findDirect == null)
+            {
                 findInfo.findDirect = new FindDirect();
+            }
 
             var contextTerms = new List<ContextTerm>(findInfo.findDirect.contextTerms ?? new ContextTerm[0]);
             if (contextTerms.All(c => c.term != fieldName))
+            {
                 contextTerms.Add(new ContextTerm { term = fieldName, max = Values?.Count ?? 0 });
+            }
             findInfo.findDirect.contextTerms = contextTerms.ToArray();
         }
 
@@ -301,27 +325,41 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         {
             var result = new List<string>();
             if (Values == null)
+            {
                 return result;
+            }
 
             enteredString = enteredString ?? string.Empty;
             foreach (var value in Values)
             {
                 var text = GetStringRepresentationOfValue(value);
                 if (string.IsNullOrEmpty(text))
+                {
                     continue;
+                }
 
                 bool matches;
                 if (enteredString.Length == 0 || (wildCardAtBeginning && wildCardAtEnd))
+                {
                     matches = text.IndexOf(enteredString, StringComparison.CurrentCultureIgnoreCase) >= 0;
+                }
                 else if (wildCardAtEnd)
+                {
                     matches = text.StartsWith(enteredString, StringComparison.CurrentCultureIgnoreCase);
+                }
                 else if (wildCardAtBeginning)
+                {
                     matches = text.EndsWith(enteredString, StringComparison.CurrentCultureIgnoreCase);
+                }
                 else
+                {
                     matches = string.Equals(text, enteredString, StringComparison.CurrentCultureIgnoreCase);
+                }
 
                 if (matches && !result.Contains(text))
+                {
                     result.Add(text);
+                }
             }
             return result;
         }
@@ -332,7 +370,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         public virtual string GetFilterTermFromSearchString(string searchTerm)
         {
             if (string.IsNullOrEmpty(searchTerm))
+            {
                 return string.Empty;
+            }
 
             var filterViewModel = CreateFilterViewModelFromSearchString(searchTerm);
             return filterViewModel == null || string.IsNullOrEmpty(filterViewModel.FilterString)
@@ -349,11 +389,15 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             foreach (var filterViewModel in GetAllFilters())
             {
                 if (string.IsNullOrEmpty(filterViewModel.FilterString))
+                {
                     continue;
+                }
 
                 var searchString = GetSearchStringRepresentationOfFilterModel(filterViewModel);
                 if (!string.IsNullOrEmpty(searchString))
+                {
                     result.Add(Tuple.Create(FilterType, searchString));
+                }
             }
             return result;
         }
@@ -365,7 +409,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         {
             var filterViewModel = string.IsNullOrEmpty(searchString) ? null : CreateFilterViewModelFromSearchString(searchString);
             if (filterViewModel == null || termFilters.Count + uiFilters.Count >= MaxNumberOfFilters)
+            {
                 return null;
+            }
 
             filterViewModel.IsUIFilterRemovable = true;
             filterViewModel.PropertyChanged += UIFilter_PropertyChanged;
@@ -447,10 +493,14 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected virtual object GetFilterValueOfString(string filterString)
         {
             if (string.IsNullOrEmpty(filterString))
+            {
                 return null;
+            }
 
             if (Values == null)
+            {
                 return filterString;
+            }
 
             return Values.FirstOrDefault(v => string.Equals(GetStringRepresentationOfValue(v), filterString.Trim(), StringComparison.CurrentCultureIgnoreCase));
         }
@@ -472,14 +522,18 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected virtual bool TryInitializeValueList()
         {
             if (searchFilterDataProvider == null || !searchFilterDataProvider.IsInitialized)
+            {
                 return false;
+            }
 
             var values = searchFilterDataProvider.GetValuesForFilterType(FilterType);
             if (values == null)
             {
                 values = GetTypeValueList();
                 if (values != null)
+                {
                     searchFilterDataProvider.SetValuesForFilterType(FilterType, values);
+                }
             }
             Values = values;
             return values != null;
@@ -517,12 +571,18 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected virtual void Dispose(bool isDisposing)
         {
             if (IsDisposed)
+            {
                 return;
+            }
 
             if (searchFilterDataProvider != null)
+            {
                 searchFilterDataProvider.SearchFilterDataRefreshed -= SearchFilterDataProvider_SearchFilterDataRefreshed;
+            }
             foreach (var filterViewModel in uiFilters)
+            {
                 filterViewModel.PropertyChanged -= UIFilter_PropertyChanged;
+            }
 
             searchFilterDataProvider = null;
             businessLayer = null;

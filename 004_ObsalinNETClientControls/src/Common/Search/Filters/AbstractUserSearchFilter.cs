@@ -32,7 +32,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
             {
                 var user = Values.OfType<UserNameViewModel>().FirstOrDefault(u => u.Id == userId);
                 if (user != null)
+                {
                     return CreateFilterViewModelFromValue(user);
+                }
             }
             return null;
         }

@@ -38,7 +38,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
                 if (objectType == null)
                 {
                     if (!string.IsNullOrEmpty(filterViewModel.FilterString))
+                    {
                         throw new SearchFilterValueNotValidException(FilterType, FilterTerm, filterViewModel.FilterString);
+                    }
                     continue;
                 }
                 parts.AddRange(GetSordTypeRanges(objectType).Select(range => fieldName + ":" + range));
@@ -68,7 +70,9 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         {
             var objectType = filterViewModel?.FilterValue as ObjectType;
             if (objectType == null)
+            {
                 return string.Empty;
+            }
 
             return objectType.Type == IXObjectType.SpecificObjectType ? objectType.SordTypeId.ToString() : objectType.Type.ToString();
         }
@@ -76,15 +80,21 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected override DirectSearchFilterViewModel CreateFilterViewModelFromSearchString(string searchString)
         {
             if (Values == null || string.IsNullOrEmpty(searchString))
+            {
                 return null;
+            }
 
             int sordTypeId;
             IXObjectType type;
             ObjectType objectType = null;
             if (int.TryParse(searchString, out sordTypeId))
+            {
                 objectType = Values.OfType<ObjectType>().FirstOrDefault(o => o.Type == IXObjectType.SpecificObjectType && o.SordTypeId == sordTypeId);
+            }
             else if (Enum.TryParse(searchString, out type))
+            {
                 objectType = Values.OfType<ObjectType>().FirstOrDefault(o => o.Type == type);
+            }
 
             return objectType == null ? null : CreateFilterViewModelFromValue(objectType);
         }
