@@ -9,13 +9,13 @@ namespace Obsalin.NETClient.Controls.Common.Comparer
     /// </summary>
     public class UserNameViewModelListViewItemsCustomComparer : ListViewItemsCustomComparer
     {
-        private readonly UserTypeToUserTypeDescriptionConverter userTypeToStringConverter = new UserTypeToUserTypeDescriptionConverter();
+        private readonly UserTypeToUserTypeDescriptionConverter _userTypeToStringConverter = new UserTypeToUserTypeDescriptionConverter();
 
         protected override object GetPropertyValue(object item, string propertyName)
         {
             if (item is UserNameViewModel user && propertyName == nameof(UserNameViewModel.Type))
             {
-                return userTypeToStringConverter.Convert(user.Type, typeof(string), null, CultureInfo.CurrentCulture);
+                return _userTypeToStringConverter.Convert(user.Type, typeof(string), null, CultureInfo.CurrentCulture);
             }
             return base.GetPropertyValue(item, propertyName);
         }

@@ -27,7 +27,7 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
 
         private sealed class CachedPropertyGroupDescription : PropertyGroupDescription
         {
-            private readonly ConcurrentDictionary<Type, PropertyDescriptor> descriptors = new ConcurrentDictionary<Type, PropertyDescriptor>();
+            private readonly ConcurrentDictionary<Type, PropertyDescriptor> _descriptors = new ConcurrentDictionary<Type, PropertyDescriptor>();
 
             public CachedPropertyGroupDescription(string propertyName, IValueConverter converter, StringComparison stringComparison)
                 : base(propertyName, converter, stringComparison)
@@ -41,7 +41,7 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
                     return base.GroupNameFromItem(item, level, culture);
                 }
 
-                var descriptor = descriptors.GetOrAdd(item.GetType(), t => TypeDescriptor.GetProperties(t)[PropertyName]);
+                var descriptor = _descriptors.GetOrAdd(item.GetType(), t => TypeDescriptor.GetProperties(t)[PropertyName]);
                 if (descriptor == null)
                 {
                     return base.GroupNameFromItem(item, level, culture);

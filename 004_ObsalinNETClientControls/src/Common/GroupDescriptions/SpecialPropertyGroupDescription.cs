@@ -14,7 +14,7 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
     /// </summary>
     public class SpecialPropertyGroupDescription : GroupDescription
     {
-        private readonly bool isPriorityField;
+        private readonly bool _isPriorityField;
 
         public SpecialPropertyGroupDescription(string propertyName, IValueConverter converter)
         {
@@ -23,7 +23,7 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
                 throw new ArgumentException("The property name must start with # or !.", nameof(propertyName));
             }
 
-            isPriorityField = propertyName[0] == '!';
+            _isPriorityField = propertyName[0] == '!';
             FieldName = propertyName.Substring(1);
             Converter = converter;
         }
@@ -47,7 +47,7 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
         {
             int number;
             bool isNumber = int.TryParse(FieldName, out number);
-            if (isPriorityField)
+            if (_isPriorityField)
             {
                 return isNumber ? sord.GetPriorityFieldContent(number) : null;
             }

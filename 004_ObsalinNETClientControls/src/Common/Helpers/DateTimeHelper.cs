@@ -20,7 +20,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
 
         private const string PERIOD_DELIMITER = "-";
 
-        private static readonly char[] DatePartSeparators = { '.', '/', '-', ' ' };
+        private static readonly char[] _datePartSeparators = { '.', '/', '-', ' ' };
 
         #endregion
 
@@ -294,7 +294,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
 
         private static string[] SplitDateParts(string dateString)
         {
-            return dateString.Trim().Split(DatePartSeparators, StringSplitOptions.RemoveEmptyEntries);
+            return dateString.Trim().Split(_datePartSeparators, StringSplitOptions.RemoveEmptyEntries);
         }
 
         private static int CountDateParts(string dateString)

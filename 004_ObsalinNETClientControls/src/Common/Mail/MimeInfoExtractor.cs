@@ -16,7 +16,7 @@ namespace Obsalin.NETClient.Controls.Common.Mail
     {
         #region private fields
 
-        private static readonly Regex CidReference = new Regex("(src|background)\\s*=\\s*([\"'])cid:([^\"']+)\\2", RegexOptions.IgnoreCase);
+        private static readonly Regex _cidReference = new Regex("(src|background)\\s*=\\s*([\"'])cid:([^\"']+)\\2", RegexOptions.IgnoreCase);
 
         private readonly List<MultipartRelated> _relatedStack = new List<MultipartRelated>();
         private readonly List<MimeEntity> _attachments = new List<MimeEntity>();
@@ -105,7 +105,7 @@ namespace Obsalin.NETClient.Controls.Common.Mail
                 if (OriginalHtmlBody == null)
                 {
                     OriginalHtmlBody = entity.Text;
-                    HtmlBody = CidReference.Replace(entity.Text, ReplaceCidReference);
+                    HtmlBody = _cidReference.Replace(entity.Text, ReplaceCidReference);
                 }
             }
             else if (PlainBody == null)

@@ -19,7 +19,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
     {
         #region private fields
 
-        private static readonly Lazy<CopyPasteArchiveEntriesManager> instance = new Lazy<CopyPasteArchiveEntriesManager>(() => new CopyPasteArchiveEntriesManager());
+        private static readonly Lazy<CopyPasteArchiveEntriesManager> _instance = new Lazy<CopyPasteArchiveEntriesManager>(() => new CopyPasteArchiveEntriesManager());
 
         private readonly object _syncRoot = new object();
         private List<FWSord> _copiedArchiveEntries = new List<FWSord>();
@@ -40,7 +40,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
         public static CopyPasteArchiveEntriesManager Instance
         {
-            get { return instance.Value; }
+            get { return _instance.Value; }
         }
 
         #endregion

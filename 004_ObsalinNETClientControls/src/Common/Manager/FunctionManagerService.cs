@@ -27,12 +27,12 @@ namespace Obsalin.NETClient.Controls.Common.Manager
     {
         #region fields
 
-        private readonly ObservableCollection<Function> functions = new ObservableCollection<Function>();
-        private readonly List<CommandBinding> commandBindings = new List<CommandBinding>();
-        private readonly IFunctionExecutionDataProvider functionExecutionDataProvider;
-        private readonly Dispatcher dispatcher;
-        private IBusinessLayer observedBusinessLayer;
-        private bool isEnabledFunctionsOptionApplied;
+        private readonly ObservableCollection<Function> _functions = new ObservableCollection<Function>();
+        private readonly List<CommandBinding> _commandBindings = new List<CommandBinding>();
+        private readonly IFunctionExecutionDataProvider _functionExecutionDataProvider;
+        private readonly Dispatcher _dispatcher;
+        private IBusinessLayer _observedBusinessLayer;
+        private bool _isEnabledFunctionsOptionApplied;
 
         #endregion
 
@@ -40,11 +40,11 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
         public FunctionManagerService(IFunctionExecutionDataProvider functionExecutionDataProvider, params Assembly[] functionAssemblies)
         {
-            this.functionExecutionDataProvider = functionExecutionDataProvider;
-            this.dispatcher = Dispatcher.CurrentDispatcher;
-            Functions = new ReadOnlyObservableCollection<Function>(functions);
+            this._functionExecutionDataProvider = functionExecutionDataProvider;
+            this._dispatcher = Dispatcher.CurrentDispatcher;
+            Functions = new ReadOnlyObservableCollection<Function>(_functions);
             FunctionsCanExecuteValidationEnabled = true;
-            functions.CollectionChanged += Functions_CollectionChanged;
+            _functions.CollectionChanged += Functions_CollectionChanged;
 
             foreach (Type functionType in GetFunctionTypes(functionAssemblies))
             {
@@ -87,7 +87,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         /// </summary>
         public IList<CommandBinding> CommandBindings
         {
-            get { return commandBindings; }
+            get { return _commandBindings; }
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
         public T GetFunction<T>() where T : Function
         {
-            return functions.OfType<T>().FirstOrDefault();
+            return _functions.OfType<T>().FirstOrDefault();
         }
 
         public Function GetFunction(string functionGUID)
@@ -107,7 +107,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 return null;
             }
 
-            return functions.FirstOrDefault(f => f.GUID == guid);
+            return _functions.FirstOrDefault(f => f.GUID == guid);
         }
 
         public Function GetFunction(Obsalin.NETClient.Common.Helpers.Functions function, string customFunctionGUID = null)
@@ -121,7 +121,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 }
             }
 
-            return functions.FirstOrDefault(f => f.ObsalinFunction == function);
+            return _functions.FirstOrDefault(f => f.ObsalinFunction == function);
         }
 
         /// <summary>
@@ -134,12 +134,12 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 return;
             }
 
-            ObserveOptionsOf(functionExecutionDataProvider != null ? functionExecutionDataProvider.BusinessLayer : null);
-            if (!isEnabledFunctionsOptionApplied)
+            ObserveOptionsOf(_functionExecutionDataProvider != null ? _functionExecutionDataProvider.BusinessLayer : null);
+            if (!_isEnabledFunctionsOptionApplied)
             {
                 ApplyEnabledFunctionsOption();
             }
-            dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(CommandManager.InvalidateRequerySuggested));
+            _dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(CommandManager.InvalidateRequerySuggested));
         }
 
         public void Dispose()
@@ -150,22 +150,22 @@ namespace Obsalin.NETClient.Controls.Common.Manager
             }
 
             ObserveOptionsOf(null);
-            foreach (Function function in functions.ToList())
+            foreach (Function function in _functions.ToList())
             {
                 function.Executing -= Function_Executing;
                 function.Executed -= Function_Executed;
                 function.Dispose();
             }
 
-            commandBindings.Clear();
-            functions.Clear();
-            functions.CollectionChanged -= Functions_CollectionChanged;
+            _commandBindings.Clear();
+            _functions.Clear();
+            _functions.CollectionChanged -= Functions_CollectionChanged;
             IsDisposed = true;
         }
 
         protected virtual void AddFunction(Function function)
         {
-            function.FunctionExecutionDataProvider = functionExecutionDataProvider;
+            function.FunctionExecutionDataProvider = _functionExecutionDataProvider;
 
             var attribute = function.GetType().GetCustomAttributes(typeof(FunctionAttribute), false).OfType<FunctionAttribute>().FirstOrDefault();
             if (attribute != null)
@@ -178,30 +178,30 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
             if (function.Command != null)
             {
-                commandBindings.Add(new CommandBinding(function.Command,
+                _commandBindings.Add(new CommandBinding(function.Command,
                     (sender, e) =>
                     {
-                        if (functionExecutionDataProvider != null)
+                        if (_functionExecutionDataProvider != null)
                         {
-                            functionExecutionDataProvider.CommandExecutionSource = sender;
-                            functionExecutionDataProvider.CommandExecutedRoutedEventArgs = e;
+                            _functionExecutionDataProvider.CommandExecutionSource = sender;
+                            _functionExecutionDataProvider.CommandExecutedRoutedEventArgs = e;
                         }
-                        function.Execute(functionExecutionDataProvider);
+                        function.Execute(_functionExecutionDataProvider);
                         e.Handled = true;
                     },
                     (sender, e) =>
                     {
-                        if (functionExecutionDataProvider != null)
+                        if (_functionExecutionDataProvider != null)
                         {
-                            functionExecutionDataProvider.CommandExecutionSource = sender;
-                            functionExecutionDataProvider.CommandCanExecuteRoutedEventArgs = e;
+                            _functionExecutionDataProvider.CommandExecutionSource = sender;
+                            _functionExecutionDataProvider.CommandCanExecuteRoutedEventArgs = e;
                         }
-                        e.CanExecute = function.CanExecute(functionExecutionDataProvider);
+                        e.CanExecute = function.CanExecute(_functionExecutionDataProvider);
                         e.Handled = true;
                     }));
             }
 
-            functions.Add(function);
+            _functions.Add(function);
         }
 
         /// <summary>
@@ -244,13 +244,13 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         /// </summary>
         private void ApplyEnabledFunctionsOption()
         {
-            IBusinessLayer businessLayer = observedBusinessLayer;
+            IBusinessLayer businessLayer = _observedBusinessLayer;
             if (businessLayer == null || businessLayer.OptionsServices == null || !businessLayer.OptionsServices.IsInitialized || businessLayer.OptionsServices.OptionValue == null)
             {
                 return;
             }
 
-            isEnabledFunctionsOptionApplied = true;
+            _isEnabledFunctionsOptionApplied = true;
             Dictionary<Obsalin.NETClient.Common.Helpers.Functions, bool> enabledFunctions = null;
             try
             {
@@ -262,7 +262,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
                 this.LogError("The option of the enabled functions could not be read.", ex);
             }
 
-            foreach (Function function in functions)
+            foreach (Function function in _functions)
             {
                 bool isEnabled;
                 if (enabledFunctions == null || !FunctionAttachedProperties.GetIsDisableableByOption(function) || !enabledFunctions.TryGetValue(function.ObsalinFunction, out isEnabled))
@@ -275,22 +275,22 @@ namespace Obsalin.NETClient.Controls.Common.Manager
 
         private void ObserveOptionsOf(IBusinessLayer businessLayer)
         {
-            if (observedBusinessLayer == businessLayer)
+            if (_observedBusinessLayer == businessLayer)
             {
                 return;
             }
 
-            if (observedBusinessLayer != null && observedBusinessLayer.OptionsServices != null)
+            if (_observedBusinessLayer != null && _observedBusinessLayer.OptionsServices != null)
             {
-                observedBusinessLayer.OptionsServices.OptionValueChanged -= OptionsServices_OptionValueChanged;
+                _observedBusinessLayer.OptionsServices.OptionValueChanged -= OptionsServices_OptionValueChanged;
             }
 
-            observedBusinessLayer = businessLayer;
-            isEnabledFunctionsOptionApplied = false;
+            _observedBusinessLayer = businessLayer;
+            _isEnabledFunctionsOptionApplied = false;
 
-            if (observedBusinessLayer != null && observedBusinessLayer.OptionsServices != null)
+            if (_observedBusinessLayer != null && _observedBusinessLayer.OptionsServices != null)
             {
-                observedBusinessLayer.OptionsServices.OptionValueChanged += OptionsServices_OptionValueChanged;
+                _observedBusinessLayer.OptionsServices.OptionValueChanged += OptionsServices_OptionValueChanged;
                 ApplyEnabledFunctionsOption();
             }
         }
@@ -303,7 +303,7 @@ namespace Obsalin.NETClient.Controls.Common.Manager
         {
             if (e != null && e.Option != null && e.Option.OBSALINOption == ObsalinOptions.EnabledFunctions)
             {
-                dispatcher.BeginInvoke(new Action(ApplyEnabledFunctionsOption));
+                _dispatcher.BeginInvoke(new Action(ApplyEnabledFunctionsOption));
             }
         }
 

@@ -18,10 +18,10 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
     /// </summary>
     public class SaveAsSordTask : Task
     {
-        private readonly FWSord sordToSave;
-        private readonly string destinationDirectory;
-        private readonly string nameOfSavedEntry;
-        private readonly SaveEntryAsOptions options;
+        private readonly FWSord _sordToSave;
+        private readonly string _destinationDirectory;
+        private readonly string _nameOfSavedEntry;
+        private readonly SaveEntryAsOptions _options;
 
         /// <param name="sordToSave">The document or folder to save.</param>
         /// <param name="destinationDirectory">The directory to save into; null takes the directory the parent task has created.</param>
@@ -29,10 +29,10 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
         public SaveAsSordTask(FWSord sordToSave, string destinationDirectory, string nameOfSavedEntry, SaveEntryAsOptions options, IBusinessLayer businessLayer)
             : base(businessLayer)
         {
-            this.sordToSave = sordToSave ?? throw new ArgumentNullException(nameof(sordToSave));
-            this.destinationDirectory = destinationDirectory;
-            this.nameOfSavedEntry = nameOfSavedEntry;
-            this.options = options;
+            this._sordToSave = sordToSave ?? throw new ArgumentNullException(nameof(sordToSave));
+            this._destinationDirectory = destinationDirectory;
+            this._nameOfSavedEntry = nameOfSavedEntry;
+            this._options = options;
             Name = Messages.SaveAs + ": " + sordToSave.Name;
         }
 
@@ -43,14 +43,14 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 OnExecuting(new TaskRoutedEventArgs(this));
                 ExecutionState = ExecutionState.Running;
 
-                string directory = destinationDirectory ?? ParentTask?.ExecutionResult as string;
+                string directory = _destinationDirectory ?? ParentTask?.ExecutionResult as string;
                 if (string.IsNullOrEmpty(directory) || !Directory.Exists(directory))
                 {
                     throw new DirectoryNotFoundException(directory);
                 }
 
-                string name = MakeValidFileName(string.IsNullOrEmpty(nameOfSavedEntry) ? sordToSave.Name : nameOfSavedEntry);
-                var document = sordToSave as FWDocument;
+                string name = MakeValidFileName(string.IsNullOrEmpty(_nameOfSavedEntry) ? _sordToSave.Name : _nameOfSavedEntry);
+                var document = _sordToSave as FWDocument;
                 if (document != null)
                 {
                     ExecutionResult = SaveDocument(document, directory, name);
@@ -58,7 +58,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 else
                 {
                     string newDirectory = Path.Combine(directory, name);
-                    for (int i = 2; Directory.Exists(newDirectory) && (options & SaveEntryAsOptions.OverwriteFile) == 0; i++)
+                    for (int i = 2; Directory.Exists(newDirectory) && (_options & SaveEntryAsOptions.OverwriteFile) == 0; i++)
                     {
                         newDirectory = Path.Combine(directory, name + " (" + i + ")");
                     }
@@ -71,7 +71,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             }
             catch (Exception ex)
             {
-                this.LogError($"Saving {sordToSave.Name} (id = {sordToSave.Id}) failed.", ex);
+                this.LogError($"Saving {_sordToSave.Name} (id = {_sordToSave.Id}) failed.", ex);
                 Description = Messages.SavingFailed + " " + ex.Message;
                 ExecutionState = ExecutionState.Error;
             }
@@ -84,7 +84,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
         private string SaveDocument(FWDocument document, string directory, string name)
         {
             string sourceFile;
-            if ((options & SaveEntryAsOptions.SaveCheckOutFilesOfArchiveEntries) != 0)
+            if ((_options & SaveEntryAsOptions.SaveCheckOutFilesOfArchiveEntries) != 0)
             {
                 var checkedOutDocument = BusinessLayer.CheckedOutDocumentsManager.GetCheckedOutDocument(document);
                 sourceFile = checkedOutDocument != null ? checkedOutDocument.File : null;
@@ -102,7 +102,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
 
             string extension = Path.GetExtension(sourceFile);
             string destinationFile = Path.Combine(directory, name + extension);
-            if (File.Exists(destinationFile) && (options & SaveEntryAsOptions.OverwriteFile) == 0)
+            if (File.Exists(destinationFile) && (_options & SaveEntryAsOptions.OverwriteFile) == 0)
             {
                 destinationFile = BusinessLayer.DocumentServices.VerifyDestinationPathForANewFile(directory, name, extension);
             }
