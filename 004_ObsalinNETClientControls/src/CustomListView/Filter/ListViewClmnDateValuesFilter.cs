@@ -11,10 +11,10 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
     /// </summary>
     public class ListViewClmnDateValuesFilter : ListViewClmnValuesFilterBase, IListViewClmnDateValuesFilter
     {
-        private bool isFilteringTimePeriodSelected;
-        private DateTime? value;
-        private DateTime? from;
-        private DateTime? until;
+        private bool _isFilteringTimePeriodSelected;
+        private DateTime? _value;
+        private DateTime? _from;
+        private DateTime? _until;
 
         public ListViewClmnDateValuesFilter()
         {
@@ -23,20 +23,20 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
 
         public bool IsFilteringByConditionsSelected
         {
-            get { return !isFilteringTimePeriodSelected; }
+            get { return !_isFilteringTimePeriodSelected; }
             set { IsFilteringTimePeriodSelected = !value; }
         }
 
         public bool IsFilteringTimePeriodSelected
         {
-            get { return isFilteringTimePeriodSelected; }
+            get { return _isFilteringTimePeriodSelected; }
             set
             {
-                if (isFilteringTimePeriodSelected == value)
+                if (_isFilteringTimePeriodSelected == value)
                 {
                     return;
                 }
-                isFilteringTimePeriodSelected = value;
+                _isFilteringTimePeriodSelected = value;
                 OnPropertyChanged(nameof(IsFilteringByConditionsSelected));
                 OnInputChanged(nameof(IsFilteringTimePeriodSelected));
             }
@@ -44,45 +44,45 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
 
         public DateTime? Value
         {
-            get { return value; }
-            set { this.value = value; OnInputChanged(nameof(Value)); }
+            get { return _value; }
+            set { this._value = value; OnInputChanged(nameof(Value)); }
         }
 
         public DateTime? From
         {
-            get { return from; }
-            set { from = value; OnInputChanged(nameof(From)); }
+            get { return _from; }
+            set { _from = value; OnInputChanged(nameof(From)); }
         }
 
         public DateTime? Until
         {
-            get { return until; }
-            set { until = value; OnInputChanged(nameof(Until)); }
+            get { return _until; }
+            set { _until = value; OnInputChanged(nameof(Until)); }
         }
 
         public override object GetFilterData()
         {
             return IsFilterEnabled
-                ? new DateFilterData { Condition = Condition, IsTimePeriod = isFilteringTimePeriodSelected, Value = value, From = from, Until = until }
+                ? new DateFilterData { Condition = Condition, IsTimePeriod = _isFilteringTimePeriodSelected, Value = _value, From = _from, Until = _until }
                 : null;
         }
 
         public override bool SetFilterData(object o)
         {
             var data = o as DateFilterData ?? new DateFilterData { Condition = FilterConditions.EqualTo };
-            bool changed = data.Condition != Condition || data.IsTimePeriod != isFilteringTimePeriodSelected
-                || data.Value != value || data.From != from || data.Until != until;
-            isFilteringTimePeriodSelected = data.IsTimePeriod;
-            value = data.Value;
-            from = data.From;
-            until = data.Until;
+            bool changed = data.Condition != Condition || data.IsTimePeriod != _isFilteringTimePeriodSelected
+                || data.Value != _value || data.From != _from || data.Until != _until;
+            _isFilteringTimePeriodSelected = data.IsTimePeriod;
+            _value = data.Value;
+            _from = data.From;
+            _until = data.Until;
             SetStoredState(data.Condition);
             return changed;
         }
 
         protected override bool HasInput()
         {
-            return isFilteringTimePeriodSelected ? (from.HasValue || until.HasValue) : value.HasValue;
+            return _isFilteringTimePeriodSelected ? (_from.HasValue || _until.HasValue) : _value.HasValue;
         }
     }
 

@@ -11,7 +11,7 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
     /// </summary>
     public class ListViewClmnTextValuesFilter : ListViewClmnValuesFilterBase, IListViewClmnTextValuesFilter
     {
-        private string filterText;
+        private string _filterText;
 
         public ListViewClmnTextValuesFilter()
         {
@@ -20,14 +20,14 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
 
         public string FilterText
         {
-            get { return filterText; }
+            get { return _filterText; }
             set
             {
-                if (filterText == value)
+                if (_filterText == value)
                 {
                     return;
                 }
-                filterText = value;
+                _filterText = value;
                 OnInputChanged(nameof(FilterText));
             }
         }
@@ -40,8 +40,8 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
         public override bool SetFilterData(object o)
         {
             var data = o as TextFilterData ?? new TextFilterData { Condition = FilterConditions.Contains };
-            bool changed = data.Condition != Condition || data.Text != filterText;
-            filterText = data.Text;
+            bool changed = data.Condition != Condition || data.Text != _filterText;
+            _filterText = data.Text;
             SetStoredState(data.Condition);
             return changed;
         }

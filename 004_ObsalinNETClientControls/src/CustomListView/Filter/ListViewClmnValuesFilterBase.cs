@@ -14,9 +14,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
     {
         #region Fields
 
-        private FilterConditions condition;
-        private bool isFilterEnabled;
-        private bool isPopupOpen;
+        private FilterConditions _condition;
+        private bool _isFilterEnabled;
+        private bool _isPopupOpen;
 
         #endregion
 
@@ -34,28 +34,28 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
 
         public bool IsFilterEnabled
         {
-            get { return isFilterEnabled; }
+            get { return _isFilterEnabled; }
             set
             {
-                if (isFilterEnabled == value)
+                if (_isFilterEnabled == value)
                 {
                     return;
                 }
-                isFilterEnabled = value;
+                _isFilterEnabled = value;
                 OnInputChanged(nameof(IsFilterEnabled));
             }
         }
 
         public FilterConditions Condition
         {
-            get { return condition; }
+            get { return _condition; }
             set
             {
-                if (condition == value)
+                if (_condition == value)
                 {
                     return;
                 }
-                condition = value;
+                _condition = value;
                 OnInputChanged(nameof(Condition));
             }
         }
@@ -67,14 +67,14 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
         /// </summary>
         public bool IsPopupOpen
         {
-            get { return isPopupOpen; }
+            get { return _isPopupOpen; }
             set
             {
-                if (isPopupOpen == value)
+                if (_isPopupOpen == value)
                 {
                     return;
                 }
-                isPopupOpen = value;
+                _isPopupOpen = value;
                 if (value)
                 {
                     FilterPopupOpening?.Invoke(this, new FilterRoutedEventArgs(this));
@@ -125,7 +125,7 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
             OnPropertyChanged(propertyName);
             if (propertyName != nameof(IsFilterEnabled))
             {
-                isFilterEnabled = HasInput();
+                _isFilterEnabled = HasInput();
                 OnPropertyChanged(nameof(IsFilterEnabled));
             }
             FilterInputChanged?.Invoke(this, new FilterRoutedEventArgs(this));
@@ -138,8 +138,8 @@ namespace Obsalin.NETClient.Controls.CustomListView.Filter
         /// </summary>
         protected void SetStoredState(FilterConditions storedCondition)
         {
-            condition = storedCondition;
-            isFilterEnabled = HasInput();
+            _condition = storedCondition;
+            _isFilterEnabled = HasInput();
             OnPropertyChanged(null);
         }
 

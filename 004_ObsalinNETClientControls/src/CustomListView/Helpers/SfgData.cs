@@ -26,16 +26,16 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         #region Fields
 
         [DataMember(Name = "SortDirections")]
-        private List<SortInfo> sortDirections = new List<SortInfo>();
+        private List<SortInfo> _sortDirections = new List<SortInfo>();
 
         [DataMember(Name = "GroupInfos")]
-        private List<GroupInfo> groupInfos = new List<GroupInfo>();
+        private List<GroupInfo> _groupInfos = new List<GroupInfo>();
 
         [DataMember(Name = "FilterInfos")]
-        private List<FilterInfo> filterInfos = new List<FilterInfo>();
+        private List<FilterInfo> _filterInfos = new List<FilterInfo>();
 
-        private int deferLevel;
-        private HashSet<string> deferredProperties;
+        private int _deferLevel;
+        private HashSet<string> _deferredProperties;
 
         #endregion
 
@@ -47,11 +47,11 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
 
         #region Properties
 
-        public IReadOnlyList<SortInfo> SortDirections => sortDirections;
+        public IReadOnlyList<SortInfo> SortDirections => _sortDirections;
 
-        public IReadOnlyList<GroupInfo> GroupInfos => groupInfos;
+        public IReadOnlyList<GroupInfo> GroupInfos => _groupInfos;
 
-        public IReadOnlyList<FilterInfo> FilterInfos => filterInfos;
+        public IReadOnlyList<FilterInfo> FilterInfos => _filterInfos;
 
         #endregion
 
@@ -63,17 +63,17 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         /// </summary>
         public IDisposable DeferPropertyChanged()
         {
-            deferLevel++;
+            _deferLevel++;
             return new DeferredNotification(this);
         }
 
         public void ClearSortDirections()
         {
-            if (sortDirections.Count == 0)
+            if (_sortDirections.Count == 0)
             {
                 return;
             }
-            sortDirections.Clear();
+            _sortDirections.Clear();
             OnPropertyChanged(nameof(SortDirections));
         }
 
@@ -82,37 +82,37 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         /// </summary>
         public void SetSortDirection(string columnName, SortDirection sortDirection)
         {
-            int index = sortDirections.FindIndex(s => s.ColumnName == columnName);
+            int index = _sortDirections.FindIndex(s => s.ColumnName == columnName);
             if (sortDirection == SortDirection.None)
             {
                 if (index < 0)
                 {
                     return;
                 }
-                sortDirections.RemoveAt(index);
+                _sortDirections.RemoveAt(index);
             }
             else if (index >= 0)
             {
-                if (sortDirections[index].SortDirection == sortDirection)
+                if (_sortDirections[index].SortDirection == sortDirection)
                 {
                     return;
                 }
-                sortDirections[index] = new SortInfo(columnName, sortDirection);
+                _sortDirections[index] = new SortInfo(columnName, sortDirection);
             }
             else
             {
-                sortDirections.Add(new SortInfo(columnName, sortDirection));
+                _sortDirections.Add(new SortInfo(columnName, sortDirection));
             }
             OnPropertyChanged(nameof(SortDirections));
         }
 
         public void ClearGrouping()
         {
-            if (groupInfos.Count == 0)
+            if (_groupInfos.Count == 0)
             {
                 return;
             }
-            groupInfos.Clear();
+            _groupInfos.Clear();
             OnPropertyChanged(nameof(GroupInfos));
         }
 
@@ -121,18 +121,18 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         /// </summary>
         public void SetGrouping(string columnName, bool isGrouped)
         {
-            int index = groupInfos.FindIndex(g => g.ColumnName == columnName);
+            int index = _groupInfos.FindIndex(g => g.ColumnName == columnName);
             if (isGrouped == (index >= 0))
             {
                 return;
             }
             if (isGrouped)
             {
-                groupInfos.Add(new GroupInfo(columnName));
+                _groupInfos.Add(new GroupInfo(columnName));
             }
             else
             {
-                groupInfos.RemoveAt(index);
+                _groupInfos.RemoveAt(index);
             }
             OnPropertyChanged(nameof(GroupInfos));
         }
@@ -142,22 +142,22 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         /// </summary>
         public void SetFilterData(string columnName, object filterData)
         {
-            int index = filterInfos.FindIndex(f => f.ColumnName == columnName);
+            int index = _filterInfos.FindIndex(f => f.ColumnName == columnName);
             if (filterData == null)
             {
                 if (index < 0)
                 {
                     return;
                 }
-                filterInfos.RemoveAt(index);
+                _filterInfos.RemoveAt(index);
             }
             else if (index >= 0)
             {
-                filterInfos[index] = new FilterInfo(columnName, filterData);
+                _filterInfos[index] = new FilterInfo(columnName, filterData);
             }
             else
             {
-                filterInfos.Add(new FilterInfo(columnName, filterData));
+                _filterInfos.Add(new FilterInfo(columnName, filterData));
             }
             OnPropertyChanged(nameof(FilterInfos));
         }
@@ -168,9 +168,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
 
         protected void OnPropertyChanged(string propertyName)
         {
-            if (deferLevel > 0)
+            if (_deferLevel > 0)
             {
-                (deferredProperties ?? (deferredProperties = new HashSet<string>())).Add(propertyName);
+                (_deferredProperties ?? (_deferredProperties = new HashSet<string>())).Add(propertyName);
                 return;
             }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -182,12 +182,12 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
 
         private void EndDefer()
         {
-            if (--deferLevel > 0 || deferredProperties == null)
+            if (--_deferLevel > 0 || _deferredProperties == null)
             {
                 return;
             }
-            var properties = deferredProperties.ToList();
-            deferredProperties = null;
+            var properties = _deferredProperties.ToList();
+            _deferredProperties = null;
             foreach (var property in properties)
             {
                 OnPropertyChanged(property);
@@ -197,9 +197,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
-            sortDirections = sortDirections ?? new List<SortInfo>();
-            groupInfos = groupInfos ?? new List<GroupInfo>();
-            filterInfos = filterInfos ?? new List<FilterInfo>();
+            _sortDirections = _sortDirections ?? new List<SortInfo>();
+            _groupInfos = _groupInfos ?? new List<GroupInfo>();
+            _filterInfos = _filterInfos ?? new List<FilterInfo>();
         }
 
         #endregion
@@ -208,17 +208,17 @@ namespace Obsalin.NETClient.Controls.CustomListView.Helpers
 
         private sealed class DeferredNotification : IDisposable
         {
-            private SfgData data;
+            private SfgData _data;
 
             public DeferredNotification(SfgData data)
             {
-                this.data = data;
+                this._data = data;
             }
 
             public void Dispose()
             {
-                data?.EndDefer();
-                data = null;
+                _data?.EndDefer();
+                _data = null;
             }
         }
 

@@ -10,14 +10,14 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
     /// </summary>
     public class CustomListViewItem : ListViewItem
     {
-        private bool isSelectionDeferred;
+        private bool _isSelectionDeferred;
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             var listView = ItemsControl.ItemsControlFromItemContainer(this) as ListView;
             if (IsSelected && listView != null && listView.SelectedItems.Count > 1 && Keyboard.Modifiers == ModifierKeys.None)
             {
-                isSelectionDeferred = true;
+                _isSelectionDeferred = true;
                 Focus();
                 e.Handled = true;
                 return;
@@ -27,9 +27,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
         {
-            if (isSelectionDeferred)
+            if (_isSelectionDeferred)
             {
-                isSelectionDeferred = false;
+                _isSelectionDeferred = false;
                 var listView = ItemsControl.ItemsControlFromItemContainer(this) as ListView;
                 if (listView != null)
                 {
@@ -43,7 +43,7 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
         protected override void OnMouseLeave(MouseEventArgs e)
         {
             // Leaving the item with the button pressed starts a drag: the selection stays.
-            isSelectionDeferred = false;
+            _isSelectionDeferred = false;
             base.OnMouseLeave(e);
         }
     }

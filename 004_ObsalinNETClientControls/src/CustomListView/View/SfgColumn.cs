@@ -19,9 +19,9 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
     {
         #region Fields
 
-        private object content;
-        private IListViewClmnValuesFilter columnFilter;
-        private ColumnViewType viewType;
+        private object _content;
+        private IListViewClmnValuesFilter _columnFilter;
+        private ColumnViewType _viewType;
 
         #endregion
 
@@ -66,10 +66,10 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
         /// </summary>
         public object Content
         {
-            get { return content; }
+            get { return _content; }
             set
             {
-                content = value;
+                _content = value;
                 if (Header is ContentControl header)
                 {
                     header.Content = value;
@@ -94,14 +94,14 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
 
         public ColumnViewType ViewType
         {
-            get { return viewType; }
+            get { return _viewType; }
             set
             {
-                if (viewType == value)
+                if (_viewType == value)
                 {
                     return;
                 }
-                viewType = value;
+                _viewType = value;
                 ColumnFilter = null;
             }
         }
@@ -113,7 +113,7 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
         {
             get
             {
-                if (columnFilter == null)
+                if (_columnFilter == null)
                 {
                     ListViewClmnValuesFilterBase filter;
                     if (ViewType == ColumnViewType.Date)
@@ -127,20 +127,20 @@ namespace Obsalin.NETClient.Controls.CustomListView.View
                     filter.ObjectPropertyToApplyFilterOn = ObjectPropertyName;
                     ColumnFilter = filter;
                 }
-                return columnFilter;
+                return _columnFilter;
             }
             set
             {
-                if (columnFilter != null)
+                if (_columnFilter != null)
                 {
-                    columnFilter.FilterInputChanged -= Filter_FilterInputChanged;
-                    columnFilter.FilterPopupOpening -= Filter_FilterPopupOpening;
+                    _columnFilter.FilterInputChanged -= Filter_FilterInputChanged;
+                    _columnFilter.FilterPopupOpening -= Filter_FilterPopupOpening;
                 }
-                columnFilter = value;
-                if (columnFilter != null)
+                _columnFilter = value;
+                if (_columnFilter != null)
                 {
-                    columnFilter.FilterInputChanged += Filter_FilterInputChanged;
-                    columnFilter.FilterPopupOpening += Filter_FilterPopupOpening;
+                    _columnFilter.FilterInputChanged += Filter_FilterInputChanged;
+                    _columnFilter.FilterPopupOpening += Filter_FilterPopupOpening;
                 }
             }
         }
