@@ -17,12 +17,12 @@ namespace Obsalin.NETClient.Controls
         public static readonly RoutedEvent SearchTextChangedEvent =
             EventManager.RegisterRoutedEvent("SearchTextChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchBox));
 
-        private readonly DispatcherTimer delayTimer;
+        private readonly DispatcherTimer _delayTimer;
 
         public SearchBox()
         {
-            delayTimer = new DispatcherTimer();
-            delayTimer.Tick += DelayTimer_Tick;
+            _delayTimer = new DispatcherTimer();
+            _delayTimer.Tick += DelayTimer_Tick;
         }
 
         public event RoutedEventHandler SearchTextChanged
@@ -68,19 +68,19 @@ namespace Obsalin.NETClient.Controls
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
             base.OnTextChanged(e);
-            delayTimer.Stop();
+            _delayTimer.Stop();
             if (DelaySearchTextInterval <= 0)
             {
                 RaiseEvent(new RoutedEventArgs(SearchTextChangedEvent, this));
                 return;
             }
-            delayTimer.Interval = TimeSpan.FromMilliseconds(DelaySearchTextInterval);
-            delayTimer.Start();
+            _delayTimer.Interval = TimeSpan.FromMilliseconds(DelaySearchTextInterval);
+            _delayTimer.Start();
         }
 
         private void DelayTimer_Tick(object sender, EventArgs e)
         {
-            delayTimer.Stop();
+            _delayTimer.Stop();
             RaiseEvent(new RoutedEventArgs(SearchTextChangedEvent, this));
         }
     }

@@ -18,30 +18,30 @@ namespace Obsalin.NETClient.Controls.UControls
     /// </summary>
     public class ArchiveEntryLinksManagementUControl : UserControl, IDisposable
     {
-        private readonly TextBlock sourceTextBlock = new TextBlock { FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 8) };
-        private readonly ListBox linksListBox = new ListBox { DisplayMemberPath = "Name", SelectionMode = SelectionMode.Extended };
+        private readonly TextBlock _sourceTextBlock = new TextBlock { FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 8) };
+        private readonly ListBox _linksListBox = new ListBox { DisplayMemberPath = "Name", SelectionMode = SelectionMode.Extended };
 
         public ArchiveEntryLinksManagementUControl()
         {
             DestinationLinks = new ObservableCollection<FWSord>();
             OriginallyListOfDestinationLinks = new ObservableCollection<FWSord>();
-            linksListBox.ItemsSource = DestinationLinks;
+            _linksListBox.ItemsSource = DestinationLinks;
 
             CommandBindings.Add(new CommandBinding(WindowCommandsBase.Add, (s, e) => AddSelectedArchiveEntries(),
                 (s, e) => e.CanExecute = !IsReadOnly && ArchiveEntriesProvider != null && ArchiveEntriesProvider.GetSelectedSords().Count > 0));
             CommandBindings.Add(new CommandBinding(WindowCommandsBase.Remove, (s, e) => RemoveSelectedLinks(),
-                (s, e) => e.CanExecute = !IsReadOnly && linksListBox.SelectedItems.Count > 0));
+                (s, e) => e.CanExecute = !IsReadOnly && _linksListBox.SelectedItems.Count > 0));
 
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 8, 0, 0) };
             buttons.Children.Add(new Button { Command = WindowCommandsBase.Add, Content = WindowCommandsBase.Add.Text, MinWidth = 80, Margin = new Thickness(0, 0, 8, 0) });
             buttons.Children.Add(new Button { Command = WindowCommandsBase.Remove, Content = WindowCommandsBase.Remove.Text, MinWidth = 80 });
 
             var panel = new DockPanel();
-            DockPanel.SetDock(sourceTextBlock, Dock.Top);
+            DockPanel.SetDock(_sourceTextBlock, Dock.Top);
             DockPanel.SetDock(buttons, Dock.Bottom);
-            panel.Children.Add(sourceTextBlock);
+            panel.Children.Add(_sourceTextBlock);
             panel.Children.Add(buttons);
-            panel.Children.Add(linksListBox);
+            panel.Children.Add(_linksListBox);
             Content = panel;
         }
 
@@ -69,7 +69,7 @@ namespace Obsalin.NETClient.Controls.UControls
             ArchiveEntriesProvider = archiveEntriesProvider;
             IsReadOnly = isReadOnly;
             BusinessLayer = businessLayer;
-            sourceTextBlock.Text = sourceLinkArchiveEntry.Name;
+            _sourceTextBlock.Text = sourceLinkArchiveEntry.Name;
 
             DestinationLinks.Clear();
             OriginallyListOfDestinationLinks.Clear();
@@ -126,7 +126,7 @@ namespace Obsalin.NETClient.Controls.UControls
 
         private void RemoveSelectedLinks()
         {
-            foreach (var sord in linksListBox.SelectedItems.Cast<FWSord>().ToList())
+            foreach (var sord in _linksListBox.SelectedItems.Cast<FWSord>().ToList())
             {
                 DestinationLinks.Remove(sord);
             }

@@ -14,8 +14,8 @@ namespace Obsalin.NETClient.Controls.UControls
     /// </summary>
     public class ArchiveEntryReportUControl : UserControl, IDisposable
     {
-        private readonly SfgListView reportListView;
-        private ArchiveEntryReportViewModel archiveEntryReportViewModel;
+        private readonly SfgListView _reportListView;
+        private ArchiveEntryReportViewModel _archiveEntryReportViewModel;
 
         public ArchiveEntryReportUControl()
         {
@@ -24,26 +24,26 @@ namespace Obsalin.NETClient.Controls.UControls
             gridView.Columns.Add(NewColumn(Messages.User, "userName", ColumnViewType.Text));
             gridView.Columns.Add(NewColumn(Messages.Action, "action", ColumnViewType.Text));
             gridView.Columns.Add(NewColumn(Messages.Comment, "comment", ColumnViewType.Text));
-            reportListView = new SfgListView { View = gridView, CustomFilter = new ReportInfoEntriesFilter() };
-            Content = reportListView;
+            _reportListView = new SfgListView { View = gridView, CustomFilter = new ReportInfoEntriesFilter() };
+            Content = _reportListView;
         }
 
         public ArchiveEntryReportViewModel ArchiveEntryReportViewModel
         {
-            get { return archiveEntryReportViewModel; }
+            get { return _archiveEntryReportViewModel; }
             set
             {
-                archiveEntryReportViewModel = value;
+                _archiveEntryReportViewModel = value;
                 DataContext = value;
-                reportListView.BusinessLayer = value?.BusinessLayer;
-                reportListView.ItemsSource = value?.ReportEntries;
+                _reportListView.BusinessLayer = value?.BusinessLayer;
+                _reportListView.ItemsSource = value?.ReportEntries;
             }
         }
 
         public void Dispose()
         {
-            reportListView.ItemsSource = null;
-            archiveEntryReportViewModel = null;
+            _reportListView.ItemsSource = null;
+            _archiveEntryReportViewModel = null;
         }
 
         private static SfgColumn NewColumn(string name, string propertyName, ColumnViewType viewType)

@@ -22,19 +22,19 @@ namespace Obsalin.NETClient.Controls.UControls
         public static readonly RoutedEvent EditModeLeftEvent =
             EventManager.RegisterRoutedEvent("EditModeLeft", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(EditableTextBlock));
 
-        private readonly TextBlock textBlock;
-        private readonly TextBox textBox;
-        private string textBeforeEdit;
+        private readonly TextBlock _textBlock;
+        private readonly TextBox _textBox;
+        private string _textBeforeEdit;
 
         public EditableTextBlock()
         {
-            textBlock = new TextBlock();
-            textBlock.SetBinding(TextBlock.TextProperty, new Binding(nameof(Text)) { Source = this });
-            textBox = new TextBox();
-            textBox.SetBinding(TextBox.TextProperty, new Binding(nameof(Text)) { Source = this, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
-            textBox.KeyDown += TextBox_KeyDown;
-            textBox.LostKeyboardFocus += (s, e) => LeaveEditMode(false);
-            Content = textBlock;
+            _textBlock = new TextBlock();
+            _textBlock.SetBinding(TextBlock.TextProperty, new Binding(nameof(Text)) { Source = this });
+            _textBox = new TextBox();
+            _textBox.SetBinding(TextBox.TextProperty, new Binding(nameof(Text)) { Source = this, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+            _textBox.KeyDown += TextBox_KeyDown;
+            _textBox.LostKeyboardFocus += (s, e) => LeaveEditMode(false);
+            Content = _textBlock;
         }
 
         public event RoutedEventHandler EditModeLeft
@@ -60,17 +60,17 @@ namespace Obsalin.NETClient.Controls.UControls
             var control = (EditableTextBlock)d;
             if ((bool)e.NewValue)
             {
-                control.textBeforeEdit = control.Text;
-                control.Content = control.textBox;
+                control._textBeforeEdit = control.Text;
+                control.Content = control._textBox;
                 control.Dispatcher.BeginInvoke(new System.Action(() =>
                 {
-                    control.textBox.Focus();
-                    control.textBox.SelectAll();
+                    control._textBox.Focus();
+                    control._textBox.SelectAll();
                 }));
             }
             else
             {
-                control.Content = control.textBlock;
+                control.Content = control._textBlock;
                 control.RaiseEvent(new RoutedEventArgs(EditModeLeftEvent, control));
             }
         }
@@ -92,7 +92,7 @@ namespace Obsalin.NETClient.Controls.UControls
             }
             if (restoreText)
             {
-                Text = textBeforeEdit;
+                Text = _textBeforeEdit;
             }
             IsInEditMode = false;
         }

@@ -15,29 +15,29 @@ namespace Obsalin.NETClient.Controls.UControls
     /// </summary>
     public class LogViewer : UserControl
     {
-        private readonly ComboBox logFilesComboBox = new ComboBox { Margin = new Thickness(0, 0, 0, 4) };
-        private readonly TextBox logTextBox = new TextBox
+        private readonly ComboBox _logFilesComboBox = new ComboBox { Margin = new Thickness(0, 0, 0, 4) };
+        private readonly TextBox _logTextBox = new TextBox
         {
             IsReadOnly = true,
             FontFamily = new FontFamily("Consolas"),
             HorizontalScrollBarVisibility = ScrollBarVisibility.Auto,
             VerticalScrollBarVisibility = ScrollBarVisibility.Auto
         };
-        private string logFilesDirectory;
+        private string _logFilesDirectory;
 
         public LogViewer()
         {
-            logFilesComboBox.SelectionChanged += (s, e) =>
+            _logFilesComboBox.SelectionChanged += (s, e) =>
             {
-                if (logFilesComboBox.SelectedItem is string file)
+                if (_logFilesComboBox.SelectedItem is string file)
                 {
                     ShowFile(Path.Combine(LogFilesDirectory ?? string.Empty, file));
                 }
             };
             var panel = new DockPanel();
-            DockPanel.SetDock(logFilesComboBox, Dock.Top);
-            panel.Children.Add(logFilesComboBox);
-            panel.Children.Add(logTextBox);
+            DockPanel.SetDock(_logFilesComboBox, Dock.Top);
+            panel.Children.Add(_logFilesComboBox);
+            panel.Children.Add(_logTextBox);
             Content = panel;
         }
 
@@ -48,11 +48,11 @@ namespace Obsalin.NETClient.Controls.UControls
         /// </summary>
         public string LogFilesDirectory
         {
-            get { return logFilesDirectory; }
+            get { return _logFilesDirectory; }
             set
             {
-                logFilesDirectory = value;
-                logFilesComboBox.ItemsSource = Directory.Exists(value)
+                _logFilesDirectory = value;
+                _logFilesComboBox.ItemsSource = Directory.Exists(value)
                     ? Directory.GetFiles(value, "*.log*").Select(Path.GetFileName).OrderBy(f => f).ToList()
                     : null;
             }
@@ -61,9 +61,9 @@ namespace Obsalin.NETClient.Controls.UControls
         public void LoadLogFile(string logFile)
         {
             var name = Path.GetFileName(logFile ?? string.Empty);
-            if (logFilesComboBox.ItemsSource != null && logFilesComboBox.Items.Contains(name))
+            if (_logFilesComboBox.ItemsSource != null && _logFilesComboBox.Items.Contains(name))
             {
-                logFilesComboBox.SelectedItem = name;
+                _logFilesComboBox.SelectedItem = name;
             }
             else
             {
@@ -77,20 +77,20 @@ namespace Obsalin.NETClient.Controls.UControls
             {
                 if (string.IsNullOrEmpty(logFile) || !File.Exists(logFile))
                 {
-                    logTextBox.Text = string.Empty;
+                    _logTextBox.Text = string.Empty;
                     return;
                 }
                 using (var stream = new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
                 using (var reader = new StreamReader(stream))
                 {
-                    logTextBox.Text = reader.ReadToEnd();
+                    _logTextBox.Text = reader.ReadToEnd();
                 }
-                logTextBox.ScrollToEnd();
+                _logTextBox.ScrollToEnd();
             }
             catch (Exception ex)
             {
                 this.LogError("Reading the log file failed.", ex);
-                logTextBox.Text = ex.Message;
+                _logTextBox.Text = ex.Message;
             }
         }
     }

@@ -12,7 +12,7 @@ namespace Obsalin.NETClient.Controls.UControls
     /// </summary>
     public class PermissionsUCtrl : UserControl
     {
-        private PermissionsManagementViewModel permissionsManagementViewModel;
+        private PermissionsManagementViewModel _permissionsManagementViewModel;
 
         public PermissionsUCtrl()
         {
@@ -31,10 +31,10 @@ namespace Obsalin.NETClient.Controls.UControls
 
         public PermissionsManagementViewModel PermissionsManagementViewModel
         {
-            get { return permissionsManagementViewModel; }
+            get { return _permissionsManagementViewModel; }
             set
             {
-                permissionsManagementViewModel = value;
+                _permissionsManagementViewModel = value;
                 DataContext = value;
             }
         }

@@ -13,15 +13,15 @@ namespace Obsalin.NETClient.Controls.UControls
     /// </summary>
     public class SfgListViewSettingUControl : UserControl
     {
-        private readonly ListBox visibleListBox = new ListBox { DisplayMemberPath = "Header", MinWidth = 180, MinHeight = 200 };
-        private readonly ListBox hiddenListBox = new ListBox { DisplayMemberPath = "Header", MinWidth = 180, MinHeight = 200 };
-        private SfgListViewSetting setting;
+        private readonly ListBox _visibleListBox = new ListBox { DisplayMemberPath = "Header", MinWidth = 180, MinHeight = 200 };
+        private readonly ListBox _hiddenListBox = new ListBox { DisplayMemberPath = "Header", MinWidth = 180, MinHeight = 200 };
+        private SfgListViewSetting _setting;
 
         public SfgListViewSettingUControl()
         {
             var buttons = new StackPanel { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(8) };
-            buttons.Children.Add(NewButton(">", (s, e) => Move(visibleListBox, hiddenListBox)));
-            buttons.Children.Add(NewButton("<", (s, e) => Move(hiddenListBox, visibleListBox)));
+            buttons.Children.Add(NewButton(">", (s, e) => Move(_visibleListBox, _hiddenListBox)));
+            buttons.Children.Add(NewButton("<", (s, e) => Move(_hiddenListBox, _visibleListBox)));
             buttons.Children.Add(NewButton("\u2191", (s, e) => MoveVisible(-1)));
             buttons.Children.Add(NewButton("\u2193", (s, e) => MoveVisible(1)));
 
@@ -29,10 +29,10 @@ namespace Obsalin.NETClient.Controls.UControls
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             grid.ColumnDefinitions.Add(new ColumnDefinition());
-            grid.Children.Add(WithHeader(Messages.VisibleColumns, visibleListBox, 0));
+            grid.Children.Add(WithHeader(Messages.VisibleColumns, _visibleListBox, 0));
             Grid.SetColumn(buttons, 1);
             grid.Children.Add(buttons);
-            grid.Children.Add(WithHeader(Messages.HiddenColumns, hiddenListBox, 2));
+            grid.Children.Add(WithHeader(Messages.HiddenColumns, _hiddenListBox, 2));
             Content = grid;
         }
 
@@ -43,42 +43,42 @@ namespace Obsalin.NETClient.Controls.UControls
         {
             get
             {
-                if (setting == null)
+                if (_setting == null)
                 {
                     return null;
                 }
-                setting.GridViewColumnSettings.Clear();
-                setting.HiddenColumnsSettings.Clear();
+                _setting.GridViewColumnSettings.Clear();
+                _setting.HiddenColumnsSettings.Clear();
                 int order = 0;
-                foreach (GridViewColumnSetting column in visibleListBox.Items)
+                foreach (GridViewColumnSetting column in _visibleListBox.Items)
                 {
                     column.Order = order++;
-                    setting.GridViewColumnSettings.Add(column);
+                    _setting.GridViewColumnSettings.Add(column);
                 }
                 order = 0;
-                foreach (GridViewColumnSetting column in hiddenListBox.Items)
+                foreach (GridViewColumnSetting column in _hiddenListBox.Items)
                 {
                     column.Order = order++;
-                    setting.HiddenColumnsSettings.Add(column);
+                    _setting.HiddenColumnsSettings.Add(column);
                 }
-                return setting;
+                return _setting;
             }
             set
             {
-                setting = value;
-                visibleListBox.Items.Clear();
-                hiddenListBox.Items.Clear();
+                _setting = value;
+                _visibleListBox.Items.Clear();
+                _hiddenListBox.Items.Clear();
                 if (value == null)
                 {
                     return;
                 }
                 foreach (var column in value.GridViewColumnSettings.OrderBy(c => c.Order))
                 {
-                    visibleListBox.Items.Add(column);
+                    _visibleListBox.Items.Add(column);
                 }
                 foreach (var column in value.HiddenColumnsSettings.OrderBy(c => c.Order))
                 {
-                    hiddenListBox.Items.Add(column);
+                    _hiddenListBox.Items.Add(column);
                 }
             }
         }
@@ -100,16 +100,16 @@ namespace Obsalin.NETClient.Controls.UControls
 
         private void MoveVisible(int offset)
         {
-            var column = visibleListBox.SelectedItem;
-            int index = visibleListBox.SelectedIndex;
+            var column = _visibleListBox.SelectedItem;
+            int index = _visibleListBox.SelectedIndex;
             int newIndex = index + offset;
-            if (column == null || newIndex < 0 || newIndex >= visibleListBox.Items.Count)
+            if (column == null || newIndex < 0 || newIndex >= _visibleListBox.Items.Count)
             {
                 return;
             }
-            visibleListBox.Items.RemoveAt(index);
-            visibleListBox.Items.Insert(newIndex, column);
-            visibleListBox.SelectedIndex = newIndex;
+            _visibleListBox.Items.RemoveAt(index);
+            _visibleListBox.Items.Insert(newIndex, column);
+            _visibleListBox.SelectedIndex = newIndex;
         }
 
         private static Button NewButton(string text, RoutedEventHandler click)
@@ -122,7 +122,7 @@ namespace Obsalin.NETClient.Controls.UControls
         private UIElement WithHeader(string header, ListBox listBox, int column)
         {
             listBox.SelectionMode = SelectionMode.Extended;
-            if (listBox == hiddenListBox)
+            if (listBox == _hiddenListBox)
             {
                 listBox.Tag = "hidden";
             }

@@ -14,23 +14,23 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
     /// </summary>
     public class OrientationChangeableControlSettingEditorUControl : UserControl, IUISettingsEditor
     {
-        private readonly RadioButton horizontalRadioButton;
-        private readonly RadioButton verticalRadioButton;
-        private OrientationChangeableControlSetting setting;
+        private readonly RadioButton _horizontalRadioButton;
+        private readonly RadioButton _verticalRadioButton;
+        private OrientationChangeableControlSetting _setting;
 
         public OrientationChangeableControlSettingEditorUControl()
         {
-            horizontalRadioButton = new RadioButton { Content = Messages.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
-            verticalRadioButton = new RadioButton { Content = Messages.Vertical, Margin = new Thickness(0, 2, 0, 2) };
-            horizontalRadioButton.Checked += (s, e) => Orientation = Orientation.Horizontal;
-            verticalRadioButton.Checked += (s, e) => Orientation = Orientation.Vertical;
+            _horizontalRadioButton = new RadioButton { Content = Messages.Horizontal, Margin = new Thickness(0, 2, 0, 2) };
+            _verticalRadioButton = new RadioButton { Content = Messages.Vertical, Margin = new Thickness(0, 2, 0, 2) };
+            _horizontalRadioButton.Checked += (s, e) => Orientation = Orientation.Horizontal;
+            _verticalRadioButton.Checked += (s, e) => Orientation = Orientation.Vertical;
 
             var header = new TextBlock { FontWeight = FontWeights.Bold };
             header.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Name"));
             var panel = new StackPanel { Margin = new Thickness(8) };
             panel.Children.Add(header);
-            panel.Children.Add(horizontalRadioButton);
-            panel.Children.Add(verticalRadioButton);
+            panel.Children.Add(_horizontalRadioButton);
+            panel.Children.Add(_verticalRadioButton);
             Content = panel;
         }
 
@@ -40,23 +40,23 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
 
         public object Control => this;
 
-        public ISetting Setting => setting;
+        public ISetting Setting => _setting;
 
         /// <summary>
         /// Orientation of the panes; a change is written into the setting.
         /// </summary>
         public Orientation Orientation
         {
-            get { return setting?.Orientation ?? Orientation.Horizontal; }
+            get { return _setting?.Orientation ?? Orientation.Horizontal; }
             set
             {
-                horizontalRadioButton.IsChecked = value == Orientation.Horizontal;
-                verticalRadioButton.IsChecked = value == Orientation.Vertical;
-                if (setting == null || setting.Orientation == value)
+                _horizontalRadioButton.IsChecked = value == Orientation.Horizontal;
+                _verticalRadioButton.IsChecked = value == Orientation.Vertical;
+                if (_setting == null || _setting.Orientation == value)
                 {
                     return;
                 }
-                setting.Orientation = value;
+                _setting.Orientation = value;
                 SettingChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -64,9 +64,9 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
         public void Initialize(IBusinessLayer businessLayer, ISetting setting)
         {
             BusinessLayer = businessLayer;
-            this.setting = setting as OrientationChangeableControlSetting;
+            this._setting = setting as OrientationChangeableControlSetting;
             DataContext = setting;
-            Orientation = this.setting?.Orientation ?? Orientation.Horizontal;
+            Orientation = this._setting?.Orientation ?? Orientation.Horizontal;
         }
     }
 }

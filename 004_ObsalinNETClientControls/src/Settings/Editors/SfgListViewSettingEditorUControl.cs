@@ -15,7 +15,7 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
     /// </summary>
     public class SfgListViewSettingEditorUControl : UserControl, IUISettingsEditor
     {
-        private readonly SfgListViewSettingUControl settingControl = new SfgListViewSettingUControl();
+        private readonly SfgListViewSettingUControl _settingControl = new SfgListViewSettingUControl();
 
         public SfgListViewSettingEditorUControl()
         {
@@ -24,9 +24,9 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
             header.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Name"));
             DockPanel.SetDock(header, Dock.Top);
             panel.Children.Add(header);
-            panel.Children.Add(settingControl);
+            panel.Children.Add(_settingControl);
             Content = panel;
-            settingControl.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) => SettingChanged?.Invoke(this, EventArgs.Empty)));
+            _settingControl.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) => SettingChanged?.Invoke(this, EventArgs.Empty)));
         }
 
         public event EventHandler SettingChanged;
@@ -35,12 +35,12 @@ namespace Obsalin.NETClient.Controls.Settings.Editors
 
         public object Control => this;
 
-        public ISetting Setting => settingControl.Setting;
+        public ISetting Setting => _settingControl.Setting;
 
         public void Initialize(IBusinessLayer businessLayer, ISetting setting)
         {
             BusinessLayer = businessLayer;
-            settingControl.Setting = setting as SfgListViewSetting;
+            _settingControl.Setting = setting as SfgListViewSetting;
             DataContext = setting;
         }
     }

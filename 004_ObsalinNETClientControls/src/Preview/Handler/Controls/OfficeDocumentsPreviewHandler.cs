@@ -22,23 +22,23 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
     /// </summary>
     public class OfficeDocumentsPreviewHandler : IPreviewHandler
     {
-        private static readonly string[] officeFileExtensions =
+        private static readonly string[] _officeFileExtensions =
         {
             ".doc", ".docx", ".docm", ".dot", ".dotx", ".dotm", ".rtf",
             ".xls", ".xlsx", ".xlsm", ".xlsb", ".xlt", ".xltx", ".xltm",
             ".ppt", ".pptx", ".pptm", ".pps", ".ppsx", ".pot", ".potx", ".msg"
         };
 
-        private readonly System.Windows.Forms.Panel previewPanel;
-        private readonly ContentControl control;
-        private IComPreviewHandler comPreviewHandler;
-        private COMFileStream previewStream;
+        private readonly System.Windows.Forms.Panel _previewPanel;
+        private readonly ContentControl _control;
+        private IComPreviewHandler _comPreviewHandler;
+        private COMFileStream _previewStream;
 
         public OfficeDocumentsPreviewHandler()
         {
-            previewPanel = new System.Windows.Forms.Panel { Dock = System.Windows.Forms.DockStyle.Fill };
-            previewPanel.Resize += PreviewPanel_Resize;
-            control = new ContentControl { Content = new WindowsFormsHost { Child = previewPanel } };
+            _previewPanel = new System.Windows.Forms.Panel { Dock = System.Windows.Forms.DockStyle.Fill };
+            _previewPanel.Resize += PreviewPanel_Resize;
+            _control = new ContentControl { Content = new WindowsFormsHost { Child = _previewPanel } };
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -57,7 +57,7 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
 
         public Control Control
         {
-            get { return control; }
+            get { return _control; }
         }
 
         public IBusinessLayer BusinessLayer { get; set; }
@@ -75,7 +75,7 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
             }
 
             string extension = Path.GetExtension(previewData.TemporaryDocumentPreviewFile ?? string.Empty).ToLowerInvariant();
-            return officeFileExtensions.Contains(extension)
+            return _officeFileExtensions.Contains(extension)
                    && BusinessLayer.WindowsPreviewHandlerServices.GetPreviewHandlerGUID(extension) != Guid.Empty;
         }
 
@@ -96,7 +96,7 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
 
             if (!string.IsNullOrEmpty(file) && File.Exists(file))
             {
-                comPreviewHandler = BusinessLayer.WindowsPreviewHandlerServices.DoPreview(previewPanel.Handle, file, GetPreviewRectangle(), out previewStream);
+                _comPreviewHandler = BusinessLayer.WindowsPreviewHandlerServices.DoPreview(_previewPanel.Handle, file, GetPreviewRectangle(), out _previewStream);
                 OnPropertyChanged(nameof(Control));
             }
         }
@@ -111,19 +111,19 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
         /// </summary>
         public void ClosePreview()
         {
-            if (comPreviewHandler != null)
+            if (_comPreviewHandler != null)
             {
                 if (BusinessLayer != null && BusinessLayer.WindowsPreviewHandlerServices != null)
                 {
-                    BusinessLayer.WindowsPreviewHandlerServices.UnloadPreviewHandler(comPreviewHandler);
+                    BusinessLayer.WindowsPreviewHandlerServices.UnloadPreviewHandler(_comPreviewHandler);
                 }
-                comPreviewHandler = null;
+                _comPreviewHandler = null;
             }
 
-            if (previewStream != null)
+            if (_previewStream != null)
             {
-                previewStream.Dispose();
-                previewStream = null;
+                _previewStream.Dispose();
+                _previewStream = null;
             }
         }
 
@@ -132,22 +132,22 @@ namespace Obsalin.NETClient.Controls.Preview.Handler.Controls
             if (!IsDisposed)
             {
                 ClosePreview();
-                previewPanel.Resize -= PreviewPanel_Resize;
-                previewPanel.Dispose();
+                _previewPanel.Resize -= PreviewPanel_Resize;
+                _previewPanel.Dispose();
                 IsDisposed = true;
             }
         }
 
         private Rect GetPreviewRectangle()
         {
-            return new Rect(0, 0, previewPanel.ClientSize.Width, previewPanel.ClientSize.Height);
+            return new Rect(0, 0, _previewPanel.ClientSize.Width, _previewPanel.ClientSize.Height);
         }
 
         private void PreviewPanel_Resize(object sender, EventArgs e)
         {
-            if (comPreviewHandler != null && BusinessLayer != null && BusinessLayer.WindowsPreviewHandlerServices != null)
+            if (_comPreviewHandler != null && BusinessLayer != null && BusinessLayer.WindowsPreviewHandlerServices != null)
             {
-                BusinessLayer.WindowsPreviewHandlerServices.UpdatePreviewHandlerPreview(comPreviewHandler, previewPanel.Handle, GetPreviewRectangle());
+                BusinessLayer.WindowsPreviewHandlerServices.UpdatePreviewHandlerPreview(_comPreviewHandler, _previewPanel.Handle, GetPreviewRectangle());
             }
         }
 
