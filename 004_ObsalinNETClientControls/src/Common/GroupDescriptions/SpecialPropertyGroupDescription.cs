@@ -14,14 +14,16 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
     /// </summary>
     public class SpecialPropertyGroupDescription : GroupDescription
     {
-        private readonly bool isPriorityField;
+        private readonly bool _isPriorityField;
 
         public SpecialPropertyGroupDescription(string propertyName, IValueConverter converter)
         {
             if (string.IsNullOrEmpty(propertyName) || (propertyName[0] != '#' && propertyName[0] != '!'))
+            {
                 throw new ArgumentException("The property name must start with # or !.", nameof(propertyName));
+            }
 
-            isPriorityField = propertyName[0] == '!';
+            _isPriorityField = propertyName[0] == '!';
             FieldName = propertyName.Substring(1);
             Converter = converter;
         }
@@ -45,8 +47,10 @@ namespace Obsalin.NETClient.Controls.Common.GroupDescriptions
         {
             int number;
             bool isNumber = int.TryParse(FieldName, out number);
-            if (isPriorityField)
+            if (_isPriorityField)
+            {
                 return isNumber ? sord.GetPriorityFieldContent(number) : null;
+            }
             return isNumber ? sord.GetObjKeyContent(number) : sord.GetObjKeyContent(FieldName);
         }
     }

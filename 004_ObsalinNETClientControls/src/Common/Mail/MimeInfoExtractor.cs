@@ -16,7 +16,7 @@ namespace Obsalin.NETClient.Controls.Common.Mail
     {
         #region private fields
 
-        private static readonly Regex CidReference = new Regex("(src|background)\\s*=\\s*([\"'])cid:([^\"']+)\\2", RegexOptions.IgnoreCase);
+        private static readonly Regex _cidReference = new Regex("(src|background)\\s*=\\s*([\"'])cid:([^\"']+)\\2", RegexOptions.IgnoreCase);
 
         private readonly List<MultipartRelated> _relatedStack = new List<MultipartRelated>();
         private readonly List<MimeEntity> _attachments = new List<MimeEntity>();
@@ -105,7 +105,7 @@ namespace Obsalin.NETClient.Controls.Common.Mail
                 if (OriginalHtmlBody == null)
                 {
                     OriginalHtmlBody = entity.Text;
-                    HtmlBody = CidReference.Replace(entity.Text, ReplaceCidReference);
+                    HtmlBody = _cidReference.Replace(entity.Text, ReplaceCidReference);
                 }
             }
             else if (PlainBody == null)
@@ -147,7 +147,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
 
             foreach (var file in _savedFiles)
             {
@@ -174,7 +176,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
         {
             var image = FindRelatedPart(match.Groups[3].Value) as MimePart;
             if (image?.Content == null)
+            {
                 return match.Value;
+            }
 
             var fileName = image.FileName;
             if (string.IsNullOrEmpty(fileName) || fileName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
@@ -199,7 +203,9 @@ namespace Obsalin.NETClient.Controls.Common.Mail
             {
                 var index = _relatedStack[i].IndexOf(new Uri("cid:" + contentId));
                 if (index >= 0)
+                {
                     return _relatedStack[i][index];
+                }
             }
             return null;
         }
