@@ -290,7 +290,8 @@ namespace Obsalin.NETClient.Options.ViewModels
         }
 
         /// <summary>
-        /// Asks whether changed options are to be saved when the window closes; cancelling keeps it open.
+        /// Asks whether changed options are to be saved when the window closes; a failed saving keeps it open, and closing
+        /// without saving discards the changes.
         /// </summary>
         public void HandleWindowClosing(object sender, CancelEventArgs e)
         {
@@ -304,6 +305,14 @@ namespace Obsalin.NETClient.Options.ViewModels
             if (answer == true)
             {
                 e.Cancel = !SaveChanges();
+            }
+            else
+            {
+                // closed without saving: the options, kept for the next opening, show the stored values again
+                foreach (var userOptions in _userOptions.Values.Where(u => u.IsChanged))
+                {
+                    userOptions.LoadValues(BusinessLayer.OptionsServices.OptionValue);
+                }
             }
         }
 
