@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Interfaces.Common.Services;
+using Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook;
 
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 {
@@ -20,7 +21,14 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         {
             var archiveTree = this._presentationLayer.ArchivManagementViewModel?.ArchiveTreeViewModel;
 
-            return request != null && archiveTree != null && archiveTree.GoTo(request);
+            if (request == null || archiveTree == null || !archiveTree.GoTo(request))
+            {
+                return false;
+            }
+
+            // in outlook, the archive tree shows in the OBSALIN folder
+            (this._presentationLayer as ObsalinClientForMicrosoftOutlookPresentationLayer)?.MicrosoftOutlook?.ShowObsalinFolder();
+            return true;
         }
 
         public Task<bool> GoToArchiveEntryAsync(GoToRequest request)

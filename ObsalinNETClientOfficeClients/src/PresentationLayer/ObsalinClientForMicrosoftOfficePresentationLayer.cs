@@ -182,6 +182,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             UserInfo currentUser = this.BusinessLayer.UserService?.CurrentUser;
             if (editApplicationConfigurationFunction != null && currentUser != null)
             {
+                editApplicationConfigurationFunction.CurrentUserOptions?.Dispose();
                 editApplicationConfigurationFunction.CurrentUserOptions = new UserOptionsViewModel(currentUser);
             }
 

@@ -23,6 +23,7 @@ namespace Obsalin.NETClient.OfficeClients.Application.AddInModules
         public ObsalinClientForMicrosoftOutlookAddInModule(IMicrosoftOutlook microsoftOutlook, IADXOutlookAddin outlookAddin, ApplicationConfiguration appConfiguration, BusinessSolutionActionDefinitionManager businessSolutionManager)
         {
             ObsalinClientForMicrosoftOutlook = new ObsalinClientForMicrosoftOutlook(((Outlook._Application)outlookAddin.AddInModule.HostApplication).Application);
+            ObsalinClientForMicrosoftOutlook.PresentationLayer.MicrosoftOutlook = microsoftOutlook;
 
             RegisterOutlookForms(outlookAddin);
 

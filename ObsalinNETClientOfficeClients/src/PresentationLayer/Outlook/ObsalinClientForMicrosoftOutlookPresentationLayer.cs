@@ -10,6 +10,7 @@ using Obsalin.NETClient.Common.Text;
 using Obsalin.NETClient.Controls.Common.Manager;
 using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.Common.Tasks;
+using Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application;
 using Obsalin.NETClient.OutlookStoresManagement.Viewmodel;
 using Obsalin.NETClient.Options.Functions;
 using System;
@@ -29,6 +30,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
     /// </summary>
     public class ObsalinClientForMicrosoftOutlookPresentationLayer : ObsalinClientForMicrosoftOfficePresentationLayer
     {
+        private AutomaticallyMailArchivingManagementViewModel _optionPageManagement;
+
         public ObsalinClientForMicrosoftOutlookPresentationLayer(DocumentService documentServices)
             : base(IntPtr.Zero, documentServices)
         {
@@ -47,6 +50,11 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
         protected override IPresentationLayerControlUnit ControlsUnit => ControlsStore;
 
         /// <summary>
+        ///   Gets or sets outlook, in whose OBSALIN folder the archive tree shows.
+        /// </summary>
+        public IMicrosoftOutlook MicrosoftOutlook { get; set; }
+
+        /// <summary>
         ///   Gets the management of the outlook folders whose mails are archived automatically, once connected; none while
         ///   the options window has its own.
         /// </summary>
@@ -54,22 +62,23 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
 
         private void DataBase_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // the log-in sets the connection on its worker thread; the folders' services take the dispatcher of the thread that creates them
-            if (e.PropertyName == nameof(IDataBase.IXConnection) && BusinessLayer?.DataBase.IXConnection != null)
+            // the log-in sets the connection on its worker thread; the folders' services take the dispatcher of the thread that creates them.
+            // Without a connection (log-off) the archiving stops; the next connection starts it again.
+            if (e.PropertyName == nameof(IDataBase.IXConnection))
             {
                 DispatcherHelper.CheckBeginInvokeOnUI(StartAutomaticArchiving);
             }
         }
 
         /// <summary>
-        ///   Starts the automatic archiving of the outlook folders saved in the user's options, in place of the running one.
+        ///   Starts the automatic archiving of the outlook folders saved in the user's options, in place of the running one,
+        ///   while connected.
         /// </summary>
         private void StartAutomaticArchiving()
         {
             try
             {
-                AutomaticallyMailArchivingManagementViewModel?.Dispose();
-                AutomaticallyMailArchivingManagementViewModel = null;
+                StopAutomaticArchiving();
                 if (CommonDataLayer != null && BusinessLayer.DataBase.IXConnection != null)
                 {
                     AutomaticallyMailArchivingManagementViewModel = InitializeAutomaticallyMailArchivingManagement(new AutomaticallyMailArchivingManagementViewModel());
@@ -79,6 +88,18 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
             {
                 this.LogError("While starting the automatic archiving of outlook folders an error has occured.", exp);
             }
+        }
+
+        /// <summary>
+        ///   Ends the running archiving: the layer's own management and the one the options page got.
+        /// </summary>
+        private void StopAutomaticArchiving()
+        {
+            var optionPageManagement = _optionPageManagement;
+            _optionPageManagement = null;
+            optionPageManagement?.Dispose();
+            AutomaticallyMailArchivingManagementViewModel?.Dispose();
+            AutomaticallyMailArchivingManagementViewModel = null;
         }
 
         private AutomaticallyMailArchivingManagementViewModel InitializeAutomaticallyMailArchivingManagement(AutomaticallyMailArchivingManagementViewModel management)
@@ -91,8 +112,9 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
         }
 
         /// <summary>
-        ///   Gives the options page a management of its own, which it disposes when the options window closes: the running
+        ///   Gives the options page a management of its own, which the page disposes with the user's options: the running
         ///   archiving goes on in it meanwhile, and starts again from the settings the page has saved once it is disposed.
+        ///   Where the layer ends or replaces its own management, it ends this one too.
         /// </summary>
         private AutomaticallyMailArchivingManagementViewModel CreateAutomaticallyMailArchivingManagementForOptionPage()
         {
@@ -105,13 +127,26 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
             {
                 AutomaticallyMailArchivingManagementViewModel.Dispose();
                 AutomaticallyMailArchivingManagementViewModel = null;
-                return InitializeAutomaticallyMailArchivingManagement(new OptionPageMailArchivingManagementViewModel(StartAutomaticArchiving));
+                _optionPageManagement = new OptionPageMailArchivingManagementViewModel(OptionPageManagementDisposed);
+                return InitializeAutomaticallyMailArchivingManagement(_optionPageManagement);
             }
             catch (Exception exp)
             {
                 this.LogError("While handing the automatic archiving of outlook folders to the options an error has occured.", exp);
                 StartAutomaticArchiving();
                 return null;
+            }
+        }
+
+        /// <summary>
+        ///   The options page has disposed its management: the archiving starts again from the saved settings, unless the
+        ///   layer ended it.
+        /// </summary>
+        private void OptionPageManagementDisposed(AutomaticallyMailArchivingManagementViewModel management)
+        {
+            if (ReferenceEquals(management, _optionPageManagement))
+            {
+                StartAutomaticArchiving();
             }
         }
 
@@ -150,8 +185,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
         public override void Dispose()
         {
             BusinessLayer.DataBase.PropertyChanged -= DataBase_PropertyChanged;
-            AutomaticallyMailArchivingManagementViewModel?.Dispose();
-            AutomaticallyMailArchivingManagementViewModel = null;
+            StopAutomaticArchiving();
             ControlsStore?.Dispose();
             ControlsStore = null;
             base.Dispose();
@@ -163,9 +197,9 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
         /// </summary>
         private class OptionPageMailArchivingManagementViewModel : AutomaticallyMailArchivingManagementViewModel
         {
-            private readonly Action _disposed;
+            private readonly Action<AutomaticallyMailArchivingManagementViewModel> _disposed;
 
-            public OptionPageMailArchivingManagementViewModel(Action disposed)
+            public OptionPageMailArchivingManagementViewModel(Action<AutomaticallyMailArchivingManagementViewModel> disposed)
             {
                 _disposed = disposed;
             }
@@ -176,7 +210,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
                 base.Dispose(isDisposing);
                 if (!wasDisposed)
                 {
-                    _disposed();
+                    _disposed(this);
                 }
             }
         }

@@ -5,5 +5,9 @@ namespace Obsalin.NETClient.OfficeClients.Interfaces.MicrosoftOffice.Application
     /// </summary>
     public interface IMicrosoftOutlook
     {
+        /// <summary>
+        /// Shows the OBSALIN folder, whose view holds the archive tree, in outlook's main window.
+        /// </summary>
+        void ShowObsalinFolder();
     }
 }
