@@ -15,12 +15,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class AddSearchFavoriteViewModel : INotifyPropertyChanged
     {
-        private readonly SearchFavoriteManager searchFavoriteManager;
-        private bool canNameBeOverwritten;
+        private readonly SearchFavoriteManager _searchFavoriteManager;
+        private bool _canNameBeOverwritten;
 
         public AddSearchFavoriteViewModel(SearchFavoriteManager searchFavoriteManager, SearchFavorite searchFavorite)
         {
-            this.searchFavoriteManager = searchFavoriteManager;
+            _searchFavoriteManager = searchFavoriteManager;
             SearchFavorite = searchFavorite;
             SearchFavorite.PropertyChanged += SearchFavorite_PropertyChanged;
             CommandBindings = new List<CommandBinding>
@@ -41,14 +41,14 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// <summary>
         /// True if another favourite has the edited name.
         /// </summary>
-        public bool IsNameAlreadyUsed => searchFavoriteManager.Contains((SearchFavorite.EditedName ?? string.Empty).Trim());
+        public bool IsNameAlreadyUsed => _searchFavoriteManager.Contains((SearchFavorite.EditedName ?? string.Empty).Trim());
 
         public bool CanNameBeOverwritten
         {
-            get { return canNameBeOverwritten; }
+            get { return _canNameBeOverwritten; }
             set
             {
-                canNameBeOverwritten = value;
+                _canNameBeOverwritten = value;
                 OnPropertyChanged(nameof(CanNameBeOverwritten));
             }
         }

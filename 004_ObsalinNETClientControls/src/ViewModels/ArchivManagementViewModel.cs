@@ -29,12 +29,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
     {
         #region fields
 
-        private readonly ObservableCollection<IArchiveEntriesProvider> archiveEntriesProviderList = new ObservableCollection<IArchiveEntriesProvider>();
-        private IArchiveEntriesProvider selectedArchiveEntriesProvider;
-        private IArchiveTreeView archiveTreeViewModel;
-        private SearchViewModel searchViewModel;
-        private UndoRedoCommonDataBase undoRedoCommonDataBase;
-        private readonly FunctionManagerService functionManagerService;
+        private readonly ObservableCollection<IArchiveEntriesProvider> _archiveEntriesProviderList = new ObservableCollection<IArchiveEntriesProvider>();
+        private IArchiveEntriesProvider _selectedArchiveEntriesProvider;
+        private IArchiveTreeView _archiveTreeViewModel;
+        private SearchViewModel _searchViewModel;
+        private UndoRedoCommonDataBase _undoRedoCommonDataBase;
+        private readonly FunctionManagerService _functionManagerService;
 
         #endregion
 
@@ -47,7 +47,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
             BusinessLayer = businessLayer;
             AdditionalProperties = new Properties<object>();
             ArchiveMultiViewModel = new ArchiveTreeMultiViewModel(businessLayer);
-            functionManagerService = new FunctionManagerService(this, functionAssemblies);
+            _functionManagerService = new FunctionManagerService(this, functionAssemblies);
         }
 
         #endregion
@@ -77,20 +77,20 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public IArchiveTreeView ArchiveTreeViewModel
         {
-            get { return archiveTreeViewModel; }
+            get { return _archiveTreeViewModel; }
             set
             {
-                archiveTreeViewModel = value;
+                _archiveTreeViewModel = value;
                 OnPropertyChanged(nameof(ArchiveTreeViewModel));
             }
         }
 
         public SearchViewModel SearchViewModel
         {
-            get { return searchViewModel; }
+            get { return _searchViewModel; }
             set
             {
-                searchViewModel = value;
+                _searchViewModel = value;
                 OnPropertyChanged(nameof(SearchViewModel));
             }
         }
@@ -104,7 +104,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public IFunctionsManager FunctionsManager
         {
-            get { return functionManagerService; }
+            get { return _functionManagerService; }
         }
 
         /// <summary>
@@ -112,15 +112,15 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public IList<CommandBinding> CommandBindings
         {
-            get { return functionManagerService.CommandBindings; }
+            get { return _functionManagerService.CommandBindings; }
         }
 
         public UndoRedoCommonDataBase UndoRedoCommonDataBase
         {
-            get { return undoRedoCommonDataBase; }
+            get { return _undoRedoCommonDataBase; }
             set
             {
-                undoRedoCommonDataBase = value;
+                _undoRedoCommonDataBase = value;
                 OnPropertyChanged(nameof(UndoRedoCommonDataBase));
             }
         }
@@ -133,16 +133,16 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public IArchiveEntriesProvider SelectedArchiveEntriesProvider
         {
-            get { return selectedArchiveEntriesProvider; }
+            get { return _selectedArchiveEntriesProvider; }
             private set
             {
-                if (selectedArchiveEntriesProvider == value)
+                if (_selectedArchiveEntriesProvider == value)
                 {
                     return;
                 }
 
-                ChangingSelectedArchiveEntriesProvider?.Invoke(this, new ArchiveEntriesProviderChangeEventArgs(selectedArchiveEntriesProvider, value));
-                selectedArchiveEntriesProvider = value;
+                ChangingSelectedArchiveEntriesProvider?.Invoke(this, new ArchiveEntriesProviderChangeEventArgs(_selectedArchiveEntriesProvider, value));
+                _selectedArchiveEntriesProvider = value;
                 OnPropertyChanged(nameof(SelectedArchiveEntriesProvider));
                 ArchiveEntriesProviderSelected?.Invoke(this, new ArchiveEntriesProviderRoutedEventArgs(value));
                 ArchiveEntriesProviderSelectionChanged?.Invoke(this, new ArchiveEntriesSelectionEventArgs(value));
@@ -152,7 +152,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public ObservableCollection<IArchiveEntriesProvider> ArchiveEntriesProviderList
         {
-            get { return archiveEntriesProviderList; }
+            get { return _archiveEntriesProviderList; }
         }
 
         public Properties<object> AdditionalProperties { get; private set; }
@@ -176,14 +176,14 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public void RegisterArchiveEntriesProvider(IArchiveEntriesProvider providerToAdd)
         {
-            if (providerToAdd == null || archiveEntriesProviderList.Contains(providerToAdd))
+            if (providerToAdd == null || _archiveEntriesProviderList.Contains(providerToAdd))
             {
                 return;
             }
 
             providerToAdd.Selected += Provider_Selected;
             providerToAdd.ArchiveEntriesSelectionChanged += Provider_ArchiveEntriesSelectionChanged;
-            archiveEntriesProviderList.Add(providerToAdd);
+            _archiveEntriesProviderList.Add(providerToAdd);
 
             if (SelectedArchiveEntriesProvider == null)
             {
@@ -193,18 +193,18 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public void UnRegisterArchiveEntriesProvider(IArchiveEntriesProvider providerToRemove)
         {
-            if (providerToRemove == null || !archiveEntriesProviderList.Contains(providerToRemove))
+            if (providerToRemove == null || !_archiveEntriesProviderList.Contains(providerToRemove))
             {
                 return;
             }
 
             providerToRemove.Selected -= Provider_Selected;
             providerToRemove.ArchiveEntriesSelectionChanged -= Provider_ArchiveEntriesSelectionChanged;
-            archiveEntriesProviderList.Remove(providerToRemove);
+            _archiveEntriesProviderList.Remove(providerToRemove);
 
             if (SelectedArchiveEntriesProvider == providerToRemove)
             {
-                SelectedArchiveEntriesProvider = archiveEntriesProviderList.FirstOrDefault();
+                SelectedArchiveEntriesProvider = _archiveEntriesProviderList.FirstOrDefault();
             }
         }
 
@@ -215,7 +215,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 return;
             }
 
-            foreach (IArchiveEntriesProvider provider in archiveEntriesProviderList.ToList())
+            foreach (IArchiveEntriesProvider provider in _archiveEntriesProviderList.ToList())
             {
                 UnRegisterArchiveEntriesProvider(provider);
             }

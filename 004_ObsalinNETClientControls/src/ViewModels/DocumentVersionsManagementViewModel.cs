@@ -13,7 +13,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class DocumentVersionsManagementViewModel : INotifyPropertyChanged
     {
-        private FWDocVersion selectedVersion;
+        private FWDocVersion _selectedVersion;
 
         public DocumentVersionsManagementViewModel()
         {
@@ -37,12 +37,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public FWDocVersion SelectedVersion
         {
-            get { return selectedVersion; }
+            get { return _selectedVersion; }
             set
             {
-                if (selectedVersion != value)
+                if (_selectedVersion != value)
                 {
-                    selectedVersion = value;
+                    _selectedVersion = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedVersion)));
                 }
             }

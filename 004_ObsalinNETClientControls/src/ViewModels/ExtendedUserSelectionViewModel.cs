@@ -15,10 +15,10 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class ExtendedUserSelectionViewModel
     {
-        private readonly List<UserNameViewModel> allUsers;
-        private readonly List<UserNameViewModel> allGroups;
-        private IList<string> userFilterSearchTerms;
-        private IList<string> groupFilterSearchTerms;
+        private readonly List<UserNameViewModel> _allUsers;
+        private readonly List<UserNameViewModel> _allGroups;
+        private IList<string> _userFilterSearchTerms;
+        private IList<string> _groupFilterSearchTerms;
 
         /// <summary>
         /// Loads the users and groups of the archive; the globals are given by the caller.
@@ -27,11 +27,11 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             BusinessLayer = businessLayer;
             var ix = businessLayer.DataBase.IXConnection.Ix;
-            allUsers = ix.checkoutUsers(null, CheckoutUsersC.ALL_USERS, LockC.NO).Select(u => new UserNameViewModel(u)).OrderBy(u => u.Text).ToList();
-            allGroups = ix.checkoutUsers(null, CheckoutUsersC.ALL_GROUPS, LockC.NO).Select(u => new UserNameViewModel(u)).OrderBy(u => u.Text).ToList();
+            _allUsers = ix.checkoutUsers(null, CheckoutUsersC.ALL_USERS, LockC.NO).Select(u => new UserNameViewModel(u)).OrderBy(u => u.Text).ToList();
+            _allGroups = ix.checkoutUsers(null, CheckoutUsersC.ALL_GROUPS, LockC.NO).Select(u => new UserNameViewModel(u)).OrderBy(u => u.Text).ToList();
 
-            Users = new ObservableCollection<UserNameViewModel>(allUsers);
-            Groups = new ObservableCollection<UserNameViewModel>(allGroups);
+            Users = new ObservableCollection<UserNameViewModel>(_allUsers);
+            Groups = new ObservableCollection<UserNameViewModel>(_allGroups);
             Globals = new ObservableCollection<UserNameViewModel>(globals ?? Enumerable.Empty<UserNameViewModel>());
             SelectedUsers = new ObservableCollection<UserNameViewModel>();
 
@@ -58,21 +58,21 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public IList<string> UserFilterSearchTerms
         {
-            get { return userFilterSearchTerms; }
+            get { return _userFilterSearchTerms; }
             set
             {
-                userFilterSearchTerms = value;
-                Refill(Users, allUsers, value);
+                _userFilterSearchTerms = value;
+                Refill(Users, _allUsers, value);
             }
         }
 
         public IList<string> GroupFilterSearchTerms
         {
-            get { return groupFilterSearchTerms; }
+            get { return _groupFilterSearchTerms; }
             set
             {
-                groupFilterSearchTerms = value;
-                Refill(Groups, allGroups, value);
+                _groupFilterSearchTerms = value;
+                Refill(Groups, _allGroups, value);
             }
         }
 

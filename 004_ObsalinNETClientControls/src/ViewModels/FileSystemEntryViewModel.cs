@@ -12,9 +12,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class FileSystemEntryViewModel : INotifyPropertyChanged
     {
-        private bool isChecked;
-        private bool isExpanded;
-        private bool areSubEntriesLoaded;
+        private bool _isChecked;
+        private bool _isExpanded;
+        private bool _areSubEntriesLoaded;
 
         public FileSystemEntryViewModel()
         {
@@ -39,12 +39,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public bool IsChecked
         {
-            get { return isChecked; }
+            get { return _isChecked; }
             set
             {
-                if (isChecked != value)
+                if (_isChecked != value)
                 {
-                    isChecked = value;
+                    _isChecked = value;
                     OnPropertyChanged(nameof(IsChecked));
                 }
             }
@@ -52,12 +52,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public bool IsExpanded
         {
-            get { return isExpanded; }
+            get { return _isExpanded; }
             set
             {
-                if (isExpanded != value)
+                if (_isExpanded != value)
                 {
-                    isExpanded = value;
+                    _isExpanded = value;
                     if (value)
                     {
                         // Sub entries are read one level ahead, so that the tree knows which of them can be expanded.
@@ -95,12 +95,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public void LoadSubEntries(bool recursive)
         {
-            if (areSubEntriesLoaded || !IsDirectory)
+            if (_areSubEntriesLoaded || !IsDirectory)
             {
                 return;
             }
 
-            areSubEntriesLoaded = true;
+            _areSubEntriesLoaded = true;
             SubEntries.Clear();
             try
             {

@@ -13,7 +13,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class FileSystemExplorerViewModel
     {
-        private TypeFilterModes typeFilterMode = TypeFilterModes.DirectoriesAndFiles;
+        private TypeFilterModes _typeFilterMode = TypeFilterModes.DirectoriesAndFiles;
 
         public FileSystemExplorerViewModel(IBusinessLayer businessLayer)
         {
@@ -31,10 +31,10 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public TypeFilterModes TypeFilterMode
         {
-            get { return typeFilterMode; }
+            get { return _typeFilterMode; }
             set
             {
-                typeFilterMode = value;
+                _typeFilterMode = value;
                 LoadRootEntries();
             }
         }

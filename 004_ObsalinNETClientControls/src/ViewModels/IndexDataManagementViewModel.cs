@@ -19,9 +19,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class IndexDataManagementViewModel : INotifyPropertyChanged
     {
-        private string name;
-        private DateTime? documentDate;
-        private EncryptionCycle selectedEncryptionCycle;
+        private string _name;
+        private DateTime? _documentDate;
+        private EncryptionCycle _selectedEncryptionCycle;
 
         public IndexDataManagementViewModel()
         {
@@ -58,8 +58,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public string Name
         {
-            get { return name; }
-            set { SetField(ref name, value, nameof(Name)); }
+            get { return _name; }
+            set { SetField(ref _name, value, nameof(Name)); }
         }
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public DateTime? DocumentDate
         {
-            get { return documentDate; }
-            set { SetField(ref documentDate, value, nameof(DocumentDate)); }
+            get { return _documentDate; }
+            set { SetField(ref _documentDate, value, nameof(DocumentDate)); }
         }
 
         public ObservableCollection<IndexFieldValue> IndexFields { get; private set; }
@@ -77,8 +77,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public EncryptionCycle SelectedEncryptionCycle
         {
-            get { return selectedEncryptionCycle; }
-            set { SetField(ref selectedEncryptionCycle, value, nameof(SelectedEncryptionCycle)); }
+            get { return _selectedEncryptionCycle; }
+            set { SetField(ref _selectedEncryptionCycle, value, nameof(SelectedEncryptionCycle)); }
         }
 
         public bool IsReadOnly
@@ -253,12 +253,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public class IndexFieldValue : INotifyPropertyChanged
         {
-            private string value;
+            private string _value;
 
             public IndexFieldValue(DocMaskLine line, string value)
             {
                 Line = line;
-                this.value = value;
+                _value = value;
             }
 
             public event PropertyChangedEventHandler PropertyChanged;
@@ -292,12 +292,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
             public string Value
             {
-                get { return value; }
+                get { return _value; }
                 set
                 {
-                    if (this.value != value)
+                    if (_value != value)
                     {
-                        this.value = value;
+                        _value = value;
                         PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
                     }
                 }

@@ -15,8 +15,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class IndexFieldSelectionViewModel : INotifyPropertyChanged
     {
-        private DocMask selectedDocMask;
-        private bool includeHiddenLines;
+        private DocMask _selectedDocMask;
+        private bool _includeHiddenLines;
 
         public IndexFieldSelectionViewModel()
         {
@@ -44,11 +44,11 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public MaskName SelectedMaskName
         {
-            get { return DocMasks.FirstOrDefault(m => selectedDocMask != null && m.id == selectedDocMask.id); }
+            get { return DocMasks.FirstOrDefault(m => _selectedDocMask != null && m.id == _selectedDocMask.id); }
             set { SelectDocMask(value?.id ?? -1); }
         }
 
-        public DocMask SelectedDocMask => selectedDocMask;
+        public DocMask SelectedDocMask => _selectedDocMask;
 
         /// <summary>
         /// Lists the masks of the archive and selects the current one.
@@ -60,7 +60,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void Initialize(IBusinessLayer businessLayer, int currentDocMaskId, bool onlySearchMasks, bool includeHiddenLines)
         {
             BusinessLayer = businessLayer;
-            this.includeHiddenLines = includeHiddenLines;
+            _includeHiddenLines = includeHiddenLines;
             DocMasks.Clear();
             var masks = businessLayer.DataBase.IXConnection.MasterData.DocMasks;
             foreach (var maskName in masks.MaskNames.Where(m => !onlySearchMasks || m.searchMask).OrderBy(m => m.name))
@@ -72,11 +72,11 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             IndexLines.Clear();
             SelectedIndexLines.Clear();
-            selectedDocMask = null;
+            _selectedDocMask = null;
             if (docMaskId >= 0 && DocMasks.Any(m => m.id == docMaskId))
             {
-                selectedDocMask = BusinessLayer.DataBase.IXConnection.MasterData.DocMasks.GetMask(docMaskId).Core;
-                foreach (var line in (selectedDocMask.lines ?? new DocMaskLine[0]).Where(l => includeHiddenLines || !l.hidden))
+                _selectedDocMask = BusinessLayer.DataBase.IXConnection.MasterData.DocMasks.GetMask(docMaskId).Core;
+                foreach (var line in (_selectedDocMask.lines ?? new DocMaskLine[0]).Where(l => _includeHiddenLines || !l.hidden))
                     IndexLines.Add(line);
             }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedMaskName)));

@@ -13,8 +13,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class PermissionsManagementViewModel : INotifyPropertyChanged
     {
-        private bool isReadonly;
-        private AclItemViewModel selectedAclItem;
+        private bool _isReadonly;
+        private AclItemViewModel _selectedAclItem;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -31,14 +31,14 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public AclItemViewModel SelectedAclItem
         {
-            get { return selectedAclItem; }
-            set { selectedAclItem = value; OnPropertyChanged(nameof(SelectedAclItem)); }
+            get { return _selectedAclItem; }
+            set { _selectedAclItem = value; OnPropertyChanged(nameof(SelectedAclItem)); }
         }
 
         public bool IsReadonly
         {
-            get { return isReadonly; }
-            set { isReadonly = value; OnPropertyChanged(nameof(IsReadonly)); }
+            get { return _isReadonly; }
+            set { _isReadonly = value; OnPropertyChanged(nameof(IsReadonly)); }
         }
 
         public void Initialize(FWSord archiveEntry, IBusinessLayer businessLayer)

@@ -17,12 +17,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
     {
         private const int BlockSize = 500;
 
-        private readonly FWConnection connection;
-        private readonly AclItem[] originalAclItems;
-        private readonly AclItem[] newAclItems;
-        private readonly Sord rootArchiveEntry;
-        private readonly bool propagateOnFolders;
-        private readonly bool propagateOnDocuments;
+        private readonly FWConnection _connection;
+        private readonly AclItem[] _originalAclItems;
+        private readonly AclItem[] _newAclItems;
+        private readonly Sord _rootArchiveEntry;
+        private readonly bool _propagateOnFolders;
+        private readonly bool _propagateOnDocuments;
 
         /// <param name="connection">Connection to the archive.</param>
         /// <param name="originalAclItems">Permissions of the folder before the change.</param>
@@ -33,12 +33,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public PermissionsPropagationViewModel(FWConnection connection, AclItem[] originalAclItems, AclItem[] newAclItems, Sord rootArchiveEntry,
                                                bool propagateOnFolders, bool propagateOnDocuments)
         {
-            this.connection = connection;
-            this.originalAclItems = originalAclItems ?? new AclItem[0];
-            this.newAclItems = newAclItems ?? new AclItem[0];
-            this.rootArchiveEntry = rootArchiveEntry;
-            this.propagateOnFolders = propagateOnFolders;
-            this.propagateOnDocuments = propagateOnDocuments;
+            _connection = connection;
+            _originalAclItems = originalAclItems ?? new AclItem[0];
+            _newAclItems = newAclItems ?? new AclItem[0];
+            _rootArchiveEntry = rootArchiveEntry;
+            _propagateOnFolders = propagateOnFolders;
+            _propagateOnDocuments = propagateOnDocuments;
         }
 
         public event EventHandler<PermissionsPropagationEventArgs> PropagationDone;
@@ -50,12 +50,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public void PropagatePermissionDifferencesOnSubEntries()
         {
-            Run(() => ApplyOnSubEntries(acl => ApplyDifferences(acl, originalAclItems, newAclItems)));
+            Run(() => ApplyOnSubEntries(acl => ApplyDifferences(acl, _originalAclItems, _newAclItems)));
         }
 
         public void PropagateArchiveEntryPermissionsOnSubEntries()
         {
-            Run(() => ApplyOnSubEntries(acl => newAclItems.Select(a => new AclItem(a)).ToArray()));
+            Run(() => ApplyOnSubEntries(acl => _newAclItems.Select(a => new AclItem(a)).ToArray()));
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 Exception error = null;
                 try
                 {
-                    rootArchiveEntry.aclItems = newAclItems.Select(a => new AclItem(a)).ToArray();
-                    connection.Ix.checkinSord(rootArchiveEntry, SordC.mbAll, LockC.NO);
+                    _rootArchiveEntry.aclItems = _newAclItems.Select(a => new AclItem(a)).ToArray();
+                    _connection.Ix.checkinSord(_rootArchiveEntry, SordC.mbAll, LockC.NO);
                     successful = propagation();
                 }
                 catch (Exception ex)
@@ -107,34 +107,34 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         private bool ApplyOnSubEntries(Func<AclItem[], AclItem[]> newAclOf)
         {
-            var findInfo = new FindInfo { findChildren = new FindChildren { parentId = rootArchiveEntry.id.ToString(), endLevel = -1, mainParent = true } };
+            var findInfo = new FindInfo { findChildren = new FindChildren { parentId = _rootArchiveEntry.id.ToString(), endLevel = -1, mainParent = true } };
             var subEntries = new List<Sord>();
-            var result = connection.Ix.findFirstSords(findInfo, BlockSize, SordC.mbAll);
+            var result = _connection.Ix.findFirstSords(findInfo, BlockSize, SordC.mbAll);
             try
             {
                 subEntries.AddRange(result.sords ?? new Sord[0]);
                 while (result.moreResults)
                 {
-                    result = connection.Ix.findNextSords(result.searchId, subEntries.Count, BlockSize, SordC.mbAll);
+                    result = _connection.Ix.findNextSords(result.searchId, subEntries.Count, BlockSize, SordC.mbAll);
                     subEntries.AddRange(result.sords ?? new Sord[0]);
                 }
             }
             finally
             {
                 if (result.searchId != null)
-                    connection.Ix.findClose(result.searchId);
+                    _connection.Ix.findClose(result.searchId);
             }
 
             bool successful = true;
             foreach (var sord in subEntries)
             {
                 bool isDocument = sord.type >= Obsalin.NETClient.Common.IndexServerFW.Content.FWContentClassFactory.FIRST_DOCUMENT_TYPE;
-                if (isDocument ? !propagateOnDocuments : !propagateOnFolders)
+                if (isDocument ? !_propagateOnDocuments : !_propagateOnFolders)
                     continue;
                 try
                 {
                     sord.aclItems = newAclOf(sord.aclItems);
-                    connection.Ix.checkinSord(sord, SordC.mbAll, LockC.NO);
+                    _connection.Ix.checkinSord(sord, SordC.mbAll, LockC.NO);
                 }
                 catch (Exception ex)
                 {

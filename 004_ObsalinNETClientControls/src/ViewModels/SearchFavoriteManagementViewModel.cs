@@ -13,13 +13,13 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class SearchFavoriteManagementViewModel : INotifyPropertyChanged
     {
-        private readonly SearchFavoriteManager searchFavoriteManager;
-        private SearchFavorite selectedSearchFavorite;
-        private bool isEditing;
+        private readonly SearchFavoriteManager _searchFavoriteManager;
+        private SearchFavorite _selectedSearchFavorite;
+        private bool _isEditing;
 
         public SearchFavoriteManagementViewModel(SearchFavoriteManager searchFavoriteManager)
         {
-            this.searchFavoriteManager = searchFavoriteManager;
+            _searchFavoriteManager = searchFavoriteManager;
             foreach (var favorite in searchFavoriteManager.SearchFavorites)
                 favorite.EditedName = favorite.Name;
             SearchFavorites = new ObservableCollection<SearchFavorite>(searchFavoriteManager.SearchFavorites);
@@ -31,10 +31,10 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public SearchFavorite SelectedSearchFavorite
         {
-            get { return selectedSearchFavorite; }
+            get { return _selectedSearchFavorite; }
             set
             {
-                selectedSearchFavorite = value;
+                _selectedSearchFavorite = value;
                 IsEditing = false;
                 OnPropertyChanged(nameof(SelectedSearchFavorite));
             }
@@ -45,23 +45,23 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public bool IsEditing
         {
-            get { return isEditing; }
+            get { return _isEditing; }
             set
             {
-                isEditing = value && selectedSearchFavorite != null;
+                _isEditing = value && _selectedSearchFavorite != null;
                 OnPropertyChanged(nameof(IsEditing));
             }
         }
 
         public void DeleteSelected()
         {
-            if (selectedSearchFavorite != null)
-                SearchFavorites.Remove(selectedSearchFavorite);
+            if (_selectedSearchFavorite != null)
+                SearchFavorites.Remove(_selectedSearchFavorite);
         }
 
         public void MoveSelected(int offset)
         {
-            int index = SearchFavorites.IndexOf(selectedSearchFavorite);
+            int index = SearchFavorites.IndexOf(_selectedSearchFavorite);
             int newIndex = index + offset;
             if (index >= 0 && newIndex >= 0 && newIndex < SearchFavorites.Count)
                 SearchFavorites.Move(index, newIndex);
@@ -72,12 +72,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public void SaveValues()
         {
-            foreach (var removed in searchFavoriteManager.SearchFavorites.Except(SearchFavorites).ToList())
-                searchFavoriteManager.Remove(removed);
+            foreach (var removed in _searchFavoriteManager.SearchFavorites.Except(SearchFavorites).ToList())
+                _searchFavoriteManager.Remove(removed);
             for (int i = 0; i < SearchFavorites.Count; i++)
             {
                 SearchFavorites[i].SaveValues();
-                searchFavoriteManager.Move(SearchFavorites[i], i - searchFavoriteManager.SearchFavorites.IndexOf(SearchFavorites[i]));
+                _searchFavoriteManager.Move(SearchFavorites[i], i - _searchFavoriteManager.SearchFavorites.IndexOf(SearchFavorites[i]));
             }
         }
 

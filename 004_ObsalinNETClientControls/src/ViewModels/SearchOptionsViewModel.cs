@@ -13,13 +13,13 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class SearchOptionsViewModel : INotifyPropertyChanged
     {
-        private readonly Dictionary<DirectSearchOption, bool> searchOptions;
-        private readonly Dictionary<DirectSearchOption, bool> editedOptions;
+        private readonly Dictionary<DirectSearchOption, bool> _searchOptions;
+        private readonly Dictionary<DirectSearchOption, bool> _editedOptions;
 
         public SearchOptionsViewModel(Dictionary<DirectSearchOption, bool> searchOptions)
         {
-            this.searchOptions = searchOptions;
-            editedOptions = searchOptions.ToDictionary(o => o.Key, o => o.Value);
+            _searchOptions = searchOptions;
+            _editedOptions = searchOptions.ToDictionary(o => o.Key, o => o.Value);
             CommandBindings = new List<CommandBinding>
             {
                 new CommandBinding(WindowCommandsBase.Ok, Ok_Executed),
@@ -66,19 +66,19 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public void SaveValues()
         {
-            foreach (var option in editedOptions)
-                searchOptions[option.Key] = option.Value;
+            foreach (var option in _editedOptions)
+                _searchOptions[option.Key] = option.Value;
         }
 
         private bool Get(DirectSearchOption option)
         {
             bool value;
-            return editedOptions.TryGetValue(option, out value) && value;
+            return _editedOptions.TryGetValue(option, out value) && value;
         }
 
         private void Set(DirectSearchOption option, bool value, string propertyName)
         {
-            editedOptions[option] = value;
+            _editedOptions[option] = value;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 

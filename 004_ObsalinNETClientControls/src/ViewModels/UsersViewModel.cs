@@ -9,7 +9,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
     /// </summary>
     public class UsersViewModel : INotifyPropertyChanged
     {
-        private UserNameViewModel selectedUser;
+        private UserNameViewModel _selectedUser;
 
         public UsersViewModel(IEnumerable<UserNameViewModel> users)
         {
@@ -22,12 +22,12 @@ namespace Obsalin.NETClient.Controls.ViewModels
 
         public UserNameViewModel SelectedUser
         {
-            get { return selectedUser; }
+            get { return _selectedUser; }
             set
             {
-                if (selectedUser == value)
+                if (_selectedUser == value)
                     return;
-                selectedUser = value;
+                _selectedUser = value;
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedUser)));
             }
         }

@@ -18,8 +18,8 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class ArchiveTreeViewControl : UserControl
     {
-        private readonly RadTreeView treeView;
-        private IArchiveTreeView archiveTreeViewModel;
+        private readonly RadTreeView _treeView;
+        private IArchiveTreeView _archiveTreeViewModel;
 
         public ArchiveTreeViewControl()
         {
@@ -31,10 +31,10 @@ namespace Obsalin.NETClient.Controls.Windows
             itemStyle.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new Binding("IsExpanded") { Mode = BindingMode.TwoWay }));
             itemStyle.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new Binding("IsSelected") { Mode = BindingMode.TwoWay }));
 
-            treeView = new RadTreeView { ItemTemplate = template, ItemContainerStyle = itemStyle };
-            treeView.SelectedItemChanged += TreeView_SelectedItemChanged;
-            treeView.MouseDoubleClick += TreeView_MouseDoubleClick;
-            Content = treeView;
+            _treeView = new RadTreeView { ItemTemplate = template, ItemContainerStyle = itemStyle };
+            _treeView.SelectedItemChanged += TreeView_SelectedItemChanged;
+            _treeView.MouseDoubleClick += TreeView_MouseDoubleClick;
+            Content = _treeView;
         }
 
         public event EventHandler<ArchiveEntriesProviderRoutedEventArgs> Selected;
@@ -43,34 +43,34 @@ namespace Obsalin.NETClient.Controls.Windows
 
         public IArchiveTreeView ArchiveTreeViewModel
         {
-            get { return archiveTreeViewModel; }
+            get { return _archiveTreeViewModel; }
             set
             {
-                archiveTreeViewModel = value;
+                _archiveTreeViewModel = value;
                 if (value != null)
-                    value.ArchiveEntriesTreeView = treeView;
-                treeView.ItemsSource = value?.ArchiveEntries;
+                    value.ArchiveEntriesTreeView = _treeView;
+                _treeView.ItemsSource = value?.ArchiveEntries;
             }
         }
 
         public ObservableCollection<FWSord> GetSelectedSords()
         {
             var result = new ObservableCollection<FWSord>();
-            if (treeView.SelectedItem is ArchiveEntryViewModel entry)
+            if (_treeView.SelectedItem is ArchiveEntryViewModel entry)
                 result.Add(entry.Core);
             return result;
         }
 
         private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (archiveTreeViewModel != null && e.NewValue is ArchiveEntryViewModel entry)
-                archiveTreeViewModel.SelectArchiveEntry(entry, false);
-            Selected?.Invoke(this, new ArchiveEntriesProviderRoutedEventArgs(archiveTreeViewModel));
+            if (_archiveTreeViewModel != null && e.NewValue is ArchiveEntryViewModel entry)
+                _archiveTreeViewModel.SelectArchiveEntry(entry, false);
+            Selected?.Invoke(this, new ArchiveEntriesProviderRoutedEventArgs(_archiveTreeViewModel));
         }
 
         private void TreeView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            if (treeView.SelectedItem is ArchiveEntryDocumentViewModel document)
+            if (_treeView.SelectedItem is ArchiveEntryDocumentViewModel document)
                 ArchiveEntryDoubleClicked?.Invoke(this, new ArchiveEntryRoutedEventArgs(document.Core));
         }
     }

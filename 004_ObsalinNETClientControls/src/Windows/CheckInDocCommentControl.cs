@@ -9,19 +9,19 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class CheckInDocCommentControl : UserControl
     {
-        private readonly TextBox versionTextBox;
-        private readonly TextBox commentTextBox;
-        private readonly CheckBox adjustDocDateCheckBox;
-        private readonly CheckBox nonDeleteableCheckBox;
-        private readonly CheckBox showDialogAgainCheckBox;
+        private readonly TextBox _versionTextBox;
+        private readonly TextBox _commentTextBox;
+        private readonly CheckBox _adjustDocDateCheckBox;
+        private readonly CheckBox _nonDeleteableCheckBox;
+        private readonly CheckBox _showDialogAgainCheckBox;
 
         public CheckInDocCommentControl(string lastVersion, string version, bool adjustDocDateToToday, int maxVersionLength, int maxCommentLength, bool isShowDialogAgainVisible)
         {
-            versionTextBox = new TextBox { Text = version, MaxLength = maxVersionLength > 0 ? maxVersionLength : 0, Margin = new Thickness(0, 2, 0, 8) };
-            commentTextBox = new TextBox { AcceptsReturn = true, TextWrapping = TextWrapping.Wrap, Height = 80, MaxLength = maxCommentLength > 0 ? maxCommentLength : 0, VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Margin = new Thickness(0, 2, 0, 8) };
-            adjustDocDateCheckBox = new CheckBox { Content = StaticData.Messages.AdjustDocDateToToday, IsChecked = adjustDocDateToToday, Margin = new Thickness(0, 2, 0, 2) };
-            nonDeleteableCheckBox = new CheckBox { Content = StaticData.Messages.Not_Deleteable_Milestone_Version, Margin = new Thickness(0, 2, 0, 2) };
-            showDialogAgainCheckBox = new CheckBox { Content = StaticData.Messages.Options_ShowCommentDlgOnCheckIn, IsChecked = true, Margin = new Thickness(0, 2, 0, 2), Visibility = isShowDialogAgainVisible ? Visibility.Visible : Visibility.Collapsed };
+            _versionTextBox = new TextBox { Text = version, MaxLength = maxVersionLength > 0 ? maxVersionLength : 0, Margin = new Thickness(0, 2, 0, 8) };
+            _commentTextBox = new TextBox { AcceptsReturn = true, TextWrapping = TextWrapping.Wrap, Height = 80, MaxLength = maxCommentLength > 0 ? maxCommentLength : 0, VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Margin = new Thickness(0, 2, 0, 8) };
+            _adjustDocDateCheckBox = new CheckBox { Content = StaticData.Messages.AdjustDocDateToToday, IsChecked = adjustDocDateToToday, Margin = new Thickness(0, 2, 0, 2) };
+            _nonDeleteableCheckBox = new CheckBox { Content = StaticData.Messages.Not_Deleteable_Milestone_Version, Margin = new Thickness(0, 2, 0, 2) };
+            _showDialogAgainCheckBox = new CheckBox { Content = StaticData.Messages.Options_ShowCommentDlgOnCheckIn, IsChecked = true, Margin = new Thickness(0, 2, 0, 2), Visibility = isShowDialogAgainVisible ? Visibility.Visible : Visibility.Collapsed };
 
             var panel = new StackPanel { MinWidth = 350 };
             if (!string.IsNullOrEmpty(lastVersion))
@@ -29,38 +29,38 @@ namespace Obsalin.NETClient.Controls.Windows
                 panel.Children.Add(new TextBlock { Text = StaticData.Messages.LastVersionInArchive + ": " + lastVersion, Margin = new Thickness(0, 0, 0, 8) });
             }
             panel.Children.Add(new TextBlock { Text = StaticData.Messages.Version });
-            panel.Children.Add(versionTextBox);
+            panel.Children.Add(_versionTextBox);
             panel.Children.Add(new TextBlock { Text = StaticData.Messages.Comment });
-            panel.Children.Add(commentTextBox);
-            panel.Children.Add(adjustDocDateCheckBox);
-            panel.Children.Add(nonDeleteableCheckBox);
-            panel.Children.Add(showDialogAgainCheckBox);
+            panel.Children.Add(_commentTextBox);
+            panel.Children.Add(_adjustDocDateCheckBox);
+            panel.Children.Add(_nonDeleteableCheckBox);
+            panel.Children.Add(_showDialogAgainCheckBox);
             Content = panel;
         }
 
         public string Version
         {
-            get { return versionTextBox.Text; }
+            get { return _versionTextBox.Text; }
         }
 
         public string Comment
         {
-            get { return commentTextBox.Text; }
+            get { return _commentTextBox.Text; }
         }
 
         public bool AdjustDocDateToToday
         {
-            get { return adjustDocDateCheckBox.IsChecked == true; }
+            get { return _adjustDocDateCheckBox.IsChecked == true; }
         }
 
         public bool IsNonDeleteableDocVersion
         {
-            get { return nonDeleteableCheckBox.IsChecked == true; }
+            get { return _nonDeleteableCheckBox.IsChecked == true; }
         }
 
         public bool ShowDialogAgain
         {
-            get { return showDialogAgainCheckBox.IsChecked == true; }
+            get { return _showDialogAgainCheckBox.IsChecked == true; }
         }
     }
 }

@@ -12,18 +12,18 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class DocumentTemplatesSelectionControl : UserControl, IDisposable
     {
-        private readonly TreeView templatesTreeView;
+        private readonly TreeView _templatesTreeView;
 
         public DocumentTemplatesSelectionControl()
         {
-            templatesTreeView = new TreeView();
-            templatesTreeView.SelectedItemChanged += (s, e) =>
+            _templatesTreeView = new TreeView();
+            _templatesTreeView.SelectedItemChanged += (s, e) =>
             {
                 var item = e.NewValue as TreeViewItem;
                 SelectedDocumentTemplate = item != null ? item.Tag as FWDocument : null;
                 SelectedDocumentTemplateChanged?.Invoke(this, EventArgs.Empty);
             };
-            Content = templatesTreeView;
+            Content = _templatesTreeView;
         }
 
         public event EventHandler SelectedDocumentTemplateChanged;
@@ -50,18 +50,18 @@ namespace Obsalin.NETClient.Controls.Windows
             DestinationFolderOfNewDocument = destinationFolderOfNewDocument;
             BusinessLayer = businessLayer;
 
-            templatesTreeView.Items.Clear();
+            _templatesTreeView.Items.Clear();
             if (documentTemplatesRootFolder != null)
             {
                 TreeViewItem root = CreateItem(documentTemplatesRootFolder);
-                templatesTreeView.Items.Add(root);
+                _templatesTreeView.Items.Add(root);
                 root.IsExpanded = true;
             }
         }
 
         public void Dispose()
         {
-            templatesTreeView.Items.Clear();
+            _templatesTreeView.Items.Clear();
             IsDisposed = true;
         }
 

@@ -12,14 +12,14 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class DocumentVersionsManagementControl : UserControl
     {
-        private DocumentVersionsManagementViewModel documentVersionsManagementViewModel;
+        private DocumentVersionsManagementViewModel _documentVersionsManagementViewModel;
 
         public DocumentVersionsManagementViewModel DocumentVersionsManagementViewModel
         {
-            get { return documentVersionsManagementViewModel; }
+            get { return _documentVersionsManagementViewModel; }
             set
             {
-                documentVersionsManagementViewModel = value;
+                _documentVersionsManagementViewModel = value;
                 DataContext = value;
                 Content = value != null ? CreateContent(value) : null;
             }

@@ -11,7 +11,7 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class EncryptionDocumentWindow : Window
     {
-        private readonly PasswordBox passwordBox;
+        private readonly PasswordBox _passwordBox;
 
         public EncryptionDocumentWindow(FWConnection connection, string title, string header, string message, int encryptionSet)
             : this(connection, title, header, message, new EncryptionCycle(encryptionSet, encryptionSet.ToString()))
@@ -27,15 +27,15 @@ namespace Obsalin.NETClient.Controls.Windows
             ResizeMode = ResizeMode.NoResize;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
-            passwordBox = new PasswordBox { Width = 300, Margin = new Thickness(0, 8, 0, 0) };
+            _passwordBox = new PasswordBox { Width = 300, Margin = new Thickness(0, 8, 0, 0) };
 
             var content = new StackPanel();
             content.Children.Add(new TextBlock { Text = header, FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 6) });
             content.Children.Add(new TextBlock { Text = message, TextWrapping = TextWrapping.Wrap, MaxWidth = 400 });
-            content.Children.Add(passwordBox);
+            content.Children.Add(_passwordBox);
 
-            Content = DialogContent.CreateLayout(null, content, DialogContent.CreateOkCancelButtons(this, () => passwordBox.Password.Length > 0));
-            Loaded += (s, e) => passwordBox.Focus();
+            Content = DialogContent.CreateLayout(null, content, DialogContent.CreateOkCancelButtons(this, () => _passwordBox.Password.Length > 0));
+            Loaded += (s, e) => _passwordBox.Focus();
         }
 
         public IBusinessLayer BusinessLayer { get; set; }
@@ -52,7 +52,7 @@ namespace Obsalin.NETClient.Controls.Windows
         /// </summary>
         public string Password
         {
-            get { return passwordBox.Password; }
+            get { return _passwordBox.Password; }
         }
     }
 }

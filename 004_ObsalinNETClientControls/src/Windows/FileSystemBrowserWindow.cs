@@ -10,7 +10,7 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class FileSystemBrowserWindow : Window
     {
-        private readonly TextBlock headerTextBlock;
+        private readonly TextBlock _headerTextBlock;
 
         public FileSystemBrowserWindow()
         {
@@ -19,17 +19,17 @@ namespace Obsalin.NETClient.Controls.Windows
             Height = 550;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
-            headerTextBlock = new TextBlock { TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 0, 0, 8) };
+            _headerTextBlock = new TextBlock { TextWrapping = TextWrapping.Wrap, Margin = new Thickness(0, 0, 0, 8) };
             FileSystemExplorerCtrl = new FileSystemExplorerControl();
-            Content = DialogContent.CreateLayout(headerTextBlock, FileSystemExplorerCtrl, DialogContent.CreateOkCancelButtons(this));
+            Content = DialogContent.CreateLayout(_headerTextBlock, FileSystemExplorerCtrl, DialogContent.CreateOkCancelButtons(this));
         }
 
         public IBusinessLayer BusinessLayer { get; set; }
 
         public string Header
         {
-            get { return headerTextBlock.Text; }
-            set { headerTextBlock.Text = value; }
+            get { return _headerTextBlock.Text; }
+            set { _headerTextBlock.Text = value; }
         }
 
         public FileSystemExplorerControl FileSystemExplorerCtrl { get; private set; }

@@ -11,7 +11,7 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class FileSystemExplorerControl : UserControl, IFileSystemEntriesrView
     {
-        private FileSystemExplorerViewModel fileSystemExplorerViewModel;
+        private FileSystemExplorerViewModel _fileSystemExplorerViewModel;
 
         public FileSystemExplorerControl()
         {
@@ -38,10 +38,10 @@ namespace Obsalin.NETClient.Controls.Windows
 
         public FileSystemExplorerViewModel FileSystemExplorerViewModel
         {
-            get { return fileSystemExplorerViewModel; }
+            get { return _fileSystemExplorerViewModel; }
             set
             {
-                fileSystemExplorerViewModel = value;
+                _fileSystemExplorerViewModel = value;
                 DataContext = value;
                 SystemEntriesTreeView.ItemsSource = value != null ? value.RootEntries : null;
             }

@@ -10,8 +10,8 @@ namespace Obsalin.NETClient.Controls.Windows
     /// </summary>
     public class TaskExecutionManagementControl : UserControl
     {
-        private readonly ListView tasksListView;
-        private TasksExecutionManager taskManager;
+        private readonly ListView _tasksListView;
+        private TasksExecutionManager _taskManager;
 
         public TaskExecutionManagementControl()
         {
@@ -19,18 +19,18 @@ namespace Obsalin.NETClient.Controls.Windows
             gridView.Columns.Add(new GridViewColumn { Header = Messages.Name, DisplayMemberBinding = new Binding("Name") });
             gridView.Columns.Add(new GridViewColumn { Header = Messages.Description, DisplayMemberBinding = new Binding("Description") });
             gridView.Columns.Add(new GridViewColumn { Header = Messages.State, DisplayMemberBinding = new Binding("ExecutionState") });
-            tasksListView = new ListView { View = gridView };
-            Content = tasksListView;
+            _tasksListView = new ListView { View = gridView };
+            Content = _tasksListView;
         }
 
         public TasksExecutionManager TaskManager
         {
-            get { return taskManager; }
+            get { return _taskManager; }
             set
             {
-                taskManager = value;
+                _taskManager = value;
                 DataContext = value;
-                tasksListView.ItemsSource = value?.Tasks;
+                _tasksListView.ItemsSource = value?.Tasks;
             }
         }
     }

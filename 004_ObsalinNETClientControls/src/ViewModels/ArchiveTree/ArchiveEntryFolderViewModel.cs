@@ -13,7 +13,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
     {
         #region Fields
 
-        private bool areSubEntriesLoaded;
+        private bool _areSubEntriesLoaded;
 
         #endregion
 
@@ -35,7 +35,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public ObservableCollection<ArchiveEntryViewModel> SubEntries { get; }
 
-        public bool AreSubEntriesLoaded => areSubEntriesLoaded;
+        public bool AreSubEntriesLoaded => _areSubEntriesLoaded;
 
         public override bool IsExpanded
         {
@@ -66,9 +66,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         /// </summary>
         public void LoadSubEntries()
         {
-            if (areSubEntriesLoaded || Core == null)
+            if (_areSubEntriesLoaded || Core == null)
                 return;
-            areSubEntriesLoaded = true;
+            _areSubEntriesLoaded = true;
 
             bool loadDocuments = Owner == null
                 || ((Owner.ShowDocuments || Owner.IndependentOfDocumentShowSettingLoadDocuments)
@@ -108,7 +108,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             foreach (var entry in SubEntries)
                 Owner?.UnRegister(entry);
             SubEntries.Clear();
-            areSubEntriesLoaded = false;
+            _areSubEntriesLoaded = false;
             Core?.ResetChildren();
             if (IsExpanded)
                 LoadSubEntries();

@@ -13,8 +13,8 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
     {
         #region Fields
 
-        private bool isExpanded;
-        private bool isSelected;
+        private bool _isExpanded;
+        private bool _isSelected;
 
         #endregion
 
@@ -67,12 +67,12 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public virtual bool IsExpanded
         {
-            get { return isExpanded; }
+            get { return _isExpanded; }
             set
             {
-                if (isExpanded == value)
+                if (_isExpanded == value)
                     return;
-                isExpanded = value;
+                _isExpanded = value;
                 OnPropertyChanged(nameof(IsExpanded));
                 Owner?.NotifyExpandedChanged(this);
             }
@@ -80,12 +80,12 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public bool IsSelected
         {
-            get { return isSelected; }
+            get { return _isSelected; }
             set
             {
-                if (isSelected == value)
+                if (_isSelected == value)
                     return;
-                isSelected = value;
+                _isSelected = value;
                 OnPropertyChanged(nameof(IsSelected));
             }
         }

@@ -32,10 +32,10 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
     {
         #region Fields
 
-        private readonly Dictionary<int, List<ArchiveEntryViewModel>> loadedEntries = new Dictionary<int, List<ArchiveEntryViewModel>>();
-        private ArchiveEntryViewModel selectedArchiveEntry;
-        private bool showDocuments;
-        private bool showDeletedArchiveEntries;
+        private readonly Dictionary<int, List<ArchiveEntryViewModel>> _loadedEntries = new Dictionary<int, List<ArchiveEntryViewModel>>();
+        private ArchiveEntryViewModel _selectedArchiveEntry;
+        private bool _showDocuments;
+        private bool _showDeletedArchiveEntries;
 
         #endregion
 
@@ -54,7 +54,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
                                     ArchiveFolderEntriesLoadingModes loadingMode, IBusinessLayer businessLayer)
         {
             RootFolder = rootFolder;
-            this.showDocuments = showDocuments;
+            _showDocuments = showDocuments;
             IgnoreFilteredFoldersAndDocs = ignoreFilteredFoldersAndDocs;
             IndependentOfDocumentShowSettingLoadDocuments = independentOfDocumentShowSettingLoadDocuments;
             ArchiveFolderSubEntriesLoadingMode = loadingMode;
@@ -134,26 +134,26 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public bool ShowDeletedArchiveEntries
         {
-            get { return showDeletedArchiveEntries; }
-            set { if (showDeletedArchiveEntries != value) { showDeletedArchiveEntries = value; Refresh(); } }
+            get { return _showDeletedArchiveEntries; }
+            set { if (_showDeletedArchiveEntries != value) { _showDeletedArchiveEntries = value; Refresh(); } }
         }
 
         public bool ShowDocuments
         {
-            get { return showDocuments; }
-            set { if (showDocuments != value) { showDocuments = value; Refresh(); } }
+            get { return _showDocuments; }
+            set { if (_showDocuments != value) { _showDocuments = value; Refresh(); } }
         }
 
-        public ArchiveEntryViewModel SelectedArchiveEntry => selectedArchiveEntry;
+        public ArchiveEntryViewModel SelectedArchiveEntry => _selectedArchiveEntry;
 
-        public ArchiveEntryDocumentViewModel SelectedArchiveDocument => selectedArchiveEntry as ArchiveEntryDocumentViewModel;
+        public ArchiveEntryDocumentViewModel SelectedArchiveDocument => _selectedArchiveEntry as ArchiveEntryDocumentViewModel;
 
         /// <summary>
         /// The selected folder, or the folder of the selected document.
         /// </summary>
-        public ArchiveEntryFolderViewModel SelectedArchiveFolder => selectedArchiveEntry as ArchiveEntryFolderViewModel ?? selectedArchiveEntry?.Parent;
+        public ArchiveEntryFolderViewModel SelectedArchiveFolder => _selectedArchiveEntry as ArchiveEntryFolderViewModel ?? _selectedArchiveEntry?.Parent;
 
-        public string SelectedArchivePath => selectedArchiveEntry?.Path;
+        public string SelectedArchivePath => _selectedArchiveEntry?.Path;
 
         public IArchiveFolderSubEntriesView SelectedFolderSubEntriesView { get; set; }
 
@@ -197,9 +197,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Clear()
         {
             ArchiveEntries.Clear();
-            loadedEntries.Clear();
+            _loadedEntries.Clear();
             SelectedArchiveEntries.Clear();
-            selectedArchiveEntry = null;
+            _selectedArchiveEntry = null;
         }
 
         public void Refresh()
@@ -208,8 +208,8 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             if (root == null)
                 return;
             // The root reads its sub entries anew; the way to the selected entry is opened again.
-            var selectedPath = selectedArchiveEntry?.GetPathToEntryWithSectionIds();
-            selectedArchiveEntry = null;
+            var selectedPath = _selectedArchiveEntry?.GetPathToEntryWithSectionIds();
+            _selectedArchiveEntry = null;
             root.Refresh();
             if (selectedPath != null)
                 GoTo(new GoToRequest(new IdPath(selectedPath.ToArray())));
@@ -276,8 +276,8 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public ObservableCollection<FWSord> GetSelectedSords()
         {
             var entries = SelectedArchiveEntries.Count > 0 ? SelectedArchiveEntries.ToList() : new List<ArchiveEntryViewModel>();
-            if (entries.Count == 0 && selectedArchiveEntry != null)
-                entries.Add(selectedArchiveEntry);
+            if (entries.Count == 0 && _selectedArchiveEntry != null)
+                entries.Add(_selectedArchiveEntry);
             return new ObservableCollection<FWSord>(entries.Select(e => e.Core));
         }
 
@@ -338,9 +338,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public void SelectArchiveEntry(ArchiveEntryViewModel archiveEntryToSelect, bool setFocusOnView = true)
         {
-            PreviousSelectedArchiveEntry = selectedArchiveEntry;
+            PreviousSelectedArchiveEntry = _selectedArchiveEntry;
             PreviousMarkedSelectedArchiveEntries = Copy(SelectedArchiveEntries);
-            selectedArchiveEntry = archiveEntryToSelect;
+            _selectedArchiveEntry = archiveEntryToSelect;
             if (!IsMultiSelectionActive)
             {
                 foreach (var entry in SelectedArchiveEntries.Where(e => e != archiveEntryToSelect))
@@ -409,15 +409,15 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Register(ArchiveEntryViewModel loadedArchiveEntry)
         {
             List<ArchiveEntryViewModel> entries;
-            if (!loadedEntries.TryGetValue(loadedArchiveEntry.Core.Id, out entries))
-                loadedEntries[loadedArchiveEntry.Core.Id] = entries = new List<ArchiveEntryViewModel>();
+            if (!_loadedEntries.TryGetValue(loadedArchiveEntry.Core.Id, out entries))
+                _loadedEntries[loadedArchiveEntry.Core.Id] = entries = new List<ArchiveEntryViewModel>();
             entries.Add(loadedArchiveEntry);
         }
 
         public void UnRegister(ArchiveEntryViewModel archiveEntry)
         {
             List<ArchiveEntryViewModel> entries;
-            if (loadedEntries.TryGetValue(archiveEntry.Core.Id, out entries))
+            if (_loadedEntries.TryGetValue(archiveEntry.Core.Id, out entries))
                 entries.Remove(archiveEntry);
             if (archiveEntry is ArchiveEntryFolderViewModel folder)
             {
@@ -455,7 +455,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         private IEnumerable<ArchiveEntryViewModel> Loaded(int archiveEntryId)
         {
             List<ArchiveEntryViewModel> entries;
-            return loadedEntries.TryGetValue(archiveEntryId, out entries) ? entries : Enumerable.Empty<ArchiveEntryViewModel>();
+            return _loadedEntries.TryGetValue(archiveEntryId, out entries) ? entries : Enumerable.Empty<ArchiveEntryViewModel>();
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         private void OnSelectionChanged()
         {
-            ArchiveEntrySelectionChanged?.Invoke(this, new ArchiveEntryViewModelEventArgs(selectedArchiveEntry));
+            ArchiveEntrySelectionChanged?.Invoke(this, new ArchiveEntryViewModelEventArgs(_selectedArchiveEntry));
             ArchiveEntriesSelectionChanged?.Invoke(this, new ArchiveEntriesSelectionEventArgs(this));
             OnPropertyChanged(nameof(SelectedArchiveEntry));
             OnPropertyChanged(nameof(SelectedArchiveFolder));

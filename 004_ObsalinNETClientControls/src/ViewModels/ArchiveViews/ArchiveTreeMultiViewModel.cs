@@ -13,7 +13,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveViews
     /// </summary>
     public class ArchiveTreeMultiViewModel : INotifyPropertyChanged
     {
-        private ArchiveViewViewModel selectedView;
+        private ArchiveViewViewModel _selectedView;
 
         public ArchiveTreeMultiViewModel(IBusinessLayer businessLayer)
         {
@@ -38,12 +38,12 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveViews
         /// </summary>
         public ArchiveViewViewModel SelectedView
         {
-            get { return selectedView; }
+            get { return _selectedView; }
             set
             {
-                if (selectedView != value)
+                if (_selectedView != value)
                 {
-                    selectedView = value;
+                    _selectedView = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedView)));
                 }
             }

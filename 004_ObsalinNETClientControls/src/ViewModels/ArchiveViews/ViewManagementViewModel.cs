@@ -14,7 +14,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveViews
     /// </summary>
     public class ViewManagementViewModel : INotifyPropertyChanged
     {
-        private ArchiveViewViewModel selectedView;
+        private ArchiveViewViewModel _selectedView;
 
         public ViewManagementViewModel(IBusinessLayer businessLayer)
         {
@@ -39,12 +39,12 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveViews
 
         public ArchiveViewViewModel SelectedView
         {
-            get { return selectedView; }
+            get { return _selectedView; }
             set
             {
-                if (selectedView != value)
+                if (_selectedView != value)
                 {
-                    selectedView = value;
+                    _selectedView = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedView)));
                 }
             }
