@@ -46,11 +46,15 @@ namespace Obsalin.NETClient.Controls.ViewModels
             finally
             {
                 if (result.searchId != null)
+                {
                     ix.findClose(result.searchId);
+                }
             }
 
             foreach (var entry in entries)
+            {
                 ReportEntries.Add(entry);
+            }
         }
     }
 }

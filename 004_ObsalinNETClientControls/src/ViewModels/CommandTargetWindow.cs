@@ -11,7 +11,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             var window = sender as Window ?? (sender is DependencyObject element ? Window.GetWindow(element) : null);
             if (window != null)
+            {
                 window.DialogResult = dialogResult;
+            }
         }
     }
 }

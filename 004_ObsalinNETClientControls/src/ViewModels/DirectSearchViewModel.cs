@@ -77,11 +77,15 @@ namespace Obsalin.NETClient.Controls.ViewModels
             set
             {
                 if (_searchDataProvider == value)
+                {
                     return;
+                }
 
                 _searchDataProvider = value;
                 foreach (var filter in SearchFilterDictionary.Values)
+                {
                     filter.Initialize(value?.SearchFilterDataProvider);
+                }
                 OnPropertyChanged();
             }
         }
@@ -181,7 +185,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             IDirectSearchFilter filter;
             if (!SearchFilterDictionary.TryGetValue(filterType, out filter))
+            {
                 return;
+            }
 
             SearchText = (SearchText.TrimEnd() + " " + filter.GetFilterString(parameter)).Trim();
             UpdateTermFilters();
@@ -204,7 +210,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             {
                 var filterQuery = filter.GetISearchFilterQuery();
                 if (!string.IsNullOrWhiteSpace(filterQuery))
+                {
                     query += (query.Length > 0 ? " AND" : string.Empty) + filterQuery;
+                }
             }
             return query.Trim();
         }
@@ -221,7 +229,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             var connection = SearchDataProvider?.IxConnection;
             if (connection == null)
+            {
                 return false;
+            }
 
             var findInfo = new FindInfo { findDirect = new FindDirect { query = GetISearchQuery() } };
             if (Scope != SearchScope.Archive)
@@ -229,7 +239,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 findInfo.findChildren = new FindChildren { parentId = SearchDataProvider.SelectedArchiveFolderId.ToString(), endLevel = Scope == SearchScope.Subfolders ? -1 : 1 };
             }
             foreach (var filter in SearchFilterDictionary.Values)
+            {
                 filter.UpdateContextTerms(findInfo);
+            }
 
             DirectSearchModel.FilterList = SearchFilterDictionary.Values.SelectMany(f => f.GetModelFilterList()).ToList();
 
@@ -266,14 +278,18 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void LoadSearch(DirectSearch directSearch)
         {
             foreach (var filter in SearchFilterDictionary.Values)
+            {
                 filter.ResetAllFilters();
+            }
 
             DirectSearchModel = directSearch ?? new DirectSearch();
             foreach (var storedFilter in DirectSearchModel.FilterList)
             {
                 IDirectSearchFilter filter;
                 if (SearchFilterDictionary.TryGetValue(storedFilter.Item1, out filter))
+                {
                     (filter as AbstractDirectSearchFilter)?.AddUIFilterFromSearchString(storedFilter.Item2);
+                }
             }
             SearchText = DirectSearchModel.SearchTerm;
             OnPropertyChanged(nameof(Scope));
@@ -284,7 +300,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void Dispose()
         {
             foreach (var filter in SearchFilterDictionary.Values)
+            {
                 filter.Dispose();
+            }
         }
 
         #endregion
@@ -295,7 +313,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             var words = (DirectSearchModel.SearchTerm ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(SearchTermHelper.EscapeSearchTerm).ToList();
             if (words.Count == 0)
+            {
                 return string.Empty;
+            }
 
             // each searched part is its own index server field; the parts are joined by OR
             var terms = "(" + string.Join(" ", words) + ")";

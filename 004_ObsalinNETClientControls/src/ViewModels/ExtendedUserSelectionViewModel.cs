@@ -88,7 +88,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             target.Clear();
             foreach (var entry in source.Where(e => MatchesSearchTerms(e.Text, searchTerms)))
+            {
                 target.Add(entry);
+            }
         }
 
         private void SelectUser_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -96,14 +98,18 @@ namespace Obsalin.NETClient.Controls.ViewModels
             foreach (var entry in ((IList)e.Parameter).OfType<UserNameViewModel>().ToList())
             {
                 if (SelectedUsers.All(s => s.Id != entry.Id || s.Type != entry.Type))
+                {
                     SelectedUsers.Add(entry);
+                }
             }
         }
 
         private void DeselectUser_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             foreach (var entry in ((IList)e.Parameter).OfType<UserNameViewModel>().ToList())
+            {
                 SelectedUsers.Remove(entry);
+            }
         }
 
         private void Ok_Executed(object sender, ExecutedRoutedEventArgs e)

@@ -132,7 +132,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 {
                     string value;
                     if (Model.IndexLineValues.TryGetValue(line.id, out value) && !string.IsNullOrEmpty(value))
+                    {
                         objKeys.Add(new ObjKey { id = line.id, name = line.key, data = new[] { value } });
+                    }
                 }
             }
             if (docMask != null || objKeys.Count > 0 || !string.IsNullOrEmpty(Model.ShortName))
@@ -148,7 +150,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             var texts = new[] { Tuple.Create(fields?.FIELD_FULLTEXT, Model.FullText), Tuple.Create(fields?.FIELD_DESC, Model.AdditionalText),
                 Tuple.Create(fields?.FIELD_FILE_NAME, Model.FileName), Tuple.Create(fields?.FIELD_NOTE + noteType, Model.NotesText) };
             foreach (var text in texts.Where(t => !string.IsNullOrWhiteSpace(t.Item2)))
+            {
                 parts.Add(text.Item1 + ":(" + SearchTermHelper.EscapeSearchTerm(text.Item2.Trim()) + ")");
+            }
             var objectType = GetObjectType(Model.ObjectType, Model.SordTypeId);
             if (objectType != null)
             {
@@ -157,7 +161,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 filter.AddTermFilter(objectType.Text);
                 var typeQuery = filter.GetISearchFilterQuery().Trim();
                 if (typeQuery.Length > 0)
+                {
                     parts.Add(typeQuery);
+                }
             }
             if (parts.Count > 0)
             {
@@ -174,7 +180,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             var connection = SearchDataProvider?.IxConnection;
             if (connection == null)
+            {
                 return false;
+            }
 
             var worker = new SearchWorker(connection, GetFindInfo(), SearchDataProvider.MaxSearchItems, SearchDataProvider.MaxNumberOfSearchResults);
             worker.ResultsLoaded += (sender, e) => OBSALINNumberOfResultsTerm = " (" + worker.Results.Count + (worker.IsFinished ? string.Empty : "+") + ")";
@@ -204,13 +212,17 @@ namespace Obsalin.NETClient.Controls.ViewModels
         private static void AddDateQuery(List<string> parts, string fieldName, Tuple<DateTime?, DateTime?> dates, Obsalin.NETClient.Common.IndexServerFW.FWConnection connection)
         {
             if (string.IsNullOrEmpty(fieldName) || dates == null)
+            {
                 return;
+            }
 
             // the kept dates are days: the range ends with the last one
             var until = dates.Item2?.Date.AddDays(1);
             var range = DateTimeHelper.GetDateRangeForQuery(DateTimeHelper.GetFromUntilIsoDateStrings(connection, new Tuple<DateTime?, DateTime?>(dates.Item1?.Date, until?.AddSeconds(-1)), true));
             if (!string.IsNullOrEmpty(range))
+            {
                 parts.Add(fieldName + ":" + range);
+            }
         }
 
         #endregion

@@ -64,7 +64,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             DocMasks.Clear();
             var masks = businessLayer.DataBase.IXConnection.MasterData.DocMasks;
             foreach (var maskName in masks.MaskNames.Where(m => !onlySearchMasks || m.searchMask).OrderBy(m => m.name))
+            {
                 DocMasks.Add(maskName);
+            }
             SelectDocMask(currentDocMaskId);
         }
 
@@ -77,7 +79,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             {
                 _selectedDocMask = BusinessLayer.DataBase.IXConnection.MasterData.DocMasks.GetMask(docMaskId).Core;
                 foreach (var line in (_selectedDocMask.lines ?? new DocMaskLine[0]).Where(l => _includeHiddenLines || !l.hidden))
+                {
                     IndexLines.Add(line);
+                }
             }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedMaskName)));
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedDocMask)));

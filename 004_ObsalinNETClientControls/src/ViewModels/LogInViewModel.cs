@@ -27,7 +27,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             var dataBase = BusinessLayer?.DataBase;
             var connection = dataBase?.IXConnection;
             if (connection == null)
+            {
                 return;
+            }
             dataBase.IXConnection = null;
             connection.Dispose();
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsConnected)));

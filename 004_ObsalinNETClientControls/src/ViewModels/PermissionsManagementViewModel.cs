@@ -48,7 +48,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             OriginalAclItems = (archiveEntry.Core.aclItems ?? new AclItem[0]).Select(a => new AclItem(a)).ToArray();
             AclItems.Clear();
             foreach (var item in archiveEntry.Core.aclItems ?? new AclItem[0])
+            {
                 AclItems.Add(new AclItemViewModel(new AclItem(item)));
+            }
         }
 
         /// <summary>
@@ -57,7 +59,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void Add(UserNameViewModel user)
         {
             if (IsReadonly || AclItems.Any(a => a.Core.id == user.Id && a.Core.type == user.Type))
+            {
                 return;
+            }
             var line = new AclItemViewModel(new AclItem { id = user.Id, name = user.Text, type = user.Type, access = AclItemViewModel.Read });
             AclItems.Add(line);
             SelectedAclItem = line;
@@ -66,7 +70,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void Remove(AclItemViewModel line)
         {
             if (!IsReadonly)
+            {
                 AclItems.Remove(line);
+            }
         }
 
         public AclItem[] GetAclItems()

@@ -67,7 +67,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             var result = (aclOfSubEntry ?? new AclItem[0]).Select(a => new AclItem(a)).ToList();
             foreach (var removed in originalAclItems.Where(o => !newAclItems.Any(n => SameHolder(n, o))))
+            {
                 result.RemoveAll(a => SameHolder(a, removed));
+            }
             foreach (var changed in newAclItems.Where(n => !originalAclItems.Any(o => SameHolder(n, o) && o.access == n.access)))
             {
                 result.RemoveAll(a => SameHolder(a, changed));
@@ -122,7 +124,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             finally
             {
                 if (result.searchId != null)
+                {
                     _connection.Ix.findClose(result.searchId);
+                }
             }
 
             bool successful = true;
@@ -130,7 +134,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             {
                 bool isDocument = sord.type >= Obsalin.NETClient.Common.IndexServerFW.Content.FWContentClassFactory.FIRST_DOCUMENT_TYPE;
                 if (isDocument ? !_propagateOnDocuments : !_propagateOnFolders)
+                {
                     continue;
+                }
                 try
                 {
                     sord.aclItems = newAclOf(sord.aclItems);

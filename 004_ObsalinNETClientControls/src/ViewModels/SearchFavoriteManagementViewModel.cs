@@ -21,7 +21,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             _searchFavoriteManager = searchFavoriteManager;
             foreach (var favorite in searchFavoriteManager.SearchFavorites)
+            {
                 favorite.EditedName = favorite.Name;
+            }
             SearchFavorites = new ObservableCollection<SearchFavorite>(searchFavoriteManager.SearchFavorites);
         }
 
@@ -56,7 +58,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void DeleteSelected()
         {
             if (_selectedSearchFavorite != null)
+            {
                 SearchFavorites.Remove(_selectedSearchFavorite);
+            }
         }
 
         public void MoveSelected(int offset)
@@ -64,7 +68,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             int index = SearchFavorites.IndexOf(_selectedSearchFavorite);
             int newIndex = index + offset;
             if (index >= 0 && newIndex >= 0 && newIndex < SearchFavorites.Count)
+            {
                 SearchFavorites.Move(index, newIndex);
+            }
         }
 
         /// <summary>
@@ -73,7 +79,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void SaveValues()
         {
             foreach (var removed in _searchFavoriteManager.SearchFavorites.Except(SearchFavorites).ToList())
+            {
                 _searchFavoriteManager.Remove(removed);
+            }
             for (int i = 0; i < SearchFavorites.Count; i++)
             {
                 SearchFavorites[i].SaveValues();

@@ -67,7 +67,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void SaveValues()
         {
             foreach (var option in _editedOptions)
+            {
                 _searchOptions[option.Key] = option.Value;
+            }
         }
 
         private bool Get(DirectSearchOption option)

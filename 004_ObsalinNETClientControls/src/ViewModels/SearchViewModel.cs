@@ -58,13 +58,19 @@ namespace Obsalin.NETClient.Controls.ViewModels
             set
             {
                 if (_searchDataProvider == value)
+                {
                     return;
+                }
 
                 _searchDataProvider = value;
                 if (ActiveDirectSearch != null)
+                {
                     ActiveDirectSearch.SearchDataProvider = value;
+                }
                 foreach (var indexDataSearch in IndexDataSearches)
+                {
                     indexDataSearch.SearchDataProvider = value;
+                }
                 OnPropertyChanged();
             }
         }
@@ -76,7 +82,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             {
                 _activeDirectSearch = value;
                 if (value != null)
+                {
                     value.SearchDataProvider = SearchDataProvider;
+                }
                 OnPropertyChanged();
                 OnPropertyChanged(nameof(IsOutlookInstantSearchActivated));
             }
@@ -160,7 +168,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             IDirectSearchFilter filter;
             if (ActiveDirectSearch != null && ActiveDirectSearch.SearchFilterDictionary.TryGetValue(filterType, out filter))
+            {
                 filter.AddUIFilter(parameter);
+            }
         }
 
         public void RemoveUIFilter(DirectSearchFilterViewModel filterViewModel)
@@ -190,13 +200,17 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void ChangeSearchScopeOfActiveDirectSearch(SearchScope scope)
         {
             if (ActiveDirectSearch != null)
+            {
                 ActiveDirectSearch.Scope = scope;
+            }
         }
 
         public void SetIsOutlookInstantSearchActivatedForActiveDirectSearch(bool isActivated)
         {
             if (ActiveDirectSearch != null)
+            {
                 ActiveDirectSearch.IsOutlookInstantSearchActivated = isActivated;
+            }
             OnPropertyChanged(nameof(IsOutlookInstantSearchActivated));
         }
 
@@ -207,7 +221,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         {
             ISearchExtensionViewModel search = ActiveSearchType == SearchType.IndexDataSearch ? (ISearchExtensionViewModel)SelectedIndexDataSearch : ActiveDirectSearch;
             if (search == null || !search.ExecuteSearch())
+            {
                 return false;
+            }
 
             AddRecentSearch(search.GetRecentSearch());
             return true;
@@ -216,7 +232,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void ExecuteRecentSearch(int index)
         {
             if (index < 0 || index >= RecentSearches.Count)
+            {
                 throw new ArgumentOutOfRangeException(nameof(index));
+            }
 
             LoadSearch(RecentSearches[index]);
             ExecuteActiveSearch();
@@ -228,7 +246,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
         public void PrepareSearchFavorite(int index)
         {
             if (index < 0 || index >= SearchFavoriteManager.SearchFavorites.Count)
+            {
                 throw new ArgumentOutOfRangeException(nameof(index));
+            }
 
             LoadSearch(SearchFavoriteManager.SearchFavorites[index]);
             IsSearchTextBoxKeyboardFocused = true;
@@ -260,16 +280,22 @@ namespace Obsalin.NETClient.Controls.ViewModels
         protected virtual void AddRecentSearch(RecentSearch recentSearch)
         {
             if (recentSearch == null)
+            {
                 return;
+            }
 
             var same = RecentSearches.FirstOrDefault(r => r.SearchString == recentSearch.SearchString);
             if (same != null)
+            {
                 RecentSearches.Remove(same);
+            }
             RecentSearches.Insert(0, recentSearch);
 
             var max = SearchDataProvider?.MaxRecentSearchItems ?? 0;
             while (max > 0 && RecentSearches.Count > max)
+            {
                 RecentSearches.RemoveAt(RecentSearches.Count - 1);
+            }
         }
 
         protected virtual void LoadSearch(RecentSearch search)

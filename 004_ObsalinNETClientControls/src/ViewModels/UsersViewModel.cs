@@ -26,7 +26,9 @@ namespace Obsalin.NETClient.Controls.ViewModels
             set
             {
                 if (_selectedUser == value)
+                {
                     return;
+                }
                 _selectedUser = value;
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SelectedUser)));
             }

@@ -19,7 +19,9 @@ namespace Obsalin.NETClient.Controls.Windows
             panel.Children.Add(new TextBlock { Text = name.Name, FontWeight = FontWeights.Bold });
             panel.Children.Add(new TextBlock { Text = name.Version?.ToString() });
             if (!string.IsNullOrEmpty(copyright))
+            {
                 panel.Children.Add(new TextBlock { Text = copyright });
+            }
             Content = panel;
         }
     }

@@ -48,7 +48,9 @@ namespace Obsalin.NETClient.Controls.Windows
             {
                 _archiveTreeViewModel = value;
                 if (value != null)
+                {
                     value.ArchiveEntriesTreeView = _treeView;
+                }
                 _treeView.ItemsSource = value?.ArchiveEntries;
             }
         }
@@ -57,21 +59,27 @@ namespace Obsalin.NETClient.Controls.Windows
         {
             var result = new ObservableCollection<FWSord>();
             if (_treeView.SelectedItem is ArchiveEntryViewModel entry)
+            {
                 result.Add(entry.Core);
+            }
             return result;
         }
 
         private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             if (_archiveTreeViewModel != null && e.NewValue is ArchiveEntryViewModel entry)
+            {
                 _archiveTreeViewModel.SelectArchiveEntry(entry, false);
+            }
             Selected?.Invoke(this, new ArchiveEntriesProviderRoutedEventArgs(_archiveTreeViewModel));
         }
 
         private void TreeView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (_treeView.SelectedItem is ArchiveEntryDocumentViewModel document)
+            {
                 ArchiveEntryDoubleClicked?.Invoke(this, new ArchiveEntryRoutedEventArgs(document.Core));
+            }
         }
     }
 }

@@ -43,7 +43,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             set
             {
                 if (value)
+                {
                     LoadSubEntries();
+                }
                 base.IsExpanded = value;
             }
         }
@@ -67,7 +69,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void LoadSubEntries()
         {
             if (_areSubEntriesLoaded || Core == null)
+            {
                 return;
+            }
             _areSubEntriesLoaded = true;
 
             bool loadDocuments = Owner == null
@@ -78,12 +82,16 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 FWSord child = children[i];
                 if (child.Core.deleted && Owner != null && !Owner.ShowDeletedArchiveEntries)
+                {
                     continue;
+                }
                 ArchiveEntryViewModel entry;
                 if (child.IsDocument())
                 {
                     if (!loadDocuments)
+                    {
                         continue;
+                    }
                     entry = new ArchiveEntryDocumentViewModel(child, this, Owner);
                 }
                 else
@@ -106,12 +114,16 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Refresh()
         {
             foreach (var entry in SubEntries)
+            {
                 Owner?.UnRegister(entry);
+            }
             SubEntries.Clear();
             _areSubEntriesLoaded = false;
             Core?.ResetChildren();
             if (IsExpanded)
+            {
                 LoadSubEntries();
+            }
         }
 
         #endregion

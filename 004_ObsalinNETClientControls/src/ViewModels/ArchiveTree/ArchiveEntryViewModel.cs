@@ -71,7 +71,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             set
             {
                 if (_isExpanded == value)
+                {
                     return;
+                }
                 _isExpanded = value;
                 OnPropertyChanged(nameof(IsExpanded));
                 Owner?.NotifyExpandedChanged(this);
@@ -84,7 +86,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             set
             {
                 if (_isSelected == value)
+                {
                     return;
+                }
                 _isSelected = value;
                 OnPropertyChanged(nameof(IsSelected));
             }
@@ -101,7 +105,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             var path = new Stack<int>();
             for (ArchiveEntryViewModel entry = this; entry != null; entry = entry.Parent)
+            {
                 path.Push(entry.Core.Id);
+            }
             return path;
         }
 

@@ -69,7 +69,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
             var filteringService = businessLayer?.FoldersAndDocumentsFilteringService;
             if (filteringService != null)
+            {
                 filteringService.FilterConditionsChanged += FilteringService_FilterConditionsChanged;
+            }
         }
 
         #endregion
@@ -206,21 +208,29 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             var root = RootFolderArchiveEntryViewModel;
             if (root == null)
+            {
                 return;
+            }
             // The root reads its sub entries anew; the way to the selected entry is opened again.
             var selectedPath = _selectedArchiveEntry?.GetPathToEntryWithSectionIds();
             _selectedArchiveEntry = null;
             root.Refresh();
             if (selectedPath != null)
+            {
                 GoTo(new GoToRequest(new IdPath(selectedPath.ToArray())));
+            }
         }
 
         public void Refresh(RefreshingArchiveEntriesProviderArgs args)
         {
             if (args == null || args.RefreshSubEntries)
+            {
                 Refresh();
+            }
             else if (SelectedArchiveFolder != null)
+            {
                 RefreshArchiveEntry(SelectedArchiveFolder.Core.Id, false);
+            }
         }
 
         public void RefreshArchiveEntry(int archiveEntryId, bool refreshSubEntriesOfArchiveEntry)
@@ -229,7 +239,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 entry.Core.Refresh();
                 if (refreshSubEntriesOfArchiveEntry && entry is ArchiveEntryFolderViewModel folder)
+                {
                     folder.Refresh();
+                }
             }
             RefreshRequested?.Invoke(this, new RefreshArchiveEntryEventArgs(archiveEntryId, refreshSubEntriesOfArchiveEntry));
         }
@@ -246,7 +258,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void ApplySortOrderOn(ArchiveFolderSortOrder sortOrder, FWSord archiveFolderToApplySortOrderOn)
         {
             foreach (var folder in Loaded(archiveFolderToApplySortOrderOn.Id).OfType<ArchiveEntryFolderViewModel>().ToList())
+            {
                 ApplySortOrderOn(sortOrder, folder);
+            }
         }
 
         #endregion
@@ -277,7 +291,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             var entries = SelectedArchiveEntries.Count > 0 ? SelectedArchiveEntries.ToList() : new List<ArchiveEntryViewModel>();
             if (entries.Count == 0 && _selectedArchiveEntry != null)
+            {
                 entries.Add(_selectedArchiveEntry);
+            }
             return new ObservableCollection<FWSord>(entries.Select(e => e.Core));
         }
 
@@ -299,7 +315,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             }
             var entry = Walk(path, true);
             if (entry != null)
+            {
                 SelectArchiveEntry(entry);
+            }
             return entry != null;
         }
 
@@ -344,7 +362,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             if (!IsMultiSelectionActive)
             {
                 foreach (var entry in SelectedArchiveEntries.Where(e => e != archiveEntryToSelect))
+                {
                     entry.IsSelected = false;
+                }
                 SelectedArchiveEntries.Clear();
             }
             if (archiveEntryToSelect != null)
@@ -357,7 +377,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
                     folder.LoadSubEntries();
                 }
                 if (setFocusOnView)
+                {
                     IsFocused = true;
+                }
             }
             OnSelectionChanged();
         }
@@ -369,9 +391,13 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 entry.IsSelected = asSelected;
                 if (asSelected)
+                {
                     SelectedArchiveEntries.Add(entry);
+                }
                 else
+                {
                     SelectedArchiveEntries.Remove(entry);
+                }
             }
             OnSelectionChanged();
         }
@@ -410,7 +436,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             List<ArchiveEntryViewModel> entries;
             if (!_loadedEntries.TryGetValue(loadedArchiveEntry.Core.Id, out entries))
+            {
                 _loadedEntries[loadedArchiveEntry.Core.Id] = entries = new List<ArchiveEntryViewModel>();
+            }
             entries.Add(loadedArchiveEntry);
         }
 
@@ -418,11 +446,15 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             List<ArchiveEntryViewModel> entries;
             if (_loadedEntries.TryGetValue(archiveEntry.Core.Id, out entries))
+            {
                 entries.Remove(archiveEntry);
+            }
             if (archiveEntry is ArchiveEntryFolderViewModel folder)
             {
                 foreach (var subEntry in folder.SubEntries)
+                {
                     UnRegister(subEntry);
+                }
             }
             SelectedArchiveEntries.Remove(archiveEntry);
         }
@@ -439,11 +471,15 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
             GlobalCancellationTokenSource.Cancel();
             var filteringService = BusinessLayer?.FoldersAndDocumentsFilteringService;
             if (filteringService != null)
+            {
                 filteringService.FilterConditionsChanged -= FilteringService_FilterConditionsChanged;
+            }
             Clear();
             IsDisposed = true;
         }
@@ -464,20 +500,30 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         private ArchiveEntryViewModel Walk(IdPath path, bool expand)
         {
             if (RootFolderArchiveEntryViewModel == null)
+            {
                 LoadArchiveEntries();
+            }
             ArchiveEntryViewModel current = RootFolderArchiveEntryViewModel;
             foreach (int id in path)
             {
                 if (id == current.Core.Id && current == RootFolderArchiveEntryViewModel)
+                {
                     continue;
+                }
                 var folder = current as ArchiveEntryFolderViewModel;
                 if (folder == null)
+                {
                     return null;
+                }
                 if (expand)
+                {
                     folder.IsExpanded = true;
+                }
                 current = folder.GetSubEntry(id);
                 if (current == null)
+                {
                     return null;
+                }
             }
             return current;
         }
@@ -495,7 +541,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             FilterConditionChanged?.Invoke(this, EventArgs.Empty);
             if (!IgnoreFilteredFoldersAndDocs)
+            {
                 Refresh();
+            }
         }
 
         private void OnPropertyChanged(string propertyName)
@@ -507,7 +555,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             var copy = new OrderedHashSet<ArchiveEntryViewModel>();
             foreach (var entry in entries)
+            {
                 copy.Add(entry);
+            }
             return copy;
         }
 
