@@ -13,7 +13,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
     {
         #region Fields
 
-        private bool areSubEntriesLoaded;
+        private bool _areSubEntriesLoaded;
 
         #endregion
 
@@ -35,7 +35,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public ObservableCollection<ArchiveEntryViewModel> SubEntries { get; }
 
-        public bool AreSubEntriesLoaded => areSubEntriesLoaded;
+        public bool AreSubEntriesLoaded => _areSubEntriesLoaded;
 
         public override bool IsExpanded
         {
@@ -43,7 +43,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             set
             {
                 if (value)
+                {
                     LoadSubEntries();
+                }
                 base.IsExpanded = value;
             }
         }
@@ -66,9 +68,11 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         /// </summary>
         public void LoadSubEntries()
         {
-            if (areSubEntriesLoaded || Core == null)
+            if (_areSubEntriesLoaded || Core == null)
+            {
                 return;
-            areSubEntriesLoaded = true;
+            }
+            _areSubEntriesLoaded = true;
 
             bool loadDocuments = Owner == null
                 || ((Owner.ShowDocuments || Owner.IndependentOfDocumentShowSettingLoadDocuments)
@@ -78,12 +82,16 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 FWSord child = children[i];
                 if (child.Core.deleted && Owner != null && !Owner.ShowDeletedArchiveEntries)
+                {
                     continue;
+                }
                 ArchiveEntryViewModel entry;
                 if (child.IsDocument())
                 {
                     if (!loadDocuments)
+                    {
                         continue;
+                    }
                     entry = new ArchiveEntryDocumentViewModel(child, this, Owner);
                 }
                 else
@@ -106,12 +114,16 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Refresh()
         {
             foreach (var entry in SubEntries)
+            {
                 Owner?.UnRegister(entry);
+            }
             SubEntries.Clear();
-            areSubEntriesLoaded = false;
+            _areSubEntriesLoaded = false;
             Core?.ResetChildren();
             if (IsExpanded)
+            {
                 LoadSubEntries();
+            }
         }
 
         #endregion

@@ -32,10 +32,10 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
     {
         #region Fields
 
-        private readonly Dictionary<int, List<ArchiveEntryViewModel>> loadedEntries = new Dictionary<int, List<ArchiveEntryViewModel>>();
-        private ArchiveEntryViewModel selectedArchiveEntry;
-        private bool showDocuments;
-        private bool showDeletedArchiveEntries;
+        private readonly Dictionary<int, List<ArchiveEntryViewModel>> _loadedEntries = new Dictionary<int, List<ArchiveEntryViewModel>>();
+        private ArchiveEntryViewModel _selectedArchiveEntry;
+        private bool _showDocuments;
+        private bool _showDeletedArchiveEntries;
 
         #endregion
 
@@ -54,7 +54,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
                                     ArchiveFolderEntriesLoadingModes loadingMode, IBusinessLayer businessLayer)
         {
             RootFolder = rootFolder;
-            this.showDocuments = showDocuments;
+            _showDocuments = showDocuments;
             IgnoreFilteredFoldersAndDocs = ignoreFilteredFoldersAndDocs;
             IndependentOfDocumentShowSettingLoadDocuments = independentOfDocumentShowSettingLoadDocuments;
             ArchiveFolderSubEntriesLoadingMode = loadingMode;
@@ -69,7 +69,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
             var filteringService = businessLayer?.FoldersAndDocumentsFilteringService;
             if (filteringService != null)
+            {
                 filteringService.FilterConditionsChanged += FilteringService_FilterConditionsChanged;
+            }
         }
 
         #endregion
@@ -134,26 +136,26 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public bool ShowDeletedArchiveEntries
         {
-            get { return showDeletedArchiveEntries; }
-            set { if (showDeletedArchiveEntries != value) { showDeletedArchiveEntries = value; Refresh(); } }
+            get { return _showDeletedArchiveEntries; }
+            set { if (_showDeletedArchiveEntries != value) { _showDeletedArchiveEntries = value; Refresh(); } }
         }
 
         public bool ShowDocuments
         {
-            get { return showDocuments; }
-            set { if (showDocuments != value) { showDocuments = value; Refresh(); } }
+            get { return _showDocuments; }
+            set { if (_showDocuments != value) { _showDocuments = value; Refresh(); } }
         }
 
-        public ArchiveEntryViewModel SelectedArchiveEntry => selectedArchiveEntry;
+        public ArchiveEntryViewModel SelectedArchiveEntry => _selectedArchiveEntry;
 
-        public ArchiveEntryDocumentViewModel SelectedArchiveDocument => selectedArchiveEntry as ArchiveEntryDocumentViewModel;
+        public ArchiveEntryDocumentViewModel SelectedArchiveDocument => _selectedArchiveEntry as ArchiveEntryDocumentViewModel;
 
         /// <summary>
         /// The selected folder, or the folder of the selected document.
         /// </summary>
-        public ArchiveEntryFolderViewModel SelectedArchiveFolder => selectedArchiveEntry as ArchiveEntryFolderViewModel ?? selectedArchiveEntry?.Parent;
+        public ArchiveEntryFolderViewModel SelectedArchiveFolder => _selectedArchiveEntry as ArchiveEntryFolderViewModel ?? _selectedArchiveEntry?.Parent;
 
-        public string SelectedArchivePath => selectedArchiveEntry?.Path;
+        public string SelectedArchivePath => _selectedArchiveEntry?.Path;
 
         public IArchiveFolderSubEntriesView SelectedFolderSubEntriesView { get; set; }
 
@@ -197,30 +199,38 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Clear()
         {
             ArchiveEntries.Clear();
-            loadedEntries.Clear();
+            _loadedEntries.Clear();
             SelectedArchiveEntries.Clear();
-            selectedArchiveEntry = null;
+            _selectedArchiveEntry = null;
         }
 
         public void Refresh()
         {
             var root = RootFolderArchiveEntryViewModel;
             if (root == null)
+            {
                 return;
+            }
             // The root reads its sub entries anew; the way to the selected entry is opened again.
-            var selectedPath = selectedArchiveEntry?.GetPathToEntryWithSectionIds();
-            selectedArchiveEntry = null;
+            var selectedPath = _selectedArchiveEntry?.GetPathToEntryWithSectionIds();
+            _selectedArchiveEntry = null;
             root.Refresh();
             if (selectedPath != null)
+            {
                 GoTo(new GoToRequest(new IdPath(selectedPath.ToArray())));
+            }
         }
 
         public void Refresh(RefreshingArchiveEntriesProviderArgs args)
         {
             if (args == null || args.RefreshSubEntries)
+            {
                 Refresh();
+            }
             else if (SelectedArchiveFolder != null)
+            {
                 RefreshArchiveEntry(SelectedArchiveFolder.Core.Id, false);
+            }
         }
 
         public void RefreshArchiveEntry(int archiveEntryId, bool refreshSubEntriesOfArchiveEntry)
@@ -229,7 +239,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 entry.Core.Refresh();
                 if (refreshSubEntriesOfArchiveEntry && entry is ArchiveEntryFolderViewModel folder)
+                {
                     folder.Refresh();
+                }
             }
             RefreshRequested?.Invoke(this, new RefreshArchiveEntryEventArgs(archiveEntryId, refreshSubEntriesOfArchiveEntry));
         }
@@ -246,7 +258,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void ApplySortOrderOn(ArchiveFolderSortOrder sortOrder, FWSord archiveFolderToApplySortOrderOn)
         {
             foreach (var folder in Loaded(archiveFolderToApplySortOrderOn.Id).OfType<ArchiveEntryFolderViewModel>().ToList())
+            {
                 ApplySortOrderOn(sortOrder, folder);
+            }
         }
 
         #endregion
@@ -276,8 +290,10 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public ObservableCollection<FWSord> GetSelectedSords()
         {
             var entries = SelectedArchiveEntries.Count > 0 ? SelectedArchiveEntries.ToList() : new List<ArchiveEntryViewModel>();
-            if (entries.Count == 0 && selectedArchiveEntry != null)
-                entries.Add(selectedArchiveEntry);
+            if (entries.Count == 0 && _selectedArchiveEntry != null)
+            {
+                entries.Add(_selectedArchiveEntry);
+            }
             return new ObservableCollection<FWSord>(entries.Select(e => e.Core));
         }
 
@@ -299,7 +315,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             }
             var entry = Walk(path, true);
             if (entry != null)
+            {
                 SelectArchiveEntry(entry);
+            }
             return entry != null;
         }
 
@@ -338,13 +356,15 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public void SelectArchiveEntry(ArchiveEntryViewModel archiveEntryToSelect, bool setFocusOnView = true)
         {
-            PreviousSelectedArchiveEntry = selectedArchiveEntry;
+            PreviousSelectedArchiveEntry = _selectedArchiveEntry;
             PreviousMarkedSelectedArchiveEntries = Copy(SelectedArchiveEntries);
-            selectedArchiveEntry = archiveEntryToSelect;
+            _selectedArchiveEntry = archiveEntryToSelect;
             if (!IsMultiSelectionActive)
             {
                 foreach (var entry in SelectedArchiveEntries.Where(e => e != archiveEntryToSelect))
+                {
                     entry.IsSelected = false;
+                }
                 SelectedArchiveEntries.Clear();
             }
             if (archiveEntryToSelect != null)
@@ -357,7 +377,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
                     folder.LoadSubEntries();
                 }
                 if (setFocusOnView)
+                {
                     IsFocused = true;
+                }
             }
             OnSelectionChanged();
         }
@@ -369,9 +391,13 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 entry.IsSelected = asSelected;
                 if (asSelected)
+                {
                     SelectedArchiveEntries.Add(entry);
+                }
                 else
+                {
                     SelectedArchiveEntries.Remove(entry);
+                }
             }
             OnSelectionChanged();
         }
@@ -409,20 +435,26 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Register(ArchiveEntryViewModel loadedArchiveEntry)
         {
             List<ArchiveEntryViewModel> entries;
-            if (!loadedEntries.TryGetValue(loadedArchiveEntry.Core.Id, out entries))
-                loadedEntries[loadedArchiveEntry.Core.Id] = entries = new List<ArchiveEntryViewModel>();
+            if (!_loadedEntries.TryGetValue(loadedArchiveEntry.Core.Id, out entries))
+            {
+                _loadedEntries[loadedArchiveEntry.Core.Id] = entries = new List<ArchiveEntryViewModel>();
+            }
             entries.Add(loadedArchiveEntry);
         }
 
         public void UnRegister(ArchiveEntryViewModel archiveEntry)
         {
             List<ArchiveEntryViewModel> entries;
-            if (loadedEntries.TryGetValue(archiveEntry.Core.Id, out entries))
+            if (_loadedEntries.TryGetValue(archiveEntry.Core.Id, out entries))
+            {
                 entries.Remove(archiveEntry);
+            }
             if (archiveEntry is ArchiveEntryFolderViewModel folder)
             {
                 foreach (var subEntry in folder.SubEntries)
+                {
                     UnRegister(subEntry);
+                }
             }
             SelectedArchiveEntries.Remove(archiveEntry);
         }
@@ -439,11 +471,15 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         public void Dispose()
         {
             if (IsDisposed)
+            {
                 return;
+            }
             GlobalCancellationTokenSource.Cancel();
             var filteringService = BusinessLayer?.FoldersAndDocumentsFilteringService;
             if (filteringService != null)
+            {
                 filteringService.FilterConditionsChanged -= FilteringService_FilterConditionsChanged;
+            }
             Clear();
             IsDisposed = true;
         }
@@ -455,7 +491,7 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         private IEnumerable<ArchiveEntryViewModel> Loaded(int archiveEntryId)
         {
             List<ArchiveEntryViewModel> entries;
-            return loadedEntries.TryGetValue(archiveEntryId, out entries) ? entries : Enumerable.Empty<ArchiveEntryViewModel>();
+            return _loadedEntries.TryGetValue(archiveEntryId, out entries) ? entries : Enumerable.Empty<ArchiveEntryViewModel>();
         }
 
         /// <summary>
@@ -464,27 +500,37 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         private ArchiveEntryViewModel Walk(IdPath path, bool expand)
         {
             if (RootFolderArchiveEntryViewModel == null)
+            {
                 LoadArchiveEntries();
+            }
             ArchiveEntryViewModel current = RootFolderArchiveEntryViewModel;
             foreach (int id in path)
             {
                 if (id == current.Core.Id && current == RootFolderArchiveEntryViewModel)
+                {
                     continue;
+                }
                 var folder = current as ArchiveEntryFolderViewModel;
                 if (folder == null)
+                {
                     return null;
+                }
                 if (expand)
+                {
                     folder.IsExpanded = true;
+                }
                 current = folder.GetSubEntry(id);
                 if (current == null)
+                {
                     return null;
+                }
             }
             return current;
         }
 
         private void OnSelectionChanged()
         {
-            ArchiveEntrySelectionChanged?.Invoke(this, new ArchiveEntryViewModelEventArgs(selectedArchiveEntry));
+            ArchiveEntrySelectionChanged?.Invoke(this, new ArchiveEntryViewModelEventArgs(_selectedArchiveEntry));
             ArchiveEntriesSelectionChanged?.Invoke(this, new ArchiveEntriesSelectionEventArgs(this));
             OnPropertyChanged(nameof(SelectedArchiveEntry));
             OnPropertyChanged(nameof(SelectedArchiveFolder));
@@ -495,7 +541,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             FilterConditionChanged?.Invoke(this, EventArgs.Empty);
             if (!IgnoreFilteredFoldersAndDocs)
+            {
                 Refresh();
+            }
         }
 
         private void OnPropertyChanged(string propertyName)
@@ -507,7 +555,9 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         {
             var copy = new OrderedHashSet<ArchiveEntryViewModel>();
             foreach (var entry in entries)
+            {
                 copy.Add(entry);
+            }
             return copy;
         }
 
