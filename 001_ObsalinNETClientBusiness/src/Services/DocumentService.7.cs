@@ -336,15 +336,12 @@ namespace Obsalin.NETClient.Business.Services
             }
 
             string extension = fileExtension.TrimStart('.');
-            string mappings = options.OptionValue.GetValue(ObsalinOptions.FileDocMaskMappingOption) as string;
-            foreach (var mapping in (mappings ?? string.Empty).Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries))
+            var mappings = options.OptionValue.GetValue(ObsalinOptions.FileDocMaskMappingOption) as IEnumerable<FileDocMaskMappingItem>;
+            var mapping = (mappings ?? Enumerable.Empty<FileDocMaskMappingItem>())
+                .FirstOrDefault(m => string.Equals(m.FileType.TrimStart('.'), extension, StringComparison.OrdinalIgnoreCase));
+            if (mapping != null)
             {
-                var parts = mapping.Split(',');
-                if (parts.Length >= 2 && string.Equals(parts[0].TrimStart('.'), extension, StringComparison.OrdinalIgnoreCase)
-                    && int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int maskId))
-                {
-                    return maskId;
-                }
+                return mapping.DocMask.id;
             }
             return -1;
         }
