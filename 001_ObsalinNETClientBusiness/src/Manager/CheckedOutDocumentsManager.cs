@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -71,10 +72,42 @@ namespace Obsalin.NETClient.Business.Manager
             ThrowIfDisposed();
             BusinessLayer = businessLayer ?? throw new ArgumentNullException(nameof(businessLayer));
             CheckedOutDocumentsSourcesManager = checkedOutDocumentsSourcesManager ?? throw new ArgumentNullException(nameof(checkedOutDocumentsSourcesManager));
+            CheckedOutDocumentsSourcesManager.SourcesListChanged -= CheckedOutDocumentsSourcesManager_SourcesListChanged;
+            CheckedOutDocumentsSourcesManager.SourcesListChanged += CheckedOutDocumentsSourcesManager_SourcesListChanged;
+            SubscribeToSources();
             IsInitialized = true;
             Refresh();
             OnPropertyChanged(nameof(IsInitialized));
             Initialized?.Invoke(this, EventArgs.Empty);
+        }
+
+        // Another window or client checks documents out or in: the lists follow the sources' folders, on the UI thread.
+        private void SubscribeToSources()
+        {
+            foreach (var source in CheckedOutDocumentsSourcesManager.SourcesInstances)
+            {
+                source.EntriesChanged -= Source_Changed;
+                source.EntriesChanged += Source_Changed;
+                source.SourcePathNotAccessible -= Source_Changed;
+                source.SourcePathNotAccessible += Source_Changed;
+            }
+        }
+
+        private void CheckedOutDocumentsSourcesManager_SourcesListChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            SubscribeToSources();
+            Source_Changed(sender, e);
+        }
+
+        private void Source_Changed(object sender, EventArgs e)
+        {
+            DispatcherHelper.CheckBeginInvokeOnUI(() =>
+            {
+                if (!IsDisposed && IsInitialized)
+                {
+                    Refresh();
+                }
+            });
         }
         #endregion
 

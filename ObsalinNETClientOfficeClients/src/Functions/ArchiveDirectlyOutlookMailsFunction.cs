@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Microsoft.Office.Interop.Outlook;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Tasks;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Tasks;
+using Obsalin.NETClient.Controls.Common;
+using Obsalin.NETClient.Controls.Common.Converter;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
-using Obsalin.NETClient.Controls.Common.Tasks;
 using Obsalin.NETClient.StaticData;
 using Exception = System.Exception;
 using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
@@ -48,7 +53,16 @@ namespace Obsalin.NETClient.OfficeClients.Functions
                     return;
                 }
 
-                var tasks = GetSelectedMails(dataProvider).Select(m => (ITask)new ArchivingMsgItemByIDFromMAPIFolderTask(m.EntryID, folder.Id, false, businessLayer));
+                // As for mails dropped onto the archive: the mails are marked as archived, deleted after archiving as the
+                // Outlook page's option says, and filed in the mode of its mail archiving option.
+                var actions = ActionsOnArchivedMail.MarkMailAsArchived;
+                if (businessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.DeleteEMailAfterArchivingInOutlook, false) as bool? ?? false)
+                {
+                    actions |= ActionsOnArchivedMail.DeleteAfterArchiving;
+                }
+
+                var mails = GetSelectedMails(dataProvider).Select(m => new DataToProcessByTaskMetaData { Properties = { [PropertyKeys.MAIL_ENTRY_ID] = m.EntryID } }).ToList();
+                var tasks = (IEnumerable<ITask>)new MailDataToTasksConverter(businessLayer, folder.Id, actions).Convert(mails, null, null, CultureInfo.CurrentCulture);
                 OnExecuted(new FunctionEventArgs(this, RunTasks(businessLayer, tasks)));
             }
             catch (Exception ex)

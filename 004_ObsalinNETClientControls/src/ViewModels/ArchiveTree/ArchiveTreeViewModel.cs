@@ -5,7 +5,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Archive;
 using Obsalin.NETClient.Common.IndexServerFW.Content;
@@ -18,6 +20,7 @@ using Obsalin.NETClient.Controls.Common.Interfaces;
 using Obsalin.NETClient.Controls.Common.Interfaces.Filter;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
 using Obsalin.NETClient.Controls.Common.Manager;
+using Obsalin.NETClient.Controls.Common.Processor;
 using Obsalin.NETClient.UndoFramework.Common.Events;
 using Obsalin.NETClient.UndoFramework.Interfaces;
 using Telerik.Windows.Controls;
@@ -36,6 +39,8 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
         private ArchiveEntryViewModel _selectedArchiveEntry;
         private bool _showDocuments;
         private bool _showDeletedArchiveEntries;
+        private RadTreeView _archiveEntriesTreeView;
+        private DropedExternalDataProcessor _dropedExternalDataProcessor;
 
         #endregion
 
@@ -110,7 +115,30 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
 
         public ArchiveEntryFolderViewModel RootArchiveEntry => RootFolderArchiveEntryViewModel;
 
-        public RadTreeView ArchiveEntriesTreeView { get; set; }
+        /// <summary>
+        /// The tree that shows the entries; files, mails and Outlook folders dropped onto one of its folders are
+        /// filed there (where the tree allows dropping).
+        /// </summary>
+        public RadTreeView ArchiveEntriesTreeView
+        {
+            get { return _archiveEntriesTreeView; }
+            set
+            {
+                ArchiveTreeDragAndDropManager?.Dispose();
+                ArchiveTreeDragAndDropManager = null;
+                _archiveEntriesTreeView = value;
+                if (value != null && BusinessLayer != null)
+                {
+                    if (_dropedExternalDataProcessor == null)
+                    {
+                        _dropedExternalDataProcessor = new DropedExternalDataProcessor(BusinessLayer);
+                        _dropedExternalDataProcessor.LoadingDataIntoArchive += DropedExternalDataProcessor_LoadingDataIntoArchive;
+                        _dropedExternalDataProcessor.LoadingDataIntoArchiveFinished += DropedExternalDataProcessor_LoadingDataIntoArchiveFinished;
+                    }
+                    ArchiveTreeDragAndDropManager = new TreeViewDragAndDropManager(value, null, ArchiveTree_DragOver, ArchiveTree_Drop);
+                }
+            }
+        }
 
         public ArchiveFolderEntriesLoadingModes ArchiveFolderSubEntriesLoadingMode { get; }
 
@@ -481,6 +509,8 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
                 filteringService.FilterConditionsChanged -= FilteringService_FilterConditionsChanged;
             }
             Clear();
+            ArchiveTreeDragAndDropManager?.Dispose();
+            _dropedExternalDataProcessor?.Dispose();
             IsDisposed = true;
         }
 
@@ -544,6 +574,46 @@ namespace Obsalin.NETClient.Controls.ViewModels.ArchiveTree
             {
                 Refresh();
             }
+        }
+
+        /// <summary>
+        /// The folder under the mouse, the destination of dropped data.
+        /// </summary>
+        private static ArchiveEntryFolderViewModel GetDropTargetFolder(DragEventArgs e)
+        {
+            var item = VisualTreeHelperEx.FindVisualParent<RadTreeViewItem>(e.OriginalSource as Visual);
+            return item?.DataContext as ArchiveEntryFolderViewModel;
+        }
+
+        private void ArchiveTree_DragOver(RadTreeView treeView, DragEventArgs e)
+        {
+            e.Effects = GetDropTargetFolder(e) != null ? DragDropEffects.Copy : DragDropEffects.None;
+            e.Handled = true;
+        }
+
+        private void ArchiveTree_Drop(RadTreeView treeView, DragEventArgs e)
+        {
+            var folder = GetDropTargetFolder(e);
+            if (folder != null)
+            {
+                e.Handled = true;
+                _dropedExternalDataProcessor.BeginLoadingDataIntoArchive(folder, e.Data);
+            }
+        }
+
+        private void DropedExternalDataProcessor_LoadingDataIntoArchive(object sender, ArchivingDropedDataRoutedEventArgs e)
+        {
+            LoadingDataIntoArchive?.Invoke(this, e);
+        }
+
+        // The destination folder shows the new entries.
+        private void DropedExternalDataProcessor_LoadingDataIntoArchiveFinished(object sender, ArchivingDropedDataCompletedRoutedEventArgs e)
+        {
+            if (e.DestinationFolder != null && !IsDisposed)
+            {
+                RefreshArchiveEntry(e.DestinationFolder.Id, true);
+            }
+            LoadedDataIntoArchive?.Invoke(this, e);
         }
 
         private void OnPropertyChanged(string propertyName)
