@@ -141,6 +141,8 @@ namespace Obsalin.NETClient.Excel2016
         {
             try
             {
+                CommonServiceManager.Instance.InteropWindowServices.WindowClassName = this.AppConfiguration.WindowClassName;
+
                 this.OnError -= new ADXError_EventHandler(AddinModule_OnError);
                 this.OnError += new ADXError_EventHandler(AddinModule_OnError);
 

@@ -155,6 +155,8 @@ namespace Obsalin.NETClient.PowerPoint2016
         {
             try
             {
+                Obsalin.NETClient.Common.Services.CommonServiceManager.Instance.InteropWindowServices.WindowClassName = AppConfiguration.WindowClassName;
+
                 OnError -= AddinModule_OnError;
                 OnError += AddinModule_OnError;
 

@@ -188,6 +188,8 @@ namespace Obsalin.NETClient.Word2016
         {
             try
             {
+                CommonServiceManager.Instance.InteropWindowServices.WindowClassName = AppConfiguration.WindowClassName;
+
                 OnError -= AddinModule_OnError;
                 OnError += AddinModule_OnError;
 

@@ -1,9 +1,10 @@
 /*
- * Checks in, at a fixed interval, the checked-out documents whose file was changed and is no
- * longer open in an application, and reports each one through DocumentCheckedIn.
+ * Checks in, at a fixed interval, the checked-out documents of the option's file types whose file
+ * was changed and is no longer open in an application, and reports each one through DocumentCheckedIn.
  */
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Timers;
 using Obsalin.NETClient.Common.Extensions;
@@ -11,6 +12,7 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.EventArgs;
 using Obsalin.NETClient.Common.Interfaces.Business;
 using Obsalin.NETClient.Common.Interfaces.Business.Services;
+using Obsalin.NETClient.Common.Wrapper;
 
 namespace Obsalin.NETClient.Business.Services
 {
@@ -58,11 +60,18 @@ namespace Obsalin.NETClient.Business.Services
                 return;
             }
 
+            // the file types of the option ("Docx", "Pdf", ...) decide which documents are checked in automatically
+            var fileTypes = BusinessLayer.OptionsServices?.OptionValue?.AutomaticDocumentCheckInFileTypes;
             foreach (var checkedOut in manager.CheckedOutDocuments.ToList())
             {
                 try
                 {
                     var document = checkedOut.Core;
+                    if (checkedOut is CheckedOutDocument checkedOutDocument)
+                    {
+                        checkedOutDocument.IsAutomaticCheckinAllowed = fileTypes != null
+                            && fileTypes.Any(fileType => string.Equals("." + fileType, Path.GetExtension(checkedOut.File), StringComparison.OrdinalIgnoreCase));
+                    }
                     if (!checkedOut.IsAutomaticCheckinAllowed || documentService.IsDocumentInUse(checkedOut.File) || !documentService.IsCheckedOutFileModified(document))
                     {
                         continue;

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using EloixClient.IndexServer;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.IndexServerFW;
@@ -65,6 +66,15 @@ namespace Obsalin.NETClient.Business.Services
             ixServer.IsConnected = true;
             if (dataBase != null)
             {
+                // the options of the global profile and, over them, the user's (among them the workflow server's address)
+                dataBase.UserOptionsSettings.Clear();
+                foreach (int userId in new[] { Common.Helpers.Constants.Constants.USER_ID_GLOBAL_OPTION_VALUES, connection.Session.User.id })
+                {
+                    foreach (KeyValue option in connection.Ix.checkoutUserProfile(new UserProfile { userId = userId }, LockC.NO)?.options ?? new KeyValue[0])
+                    {
+                        dataBase.UserOptionsSettings[option.key] = option.value;
+                    }
+                }
                 dataBase.IXConnection = connection;
             }
             if (BusinessLayer.IXServerProvider != null && BusinessLayer.IXServerProvider.IsInitialized)

@@ -424,6 +424,10 @@ namespace Obsalin.NETClient.Business.Services
             { Functions.DocumentMail, UserRightFunctions.View },
             { Functions.SendToSmtpAddress, UserRightFunctions.View },
             { Functions.EditUserPermissions, UserRightFunctions.Permissions },
+            { Functions.Print, UserRightFunctions.View },
+            { Functions.ToClipboard, UserRightFunctions.New },
+            { Functions.DocumentVersionManagement, UserRightFunctions.Modify },
+            { Functions.Indexing, UserRightFunctions.ChangeIndex },
         };
 
         /// <summary>

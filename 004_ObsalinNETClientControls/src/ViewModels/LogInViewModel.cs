@@ -4,7 +4,7 @@ using Obsalin.NETClient.Common.Interfaces.Business;
 namespace Obsalin.NETClient.Controls.ViewModels
 {
     /// <summary>
-    /// Connection state of the log-in control: disconnecting logs the session out of the archive.
+    /// Connection state of the log-in control: disconnecting stops the automatic check-in and logs the session out of the archive.
     /// </summary>
     public class LogInViewModel : INotifyPropertyChanged
     {
@@ -30,6 +30,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
             {
                 return;
             }
+            BusinessLayer.AutomaticallyCheckInService?.Stop();
             dataBase.IXConnection = null;
             connection.Dispose();
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsConnected)));

@@ -7,6 +7,7 @@ using Obsalin.NETClient.BusinessSolutions.Helper;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Common.Interfaces.Options;
 using Obsalin.NETClient.Common.Interfaces.Provider;
 using Obsalin.NETClient.OfficeClients.Interfaces.Clients.CommonDataBases;
 
@@ -15,7 +16,7 @@ namespace Obsalin.NETClient.OfficeClients.Application
     /// <summary>
     /// The part of a client below its views: the business layer with its data base, filled from the application's
     /// configuration (whose folders it creates), and the host's document services; after a log-in, the checked-out
-    /// documents of the archive.
+    /// documents of the archive and their automatic check-in.
     /// </summary>
     public class ObsalinClientForMicrosoftOfficeCommonDataLayer : IObsalinClientForMicrosoftOfficeCommonDataBase, IDisposable
     {
@@ -92,6 +93,13 @@ namespace Obsalin.NETClient.OfficeClients.Application
             this.CheckedOutDocumentsSourcesManager = new CheckedOutDocumentsSourcesManager();
             this.CheckedOutDocumentsSourcesManager.Initialize(this.BusinessLayer, connectedIXServer, this.CheckOutFilesDirectory);
             this.BusinessLayer.CheckedOutDocumentsManager.Initialize(this.BusinessLayer, this.CheckedOutDocumentsSourcesManager);
+
+            // the automatic check-in of the checked-out documents, where the user's options turn it on (the log-off stops it)
+            IOptionsValueProvider optionValue = this.BusinessLayer.OptionsServices?.OptionValue;
+            if (optionValue != null && optionValue.IsAutomaticDocumentCheckInActivated)
+            {
+                this.BusinessLayer.AutomaticallyCheckInService.Start(optionValue.AutomaticallyCheckInInterval * 60000);
+            }
         }
 
         public void Dispose()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using EloixClient.IndexServer;
@@ -10,6 +11,10 @@ using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.BusinessSolutions.Functions;
 using Obsalin.NETClient.Common.Helpers.Configuration;
 using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions;
+using Obsalin.NETClient.Controls.Common.Handler.PrintHandler;
+using Obsalin.NETClient.Controls.Common.Interfaces.Handler;
+using Obsalin.NETClient.Controls.Common.Manager;
 using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.OfficeClients.Application;
@@ -168,6 +173,13 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
                 editApplicationConfigurationFunction.Layout = new ObsalinClientForMicrosoftOfficeOptionLayout(ApplicationConfiguration.Instance.DataProvider.HostApplication);
             }
 
+            PrintDocumentFunction printDocumentFunction = archivManagementViewModel.FunctionsManager.GetFunction<PrintDocumentFunction>();
+            if (printDocumentFunction != null)
+            {
+                printDocumentFunction.PrintDocumentsManager = new PrintDocumentsManager();
+                printDocumentFunction.PrintDocumentsManager.Initialize(this.BusinessLayer, new ObservableCollection<IPrintHandler> { new ExcelDocumentPrintHandler(this.BusinessLayer), new ImagePrintHandler(this.BusinessLayer), new MsgDocumentPrintHandler(this.BusinessLayer) });
+            }
+
             this.BusinessLayer.ThemeManager.ApplyTheme(ResolveOfficeColorScheme());
             return archivManagementViewModel;
         }
@@ -201,6 +213,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             }
 
             this._archivManagementViewModel?.UndoRedoCommonDataBase?.Dispose();
+            this._archivManagementViewModel?.FunctionsManager.GetFunction<PrintDocumentFunction>()?.PrintDocumentsManager?.Dispose();
             this._archivManagementViewModel?.Dispose();
             this._archivManagementViewModel = null;
             this.LogInViewModel = null;

@@ -198,12 +198,31 @@ namespace Obsalin.Tests.Business
             // Commands of other names are checked under their rights function.
             Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.DocumentMail));
             Assert.False(rights.HasUserRightToExecuteFunctionFor(document, Functions.Delete));
+            // Print, edit the versions, edit the index data; paste into a folder.
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.Print));
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.DocumentVersionManagement));
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(document, Functions.Indexing));
+            Assert.True(rights.HasUserRightToExecuteFunctionFor(Connection.Content.GetFolder(folderId.ToString()), Functions.ToClipboard));
 
             var bob = new LayerWithoutOptions { DataBase = NewDataBase() };
             bob.LogInServices.LogIn(new IXServer("Archive", archive.Url), "bob", "secret");
             var bobsDocument = bob.DataBase.IXConnection.Content.GetDocument(document.Id);
             Assert.False(bob.UserRightServices.HasUserRightToExecuteFunctionFor(bobsDocument, Functions.CheckIn, ArchiveElementTypes.Document));
             bob.LogInServices.DisConnect(bob.DataBase.IXConnection);
+        }
+
+        // The workflow form dialog reads its server's address from the data base's user options.
+        [Fact]
+        public void TheLogInReadsTheWorkflowServerAddressFromTheUsersProfile()
+        {
+            const string key = "Client.1398.1.0.Options.ObsalinWfUrl.";
+            Connection.Ix.checkinUserProfile(new UserProfile { userId = Connection.Session.User.id, options = new[] { new KeyValue { key = key, value = "http://localhost/wf" } } }, LockC.NO);
+
+            var other = new LayerWithoutOptions { DataBase = NewDataBase() };
+            other.LogInServices.LogIn(new IXServer("Archive", archive.Url), "alice", "secret");
+
+            Assert.Equal("http://localhost/wf", other.DataBase.UserOptionsSettings[key]);
+            other.LogInServices.DisConnect(other.DataBase.IXConnection);
         }
 
         [Fact]
