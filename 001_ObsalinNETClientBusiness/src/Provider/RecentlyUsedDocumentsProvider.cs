@@ -1,5 +1,6 @@
 /*
  * The documents last used, newest first and at most MaxNumberOfDocuments of them, each kept once.
+ * Initialize loads the list from the user's option RecentlyUsedDocuments; each change saves it there.
  */
 using System;
 using System.Collections.Generic;
@@ -38,6 +39,10 @@ namespace Obsalin.NETClient.Business.Provider
         public void Initialize(IBusinessLayer businessLayer)
         {
             BusinessLayer = businessLayer;
+            _documents.Clear();
+            _documents.AddRange(businessLayer.OptionsServices.OptionValue.RecentlyUsedDocuments ?? Enumerable.Empty<ArchiveDocument>());
+            Trim();
+            OnPropertyChanged(nameof(RecentlyUsedDocuments));
         }
 
         public void AddDocument(FWDocument document)
@@ -76,6 +81,10 @@ namespace Obsalin.NETClient.Business.Provider
                 }
             }
             Trim();
+            if (BusinessLayer != null)
+            {
+                BusinessLayer.OptionsServices.OptionValue.RecentlyUsedDocuments = _documents.ToList();
+            }
             OnPropertyChanged(nameof(RecentlyUsedDocuments));
         }
 

@@ -301,7 +301,7 @@ namespace Obsalin.NETClient.Options.ViewModels
             }
 
             var answer = CommonServiceManager.Instance.MessageBoxService.Show(sender as Window, Messages.Options_UserSetting,
-                Messages.SettingsHaveChanged_DoYouWantToSave, Messages.DoYouWantToSaveChanges, MessageBoxImage.Question);
+                Messages.SettingsHaveChanged_DoYouWantToSave, Messages.DoYouWantToSaveChanges, MessageBoxImage.Question, MessageBoxButton.YesNo);
             if (answer == true)
             {
                 e.Cancel = !SaveChanges();

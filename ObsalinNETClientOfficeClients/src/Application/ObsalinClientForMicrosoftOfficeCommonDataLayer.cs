@@ -41,7 +41,7 @@ namespace Obsalin.NETClient.OfficeClients.Application
                 ApplicationFilesRootDirectory = rootDirectory,
                 ApplicationCacheDirectory = Path.Combine(rootDirectory, configuration.CacheDirectoryName),
                 ApplicationTempFilesDirectory = tempFilesDirectory,
-                OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory = Path.Combine(tempFilesDirectory, configuration.LimitedApplicationName),
+                OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory = Path.Combine(rootDirectory, configuration.LimitedApplicationName),
                 ApplicationDocumentPreviewFilesDirectory = Path.Combine(rootDirectory, configuration.PreviewFilesDirectoryName),
                 ApplicationProfilesDirectory = BusinessSolutionHelper.GetProfilesRootDirectory(configuration.ApplicationName),
                 ApplicationMainRootRegistryKey = configuration.MainRootRegistryKey,
@@ -77,8 +77,9 @@ namespace Obsalin.NETClient.OfficeClients.Application
         public CheckedOutDocumentsSourcesManager CheckedOutDocumentsSourcesManager { get; private set; }
 
         /// <summary>
-        /// Called once the log-in service has connected the business layer to an archive: loads the checked-out
-        /// documents sources of that archive and initializes the checked-out documents manager over them.
+        /// Called once the log-in service has connected the business layer to an archive: notes the archive's root
+        /// folder, loads the checked-out documents sources of that archive and initializes the checked-out documents
+        /// manager over them, and the recently used documents provider, which loads the user's saved list.
         /// </summary>
         public void OnLoggedIn()
         {
@@ -88,10 +89,13 @@ namespace Obsalin.NETClient.OfficeClients.Application
                 throw new InvalidOperationException("The client is not connected to an archive.");
             }
 
+            this.BusinessLayer.DataBase.RootArchiveEntryId = this.BusinessLayer.DataBase.IXConnection.Content.RootFolder.Id;
+
             this.CheckedOutDocumentsSourcesManager?.Dispose();
             this.CheckedOutDocumentsSourcesManager = new CheckedOutDocumentsSourcesManager();
             this.CheckedOutDocumentsSourcesManager.Initialize(this.BusinessLayer, connectedIXServer, this.CheckOutFilesDirectory);
             this.BusinessLayer.CheckedOutDocumentsManager.Initialize(this.BusinessLayer, this.CheckedOutDocumentsSourcesManager);
+            this.BusinessLayer.RecentlyUsedDocumentsProvider.Initialize(this.BusinessLayer);
         }
 
         public void Dispose()

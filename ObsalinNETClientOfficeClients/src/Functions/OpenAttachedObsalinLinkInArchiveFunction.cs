@@ -57,7 +57,7 @@ namespace Obsalin.NETClient.OfficeClients.Functions
                     }
                 }
 
-                // the entries shown, else that a link's entry could not be shown (e.g. no archive tree in view yet)
+                // the entries shown, else that a link's entry could not be shown
                 OnExecuted(isShown ? new FunctionEventArgs(this, (object)shownEntries) : new FunctionEventArgs(this, new InvalidOperationException("The archive entry of an attached link could not be shown in the archive.")));
             }
             catch (Exception ex)

@@ -19,6 +19,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
         public bool GoToArchiveEntry(GoToRequest request)
         {
+            // in outlook, the archive tree shows in the OBSALIN folder, whose view creates it when first shown
+            (this._presentationLayer as ObsalinClientForMicrosoftOutlookPresentationLayer)?.MicrosoftOutlook?.ShowObsalinFolder();
             var archiveTree = this._presentationLayer.ArchivManagementViewModel?.ArchiveTreeViewModel;
 
             if (request == null || archiveTree == null || !archiveTree.GoTo(request))
@@ -26,8 +28,6 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
                 return false;
             }
 
-            // in outlook, the archive tree shows in the OBSALIN folder
-            (this._presentationLayer as ObsalinClientForMicrosoftOutlookPresentationLayer)?.MicrosoftOutlook?.ShowObsalinFolder();
             return true;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -9,7 +10,9 @@ using Obsalin.NETClient.Business.Services;
 using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.BusinessSolutions.Functions;
 using Obsalin.NETClient.Common.Helpers.Configuration;
+using Obsalin.NETClient.Common.IndexServerFW.Content;
 using Obsalin.NETClient.Common.Interfaces.Business;
+using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Interfaces;
 using Obsalin.NETClient.Controls.ViewModels;
 using Obsalin.NETClient.OfficeClients.Application;
@@ -149,7 +152,8 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         /// <summary>
         /// The window's archive management, the functions' data provider: created when first asked for (by the window's
         /// panes and ribbon), with its undo history, the options window's layout on its configuration function and the
-        /// host's theme applied to the window's controls; none once disposed.
+        /// host's theme applied to the window's controls; the documents its functions hand on are the last accessed ones;
+        /// none once disposed.
         /// </summary>
         public ArchivManagementViewModel ArchivManagementViewModel =>
             this._archivManagementViewModel ?? (this.CommonDataLayer == null ? null : this._archivManagementViewModel = this.CreateArchivManagementViewModel());
@@ -162,6 +166,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
             UndoRedoCommonDataBase undoRedoCommonDataBase = new UndoRedoCommonDataBase();
             undoRedoCommonDataBase.Initialize();
             archivManagementViewModel.UndoRedoCommonDataBase = undoRedoCommonDataBase;
+            archivManagementViewModel.FunctionsManager.FunctionExecuted += this.FunctionsManager_FunctionExecuted;
             EditApplicationConfigurationFunction editApplicationConfigurationFunction = archivManagementViewModel.FunctionsManager.GetFunction<EditApplicationConfigurationFunction>();
             if (editApplicationConfigurationFunction != null)
             {
@@ -170,6 +175,19 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
 
             this.BusinessLayer.ThemeManager.ApplyTheme(ResolveOfficeColorScheme());
             return archivManagementViewModel;
+        }
+
+        /// <summary>
+        /// Adds the documents a function hands on when it has run (e.g. the one it opened for view) to the recently used
+        /// documents.
+        /// </summary>
+        private void FunctionsManager_FunctionExecuted(object sender, FunctionEventArgs e)
+        {
+            FWDocument[] documents = ((e.Result as IEnumerable)?.OfType<FWDocument>() ?? new[] { e.Result as FWDocument }).Where(document => document != null).ToArray();
+            if (documents.Length > 0)
+            {
+                this.BusinessLayer?.RecentlyUsedDocumentsProvider?.AddDocuments(documents, true);
+            }
         }
 
         /// <summary>

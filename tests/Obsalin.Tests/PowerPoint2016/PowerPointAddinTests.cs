@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using Microsoft.Office.Core;
-using Obsalin.NETClient.Business;
 using Obsalin.NETClient.PowerPoint2016;
 using Obsalin.NETClient.PowerPoint2016.Common.Adapter;
 using Obsalin.NETClient.PowerPoint2016.Common.Services;
 using Obsalin.NETClient.PowerPoint2016.Common.Wrapper;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.Application.Configuration.Data;
+using Obsalin.NETClient.OfficeClients.PresentationLayer;
 using Xunit;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
@@ -63,18 +63,25 @@ namespace Obsalin.Tests.PowerPoint2016
             Assert.Equal(MsoTriState.msoTrue, presentation.Saved);
         }
 
+        // A presentation viewed from the archive: 004's open function copies it into the view folder of the window's layer
+        // and hands the copy to the layer's document services, which empty the temp folder before they convert it.
         [Fact]
-        public void OpensAPresentationAsPdf()
+        public void OpensAPresentationCopiedIntoTheViewFolderOfAWindowsLayerAsPdf()
         {
-            var temp = Directory.CreateDirectory(Path.Combine(archive.Dir, "temp")).FullName;
-            var services = new ShellRecordingServices { DataBase = new DataBaseLayer { ApplicationTempFilesDirectory = temp } };
+            using (var layer = new ObsalinClientForMicrosoftPowerPointPresentationLayer(new IntPtr(0x3500), new ShellRecordingServices()))
+            {
+                var dataBase = layer.BusinessLayer.DataBase;
+                var copy = Path.Combine(dataBase.OfficeDocumentsOpenedInApplicationForViewTempFilesDirectory, "Pitch.pptx");
+                File.Copy(archive.NewFile("Pitch.pptx", AddinArchive.Presentation(2)), copy, true);
 
-            services.OpenDocument(archive.NewFile("Pitch.pptx", AddinArchive.Presentation(2)), false);
+                layer.BusinessLayer.DocumentServices.OpenDocument(copy, false);
 
-            Assert.StartsWith(temp, services.Opened);
-            Assert.EndsWith("Pitch.pdf", services.Opened);
-            Assert.StartsWith("%PDF", File.ReadAllText(services.Opened));
-            Assert.Equal(0, powerPoint.Presentations.Count);
+                var opened = ((ShellRecordingServices)layer.BusinessLayer.DocumentServices).Opened;
+                Assert.StartsWith(dataBase.ApplicationTempFilesDirectory, opened);
+                Assert.EndsWith("Pitch.pdf", opened);
+                Assert.StartsWith("%PDF", File.ReadAllText(opened));
+                Assert.Equal(0, powerPoint.Presentations.Count);
+            }
         }
     }
 }
