@@ -120,10 +120,31 @@ namespace AddinExpress.MSO
         public ADXRibbonGroup(IContainer container) : base(container) { }
     }
 
+    public delegate void ADXRibbonCreateMenu_EventHandler(object sender, ADXRibbonCreateMenuEventArgs e);
+
+    // What the handlers of a dynamic menu's OnCreate fill the menu with.
+    public class ADXRibbonCreateMenuEventArgs : EventArgs
+    {
+        private readonly ADXRibbonMenu _menu;
+        public ADXRibbonCreateMenuEventArgs(ADXRibbonMenu menu) { _menu = menu; }
+        public void AddControl(ADXRibbonControl control) => _menu.Controls.Add(control);
+        public void Clear() => _menu.Controls.Clear();
+    }
+
     public class ADXRibbonMenu : ADXRibbonControl
     {
         public ADXRibbonMenu() { }
         public ADXRibbonMenu(IContainer container) : base(container) { }
+
+        // A dynamic menu is filled by the OnCreate handlers each time it opens.
+        public bool Dynamic { get; set; }
+        public event ADXRibbonCreateMenu_EventHandler OnCreate;
+
+        // What the host does when the user opens the menu: a dynamic one raises OnCreate.
+        public void PerformCreate()
+        {
+            if (Dynamic && Enabled && Visible) OnCreate?.Invoke(this, new ADXRibbonCreateMenuEventArgs(this));
+        }
     }
 
     public class ADXRibbonContextMenu : ADXRibbonControl

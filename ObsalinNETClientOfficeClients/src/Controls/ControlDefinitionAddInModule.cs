@@ -2,13 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using AddinExpress.MSO;
 using AddinExpress.OL;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
+using Obsalin.NETClient.Common.Helpers.Archive;
+using Obsalin.NETClient.Common.Search;
+using Obsalin.NETClient.Controls.Common;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
+using Obsalin.NETClient.Controls.ViewModels.ArchiveViews;
 using Obsalin.NETClient.OfficeClients.Application;
 using Obsalin.NETClient.OfficeClients.PresentationLayer;
 using Obsalin.NETClient.StaticData;
@@ -33,7 +39,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             FunctionsHelper.CheckOut, FunctionsHelper.EditDocument, FunctionsHelper.CheckIn, FunctionsHelper.CancelChangesOnCheckedOutDocumentFunction,
             FunctionsHelper.DocumentAccess, FunctionsHelper.SaveAs, FunctionsHelper.CreateFolder, FunctionsHelper.AddArchiveEntry,
             FunctionsHelper.CreateDocumentFromTemplateInArchive, FunctionsHelper.Indexing, FunctionsHelper.DocumentVersionManagement,
-            FunctionsHelper.EditingLinks, FunctionsHelper.EditUserPermissions, FunctionsHelper.Goto, FunctionsHelper.GoToArchiveEntryReference,
+            FunctionsHelper.EditingLinks, FunctionsHelper.EditUserPermissions, FunctionsHelper.Goto,
             FunctionsHelper.Copy, FunctionsHelper.ToClipboard, FunctionsHelper.Delete, FunctionsHelper.UnDelete, FunctionsHelper.Print,
             FunctionsHelper.DocumentMail, FunctionsHelper.SendToSmtpAddress, FunctionsHelper.GenerateArchiveEntryTraceabilityCertificateReport,
             FunctionsHelper.ChangeSortOrder, FunctionsHelper.Refresh, FunctionsHelper.Undo, FunctionsHelper.Redo,
@@ -46,9 +52,37 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             FunctionsHelper.SearchDialogIndexData, FunctionsHelper.DIRECTSEARCH_ADDFILTER_DATE, FunctionsHelper.DIRECTSEARCH_ADDFILTER_FILEDBY,
             FunctionsHelper.DIRECTSEARCH_ADDFILTER_FILINGDATE, FunctionsHelper.DIRECTSEARCH_ADDFILTER_MAILFROM, FunctionsHelper.DIRECTSEARCH_ADDFILTER_MAILTO,
             FunctionsHelper.DIRECTSEARCH_ADDFILTER_MASK, FunctionsHelper.DIRECTSEARCH_ADDFILTER_OBJECTTYPE, FunctionsHelper.DIRECTSEARCH_ADDFILTER_OWNER,
-            FunctionsHelper.SearchDialogAddIndexField, FunctionsHelper.RemoveFilterSymbol, FunctionsHelper.DIRECTSEARCH_SEARCHPATH,
+            FunctionsHelper.SearchDialogAddIndexField, FunctionsHelper.DIRECTSEARCH_SEARCHPATH,
             FunctionsHelper.DIRECTSEARCH_TOGGLE_OUTLOOK, FunctionsHelper.DIRECTSEARCH_CHANGE_OPTIONS, FunctionsHelper.SearchDialogRecentSearches,
             FunctionsHelper.AddSearchFavorite, FunctionsHelper.SEARCHFAVORITE_EXECUTE, FunctionsHelper.SEARCHFAVORITE_MANAGE, FunctionsHelper.DIRECTSEARCH_CLOSE
+        };
+
+        /// <summary>
+        /// The functions that add a filter to the direct search: a ribbon click adds it through its window.
+        /// </summary>
+        private static readonly FunctionsHelper[] AddFilterFunctions =
+        {
+            FunctionsHelper.DIRECTSEARCH_ADDFILTER_DATE, FunctionsHelper.DIRECTSEARCH_ADDFILTER_FILEDBY, FunctionsHelper.DIRECTSEARCH_ADDFILTER_FILINGDATE,
+            FunctionsHelper.DIRECTSEARCH_ADDFILTER_MAILFROM, FunctionsHelper.DIRECTSEARCH_ADDFILTER_MAILTO, FunctionsHelper.DIRECTSEARCH_ADDFILTER_MASK,
+            FunctionsHelper.DIRECTSEARCH_ADDFILTER_OBJECTTYPE, FunctionsHelper.DIRECTSEARCH_ADDFILTER_OWNER, FunctionsHelper.SearchDialogAddIndexField
+        };
+
+        /// <summary>
+        /// The functions that run with a choice: their ribbon entry is a menu of the choices (caption and parameter), read when it opens.
+        /// </summary>
+        private static readonly Dictionary<FunctionsHelper, Func<IFunctionExecutionDataProvider, IEnumerable<KeyValuePair<string, object>>>> Choices =
+            new Dictionary<FunctionsHelper, Func<IFunctionExecutionDataProvider, IEnumerable<KeyValuePair<string, object>>>>
+        {
+            [FunctionsHelper.DIRECTSEARCH_SEARCHPATH] = dataProvider => Enum.GetValues(typeof(SearchScope)).Cast<object>()
+                .Select(scope => new KeyValuePair<string, object>(EnumCaption(scope), scope)),
+            [FunctionsHelper.SearchDialogRecentSearches] = dataProvider => (dataProvider?.SearchViewModel?.RecentSearches.ToList() ?? new List<RecentSearch>())
+                .Select((recentSearch, index) => new KeyValuePair<string, object>(recentSearch.Title, index)),
+            [FunctionsHelper.SEARCHFAVORITE_EXECUTE] = dataProvider => (dataProvider?.SearchViewModel?.SearchFavoriteManager?.SearchFavorites.ToList() ?? new List<SearchFavorite>())
+                .Select((favorite, index) => new KeyValuePair<string, object>(favorite.Name, index)),
+            [FunctionsHelper.ChangeSortOrder] = dataProvider => Enum.GetValues(typeof(ArchiveFolderSortOrder)).Cast<ArchiveFolderSortOrder>().Where(order => order != ArchiveFolderSortOrder.None)
+                .Select(order => new KeyValuePair<string, object>(EnumCaption(order), new ArchiveFolderSortOrderRoutedEventArgs(order))),
+            [FunctionsHelper.ArchiveViewDelete] = dataProvider => (dataProvider?.BusinessLayer?.OptionsServices?.OptionValue?.ArchiveViews?.ToList() ?? new List<ArchiveView>())
+                .Select(view => new KeyValuePair<string, object>(view.Name, new ArchiveViewViewModel(view))),
         };
 
         private static readonly FunctionsHelper[] FormFieldFunctions = { FunctionsHelper.ConnectSelectedWordFormWithIndexField, FunctionsHelper.ShowOfficeFormFieldOverview };
@@ -79,7 +113,6 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.EditingLinks] = nameof(Messages.OfficeLinking),
             [FunctionsHelper.EditUserPermissions] = nameof(Messages.OfficePermissions),
             [FunctionsHelper.Goto] = nameof(Messages.OfficeGoTo),
-            [FunctionsHelper.GoToArchiveEntryReference] = nameof(Messages.GoToArchiveEntryReference),
             [FunctionsHelper.Copy] = nameof(Messages.OfficeCopy),
             [FunctionsHelper.ToClipboard] = nameof(Messages.OfficePaste),
             [FunctionsHelper.Delete] = nameof(Messages.OfficeDelete),
@@ -107,7 +140,6 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             [FunctionsHelper.DIRECTSEARCH_ADDFILTER_OBJECTTYPE] = nameof(Messages.ScreenTip_SearchFilter_ObjectType),
             [FunctionsHelper.DIRECTSEARCH_ADDFILTER_OWNER] = nameof(Messages.ScreenTip_SearchFilter_Owner),
             [FunctionsHelper.SearchDialogAddIndexField] = nameof(Messages.ScreenTip_SearchFilter_IndexField),
-            [FunctionsHelper.RemoveFilterSymbol] = nameof(Messages.SearchFilter_Remove),
             [FunctionsHelper.DIRECTSEARCH_SEARCHPATH] = nameof(Messages.Functions_ChangeSearchScope),
             [FunctionsHelper.DIRECTSEARCH_TOGGLE_OUTLOOK] = nameof(Messages.SearchInOutlook),
             [FunctionsHelper.DIRECTSEARCH_CHANGE_OPTIONS] = nameof(Messages.OBSALINSearchOptions),
@@ -244,7 +276,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
 
             foreach (FunctionsHelper function in functions)
             {
-                group.Controls.Add(CreateButton(container, function));
+                group.Controls.Add(Choices.ContainsKey(function) ? CreateChoicesMenu(container, function) : CreateButton(container, function));
             }
 
             return tab;
@@ -263,6 +295,60 @@ namespace Obsalin.NETClient.OfficeClients.Controls
             button.Click += FunctionButton_Click;
             button.PropertyChanging += FunctionButton_PropertyChanging;
             return button;
+        }
+
+        /// <summary>
+        /// A menu of the function that holds one button per choice, filled anew from the active window when it opens.
+        /// </summary>
+        private static ADXRibbonMenu CreateChoicesMenu(IContainer container, FunctionsHelper function)
+        {
+            var menu = new ADXRibbonMenu(container) { Tag = function, Caption = Messages.ResourceManager.GetString(CaptionKeys[function], Messages.Culture), Dynamic = true };
+            menu.OnCreate += ChoicesMenu_OnCreate;
+            return menu;
+        }
+
+        private static void ChoicesMenu_OnCreate(object sender, ADXRibbonCreateMenuEventArgs e)
+        {
+            var function = (FunctionsHelper)((ADXRibbonControl)sender).Tag;
+            e.Clear();
+            try
+            {
+                var presentationLayer = ObsalinClientForMicrosoftOfficePresentationLayer.Active;
+                foreach (KeyValuePair<string, object> choice in Choices[function](presentationLayer?.LogInViewModel?.IsConnected == true ? presentationLayer.ArchivManagementViewModel : null).ToList())
+                {
+                    object parameter = choice.Value;
+                    var button = new ADXRibbonButton { Tag = function, Caption = choice.Key, Enabled = RunFunction(function, parameter, false) };
+                    button.Click += (s, args) => RunFunction(function, parameter, true);
+                    button.PropertyChanging += (s, args) =>
+                    {
+                        if (args.PropertyType == ADXRibbonControlPropertyType.Enabled)
+                        {
+                            args.Value = RunFunction(function, parameter, false);
+                        }
+                    };
+                    e.AddControl(button);
+                }
+            }
+            catch (Exception ex)
+            {
+                typeof(ControlDefinitionAddInModule).LogError($"The choices of the function {function} could not be read.", ex);
+            }
+        }
+
+        /// <summary>
+        /// The text the Messages hold for an enum value (key: type name and value), else the value's name.
+        /// </summary>
+        private static string EnumCaption(object value)
+        {
+            return Messages.ResourceManager.GetString(value.GetType().Name + "_" + value, Messages.Culture) ?? value.ToString();
+        }
+
+        /// <summary>
+        /// The parameter a click hands to the function: the adding type for the functions that add a filter, else none.
+        /// </summary>
+        private static object ParameterOf(FunctionsHelper function)
+        {
+            return AddFilterFunctions.Contains(function) ? (object)DirectSearchFilterAddingType.AddFilterViaWindow : null;
         }
 
         /// <summary>
@@ -296,14 +382,16 @@ namespace Obsalin.NETClient.OfficeClients.Controls
 
         private static void FunctionButton_Click(object sender, EventArgs e)
         {
-            RunFunction((FunctionsHelper)((ADXRibbonControl)sender).Tag, null, true);
+            var function = (FunctionsHelper)((ADXRibbonControl)sender).Tag;
+            RunFunction(function, ParameterOf(function), true);
         }
 
         private static void FunctionButton_PropertyChanging(object sender, ADXRibbonPropertyChangingEventArgs e)
         {
             if (e.PropertyType == ADXRibbonControlPropertyType.Enabled)
             {
-                e.Value = RunFunction((FunctionsHelper)((ADXRibbonControl)sender).Tag, null, false);
+                var function = (FunctionsHelper)((ADXRibbonControl)sender).Tag;
+                e.Value = RunFunction(function, ParameterOf(function), false);
             }
         }
 

@@ -17,7 +17,8 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 {
     /// <summary>
     /// The archive data of the document open in the window, when it is an archived one (checked out, or opened from
-    /// the archive for viewing): its index data, notes and links, read only. The index server offers no call that
+    /// the archive for viewing): its index data, notes, links and other references (each goes to its place in the
+    /// archive), read only. The index server offers no call that
     /// reads notes, so the notes part shows the entry's memo text.
     /// </summary>
     public partial class OfficeDocumentDataUserControl : IPresentationLayerControl, INotesManagementControl
@@ -129,6 +130,7 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
                 PART_IndexData_Control.IndexDataManagementViewModel = indexDataManagementViewModel;
                 NotesManagementViewModel = new NotesManagementViewModel(document, BusinessLayer);
                 PART_Links_Control.Initialize(document, _presentationLayer.ArchivManagementViewModel?.SelectedArchiveEntriesProvider, true, BusinessLayer);
+                PART_References_ItemsControl.ItemsSource = BusinessLayer.DocumentServices?.GetReferencesOf(document);
             }
             catch (Exception ex)
             {

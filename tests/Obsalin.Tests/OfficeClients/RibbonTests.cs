@@ -59,6 +59,27 @@ namespace Obsalin.Tests.OfficeClients
         }
 
         [Fact]
+        public void AnEntryOfAFunctionThatRunsWithAChoiceIsAMenuFilledWithTheChoicesWhenItOpens()
+        {
+            var excel = new ControlDefinitionAddInModule { OfficeApplicationType = OfficeApplicationType.OfficeExcel, TabLetterStyle = TabLetterStyle.None };
+            ObsalinClientForMicrosoftOfficeAddInModule.IntegrateComponents(new ADXAddinModule(), excel);
+            var entries = excel.searchRibbonTab.Controls[0].Controls;
+            var searchPath = Assert.IsType<ADXRibbonMenu>(entries.Single(c => (Functions)c.Tag == Functions.DIRECTSEARCH_SEARCHPATH));
+            var recentSearches = Assert.IsType<ADXRibbonMenu>(entries.Single(c => (Functions)c.Tag == Functions.SearchDialogRecentSearches));
+
+            searchPath.PerformCreate();
+            searchPath.PerformCreate();
+            recentSearches.PerformCreate();
+
+            // the scopes of a search, which need no window to be listed; without a logged-in window none can run
+            Assert.Equal(new[] { "Archive", Messages.SearchScope_CurrentFolder, "Subfolders" }, searchPath.Controls.Select(b => b.Caption));
+            Assert.All(searchPath.Controls.Cast<ADXRibbonButton>(), b => Assert.False(b.Enabled || b.RefreshEnabled()));
+            Assert.Empty(recentSearches.Controls);
+            Assert.DoesNotContain(Functions.RemoveFilterSymbol, Ids(excel.searchRibbonTab));
+            Assert.DoesNotContain(Functions.GoToArchiveEntryReference, Ids(excel.archiveRibbonTab));
+        }
+
+        [Fact]
         public void BusinessSolutionTabsAreBuiltFromTheActionDefinitionsAndRebuiltOnUpdate()
         {
             const string Definition = @"{""definitions"":[{""type"":""SIMPLE_ACTION"",

@@ -59,9 +59,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
             try
             {
                 IFunctionExecutionDataProvider dataProvider = GetFunctionExecutionDataProvider(args);
-                var viewModel = args as ArchiveViewViewModel ?? dataProvider?.CommandExecutedRoutedEventArgs?.Parameter as ArchiveViewViewModel;
+                var viewModel = this.GetParameter<ArchiveViewViewModel>(args);
                 var views = dataProvider?.BusinessLayer?.OptionsServices.OptionValue.ArchiveViews;
-                var view = viewModel == null ? (args as ArchiveView ?? dataProvider?.CommandExecutedRoutedEventArgs?.Parameter as ArchiveView) : views?.FirstOrDefault(v => v.Name == viewModel.Name && v.RootSordId == viewModel.RootSordId);
+                var view = viewModel == null ? this.GetParameter<ArchiveView>(args) : views?.FirstOrDefault(v => v.Name == viewModel.Name && v.RootSordId == viewModel.RootSordId);
 
                 if (view != null)
                 {
