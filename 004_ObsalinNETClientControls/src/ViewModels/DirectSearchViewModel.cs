@@ -31,6 +31,7 @@ namespace Obsalin.NETClient.Controls.ViewModels
         private string _searchText = string.Empty;
         private string _obsalinNumberOfResultsTerm;
         private string _outlookNumberOfResultsTerm;
+        private bool _isUpdatingFilters;
 
         #endregion
 
@@ -45,6 +46,10 @@ namespace Obsalin.NETClient.Controls.ViewModels
                 new FiledBySearchFilter(), new IndexFieldSearchFilter(), new MailFromSearchFilter(), new MailToSearchFilter()
             };
             SearchFilterDictionary = filters.ToDictionary(f => f.FilterType);
+            foreach (var filter in filters)
+            {
+                filter.FilterConditionsChanged += SearchFilter_FilterConditionsChanged;
+            }
         }
 
         #endregion
@@ -174,8 +179,16 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public void UpdateTermFilters()
         {
-            var termAndFilters = SearchTermFilterHelper.ParseSearchTerm(SearchText, SearchFilterDictionary.Values);
-            DirectSearchModel.SearchTerm = termAndFilters.Item1;
+            _isUpdatingFilters = true;
+            try
+            {
+                var termAndFilters = SearchTermFilterHelper.ParseSearchTerm(SearchText, SearchFilterDictionary.Values);
+                DirectSearchModel.SearchTerm = termAndFilters.Item1;
+            }
+            finally
+            {
+                _isUpdatingFilters = false;
+            }
         }
 
         /// <summary>
@@ -277,19 +290,27 @@ namespace Obsalin.NETClient.Controls.ViewModels
         /// </summary>
         public void LoadSearch(DirectSearch directSearch)
         {
-            foreach (var filter in SearchFilterDictionary.Values)
+            _isUpdatingFilters = true;
+            try
             {
-                filter.ResetAllFilters();
-            }
-
-            DirectSearchModel = directSearch ?? new DirectSearch();
-            foreach (var storedFilter in DirectSearchModel.FilterList)
-            {
-                IDirectSearchFilter filter;
-                if (SearchFilterDictionary.TryGetValue(storedFilter.Item1, out filter))
+                foreach (var filter in SearchFilterDictionary.Values)
                 {
-                    (filter as AbstractDirectSearchFilter)?.AddUIFilterFromSearchString(storedFilter.Item2);
+                    filter.ResetAllFilters();
                 }
+
+                DirectSearchModel = directSearch ?? new DirectSearch();
+                foreach (var storedFilter in DirectSearchModel.FilterList)
+                {
+                    IDirectSearchFilter filter;
+                    if (SearchFilterDictionary.TryGetValue(storedFilter.Item1, out filter))
+                    {
+                        (filter as AbstractDirectSearchFilter)?.AddUIFilterFromSearchString(storedFilter.Item2);
+                    }
+                }
+            }
+            finally
+            {
+                _isUpdatingFilters = false;
             }
             SearchText = DirectSearchModel.SearchTerm;
             OnPropertyChanged(nameof(Scope));
@@ -332,6 +353,22 @@ namespace Obsalin.NETClient.Controls.ViewModels
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        #endregion
+
+        #region private methods
+
+        /// <summary>
+        /// A filter of the filter bar was removed or took another value: a search that has been run runs again with it
+        /// (not while the search itself reads its term filters or loads a kept search).
+        /// </summary>
+        private void SearchFilter_FilterConditionsChanged(object sender, EventArgs e)
+        {
+            if (SearchWorker != null && !_isUpdatingFilters)
+            {
+                ExecuteSearch();
+            }
         }
 
         #endregion

@@ -314,9 +314,10 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
 
             InitializeSearchFilterData();
             var values = _searchFilterDataProvider.GetValuesForFilterType(filter.FilterType);
+            var isTyped = values == null || values.Count == 0;
             comboBox.ItemsSource = values;
-            comboBox.IsEditable = values == null;
-            comboBox.SetBinding(values == null ? ComboBox.TextProperty : Selector.SelectedItemProperty, new Binding(nameof(DirectSearchFilterViewModel.FilterValue)));
+            comboBox.IsEditable = isTyped;
+            comboBox.SetBinding(isTyped ? ComboBox.TextProperty : Selector.SelectedItemProperty, new Binding(nameof(DirectSearchFilterViewModel.FilterValue)));
         }
 
         private void OnPropertyChanged(string propertyName)

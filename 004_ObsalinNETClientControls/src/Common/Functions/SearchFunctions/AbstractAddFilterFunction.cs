@@ -81,6 +81,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
                     {
                         AddUIFilter(dataProvider);
                     }
+                    dataProvider.DataBaseLayer.SelectedNavigationBarSection = OBSALINOutlookBarSections.Search;
                 }
                 else
                 {

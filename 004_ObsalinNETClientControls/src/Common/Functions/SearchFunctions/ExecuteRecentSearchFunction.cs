@@ -1,5 +1,6 @@
 using System;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
@@ -109,6 +110,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
                 if (0 <= index && index < provider.SearchViewModel.RecentSearches.Count)
                 {
                     provider.SearchViewModel.ExecuteRecentSearch(index);
+                    provider.DataBaseLayer.SelectedNavigationBarSection = OBSALINOutlookBarSections.Search;
                 }
                 else
                 {

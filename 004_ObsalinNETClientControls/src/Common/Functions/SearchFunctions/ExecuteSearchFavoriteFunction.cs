@@ -8,7 +8,7 @@ using System;
 namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
 {
     /// <summary>
-    /// Takes the <see cref="SearchFavorite"/> and prepares for the subsequent search.
+    /// Takes the <see cref="SearchFavorite"/> and runs it as the active search.
     /// </summary>
     /// <remarks>
     /// <para>Before executing this function the serach favorite id must be set in the <see cref="FunctionExecutionEventArgs.Parameter"/> property of the argument.</para>
@@ -102,6 +102,8 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
                 if (0 <= eventASearchSearchFavoriteId && eventASearchSearchFavoriteId < executionData.SearchViewModel.SearchFavoriteManager.SearchFavorites.Count)
                 {
                     executionData.SearchViewModel.PrepareSearchFavorite(eventASearchSearchFavoriteId);
+                    executionData.SearchViewModel.ExecuteActiveSearch();
+                    executionData.DataBaseLayer.SelectedNavigationBarSection = OBSALINOutlookBarSections.Search;
                 }
                 else
                 {

@@ -1,5 +1,6 @@
 using System;
 using Obsalin.NETClient.Common.Extensions;
+using Obsalin.NETClient.Common.Helpers;
 using Obsalin.NETClient.Controls.Common.Commands;
 using Obsalin.NETClient.Controls.Common.Events;
 using Obsalin.NETClient.Controls.Common.Interfaces.Functions;
@@ -94,6 +95,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
             try
             {
                 provider.SearchViewModel.OpenNewIndexDataSearch();
+                provider.DataBaseLayer.SelectedNavigationBarSection = OBSALINOutlookBarSections.Search;
                 OnExecuted(new FunctionEventArgs(this));
             }
             catch (Exception execution)
