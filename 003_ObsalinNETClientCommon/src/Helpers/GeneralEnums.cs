@@ -264,10 +264,10 @@ namespace Obsalin.NETClient.Common.Helpers
 		ShowDialog,
 		CreateDocReference,
 		CreateNewDocument,
-		CreateOnlyADocReference,
-		JustCreateANewFileAndDontShowChoiceDialog,
-		JustCreateAReferenceAndDontShowChoiceDialog,
-		ShowTaskOptionsDialog
+		CreateOnlyADocReference = CreateDocReference,
+		JustCreateANewFileAndDontShowChoiceDialog = CreateNewDocument,
+		JustCreateAReferenceAndDontShowChoiceDialog = CreateDocReference,
+		ShowTaskOptionsDialog = ShowDialog
 	}
 
 	public enum OBSALINOutlookBarSections

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Controls;
+using Obsalin.NETClient.Options.Common;
 
 namespace Obsalin.NETClient.Options.Controls
 {
@@ -106,12 +107,18 @@ namespace Obsalin.NETClient.Options.Controls
 
           ManagementViewModel.SearchCleared -= ManagementViewModelOnSearchCleared;
           ManagementViewModel.SearchCleared += ManagementViewModelOnSearchCleared;
+
+          ManagementViewModel.PropertyChanged -= ManagementViewModelOnPropertyChanged;
+          ManagementViewModel.PropertyChanged += ManagementViewModelOnPropertyChanged;
         }
 
         if (optionGroupsTreeView != null)
         {
           optionGroupsTreeView.SelectedItemChanged -= OptionGroupsTreeView_SelectedItemChanged;
           optionGroupsTreeView.SelectedItemChanged += OptionGroupsTreeView_SelectedItemChanged;
+
+          optionGroupsTreeView.ItemContainerGenerator.StatusChanged -= OptionGroupsTreeView_ItemContainerGeneratorStatusChanged;
+          optionGroupsTreeView.ItemContainerGenerator.StatusChanged += OptionGroupsTreeView_ItemContainerGeneratorStatusChanged;
         }
 
         if (searchBox != null)
@@ -134,11 +141,13 @@ namespace Obsalin.NETClient.Options.Controls
         {
           ManagementViewModel.SearchFinished -= ManagementViewModelOnSearchFinished;
           ManagementViewModel.SearchCleared -= ManagementViewModelOnSearchCleared;
+          ManagementViewModel.PropertyChanged -= ManagementViewModelOnPropertyChanged;
         }
 
         if (optionGroupsTreeView != null)
         {
           optionGroupsTreeView.SelectedItemChanged -= OptionGroupsTreeView_SelectedItemChanged;
+          optionGroupsTreeView.ItemContainerGenerator.StatusChanged -= OptionGroupsTreeView_ItemContainerGeneratorStatusChanged;
         }
 
         if (searchBox != null)
@@ -207,9 +216,47 @@ namespace Obsalin.NETClient.Options.Controls
       }
     }
     
+    // Selects the page of the view model in the tree (its options are shown), as soon as the tree holds it.
+    protected virtual void SelectPageInTreeView()
+    {
+      try
+      {
+        var page = ManagementViewModel != null ? ManagementViewModel.SelectedPage : null;
+        var treeViewItem = optionGroupsTreeView != null && page != null ? optionGroupsTreeView.ItemContainerGenerator.ContainerFromItem(page) as TreeViewItem : null;
+        if (treeViewItem != null)
+        {
+          treeViewItem.IsSelected = true;
+        }
+      }
+      catch (Exception ex)
+      {
+        this.LogError("While selecting the option page in options management control an error has occured.", ex);
+      }
+    }
+
     protected virtual void OptionGroupsTreeView_SelectedItemChanged(object source, RoutedPropertyChangedEventArgs<object> e)
     {
+      if (ManagementViewModel != null && e.NewValue is OptionPage)
+      {
+        ManagementViewModel.SelectedPage = (OptionPage) e.NewValue;
+      }
       UpdateGroupDescriptions();
+    }
+
+    private void OptionGroupsTreeView_ItemContainerGeneratorStatusChanged(object sender, EventArgs e)
+    {
+      if (optionGroupsTreeView != null && optionGroupsTreeView.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
+      {
+        SelectPageInTreeView();
+      }
+    }
+
+    private void ManagementViewModelOnPropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+      if (e.PropertyName == "SelectedPage")
+      {
+        SelectPageInTreeView();
+      }
     }
 
     protected virtual void SearchBox_SearchTextChanged(object source, RoutedEventArgs e)

@@ -49,7 +49,7 @@ namespace Obsalin.NETClient.Options.MetaData
                 "TransferIndexDataOfArchiveToDocument");
             this.OptionName = StaticData.Messages.WordFormFields_TransferringDataToDoc;
             this.OptionDescription = null;
-            this.OptionTitle = StaticData.Messages.Options_FileDocMaskMapping;
+            this.OptionTitle = StaticData.Messages.WordFormFields_TransferringDataToDoc;
             this.OptionLabel = null;
             this.DefaultValue = "false";
             this.ObsalinOption = ObsalinOptions.TransferIndexDataOfArchiveToDocument;

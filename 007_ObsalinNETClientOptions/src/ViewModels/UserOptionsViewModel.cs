@@ -87,7 +87,7 @@ namespace Obsalin.NETClient.Options.ViewModels
                         option.Dispose();
                     }
                 }
-                page.Options.Remove(null);
+                while (page.Options.Remove(null)) { }
                 Pages.Add(page);
             }
             IsLoaded = true;

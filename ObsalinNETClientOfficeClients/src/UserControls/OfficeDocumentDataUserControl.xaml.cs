@@ -91,6 +91,11 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
                 BusinessLayer.CheckedOutDocumentsManager.CheckedOutDocuments.CollectionChanged -= CheckedOutDocuments_CollectionChanged;
             }
 
+            if (BusinessLayer?.RecentlyUsedDocumentsProvider != null)
+            {
+                BusinessLayer.RecentlyUsedDocumentsProvider.PropertyChanged -= RecentlyUsedDocumentsProvider_PropertyChanged;
+            }
+
             CommandBindings.Clear();
 
             _presentationLayer = presentationLayer;
@@ -103,6 +108,11 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
             if (BusinessLayer?.CheckedOutDocumentsManager != null)
             {
                 BusinessLayer.CheckedOutDocumentsManager.CheckedOutDocuments.CollectionChanged += CheckedOutDocuments_CollectionChanged;
+            }
+
+            if (BusinessLayer?.RecentlyUsedDocumentsProvider != null)
+            {
+                BusinessLayer.RecentlyUsedDocumentsProvider.PropertyChanged += RecentlyUsedDocumentsProvider_PropertyChanged;
             }
 
             UpdateCommandBindings();
@@ -180,6 +190,14 @@ namespace Obsalin.NETClient.OfficeClients.UserControls
         private void CheckedOutDocuments_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             Dispatcher.BeginInvoke(new Action(ShowArchivedDocument));
+        }
+
+        private void RecentlyUsedDocumentsProvider_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(BusinessLayer.RecentlyUsedDocumentsProvider.RecentlyUsedDocuments))
+            {
+                Dispatcher.BeginInvoke(new Action(ShowArchivedDocument));
+            }
         }
     }
 }
