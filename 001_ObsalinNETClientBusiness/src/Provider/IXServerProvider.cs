@@ -250,11 +250,13 @@ namespace Obsalin.NETClient.Business.Provider
             // The removal must come first. SaveServer skips adding to the collection when an entry
             // with the same name is already present, so saving first would leave the old object in
             // the list whenever the name is unchanged.
+            bool wasLastConnected = LastConnectedIXServer == oldIxServer;
             RemoveIXServer(oldIxServer);
             Save(newIxServer);
 
-            // RemoveIXServer clears LastConnectedIXServer when it equals the old object, so this
-            // branch only writes again when the new object was already the last connected one.
+            // RemoveIXServer clears LastConnectedIXServer when it equals the old object, so the
+            // new object takes its place in that case before the branch below writes it again.
+            if (wasLastConnected) LastConnectedIXServer = newIxServer;
             if (LastConnectedIXServer == newIxServer)
             {
                 SaveLastConnectedArchive(newIxServer);
