@@ -169,6 +169,7 @@ namespace Obsalin.NETClient.Business.Services
                         catch (Exception ex)
                         {
                             this.LogError("An error occured while showing password entering window: ", ex);
+                            password = null;
                         }
                     });
                     if (null != password)
