@@ -303,7 +303,7 @@ namespace Obsalin.NETClient.Business.Services
           var fileExists = false;
 
           var hasCheckinRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Checkin, ArchiveElementTypes.Document);
-          var isReadOnly = document.Core.details.archivingMode == 2002;
+          var isReadOnly = document.Core?.details?.archivingMode == 2002;
           var isDocCheckedOutByActuallyUser = BusinessLayer.CheckedOutDocumentsManager != null && BusinessLayer.CheckedOutDocumentsManager.IsInitialized &&
                                               BusinessLayer.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(document);
 
