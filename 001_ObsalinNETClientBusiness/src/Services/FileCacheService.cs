@@ -208,13 +208,14 @@ namespace Obsalin.NETClient.Business.Services
                     FileAccess.Write,
                     FileShare.Write))
                 {
-                    var copyToAsync = dataStream.CopyToAsync(fileStream);
+                    var copyToAsync = dataStream.CopyToAsync(fileStream, 81920, token);
                     await copyToAsync.ConfigureAwait(false);
                     return;
                 }
             }
             catch (IOException)
             {
+                throw;
             }
         }
 
