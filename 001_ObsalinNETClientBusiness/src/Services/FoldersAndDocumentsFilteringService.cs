@@ -286,9 +286,9 @@ namespace Obsalin.NETClient.Business.Services
 
             #region Register to 'FilterConditionsChange' notification
 
+            this._typeFilter = typeFilter;
             if (typeFilter != null)
             {
-                this._typeFilter = typeFilter;
                 foreach (var filter in typeFilter)
                 {
                     if (filter != null)
@@ -444,6 +444,17 @@ namespace Obsalin.NETClient.Business.Services
                 }
                 catch
                 {
+                }
+
+                if (this._typeFilter != null)
+                {
+                    foreach (var filter in this._typeFilter)
+                    {
+                        if (filter != null)
+                        {
+                            filter.FilterConditionsChanged -= this.TypeFilter_FilterConditionsChanged;
+                        }
+                    }
                 }
 
                 // The events are cleared before IsInitialized and IsDisposed change, so those last
