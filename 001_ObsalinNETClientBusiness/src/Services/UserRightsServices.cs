@@ -294,7 +294,10 @@ namespace Obsalin.NETClient.Business.Services
                     }
 
                     var idNames = aclItem.andGroups.Select((group) => group.id);
-                    return hashSet.IsSupersetOf(idNames);
+                    if (hashSet.IsSupersetOf(idNames))
+                    {
+                        return true;
+                    }
                 }
             }
             return false;
