@@ -262,7 +262,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
             }
 
             var ixConnection = dataProvider?.BusinessLayer?.DataBase?.IXConnection;
-            if (ixConnection == null)
+            if (ixConnection == null || this.Configuration == null)
             {
                 return;
             }
@@ -510,6 +510,11 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
 
             IServerComponentFunctionArgs serverComponentArgs = null;
 
+            if (this.Configuration == null)
+            {
+                return serverComponentArgs;
+            }
+
             switch (this.ServerComponent)
             {
                 case ActionExecutionServerComponent.IX:
@@ -541,7 +546,15 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
                 {
                     // Messagebox
                     var documentParser = new System.Xml.XmlDocument().CreateDocumentFragment();
-                    documentParser.InnerXml = this.Configuration.Message;
+                    try
+                    {
+                        documentParser.InnerXml = this.Configuration.Message;
+                    }
+                    catch (System.Xml.XmlException)
+                    {
+                        documentParser.RemoveAll();
+                        documentParser.AppendChild(documentParser.OwnerDocument.CreateTextNode(this.Configuration.Message));
+                    }
 
                     string title = null;
                     var sb = new StringBuilder();
@@ -629,7 +642,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
             }
 
             // Trim end
-            for (int i = s.Length - 1; i > 0; i--)
+            for (int i = s.Length - 1; i >= 0; i--)
             {
                 if (!this.IsWhitespace(s[i]))
                 {
