@@ -26,6 +26,7 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
 
         private BusinessSolutionActionDefinitions _actionDefinitions;
         private CancellationTokenSource _cancelUpdateTokenSource;
+        private readonly object _updateLock = new object();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="BusinessSolutionActionDefinitionManager"/> class.
@@ -88,9 +89,13 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
         /// <param name="businessLayer">A <see cref="IBusinessLayer"/>.</param>
         public void UpdateActionDefinitionsAsyncFromServer(IBusinessLayer businessLayer)
         {
-            _cancelUpdateTokenSource?.Cancel();
-            _cancelUpdateTokenSource = new CancellationTokenSource();
-            CancellationToken cancellationToken = _cancelUpdateTokenSource.Token;
+            CancellationToken cancellationToken;
+            lock (_updateLock)
+            {
+                _cancelUpdateTokenSource?.Cancel();
+                _cancelUpdateTokenSource = new CancellationTokenSource();
+                cancellationToken = _cancelUpdateTokenSource.Token;
+            }
 
             Task.Run(() =>
             {
@@ -142,11 +147,24 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
                         return;
                     }
 
-                    ActionDefinitions = updatedActionDefinitions;
+                    lock (_updateLock)
+                    {
+                        if (!cancellationToken.IsCancellationRequested)
+                        {
+                            ActionDefinitions = updatedActionDefinitions;
+                        }
+                    }
                 }
                 catch (Exception ex)
                 {
-                    ActionDefinitions = null;
+                    lock (_updateLock)
+                    {
+                        if (!cancellationToken.IsCancellationRequested)
+                        {
+                            ActionDefinitions = null;
+                        }
+                    }
+
                     this.LogInfo("Could not load and update action definitions", ex);
                 }
             }, cancellationToken);
@@ -157,9 +175,12 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
         /// </summary>
         public void ResetActionDefinitions()
         {
-            _cancelUpdateTokenSource?.Cancel();
-            _cancelUpdateTokenSource = null;
-            ActionDefinitions = null;
+            lock (_updateLock)
+            {
+                _cancelUpdateTokenSource?.Cancel();
+                _cancelUpdateTokenSource = null;
+                ActionDefinitions = null;
+            }
         }
 
         /// <summary>
