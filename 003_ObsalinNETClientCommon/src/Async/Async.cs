@@ -146,6 +146,8 @@ namespace Obsalin.NETClient.Common.Async
 		[ CanBeNull ]
 		private ManualResetEventSlim _completedEvent = new ManualResetEventSlim ();
 		private Result<T> _result;
+		private int _notified;
+		private readonly object _continuationLock = new object ();
 
 		// this event will be listening to when this class is used basically as a completion task
 		protected event Action Continuation;
@@ -167,17 +169,18 @@ namespace Obsalin.NETClient.Common.Async
 			// hook task up if there is anything to hook to...
 			if ( continuation != null )
 			{
-				ManualResetEventSlim copy = _completedEvent;
-				// make sure we actually wait for any result; it might be ready already, in which case we call continuation synchronously
-				if ( copy == null || copy.IsSet )
+				lock ( _continuationLock )
 				{
-					continuation ();
-					return;
+					ManualResetEventSlim copy = _completedEvent;
+					// make sure we actually wait for any result; it might be ready already, in which case we call continuation synchronously
+					if ( copy != null && !copy.IsSet )
+					{
+						// attach completion action to run when result becomes availabe
+						Continuation += continuation;
+						return;
+					}
 				}
-
-				// attach completion action to run when result becomes availabe
-				Continuation += continuation;
-
+				continuation ();
 			}
 		}
 
@@ -228,20 +231,26 @@ namespace Obsalin.NETClient.Common.Async
 		protected internal void NotifyCompletion ( Result<T> output )
 		{
 			// sequence is
-			// - mark notification as completed by clearing the event.
-			// - publish value and release waiters.
+			// - make sure notification happens only once.
+			// - publish value, then mark notification as completed by clearing the event, and release waiters.
 			// - run any stored continuation.
 
-			// atomary exhange 
-			var localEvent = Interlocked.Exchange( ref _completedEvent, /* exchange against */ null /* use null to mark notification is completed */);
-			if ( localEvent == null )
+			if ( Interlocked.Exchange( ref _notified, 1 ) != 0 )
 				throw new InvalidOperationException( "This awaitable has already been completed." );
 
 			_result = output;
+			// atomary exhange 
+			var localEvent = Interlocked.Exchange( ref _completedEvent, /* exchange against */ null /* use null to mark notification is completed */);
 			// unblock existing waiters
-			localEvent.Set ();
+			localEvent?.Set ();
 
-			Continuation?.Invoke();
+			Action continuation;
+			lock ( _continuationLock )
+			{
+				continuation = Continuation;
+				Continuation = null;
+			}
+			continuation?.Invoke();
 		}
 	}
 
@@ -392,17 +401,26 @@ namespace Obsalin.NETClient.Common.Async
 				if ( TryDequeueJob( out job ) )
 				{
 					// do the work and signal
+					Result<TOutput> output;
 					try
 					{
 						var result = _workFunc( job.Input );
-						job.Continuation( new Result<TOutput>( result, null ) );
+						output = new Result<TOutput>( result, null );
 					}
 					catch ( Exception exception )
 					{
 						// capture the exception for later; we move the stack this way after this catch handler is resolved
 						var exceptionInfo = ExceptionDispatchInfo.Capture( exception );
 						// instead have a result and a capture exception
-						job.Continuation( new Result<TOutput> ( default(TOutput), exceptionInfo ) );
+						output = new Result<TOutput> ( default(TOutput), exceptionInfo );
+					}
+					try
+					{
+						job.Continuation( output );
+					}
+					catch ( Exception exception )
+					{
+						this.LogError( $"A job continuation got an exception.", exception );
 					}
 				}
 				else
