@@ -95,7 +95,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources {
       get {
         // A new read-only wrapper is built on each call; it wraps the live list, so later Add or
         // Remove calls show through it.
-        return new ReadOnlyCollection<CheckedOutDocumentsSourceDescriptor>(checkedOutDocumentsSources);
+        return new ReadOnlyCollection<CheckedOutDocumentsSourceDescriptor>(checkedOutDocumentsSources ?? new List<CheckedOutDocumentsSourceDescriptor>());
       } // get
     } // CheckedOutDocumentsSources
 
