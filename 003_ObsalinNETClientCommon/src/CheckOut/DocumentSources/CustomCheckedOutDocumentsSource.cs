@@ -198,7 +198,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
             {
                 Monitor.Enter(locker, ref isLockTaken);
 
-                if (IsLocked == false)
+                if (IsLocked == false && checkOutDirectoryFWatcher != null)
                 {
                     checkOutDirectoryFWatcher.EnableRaisingEvents = false;
 
@@ -275,7 +275,10 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
             }
             finally
             {
-                checkOutDirectoryFWatcher.EnableRaisingEvents = true;
+                if (isLockTaken && checkOutDirectoryFWatcher != null)
+                {
+                    checkOutDirectoryFWatcher.EnableRaisingEvents = true;
+                }
                 if (isLockTaken)
                 {
                     Monitor.Exit(locker);

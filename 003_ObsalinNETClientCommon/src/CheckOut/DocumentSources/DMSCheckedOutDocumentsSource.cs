@@ -252,7 +252,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
             return;
           }
 
-          if (IsLocked)
+          if (IsLocked || checkOutDirectoryFWatcher == null)
           {
             return;
           }
@@ -350,7 +350,10 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
         }
         finally
         {
-          checkOutDirectoryFWatcher.EnableRaisingEvents = true;
+          if (checkOutDirectoryFWatcher != null)
+          {
+            checkOutDirectoryFWatcher.EnableRaisingEvents = true;
+          }
         }
       }
       finally
