@@ -325,7 +325,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
 
                 //----- Alle Dateien im überwachten Verzeichnis holen und durchsuchen
                 String[] files = LoadFilesOfCheckedOutDocumentsFrom(path);
-                Boolean isValideArray = files != null && files.Length > 0;
+                Boolean isValideArray = files != null;
 
                 if (isValideArray)
                 {

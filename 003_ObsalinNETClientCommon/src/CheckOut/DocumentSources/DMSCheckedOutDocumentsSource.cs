@@ -400,7 +400,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
         Dictionary<Int32, FWDocument> checkedOutDocumentIDCache = new Dictionary<Int32, FWDocument>();
         var filesOfCheckedOutDocuments = this.LoadFilesOfCheckedOutDocumentsFrom(path);
 
-        if (filesOfCheckedOutDocuments != null && filesOfCheckedOutDocuments.Length > 0)
+        if (filesOfCheckedOutDocuments != null)
         {
           foreach (var file in filesOfCheckedOutDocuments)
           {
