@@ -357,27 +357,27 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
                             }
                         }
                     }
+                }
 
-                    //Clean up internally cache!
-                    //- Remove checked in documents.
-                    if (this.internallyCacheOfCheckedOutDocuments != null)
+                //Clean up internally cache!
+                //- Remove checked in documents.
+                if (this.internallyCacheOfCheckedOutDocuments != null)
+                {
+                    List<int> listOfObjectIdsRemovableFromCache = new List<int>();
+
+                    foreach (int objectID in this.internallyCacheOfCheckedOutDocuments.Keys)
                     {
-                        List<int> listOfObjectIdsRemovableFromCache = new List<int>();
-
-                        foreach (int objectID in this.internallyCacheOfCheckedOutDocuments.Keys)
+                        if (!listOfCheckedOutDocumentsIds.ContainsKey(objectID))
                         {
-                            if (!listOfCheckedOutDocumentsIds.ContainsKey(objectID))
-                            {
-                                listOfObjectIdsRemovableFromCache.Add(objectID);
-                            }
+                            listOfObjectIdsRemovableFromCache.Add(objectID);
                         }
+                    }
 
-                        foreach (int objectID in listOfObjectIdsRemovableFromCache)
+                    foreach (int objectID in listOfObjectIdsRemovableFromCache)
+                    {
+                        if (this.internallyCacheOfCheckedOutDocuments.ContainsKey(objectID))
                         {
-                            if (this.internallyCacheOfCheckedOutDocuments.ContainsKey(objectID))
-                            {
-                                this.internallyCacheOfCheckedOutDocuments.Remove(objectID);
-                            }
+                            this.internallyCacheOfCheckedOutDocuments.Remove(objectID);
                         }
                     }
                 }
@@ -1007,7 +1007,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
                 string[] fileNameWithoutExtensionParts = fileNameWithoutExtension.Split(new char[] { '_' });
 
                 // Name of the documents could contain the '_' char, therefore _ObjectId_OriginalExtension would occur.
-                int objectID = int.Parse(fileNameWithoutExtensionParts[2]); //(2) is the ObjectId
+                int objectID = int.Parse(fileNameWithoutExtensionParts[fileNameWithoutExtensionParts.Length - 1]); //(last part) is the ObjectId
                 return objectID;
             }
             catch (Exception)
