@@ -58,12 +58,17 @@ namespace Obsalin.NETClient.Common.Collections
 
 		public bool Contains(object value)
 		{
-			return WrappedList.Contains((T) value);
+			return IsCompatibleObject(value) && WrappedList.Contains((T) value);
 		}
 
 		public int IndexOf(object value)
 		{
-			return WrappedList.IndexOf((T) value);
+			return IsCompatibleObject(value) ? WrappedList.IndexOf((T) value) : -1;
+		}
+
+		private static bool IsCompatibleObject(object value)
+		{
+			return value is T || (value == null && default(T) == null);
 		}
 
 		public void Insert(int index, object value)
@@ -83,7 +88,8 @@ namespace Obsalin.NETClient.Common.Collections
 
 		public void Remove(object value)
 		{
-			WrappedList.Remove((T) value);
+			if (IsCompatibleObject(value))
+				WrappedList.Remove((T) value);
 		}
 
 		public void RemoveAt(int index)
@@ -103,7 +109,15 @@ namespace Obsalin.NETClient.Common.Collections
 
 		public void CopyTo(Array array, int index)
 		{
-			WrappedList.CopyTo((T[]) array, index);
+			var typedArray = array as T[];
+			if (typedArray != null)
+			{
+				WrappedList.CopyTo(typedArray, index);
+				return;
+			}
+
+			foreach (var item in WrappedList)
+				array.SetValue(item, index++);
 		}
 
 		public bool IsSynchronized
