@@ -60,7 +60,7 @@ namespace Obsalin.NETClient.Common.Controls
             if (pw.HasObservers) { continue; }
 
             pw.Dispose();
-            watchers.RemoveAt(i);
+            watchers.RemoveAt(i--);
          }
       }
 
