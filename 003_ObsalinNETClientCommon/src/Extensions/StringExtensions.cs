@@ -347,7 +347,7 @@ namespace Obsalin.NETClient.Common.Extensions
          }
 
          var compareInfoOfComparison = GetCompareInfoOptions(comparison, out var options);
-         if ((options & CompareOptions.IgnoreCase) == CompareOptions.None)
+         if ((options & (CompareOptions.IgnoreCase | CompareOptions.OrdinalIgnoreCase)) == CompareOptions.None)
          {
             var firstCharsOfOldStrings = new char[oldStrings.Length];
             for (int j = 0; j < oldStrings.Length; j++)
@@ -393,6 +393,14 @@ namespace Obsalin.NETClient.Common.Extensions
             return sb.ToString();
          }
 
+         foreach (var stringItem in oldStrings)
+         {
+            if (string.IsNullOrEmpty(stringItem))
+            {
+               throw new ArgumentException("oldStrings may not contain a null or empty string.");
+            }
+         }
+
          var builder = new StringBuilder(self.Length);
          for (int charIndex = 0; charIndex < self.Length; charIndex++)
          {
@@ -435,7 +443,7 @@ namespace Obsalin.NETClient.Common.Extensions
 
          if (offset < 0)
          {
-            throw new ArgumentOutOfRangeException("offset must be greater or equal to 0.", "offset");
+            throw new ArgumentOutOfRangeException("offset", "offset must be greater or equal to 0.");
          }
 
          if (self.Length <= offset)
@@ -592,9 +600,10 @@ namespace Obsalin.NETClient.Common.Extensions
                options = CompareOptions.IgnoreCase;
                return CultureInfo.InvariantCulture.CompareInfo;
             case StringComparison.Ordinal:
+               options = CompareOptions.Ordinal;
                return CultureInfo.InvariantCulture.CompareInfo;
             case StringComparison.OrdinalIgnoreCase:
-               options = CompareOptions.IgnoreCase;
+               options = CompareOptions.OrdinalIgnoreCase;
                return CultureInfo.InvariantCulture.CompareInfo;
             default:
                throw new ArgumentOutOfRangeException("Invalid value for comparison.", "comparison");
