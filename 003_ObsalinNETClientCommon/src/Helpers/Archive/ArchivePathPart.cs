@@ -88,6 +88,7 @@ namespace Obsalin.NETClient.Common.Helpers.Archive
             // nor raises a second change.
             if (!_subPartsInternal.Contains(subPart))
             {
+                subPart.Parent?.Remove(subPart);
                 _subPartsInternal.Add(subPart);
                 subPart.Parent = this;
             }
