@@ -64,7 +64,11 @@ namespace Obsalin.NETClient.Common.Helpers.Office
             typeof(IndexDataSynchronizationHelper).LogDebug("Starting validation of index data...");
 
             FWDocMask mask = null;
-            document.Conn.MasterData.DocMasks.TryGetValue(document.MaskId, out mask);
+            if (!document.Conn.MasterData.DocMasks.TryGetValue(document.MaskId, out mask) || mask == null)
+            {
+                typeof(IndexDataSynchronizationHelper).LogDebug($"Document mask {document.MaskId} not found in master data. No index data validated.");
+                return output;
+            }
 
             var validator = new IndexLineValidator(document.Conn, true);
             foreach (var line in mask.Core.lines)
