@@ -31,7 +31,7 @@ namespace Obsalin.NETClient.Common.Helpers.Producer
       // column headers
       foreach (CsvColumnDefinition columnMap in propertyColumnMapping)
       {
-        csvSb.Append (columnMap.ColumnHeader);
+        csvSb.Append (this.EscapeCsvValue (columnMap.ColumnHeader));
         csvSb.Append (this.ColumnSeparator);
       }
 
@@ -48,12 +48,12 @@ namespace Obsalin.NETClient.Common.Helpers.Producer
             {
               if (columnMap.ConverterCallback != null)
               {
-                csvSb.Append (columnMap.ConverterCallback (item.GetType ().GetProperty (columnMap.PropertyName).GetValue (item, null)));
+                csvSb.Append (this.EscapeCsvValue (columnMap.ConverterCallback (item.GetType ().GetProperty (columnMap.PropertyName).GetValue (item, null))));
               }
 
               else
               {
-                csvSb.Append (item.GetType ().GetProperty (columnMap.PropertyName).GetValue (item, null));
+                csvSb.Append (this.EscapeCsvValue (item.GetType ().GetProperty (columnMap.PropertyName).GetValue (item, null)));
               }
             }
             catch (Exception)
@@ -77,5 +77,17 @@ namespace Obsalin.NETClient.Common.Helpers.Producer
     }
 
     #endregion
+
+    private string EscapeCsvValue (object value)
+    {
+      string text = value == null ? string.Empty : value.ToString ();
+      if ((!string.IsNullOrEmpty (this.ColumnSeparator) && text.Contains (this.ColumnSeparator))
+          || (!string.IsNullOrEmpty (this.RowSeparator) && text.Contains (this.RowSeparator))
+          || text.IndexOfAny (new[] { '"', '\r', '\n' }) >= 0)
+      {
+        return "\"" + text.Replace ("\"", "\"\"") + "\"";
+      }
+      return text;
+    }
   }
 }
