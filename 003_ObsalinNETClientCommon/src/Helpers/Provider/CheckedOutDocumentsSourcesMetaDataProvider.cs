@@ -229,6 +229,14 @@ namespace Obsalin.NETClient.Common.Helpers.Provider
       else
         registryKeyWhereSourceSettingsHaveBeenSaved = null;
 
+      if (registryKeyWhereSourceSettingsHaveBeenSaved != null && checkedOutDocumentsSourcesMetaDataLoadedFromRegistry != null)
+      {
+        CheckedOutDocumentsSourceDescriptor cachedDescriptor = checkedOutDocumentsSourcesMetaDataLoadedFromRegistry.FirstOrDefault (d => d.SourceId == checkedOutDocumentsSourceDescriptor.SourceId);
+        if (cachedDescriptor != null)
+          checkedOutDocumentsSourcesMetaDataLoadedFromRegistry.Remove (cachedDescriptor);
+        checkedOutDocumentsSourcesMetaDataLoadedFromRegistry.Add (checkedOutDocumentsSourceDescriptor);
+      }
+
       return registryKeyWhereSourceSettingsHaveBeenSaved;
     }
 
