@@ -131,7 +131,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Common
                             }
 
                         }
-                        else
+                        else if (section != null && line.IndexOf('=') >= 0)
                         {
                             // A line such as OBJID=4711 yields the key OBJID and the value 4711.
                             // If the same key appears again in a section, the first value is kept.
