@@ -144,8 +144,12 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
                 }
                 this.LoadMask(name);
                 // The loaded mask is stored under the name the server returned, so this lookup
-                // succeeds only when that name equals the argument exactly.
-                return this._masks[this._nameToIdLookup[name]];
+                // succeeds only when that name equals the argument exactly or the argument is the id text.
+                if (this._nameToIdLookup.TryGetValue(name, out num) || !int.TryParse(name, out num))
+                {
+                    return this._masks[this._nameToIdLookup[name]];
+                }
+                return this._masks[num];
             }
         }
 
@@ -314,8 +318,8 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
                     return false;
                 }
                 // Returns false when the loaded mask was stored under a different name than the
-                // one requested.
-                if (!this._nameToIdLookup.TryGetValue(name, out num))
+                // one requested and the argument is not the id text.
+                if (!this._nameToIdLookup.TryGetValue(name, out num) && !int.TryParse(name, out num))
                 {
                     mask = null;
                     return false;
@@ -355,11 +359,19 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
             new FWDocMaskAccessor(this, false, true, false);
 
         /// <summary>
-        /// Returns the live value collection of _maskNames without taking its lock, so a later
-        /// LoadMaskNames changes what this view shows.
+        /// Returns a copy of the values of _maskNames taken under its lock, so a later
+        /// LoadMaskNames does not change what this copy shows.
         /// </summary>
-        public IReadOnlyCollection<MaskName> MaskNames =>
-            this._maskNames.Values;
+        public IReadOnlyCollection<MaskName> MaskNames
+        {
+            get
+            {
+                lock (this._maskNames)
+                {
+                    return new List<MaskName>(this._maskNames.Values);
+                }
+            }
+        }
 
         public FWDocMaskAccessor SearchMasks =>
             new FWDocMaskAccessor(this, false, false, true);
