@@ -298,9 +298,13 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
 			lock (_childrenLock)
 				if (_coreChildrenOutdated)
 				{
-					Keyword[] kwChildren = new Keyword[_children.Count];
-					for (int i = 0; i < _children.Count; i++)
-						kwChildren[i] = _children[i].Core;
+					Keyword[] kwChildren = null;
+					if (_children != null)
+					{
+						kwChildren = new Keyword[_children.Count];
+						for (int i = 0; i < _children.Count; i++)
+							kwChildren[i] = _children[i].Core;
+					}
 					Core.children = kwChildren;
 
 					_coreChildrenOutdated = false;
