@@ -107,7 +107,11 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Utils
                 }
 
 
-                this.InitalHash = hashValue;
+                if (returnVal)
+                {
+                    _fileContent = fileValue;
+                    this.InitalHash = hashValue;
+                }
             }
             catch (Exception)
             {
@@ -128,7 +132,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Utils
             // "OBJID=42" yields "42".
             this.ObjId = Regex.Match(fileValue, @"OBJID=[0-9]+").Value.Replace(@"OBJID=", string.Empty);
             this.DocId = Regex.Match(fileValue, @"DOCID=[0-9]+").Value.Replace(@"DOCID=", string.Empty);
-            this.InitalHash = Regex.Match(fileValue, @"INITIALHASH=[0-9a-zA-z]+").Value.Replace(@"INITIALHASH=", string.Empty);
+            this.InitalHash = Regex.Match(fileValue, @"INITIALHASH=[0-9a-zA-Z]+").Value.Replace(@"INITIALHASH=", string.Empty);
         }
 
     }
