@@ -7,7 +7,7 @@ namespace Obsalin.NETClient.Common.Interop.ComTypes
 	public interface IEnumOleVerb
 	{
 		int Next([In] int celt, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst= 1)]
-			out OleVerb[] buffer,
+			OleVerb[] buffer,
             [Out]out int fetched);
 
 		int Skip(int celt);
