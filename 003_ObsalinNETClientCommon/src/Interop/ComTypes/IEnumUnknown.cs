@@ -7,8 +7,8 @@ namespace Obsalin.NETClient.Common.Interop.ComTypes
 	public interface IEnumUnknown
 	{
 		int Next(uint celt,
-            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex=0)]
-			out object[] buffer,
+            [Out, MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.IUnknown, SizeParamIndex=0)]
+			object[] buffer,
             [Out]out uint fetched);
 
 		int Skip(uint celt);
