@@ -47,6 +47,9 @@ namespace Obsalin.NETClient.Common.Manager.WeakEvents
                     if (_listeners.TryGetValue(key, out list))
                         return list;
 
+                    foreach (var deadKey in _listeners.Keys.Where(k => k.IsDead).ToList())
+                        _listeners.Remove(deadKey);
+
                     list = _weakEventManager.CreateHandlerList();
                     _listeners.Add(new Key(source, useWeakRef: true), list);
                     return list;
@@ -87,6 +90,8 @@ namespace Obsalin.NETClient.Common.Manager.WeakEvents
                 {
                     if (_hashCode != other._hashCode)
                         return false;
+                    if (ReferenceEquals(_source, other._source))
+                        return true;
                     object source, otherSource;
                     if (_source is WeakReference<object> weakRef)
                     {
@@ -117,6 +122,8 @@ namespace Obsalin.NETClient.Common.Manager.WeakEvents
                 {
                     return _hashCode;
                 }
+
+                public bool IsDead => _source is WeakReference<object> weakRef && !weakRef.TryGetTarget(out _);
 
                 // This can either be a WeakReference or the source object itself
                 private readonly object _source;
@@ -666,25 +673,25 @@ namespace Obsalin.NETClient.Common.Manager.WeakEvents
             lock (_syncLock)
             {
                 list = _eventTable.GetList(source);
-            }
 
-            if (listener != null)
-            {
-                if (list.Add(listener))
+                if (listener != null)
                 {
-                    StartListening(source);
+                    if (list.Add(listener))
+                    {
+                        StartListening(source);
+                    }
                 }
-            }
-            else if (@delegate != null)
-            {
-                if (list.Add(@delegate.Target ?? StaticSource, @delegate))
+                else if (@delegate != null)
                 {
-                    StartListening(source);
+                    if (list.Add(@delegate.Target ?? StaticSource, @delegate))
+                    {
+                        StartListening(source);
+                    }
                 }
-            }
-            else
-            {
-                throw new ArgumentNullException("Either listener or delegate must be set.");
+                else
+                {
+                    throw new ArgumentNullException("Either listener or delegate must be set.");
+                }
             }
 
         }
@@ -703,28 +710,28 @@ namespace Obsalin.NETClient.Common.Manager.WeakEvents
             {
                 if (!_eventTable.TryGetList(source, out list))
                     return;
-            }
 
 
-            // It is important that we do not hold the _syncLock while we
-            // interact with the list.
-            if (listener != null)
-            {
-                if (list!.Remove(listener))
+                // The _syncLock is held while we interact with the list so that
+                // starting and stopping to listen stay ordered.
+                if (listener != null)
                 {
-                    StopListening(source);
+                    if (list!.Remove(listener))
+                    {
+                        StopListening(source);
+                    }
                 }
-            }
-            else if (@delegate != null)
-            {
-                if (list!.Remove(@delegate.Target ?? StaticSource, @delegate))
+                else if (@delegate != null)
                 {
-                    StopListening(source);
+                    if (list!.Remove(@delegate.Target ?? StaticSource, @delegate))
+                    {
+                        StopListening(source);
+                    }
                 }
-            }
-            else
-            {
-                throw new ArgumentNullException("Either listener or delegate must be set.");
+                else
+                {
+                    throw new ArgumentNullException("Either listener or delegate must be set.");
+                }
             }
         }
     }
