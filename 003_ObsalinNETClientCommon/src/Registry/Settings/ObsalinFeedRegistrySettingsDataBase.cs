@@ -55,6 +55,16 @@ namespace Obsalin.NETClient.Common.Registry.Settings
 
       set
       {
+        //Clear the stored value when null.
+        if (value == null)
+        {
+          using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\OBSALIN Digital\ELOoutl\Options\OutlookUI\ObsalinFeed", true))
+          {
+            if (key != null) { key.DeleteValue("Width", false); }
+          }
+          return;
+        }
+
         //Save the value now as double.
         Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\OBSALIN Digital\ELOoutl\Options\OutlookUI\ObsalinFeed", "Width", value);
       }
