@@ -205,7 +205,7 @@ namespace Obsalin.NETClient.Common.Services
 
                 // Records and measures a document only when a limit is set and the document
                 // differs from the last one recorded.
-                if ((_lastDocumentFileRequest == null && DoumentDownloadSizeLimit != null) || (e.Document.Id != _lastDocumentFileRequest.Id && DoumentDownloadSizeLimit != null))
+                if ((_lastDocumentFileRequest == null && DoumentDownloadSizeLimit != null) || (_lastDocumentFileRequest != null && e.Document.Id != _lastDocumentFileRequest.Id && DoumentDownloadSizeLimit != null))
                 {
                     _lastDocumentFileRequest = e.Document;
 
