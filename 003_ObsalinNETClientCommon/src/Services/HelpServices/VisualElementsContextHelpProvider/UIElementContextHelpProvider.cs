@@ -192,6 +192,9 @@ namespace Obsalin.NETClient.Common.Services.HelpServices.VisualElementsContextHe
       //If the key is F1 then show context help now.
       if (e.Key == Key.F1)
       {
+        //Mark the key press as handled so that outer registered elements don't show their help as well.
+        e.Handled = true;
+
         //Execute following code within a error catching try-catch-block.
         try
         {
