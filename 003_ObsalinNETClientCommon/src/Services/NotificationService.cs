@@ -333,6 +333,7 @@ namespace Obsalin.NETClient.Common.Services
                 // show methods then throw and the close and reset methods return at once.
                 if (isDisposing)
                 {
+                    CloseNotification();
                     _notificationCloseTimer.Dispose();
                     _notificationCloseTimer = null;
                 }
