@@ -152,7 +152,7 @@ namespace Obsalin.NETClient.Common.Utils
 
           //ensure that the fileExt starts with a point
           verfiedFileExt = fileExt;
-          if (fileExt.StartsWith(".") == false)
+          if (fileExt.Length > 0 && fileExt.StartsWith(".") == false)
           {
             verfiedFileExt = "." + fileExt;
           }
@@ -240,7 +240,7 @@ namespace Obsalin.NETClient.Common.Utils
             path = currentPath;
             return fileStream;
           }
-          catch (IOException)
+          catch (IOException ex) when (!(ex is DirectoryNotFoundException) && !(ex is PathTooLongException))
           {
             // ignore and try again
           }
