@@ -522,7 +522,7 @@ namespace Obsalin.NETClient.Common.Validator
                                      $@"{c} - {char.GetUnicodeCategory(c)}");
         }
       }
-      if (decimalPlaces < this.DecimalPlaces)
+      if (hasSeparator && decimalPlaces < this.DecimalPlaces)
       {
         yield return string.Format(Messages.NumberHasLessThanXDecimalPlaces, this.DecimalPlaces);
       }
@@ -560,7 +560,7 @@ namespace Obsalin.NETClient.Common.Validator
         // digit
         if (char.IsDigit(c))
         {
-          if (this.DecimalPlaces == -1 || decimalPlaces <= this.DecimalPlaces)
+          if (this.DecimalPlaces == -1 || !separatorFound || decimalPlaces < this.DecimalPlaces)
           {
             sb.Append(c);
             digitFound = true;
@@ -591,6 +591,10 @@ namespace Obsalin.NETClient.Common.Validator
 
       if (this.DecimalPlaces != -1 && decimalPlaces < this.DecimalPlaces)
       {
+        if (!separatorFound)
+        {
+          sb.Append(this.ReplacementSeparator);
+        }
         for (; decimalPlaces < this.DecimalPlaces; decimalPlaces++)
         {
           sb.Append('0');
