@@ -193,7 +193,7 @@ namespace Obsalin.NETClient.Common.Worker
         {
           DispatcherHelper.CheckInvokeOnUI(() =>
           {
-            this.IsSuccessFully = true;
+            this.IsSuccessFully = copyJobState.countErrors <= 0;
             this.IsFinished = true;
             this.OnFinished(new EventArgs());
           });
