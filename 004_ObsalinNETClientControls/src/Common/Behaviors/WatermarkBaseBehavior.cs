@@ -89,6 +89,14 @@ namespace Obsalin.NETClient.Controls.Common.Behaviors
             {
                 AssociatedObject.Loaded -= AssociatedObject_Loaded;
                 AssociatedObject.Unloaded -= AssociatedObject_Unloaded;
+                AssociatedObject.IsVisibleChanged -= AssociatedObject_IsVisibleChanged;
+
+                if (DisplayedAdorner != null)
+                {
+                    RemoveAdorner(DisplayedAdorner);
+                }
+
+                DisplayedAdorner = null;
             }
 
             RemoveEventHandlers();
@@ -195,6 +203,7 @@ namespace Obsalin.NETClient.Controls.Common.Behaviors
             if (watermarkBase != null && watermarkBase.DisplayedAdorner != null)
             {
                 watermarkBase.RemoveAdorner(watermarkBase.DisplayedAdorner);
+                watermarkBase.DisplayedAdorner = new UIElementAdorner(watermarkBase.AssociatedObject, watermarkBase.ConstructWatermark());
                 watermarkBase.UpdateAdorner();
             }
         }
