@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows.Data;
 using Obsalin.NETClient.Common.Extensions;
@@ -11,7 +12,9 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         {
             var inputString = value as string;
             DateTime dateTime;
-            if (DateTime.TryParse(inputString, out dateTime))
+            var dateFormatString = parameter as string;
+            if (DateTime.TryParseExact(inputString, string.IsNullOrEmpty(dateFormatString) ? "dd.MM.yyyy" : dateFormatString, culture, DateTimeStyles.None, out dateTime)
+                || DateTime.TryParse(inputString, culture, DateTimeStyles.None, out dateTime))
                 return dateTime;
             else
             {
@@ -30,10 +33,10 @@ namespace Obsalin.NETClient.Controls.Common.Converter
                     if (parameter is string && !string.IsNullOrEmpty(parameter as string))
                     {
                         var dateFormatString = (parameter as string);
-                        return date.ToString(dateFormatString);
+                        return date.ToString(dateFormatString, culture);
                     }
                     else
-                        return date.ToString("dd.MM.yyyy");
+                        return date.ToString("dd.MM.yyyy", culture);
                 }
             }
             catch
