@@ -102,6 +102,16 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
                                 Messages.DecryptionFailed,
                                 Messages.EnteredPasswordForDecryptionDoesNotExists);
                         }
+                        else
+                        {
+                            string exDescription =
+                                string.Format("Decrypting of document {0} failed.", document.Name);
+                            typeof(FWSordExtension).LogError(exDescription, ex);
+                            CustomMessageBoxWindow.Show(
+                                Messages.InfoMessage_Title,
+                                Messages.DecryptionFailed,
+                                ex.Message);
+                        }
                     }
                 }
                 else
@@ -413,8 +423,8 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
                 throw new ArgumentNullException("sord");
             }
             FWConnection ixConnection = sord.Conn;
-            FWDocMask sordDocMask = ixConnection.MasterData.DocMasks[sord.MaskId];
-            if (sordDocMask.Core.lines == null)
+            FWDocMask sordDocMask = ixConnection?.MasterData?.DocMasks?[sord.MaskId];
+            if (sordDocMask?.Core?.lines == null)
             {
                 return null;
             }
