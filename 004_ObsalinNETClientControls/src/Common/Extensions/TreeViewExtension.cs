@@ -80,6 +80,10 @@ namespace Obsalin.NETClient.Controls.Common.Extensions
                             entryIdToFind);
                 }
                 parentItemsCtrl = GetItemOfSubEntry(archiveTree, parentItemsCtrl, currentContent);
+                if (parentItemsCtrl == null)
+                {
+                    return null;
+                }
             }
             return parentItemsCtrl as TreeViewItem;
         }

@@ -54,6 +54,10 @@ namespace Obsalin.NETClient.Controls.Common.UndoRedo.Actions
 				{
 					var archiveEntryViewModel = (ArchiveEntryViewModel)Control;
 					var archiveEntryTreeViewItem = ArchiveTreeViewModel.SearchForItem(archiveEntryViewModel);
+					if (archiveEntryTreeViewItem == null)
+					{
+						return;
+					}
 
 					archiveEntryTreeViewItem.IsExpanded = (bool)UndoData;
 
@@ -74,6 +78,10 @@ namespace Obsalin.NETClient.Controls.Common.UndoRedo.Actions
 				{
 					var archiveEntryViewModel = (ArchiveEntryViewModel)Control;
 					var archiveEntryTreeViewItem = ArchiveTreeViewModel.SearchForItem(archiveEntryViewModel);
+					if (archiveEntryTreeViewItem == null)
+					{
+						return;
+					}
 
 					archiveEntryTreeViewItem.IsExpanded = (bool)RedoData;
 
