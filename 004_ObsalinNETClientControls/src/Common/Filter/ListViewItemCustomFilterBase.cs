@@ -154,7 +154,7 @@ namespace Obsalin.NETClient.Controls.Common.Filter
 
             try
             {
-                if (valueToFilter == null)
+                if (valueToFilter == null && (textValuesFilter == null || textValuesFilter.Condition != FilterConditions.IsEmpty))
                 {
                     applyResult = false;
                 }
@@ -245,7 +245,7 @@ namespace Obsalin.NETClient.Controls.Common.Filter
             {
                 if (dateValuesFilter != null)
                 {
-                    if (valueToFilter.HasValue)
+                    if (valueToFilter.HasValue || dateValuesFilter.IsFilteringByConditionsSelected == true)
                     {
                         if (dateValuesFilter.Condition != FilterConditions.NoFilter)
                         {
