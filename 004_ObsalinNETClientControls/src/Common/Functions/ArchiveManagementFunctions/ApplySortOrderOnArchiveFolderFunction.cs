@@ -69,6 +69,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         protected override void InternalExecute(object args)
         {
             FWSord changedArchiveFolder = null;
+            bool executedRaised = false;
 
             try
             {
@@ -119,6 +120,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 }
                 else
                 {
+                    executedRaised = true;
                     this.OnExecuted(new FunctionEventArgs(this, true));
                 }
             }
@@ -131,7 +133,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             }
             finally
             {
-                this.OnExecuted(new FunctionEventArgs(this, changedArchiveFolder));
+                if (!executedRaised)
+                {
+                    this.OnExecuted(new FunctionEventArgs(this, changedArchiveFolder));
+                }
             }
         }
 
