@@ -323,7 +323,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     return;
                 }
 
-                if (!this.UnlockCheckedOutDocsSourceIfLockedByAnotherApp(this.FunctionExecutionDataProvider.BusinessLayer))
+                if (!this.UnlockCheckedOutDocsSourceIfLockedByAnotherApp(functionExecutionDataProvider.BusinessLayer))
                 {
                     return;
                 }
@@ -380,7 +380,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             {
                 var taskOptionsDialog = new TaskOptionsWindow();
 
-                taskOptionsDialog.BusinessLayer = this.FunctionExecutionDataProvider.BusinessLayer;
+                taskOptionsDialog.BusinessLayer = businessLayer;
                 taskOptionsDialog.WindowTitle = Messages.CancelDocumentChanges;
                 taskOptionsDialog.MainIconType = DialogIconType.Warning;
                 taskOptionsDialog.MainInstruction = Messages.DocumentChangesCanNotBeCanceledActually;
