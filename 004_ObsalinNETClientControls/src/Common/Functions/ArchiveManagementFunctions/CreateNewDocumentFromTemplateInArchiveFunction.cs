@@ -279,7 +279,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner
           (documentTemplateSelectionWindow);
 
-        if (windowClosedEventHandler == null)
+        if (documentTemplateSelectionWindow != null)
           {
           windowClosedEventHandler =
             delegate (object source, EventArgs e)
@@ -527,9 +527,23 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                    (this,
                     destinationFolderOfNewDoc));
                 }
+              catch (Exception exc)
+                {
+                this.LogError
+                  ("Creating document from selected document template failed.",
+                   exc);
+
+                OnExecuted(new FunctionEventArgs(this, exc));
+
+                CommonServiceManager.Instance.MessageBoxService.Show
+                 (null,
+                  Messages.InfoMessage_Title,
+                  Messages.NewDocumentFromTemplateFailed,
+                  Messages.CreatingNewDocumentFromASelectedDocumentTemplateFailedBecauseOfAFailure,
+                  MessageBoxImage.Error);
+                }
               finally
                 {
-                OnExecuted(new FunctionEventArgs(this));
                 windowClosedEventHandler = null;
 
                 if (documentTemplateSelectionWindow != null &&
@@ -595,7 +609,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         {
         string failedFieldsString = string.Empty;
 
-        for (int i = 0; i <= 10 && i < validationResult.Count; i++)
+        for (int i = 0; i < 10 && i < validationResult.Count; i++)
           {
           failedFieldsString += $"\"{validationResult[i].PropertyName}\", ";
           }
