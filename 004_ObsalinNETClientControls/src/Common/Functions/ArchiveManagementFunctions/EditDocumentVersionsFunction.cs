@@ -294,6 +294,14 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     catch (Exception ex)
                     {
                         this.LogError($"Editing document versions of {sord.Name} archive entry with {sord.Id} id failed.", ex);
+
+                        if (actDocVersionsManagementWindow != null)
+                        {
+                            // Release subscriptions and dispose...
+                            actDocVersionsManagementWindow.Closing -= docVersionsManagementWindowClosedEventHandlerDelegate;
+                            actDocVersionsManagementWindow.Dispose();
+                            actDocVersionsManagementWindow = null;
+                        }
                         OnExecuted(new FunctionEventArgs(this, ex));
                         string msg = string.Format(Messages.ShowingDocumentVersionsFailedBecauseOfFollowingFailure, sord.Name, ex.Message);
                         CommonServiceManager.Instance.MessageBoxService.Show(null, Messages.InfoMessage_Title, Messages.ViewOfDocumentVersionsFailed, msg, MessageBoxImage.Error, false);
