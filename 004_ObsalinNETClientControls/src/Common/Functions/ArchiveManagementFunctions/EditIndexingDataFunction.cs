@@ -104,6 +104,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     foreach(FWSord sord in selectedArchiveEntries)
                     {
                         FWSord archiveEntryToRelockAfterEdit = null;
+                        bool lockTakenHere = false;
 
                         try
                         {
@@ -125,6 +126,8 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                             }
 
                             sord.Refresh();
+
+                            lockTakenHere = allowIndexingDataEdit && (lockedByUser == false) && sord.LockId == execDataProvider.DataBaseLayer.IXConnection.Session.User.id;
 
                             IndexDataManagementViewModel indexDataManagementViewModel = new IndexDataManagementViewModel()
                             {
@@ -154,6 +157,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                         // Refresh...
                                         archiveEntryToRelockAfterEdit =indexDataManagementViewModel.ActSelectedSord;
                                         indexDataManagementViewModel.ActSelectedSord.Checkin();
+                                        lockTakenHere = false;
                                         indexDataManagementViewModel.ActSelectedSord.Refresh();
                                     }
                                     catch(Exception ex)
@@ -161,6 +165,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                         this.LogError("Check in of entered new indexing data failed.", ex);
                                         archiveEntryToRelockAfterEdit = sord;
                                         sord.Unlock();
+                                        lockTakenHere = false;
                                         sord.Refresh();
                                     }
 
@@ -195,6 +200,21 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                             OnExecuted(new FunctionEventArgs(this, ex));
                             string msg = string.Format(Messages.ManagementOfIndexDataOfSelectedArchiveElementFailedBecauseOfFollowingFailure, sord.Name, ex.Message);
                             CommonServiceManager.Instance.MessageBoxService.Show(null, Messages.InfoMessage_Title, Messages.IndexDataManagementFailed, msg, MessageBoxImage.Error, false);
+                        }
+                        finally
+                        {
+                            if (lockTakenHere)
+                            {
+                                try
+                                {
+                                    sord.Unlock();
+                                    sord.Refresh();
+                                }
+                                catch (Exception ex)
+                                {
+                                    this.LogError($"Unlock of archive entry {sord.Name} with {sord.Id} id after editing of indexing data failed.", ex);
+                                }
+                            }
                         }
                     }
                 }
