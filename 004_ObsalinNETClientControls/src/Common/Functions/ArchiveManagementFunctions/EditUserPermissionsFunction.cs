@@ -152,6 +152,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                             catch (Exception ex)
                             {
                                 this.LogError(String.Format("Setting lock for {0} archive entry with {1} id failed.", selectedSord.Name, selectedSord.Id), ex);
+                                isReadOnly = true;
                             }
                         }
 
