@@ -239,7 +239,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
                             // If our window returns a DialogResult.Ok
                             bool dlgRes = fsExplorerWindow.DialogResult.GetValueOrDefault(false);
-                            if (!dlgRes) { return; }
+                            if (!dlgRes) { OnExecuted(new FunctionEventArgs(this)); return; }
 
                             fileSystemEntriesToLoadIntoArchive = fsExplorerWindow.FileSystemExplorerCtrl.FileSystemExplorerViewModel.SelectedEntries;
                         }
