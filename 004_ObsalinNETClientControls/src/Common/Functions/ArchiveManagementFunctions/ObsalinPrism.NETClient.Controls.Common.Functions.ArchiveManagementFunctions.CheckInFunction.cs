@@ -306,6 +306,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     catch (Exception e)
                     {
                         this.LogError($"Could not load new documents from {chkoutFolder.Path}.", e);
+                        CustomMessageBoxWindow.Show(Messages.CheckIn, Messages.CouldNotCheckinFolder, Messages.CouldNotCheckinFolderUnknownCause, MessageBoxImage.Hand);
+                        this.OnCheckInCanceled(new FunctionEventArgs(this, folder));
+                        return;
                     }
 
                     /**
