@@ -114,7 +114,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     if (isCheckedOutByUser)
                     {
                         hasSelectedDocumentCheckedOutByUser = true;
-                        break;
+                        continue;
                     }
                 }
             }

@@ -130,12 +130,12 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                             break;
                         }
 
-                        if (selectedSord.IsDocument())
+                        if (!oneOrMoreDocumentsWithCheckOutPossibility && selectedSord.IsDocument())
                         {
                             if (businessLayer.DocumentServices.VerifyCheckOutPossibilityFor((selectedSord as FWDocument)))
                             {
                                 oneOrMoreDocumentsWithCheckOutPossibility = true;
-                                break;
+                                continue;
                             }
                         }
                     }

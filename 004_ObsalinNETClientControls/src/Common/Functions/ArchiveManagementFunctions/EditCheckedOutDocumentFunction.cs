@@ -128,7 +128,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         if (bl.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(sord as FWDocument))
                         {
                             isCheckedOutByActuallyUser = true;
-                            break;
+                            continue;
                         }
                     }
                 }

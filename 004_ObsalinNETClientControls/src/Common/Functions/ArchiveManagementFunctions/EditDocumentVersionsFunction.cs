@@ -119,7 +119,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     if (sord.IsDocument())
                     {
                         isDocumentFound = true;
-                        break;
+                        continue;
                     }
                 }
             }

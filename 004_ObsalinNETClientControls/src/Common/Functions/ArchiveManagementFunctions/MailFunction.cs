@@ -93,14 +93,14 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         }
 
                         hasSelectedDocsAFile = true;
-                        break;
+                        continue;
                     }
                     else
                     {
                         if(selectedEntry.IsDocument() && !string.IsNullOrEmpty(((FWDocument)selectedEntry).CheckedoutFile))
                         {
                             hasSelectedDocsAFile = true;
-                            break;
+                            continue;
                         }
                     }
                 }

@@ -108,7 +108,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                     if (selectedEntry.IsDocument() && ((FWDocument)selectedEntry).HasFile)
                     {
                         hasSelectedDocsAFile = true;
-                        break;
+                        continue;
                     }
                 }
             }
@@ -169,7 +169,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                             {
                                 string strInfo = string.Format(Messages.OpeningDocumentNotPossibleSelectedElementItsNoDocumentOrUserHasNoRights, sord.Name);
                                 CommonServiceManager.Instance.MessageBoxService.Show(null, Messages.InfoMessage_Title, Messages.OpeningToViewNotPossible, strInfo, MessageBoxImage.Information);
-                                OnExecuted(new FunctionEventArgs(this));
                                 continue;
                             }
 
@@ -179,7 +178,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                 //Decryption failed
                                 string strInfo = string.Format(Messages.Message_OpeningDocNotPossibleDocumentIsEncrypted, document.Name);
                                 CommonServiceManager.Instance.MessageBoxService.Show(null, Messages.InfoMessage_Title, Messages.OpenOfDocumentNotPossible, strInfo, MessageBoxImage.Information);
-                                OnExecuted(new FunctionEventArgs(this));
                                 continue;
                             }
                             else

@@ -112,13 +112,13 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 if (sord.IsDocument() && !string.IsNullOrEmpty(((FWDocument)sord).CheckedoutFile))
                 {
                   hasDocuments = true;
-                  break;
+                  continue;
                 }
               }
               else if (sord.IsDocument() && ((FWDocument)sord).HasFile)
               {
                 hasDocuments = true;
-                break;
+                continue;
               }
             }
           }

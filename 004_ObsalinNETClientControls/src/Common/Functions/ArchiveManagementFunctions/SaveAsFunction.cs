@@ -79,13 +79,13 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         if (archiveEntry.IsDocument() && ((FWDocument)archiveEntry).HasFile)
                         {
                             isFileExisting = true;
-                            break;
+                            continue;
                         }
                     }
                     else if (archiveEntry.IsDocument() && ! string.IsNullOrEmpty(((FWDocument)archiveEntry).CheckedoutFile))
                     {
                         isFileExisting = true;
-                        break;
+                        continue;
                     }
                 }
             }
