@@ -100,9 +100,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 {
                     foreach (MailEntry mailEntry in entries)
                     {
+                        MailItem mailItem = null;
                         try
                         {
-                            MailItem mailItem = functionExecutionDataProvider.DataBaseLayer.OutlookApp.Session.GetItemFromID(mailEntry.EntryID, Type.Missing) as MailItem;
+                            mailItem = functionExecutionDataProvider.DataBaseLayer.OutlookApp.Session.GetItemFromID(mailEntry.EntryID, Type.Missing) as MailItem;
                             if (mailItem != null)
                             {
                                 string newPath = functionExecutionDataProvider.BusinessLayer.DocumentServices.VerifyDestinationPathForANewFile(functionExecutionDataProvider.DataBaseLayer.ApplicationTempFilesDirectory, mailItem.Subject, ".msg");
@@ -124,6 +125,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         catch (Exception ex)
                         {
                             this.LogError("Opening mail for view failed.", ex);
+                            if (mailItem != null)
+                            {
+                                ComHelper.FinalRelease(mailItem);
+                            }
                         }
                     }
                 }
