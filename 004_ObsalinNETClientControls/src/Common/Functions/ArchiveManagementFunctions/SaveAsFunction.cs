@@ -69,7 +69,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         isSelectedArchiveEntryDeleted = true;
                         break;
                     }
-                    else if (this.FunctionExecutionDataProvider.BusinessLayer.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(archiveEntry as FWDocument))
+                    else if (functionExecutionDataProvider.BusinessLayer?.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(archiveEntry as FWDocument) == true)
                     {
                         isSelectedArchiveDocumentCheckedOutByOtherUser = true;
                         break;
