@@ -94,8 +94,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
                 }
 
                 // Register in window state manager.
-                dataProvider.BusinessLayer.WindowStateManager.Register(window);
-
                 if (dataProvider.BusinessLayer.WindowStateManager is { IsInitialized: true })
                 {
                     dataProvider.BusinessLayer.WindowStateManager.Register(window);
