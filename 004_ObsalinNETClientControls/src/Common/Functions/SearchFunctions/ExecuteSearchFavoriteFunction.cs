@@ -95,7 +95,6 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
                 else
                 {
                     var e = new ArgumentException("Passed argument was not of type " + typeof(FunctionExecutionEventArgs).Name + " or did not provide the search favorite id.");
-                    OnExecuted(new FunctionEventArgs(this, e));
                     throw e;
                 }
 
