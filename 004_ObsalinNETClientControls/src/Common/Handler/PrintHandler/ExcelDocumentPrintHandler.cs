@@ -185,6 +185,17 @@ namespace Obsalin.NETClient.Controls.Common.Handler.PrintHandler
             catch (Exception ex)
             {
                 this.LogError( "An error occured while printing a excel file.", ex );
+                if ( wkb == null && excelApp != null )
+                {
+                    try
+                    {
+                        excelApp.Quit();
+                    }
+                    catch (COMException quitEx)
+                    {
+                        this.LogError( "An error occured while closing the excel application.", quitEx );
+                    }
+                }
             }
             finally
             {
