@@ -180,7 +180,7 @@ namespace Obsalin.NETClient.Controls.Common.Handler.PrintHandler
 
 			if (imgs.Count > 1)
 			{
-				dlg.MinPage = 0;
+				dlg.MinPage = 1;
 				dlg.MaxPage = Convert.ToUInt32( imgs.Count );
 				dlg.UserPageRangeEnabled = true;
 			}
@@ -190,6 +190,17 @@ namespace Obsalin.NETClient.Controls.Common.Handler.PrintHandler
             {
                 var currentPrintQueue = dlg.PrintQueue;
                 var currentPrintTicket = dlg.PrintTicket;
+
+                if (dlg.PageRangeSelection == PageRangeSelection.UserPages)
+                {
+                    var from = Math.Max(1, dlg.PageRange.PageFrom);
+                    var to = Math.Min(imgs.Count, dlg.PageRange.PageTo);
+                    if (from > to)
+                    {
+                        return;
+                    }
+                    imgs = imgs.GetRange(from - 1, to - from + 1);
+                }
 
                 var currentWriter = PrintQueue.CreateXpsDocumentWriter( currentPrintQueue );
                 var wrapWriter = new XpsDocumentWriterWrapper(currentWriter);
