@@ -34,7 +34,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         /// </summary>
         /// <param name="source">eml content as string</param>
         public SimpleEmlReader(string source)
-            : this(new MemoryStream(Encoding.ASCII.GetBytes(source)))
+            : this(new MemoryStream(Encoding.UTF8.GetBytes(source)))
         {
         }
 
@@ -125,7 +125,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
 
         public string PlainText
         {
-            get { return InfoExtractor.PlainBody; }
+            get { return IsDisposed ? null : InfoExtractor.PlainBody; }
         }
 
         [NotNull]
@@ -188,7 +188,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             {
                 if (attachment.Headers.Contains("content-description"))
                 {
-                    filename = attachment.Headers["content-description"] + ".eml";
+                    filename = attachment.Headers["content-description"];
                 }
                 if (string.IsNullOrEmpty(filename))
                 {
@@ -500,10 +500,10 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             var sb = new StringBuilder(originalText.Length + 80);
             // Find begin of body or html tag, so that
             // we can insert the header information after this point.
-            int bodyStartTagBeginIndex = originalText.IndexOf("<body");
+            int bodyStartTagBeginIndex = originalText.IndexOf("<body", StringComparison.OrdinalIgnoreCase);
             if (bodyStartTagBeginIndex < 0)
             {
-                bodyStartTagBeginIndex = originalText.IndexOf("<html");
+                bodyStartTagBeginIndex = originalText.IndexOf("<html", StringComparison.OrdinalIgnoreCase);
             }
             if (bodyStartTagBeginIndex >= 0)
             {
@@ -758,7 +758,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public void SaveStrippedMessageTo(string path)
         {
             string htmlBody = InfoExtractor.HtmlBody;
-            using (FileStream writeStream = File.OpenWrite(path))
+            using (FileStream writeStream = File.Create(path))
             using (var writer = new StreamWriter(writeStream))
             {
                 writer.WriteLine(htmlBody);
