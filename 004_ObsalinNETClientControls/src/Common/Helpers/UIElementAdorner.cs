@@ -13,6 +13,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         public  UIElementAdorner(UIElement adornedElement, UIElement contentElement) : base(adornedElement)
         {
             Content = contentElement;
+            AddVisualChild(contentElement);
         }
 
         public UIElement Content { get; set; }
