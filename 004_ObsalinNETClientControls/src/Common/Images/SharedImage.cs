@@ -193,21 +193,26 @@ namespace Obsalin.NETClient.Controls.Common.Images
         {
             OpenSource();
 
-            // Sizes are gathered here while the source is open, so GetFrameSize never needs file
-            // access later.
-            FrameCount = _decoder.Frames.Count;
-            Metadata = _decoder.Metadata;
-            _frameSizes = new Size[FrameCount];
-            for (var i = 0; i < _decoder.Frames.Count; i++)
+            try
             {
-                var frame = _decoder.Frames[i];
-                if (frame != null)
-                    _frameSizes[i] = new Size(frame.Width, frame.Height);
-                else
-                    _frameSizes[i] = new Size(double.NaN, double.NaN);
+                // Sizes are gathered here while the source is open, so GetFrameSize never needs file
+                // access later.
+                FrameCount = _decoder.Frames.Count;
+                Metadata = _decoder.Metadata;
+                _frameSizes = new Size[FrameCount];
+                for (var i = 0; i < _decoder.Frames.Count; i++)
+                {
+                    var frame = _decoder.Frames[i];
+                    if (frame != null)
+                        _frameSizes[i] = new Size(frame.Width, frame.Height);
+                    else
+                        _frameSizes[i] = new Size(double.NaN, double.NaN);
+                }
             }
-
-            CloseSource();
+            finally
+            {
+                CloseSource();
+            }
         }
 
         private void OpenSource()
