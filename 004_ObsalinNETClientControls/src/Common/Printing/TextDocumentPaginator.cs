@@ -268,6 +268,7 @@ namespace Obsalin.NETClient.Controls.Common.Printing
 
 				_reader.BaseStream.Seek( 0, SeekOrigin.Begin );
 				_reader.DiscardBufferedData();
+				_lastLine = null;
 
 				// save the page number (exception were thrown so we never get here)
 				_previousPage = 0;
@@ -278,7 +279,7 @@ namespace Obsalin.NETClient.Controls.Common.Printing
 
 			// no more input data, done
 			if( _reader.EndOfStream && _lastLine == null )
-				return null;
+				return DocumentPage.Missing;
 
 			// get the page size (minus the padding)
 			Size pageSize = GetRealPageSize();
@@ -324,7 +325,7 @@ namespace Obsalin.NETClient.Controls.Common.Printing
 				formattedText.MaxTextWidth = pageSize.Width;
 
 				// continue on the new page
-				if( lineTop + formattedText.Height - PagePadding.Top > pageSize.Height )
+				if( lineTop > PagePadding.Top && lineTop + formattedText.Height - PagePadding.Top > pageSize.Height )
 				{
 					// save the overflowing line and render
 					_lastLine = pageLine;
