@@ -129,7 +129,10 @@ namespace Obsalin.NETClient.Controls.Common.Processor
                     {
                         MemoryStream urlStream = dataObject.GetData("UniformResourceLocator") as MemoryStream;
                         if (urlStream == null)
+                        {
+                            this.OnLoadingDataIntoArchiveFinished(new ArchivingDropedDataCompletedRoutedEventArgs(destinationFolder, pathToDestinationFolder, new List<FWSord>(0), null, false));
                             return;
+                        }
 
                         StreamReader sr = new StreamReader(urlStream, Encoding.Default);
                         string firstLine = (sr.ReadLine() ?? "").TrimEnd('\0');
@@ -146,7 +149,11 @@ namespace Obsalin.NETClient.Controls.Common.Processor
                             {
                                 this.HandleDropedUrl(sourceUri, destinationFolder, pathToDestinationFolder, comesDragAndDropedDataFromCopyPaste);
                             }
+                            else
+                                this.OnLoadingDataIntoArchiveFinished(new ArchivingDropedDataCompletedRoutedEventArgs(destinationFolder, pathToDestinationFolder, new List<FWSord>(0), null, false));
                         }
+                        else
+                            this.OnLoadingDataIntoArchiveFinished(new ArchivingDropedDataCompletedRoutedEventArgs(destinationFolder, pathToDestinationFolder, new List<FWSord>(0), null, false));
                     }
                     //OBJECTS DROPED -> URI or MAPIFOlDER...
 
@@ -333,11 +340,15 @@ namespace Obsalin.NETClient.Controls.Common.Processor
                     asyncConversion.BeginInvoke(converter, mapiFolderToArchiveEntryID, destinationArchiveFolder, pathToDestinationFolder, this.LoadingTasksAsyncCallBack, asyncConversion);
                 }
                 else
+                {
                     this.LogDebug("Loading reference to corresponding com object of droped mapi folder coult not be done. Returned reference is null.", null);
+                    this.OnLoadingDataIntoArchiveFinished(new ArchivingDropedDataCompletedRoutedEventArgs(destinationArchiveFolder, pathToDestinationFolder, new List<FWSord>(0), null, false));
+                }
             }
             catch (Exception exc)
             {
                 this.LogError("While processing drag and droped data an error has occured.", exc);
+                this.OnLoadingDataIntoArchiveFinished(new ArchivingDropedDataCompletedRoutedEventArgs(exc, false));
             }
             finally
             {
@@ -414,6 +425,7 @@ namespace Obsalin.NETClient.Controls.Common.Processor
             catch(Exception exc)
             {
                 this.LogError("While loading droped data into archive an error has ocured..", exc);
+                throw;
             }
             finally
             {
