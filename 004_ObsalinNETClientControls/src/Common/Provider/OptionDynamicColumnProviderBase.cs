@@ -136,8 +136,8 @@ namespace Obsalin.NETClient.Controls.Common.Provider
                 if (newOptionService != null)
                 {
                     AddEventHandlers(newOptionService);
+                    MakeDynamicColumns(DynamicColumnCount);
                 }
-                MakeDynamicColumns(DynamicColumnCount);
             }
         }
 
@@ -155,11 +155,16 @@ namespace Obsalin.NETClient.Controls.Common.Provider
                     RemoveEventHandlers(optionService);
                 }
             }
+            bool hadColumns = Columns.Count > 0;
             Columns?.Clear();
             if (newBusinessLayer != null)
             {
                 AddEventHandlers(newBusinessLayer);
                 MakeDynamicColumns(DynamicColumnCount);
+            }
+            if (hadColumns && Columns.Count == 0)
+            {
+                OnColumnsChanged();
             }
         }
 
