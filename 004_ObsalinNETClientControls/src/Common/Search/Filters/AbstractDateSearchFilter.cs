@@ -414,6 +414,7 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
         protected virtual DateOption GetDateOptionFromFilterString(string filterString)
         {
             var dateOption = DateOption.NoFilter;
+            var matchedOption = false;
 
             if (!string.IsNullOrEmpty(filterString))
             {
@@ -427,13 +428,14 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
                     if (string.Equals(filterString, optionString, StringComparison.InvariantCultureIgnoreCase))
                     {
                         dateOption = option;
+                        matchedOption = true;
                         break;
                     }
                 }
 
                 // VSNET-1426 end
             }
-            if (dateOption == DateOption.NoFilter && !string.IsNullOrEmpty(filterString))
+            if (!matchedOption && dateOption == DateOption.NoFilter && !string.IsNullOrEmpty(filterString))
             {
                 dateOption = DateOption.Custom;
             }
