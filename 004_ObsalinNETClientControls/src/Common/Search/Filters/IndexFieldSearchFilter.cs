@@ -126,7 +126,7 @@ namespace Obsalin.NETClient.Controls.Common.Search.Filters
                         {
                            filterQuery += subFilterQuery;
                         }
-                        else if (String.IsNullOrEmpty(filterModel.Parameter) && !String.IsNullOrEmpty(filterModel.FilterString))
+                        else if (!String.IsNullOrEmpty(filterValue) && !String.IsNullOrEmpty(filterModel.FilterString))
                         {
                             throw new SearchFilterValueNotValidException(FilterType, FilterTerm, filterModel.FilterString);
                         }
