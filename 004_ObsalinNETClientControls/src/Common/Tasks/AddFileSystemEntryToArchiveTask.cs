@@ -224,6 +224,10 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                             _fileSystemEntryToAdd,
                             BusinessLayer);
                 }
+                else
+                {
+                    throw new IOException("File system entry does not exist or its type could not be determined.");
+                }
 
                 #endregion
             }
@@ -587,7 +591,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                                 DocumentProperties docProps = new DocumentProperties()
                                 {
                                     Version = docVersion,
-                                    AdjustDocDate = false,
+                                    AdjustDocDate = adjustDocDate,
                                     DeleteFileOfDocument = false,
                                     Comment = versionComment,
                                     IsMileStone = isMileStone
