@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Obsalin.NETClient.Common.Extensions;
 using Obsalin.NETClient.Controls.Common.Extensions;
 using Obsalin.NETClient.Controls.Common.Interfaces.View;
@@ -99,6 +100,13 @@ namespace Obsalin.NETClient.Controls.Common.UndoRedo.Monitor
 			}
 		}
 
+		private static bool HaveSameEntries(ICollection<ArchiveEntryViewModel> first, ICollection<ArchiveEntryViewModel> second)
+		{
+			return first.Count == second.Count
+				&& second.All(entry => first.Any(other => other.Core.Id.Equals(entry.Core.Id)))
+				&& first.All(entry => second.Any(other => other.Core.Id.Equals(entry.Core.Id)));
+		}
+
 		protected virtual void ArchiveTreeViewModel_ArchiveEntrySelectionChanged(object source, ArchiveEntryViewModelEventArgs e)
 		{
 
@@ -117,7 +125,7 @@ namespace Obsalin.NETClient.Controls.Common.UndoRedo.Monitor
 					ICollection<ArchiveEntryViewModel> markedSelectedArchiveItems = ArchiveTreeViewModel.SelectedArchiveEntries;
 
 					bool selectedItemChanged = previousSelectedArchiveEntry != null && selectedArchiveEntry != null && !previousSelectedArchiveEntry.Core.Id.Equals(selectedArchiveEntry.Core.Id);
-					bool markedItemsChanged = previousMarkedSelectedArchiveItems != null && markedSelectedArchiveItems != null && !previousMarkedSelectedArchiveItems.Count.Equals(markedSelectedArchiveItems.Count);
+					bool markedItemsChanged = previousMarkedSelectedArchiveItems != null && markedSelectedArchiveItems != null && !HaveSameEntries(previousMarkedSelectedArchiveItems, markedSelectedArchiveItems);
 
 					if (selectedItemChanged || markedItemsChanged)
 					{
