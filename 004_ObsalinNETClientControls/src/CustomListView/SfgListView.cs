@@ -565,15 +565,16 @@ namespace Obsalin.NETClient.Controls.CustomListView
         {
             var tcs = new TaskCompletionSource<object>();
             EventHandler handler = null;
+            UIElement target = listViewScrollViewer ?? (UIElement)this;
 
             handler = (sender, args) =>
             {
-                listViewScrollViewer.LayoutUpdated -= handler;
+                target.LayoutUpdated -= handler;
 
                 tcs.SetResult(null);
             };
 
-            listViewScrollViewer.LayoutUpdated += handler;
+            target.LayoutUpdated += handler;
 
             return tcs.Task;
         }
@@ -1224,8 +1225,6 @@ namespace Obsalin.NETClient.Controls.CustomListView
 
                 SetEventHandlers();
 
-                ApplySfgData(SfgData);
-
                 ResourceDictionary listViewTemplatesResourceDictionary =
                     new ResourceDictionary()
                     {
@@ -1262,6 +1261,8 @@ namespace Obsalin.NETClient.Controls.CustomListView
                         }
                     }
                 }
+
+                ApplySfgData(SfgData);
 
                 UpdateDynamicColumns();
             }
@@ -1852,8 +1853,7 @@ namespace Obsalin.NETClient.Controls.CustomListView
             {
                 column.Width = double.NaN;
             }
-
-            if (column.Header is SfgColumnHeader && ((SfgColumnHeader)column.Header).MinWidth > column.Width)
+            else if (column.Header is SfgColumnHeader && ((SfgColumnHeader)column.Header).MinWidth > column.Width)
             {
                 column.Width = ((SfgColumnHeader)column.Header).MinWidth;
             }
@@ -2631,7 +2631,10 @@ namespace Obsalin.NETClient.Controls.CustomListView
                     column.Width = column.ActualWidth;
                     column.Width = double.NaN;
 
-                    ((GridViewColumnHeader)column.Header).Width = double.NaN;
+                    if (column.Header is GridViewColumnHeader header)
+                    {
+                        header.Width = double.NaN;
+                    }
                 }
             }
         }
@@ -2879,7 +2882,7 @@ namespace Obsalin.NETClient.Controls.CustomListView
         protected static void SetColumnWidths(ListView listView)
         {
             if (listView != null && listView.View != null && listView.View is GridView &&
-                ((GridView)listView.View).Columns != null)
+                ((GridView)listView.View).Columns != null && ((GridView)listView.View).Columns.Count > 0)
             {
                 double adjustWidthIgnoreLastCol = 0.0;
                 double newLastColWidth = 0.0;
@@ -2895,7 +2898,7 @@ namespace Obsalin.NETClient.Controls.CustomListView
 
                 if (adjustWidthIgnoreLastCol < 0.0)
                 {
-                    adjustWidthIgnoreLastCol = -1.0 * adjustWidthIgnoreLastCol;
+                    adjustWidthIgnoreLastCol = Math.Max(adjustWidthIgnoreLastCol, -1.0 * gv.Columns[gv.Columns.Count - 1].ActualWidth);
                 }
 
                 gv.Columns[gv.Columns.Count - 1].Width = gv.Columns[gv.Columns.Count - 1].ActualWidth + adjustWidthIgnoreLastCol;
