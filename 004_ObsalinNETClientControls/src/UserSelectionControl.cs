@@ -149,7 +149,7 @@ namespace Obsalin.NETClient.Controls
             {
                 // Looks the part up by name in the applied template; if no element of that name
                 // and type exists, the field becomes null and every wiring step does nothing.
-                usersSortFilterableLView = Template.FindName("PART_UsersListView", this) as SfgListView;
+                usersSortFilterableLView = (Template.FindName("PART_UsersListBox", this) ?? Template.FindName("PART_UsersListView", this)) as SfgListView;
             }
         }
 
