@@ -471,6 +471,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Interop
             try
             {
                 ReleaseCom(oWb);
+                ReleaseCom(oWn);
             }
             catch (Exception ex)
             {
@@ -483,6 +484,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Interop
             try
             {
                 ReleaseCom(oWb);
+                ReleaseCom(oWn);
             }
             catch (Exception ex)
             {
@@ -690,6 +692,7 @@ namespace Obsalin.NETClient.Excel2016.Common.Interop
             try
             {
                 ReleaseCom(oWb);
+                ReleaseCom(oSheet);
             }
             catch (Exception ex)
             {
