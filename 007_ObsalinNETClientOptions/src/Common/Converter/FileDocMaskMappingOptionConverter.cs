@@ -96,7 +96,8 @@ namespace Obsalin.NETClient.Options.Common.Converter
                                 int docMaskId = -1;
                                 try
                                 {
-                                    int.TryParse(index[1], out docMaskId);
+                                    if (int.TryParse(index[1], out docMaskId) == false)
+                                        docMaskId = -1;
 
                                     // load docmask in question from cache
                                     if (docMaskId != -1)
