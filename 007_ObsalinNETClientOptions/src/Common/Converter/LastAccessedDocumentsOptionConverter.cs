@@ -116,7 +116,7 @@ namespace Obsalin.NETClient.Options.Common.Converter
 
                             // last access date
                             DateTime lastAccessDate = DateTime.Today;
-                            if (DateTime.TryParse(autoFollowDocTokens[2], out lastAccessDate) == false)
+                            if (DateTime.TryParseExact(autoFollowDocTokens[2], "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out lastAccessDate) == false)
                             {
                                 lastAccessDate = DateTime.Today.Subtract(ltsEndDate);
                             }
@@ -175,7 +175,7 @@ namespace Obsalin.NETClient.Options.Common.Converter
                             try
                             {
                                 int docActionId = GetIdFromDocumentAction(lastAccessedDoc.LastActionOnDocument);
-                                valueOptionString += ((FWSord)lastAccessedDoc.Core).Id + "=" + docActionId + "=" + lastAccessedDoc.LastAccessTime.ToString("dd.MM.yyyy HH:mm") + "#";
+                                valueOptionString += ((FWSord)lastAccessedDoc.Core).Id + "=" + docActionId + "=" + lastAccessedDoc.LastAccessTime.ToString("dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture) + "#";
                             }
                             catch (Exception e)
                             {
