@@ -213,8 +213,9 @@ namespace Obsalin.NETClient.Options.IO
       {
         throw new IOException("An xml error has occured while reading the settings.", e);
       }
-      catch (InvalidOperationException)
+      catch (InvalidOperationException e)
       {
+        throw new IOException("An error has occured while reading the settings.", e);
       }
 
       return new OptionImportResult(appType, appVersion, dict, officeVersion);
