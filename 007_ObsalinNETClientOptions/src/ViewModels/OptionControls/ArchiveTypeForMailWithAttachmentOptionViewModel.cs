@@ -174,6 +174,10 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 throw new ArgumentNullException(nameof(provider));
             }
+            if (SelectedObjectType == null || SelectedObjectType.SordType == null)
+            {
+                return;
+            }
             ((IBasicOptionsValueProvider)provider).SetValue(ObsalinOptions.ArchiveTypeForMailWithAttachment, SelectedObjectType.SordType.id, UserId);
         }
 
