@@ -156,14 +156,16 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 Obsalin.NETClient.Common.IndexServerFW.MasterData.FWDocMask loadedDocMask = result.Value as Obsalin.NETClient.Common.IndexServerFW.MasterData.FWDocMask;
 
+                DocMask found = null;
                 foreach (DocMask docMask in DocumentDocMasks)
                 {
                     if (docMask.id == loadedDocMask.Id)
                     {
-                        SelectedDocumentDocMask = docMask;
+                        found = docMask;
                         break;
                     }
                 }
+                SelectedDocumentDocMask = found;
             }
 
             return result;

@@ -178,14 +178,16 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 // Take care about retrieving the docmask wrapped by a layer class to prevent the client from problems
                 // while serializing the docmask DTO
+                DocMask found = null;
                 foreach (var item in FolderDocMasks)
                 {
                     if (item.id == docMask.Id)
                     {
-                        SelectedFolderDocMask = item;
+                        found = item;
                         break;
                     }
                 }
+                SelectedFolderDocMask = found;
             }
             else
             {

@@ -172,14 +172,16 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 // Take care about retrieving the docmask wrapped by a layer class to prevent the client from problems
                 // while serializing the docmask DTO
+                DocMask found = null;
                 foreach (var item in SearchDocMasks)
                 {
                     if (item.id == docMask.Id)
                     {
-                        SelectedSearchDocMask = item;
+                        found = item;
                         break;
                     }
                 }
+                SelectedSearchDocMask = found;
             }
             else
             {
