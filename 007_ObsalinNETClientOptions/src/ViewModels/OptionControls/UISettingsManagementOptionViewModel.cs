@@ -125,6 +125,8 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
 
                 if (loadedSettings != null)
                 {
+                    _settingControls.Clear();
+                    _settingControlIDs.Clear();
                     ApplySettings(loadedSettings);
                 }
 
