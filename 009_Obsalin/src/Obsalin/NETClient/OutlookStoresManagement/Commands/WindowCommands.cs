@@ -69,7 +69,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
                 if (_internalCommands[(int)commandId] == null)
                 {
 
-                    RoutedUICommand command = new RoutedUICommand(GetCommandText(commandId), GetCommandName(commandId), typeof(ArchiveCommands));
+                    RoutedUICommand command = new RoutedUICommand(GetCommandText(commandId), GetCommandName(commandId), typeof(WindowCommands));
                     KeyGesture keyGesture = GetCommandKeyGesture(commandId);
                     if (keyGesture != null && !command.InputGestures.Contains(keyGesture))
                     {
