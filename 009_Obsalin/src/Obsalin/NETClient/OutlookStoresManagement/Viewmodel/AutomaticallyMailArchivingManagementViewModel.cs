@@ -703,6 +703,8 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                         // Only one child per folder is kept, the same uniqueness rule that
                         // Initialize enforces.
                         MAPIFolderMailAutomaticallyArchivingManagementViewModel foundMapiFolderAutomaticallyMailsArchivingManagementViewModel = null;
+                        if (this.AutomaticallyMailsArchivingMAPIFoldersInternal == null)
+                            this.AutomaticallyMailsArchivingMAPIFoldersInternal = new List<MAPIFolderMailAutomaticallyArchivingManagementViewModel>();
                         //look if mapi folder already exists
                         foreach (MAPIFolderMailAutomaticallyArchivingManagementViewModel item in this.AutomaticallyMailsArchivingMAPIFoldersInternal)
                         {
