@@ -7,10 +7,10 @@ using AddinExpress.MSO;
 
 namespace AddinExpress.PP
 {
-    public enum ADXRegionState { Normal, adxrsMinimized, adxrsMaximized, dxrsDocked }
-    [Flags] public enum ADXPowerPointAllowedDropPositions { Left = 1, Right = 2, dxarLeft = Left, dxarRight = Right }
-    public enum ADXPowerPointTaskPanePosition { Right, dxarLeft }
-    public enum ADXPowerPointSplitter { dxspNone }
+    public enum ADXRegionState { Normal, adxrsMinimized, adxrsMaximized }
+    [Flags] public enum ADXPowerPointAllowedDropPositions { Left = 1, Right = 2 }
+    public enum ADXPowerPointTaskPanePosition { Right, Left }
+    public enum ADXPowerPointSplitter { None }
 
     public class ADXPowerPointTaskPanesManager : Component
     {

@@ -12,12 +12,12 @@ namespace Obsalin.NETClient.PowerPoint2016.Common.ADXPowerPointTaskPanesCollecti
         {
             _adxTaskPaneToIntegrateItem = new ADXPowerPointTaskPanesCollectionItem(container)
             {
-                Splitter = ADXPowerPointSplitter.dxspNone,
+                Splitter = ADXPowerPointSplitter.None,
                 TaskPaneClassName = "Obsalin.NETClient.PowerPoint2016.PresentationLayer.Controls.PowerPointDocumentDataADXTaskPane",
-                AllowedDropPositions = ADXPowerPointAllowedDropPositions.dxarLeft | ADXPowerPointAllowedDropPositions.dxarRight,
+                AllowedDropPositions = ADXPowerPointAllowedDropPositions.Left | ADXPowerPointAllowedDropPositions.Right,
                 IsHiddenStateAllowed = false,
-                DefaultRegionState = ADXRegionState.dxrsDocked,
-                Position = ADXPowerPointTaskPanePosition.dxarLeft,
+                DefaultRegionState = ADXRegionState.Normal,
+                Position = ADXPowerPointTaskPanePosition.Left,
                 UseOfficeThemeForBackground = true
             };
         }
