@@ -176,7 +176,7 @@ namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
 
             if (!this.DesignMode)
             {
-               this._createParams.Style = unchecked((int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS));
+               this._createParams.Style |= unchecked((int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS));
             }
 
             return this._createParams;

@@ -49,7 +49,7 @@ namespace Obsalin.NETClient.PowerPoint2016.PresentationLayer.Controls
 
                 if (!DesignMode)
                 {
-                    this._createParams.Style = unchecked((int)(WS_CLIPSIBLINGS | WS_CLIPCHILDREN));
+                    this._createParams.Style |= unchecked((int)(WS_CLIPSIBLINGS | WS_CLIPCHILDREN));
                 }
 
                 return _createParams;
