@@ -53,7 +53,7 @@ namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
                 this._createParams = base.CreateParams;
                 if (!this.DesignMode)
                 {
-                    this._createParams.Style = (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
+                    this._createParams.Style |= (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
                 }
 
                 return this._createParams;

@@ -72,7 +72,7 @@ namespace Obsalin.NETClient.PowerPoint2016.PresentationLayer.Controls
 
         if (!this.DesignMode)
         {
-          this._createParams.Style = (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
+          this._createParams.Style |= (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
         }
 
         return this._createParams;

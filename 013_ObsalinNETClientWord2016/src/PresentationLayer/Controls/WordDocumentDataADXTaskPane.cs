@@ -66,7 +66,7 @@ namespace Obsalin.NETClient.Word2016.PresentationLayer.Controls
                 _createParams = base.CreateParams;
                 if (!DesignMode)
 {
-                    _createParams.Style = (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
+                    _createParams.Style |= (int)(WS_CLIPCHILDREN | WS_CLIPSIBLINGS);
                 }
 
                 return _createParams;
