@@ -35,16 +35,24 @@ namespace Obsalin.NETClient.StaticData
             if (Dispatcher == null)
                 throw new InvalidOperationException("Images have not been initialized and cannot be loaded.");
 
-            if (!_images.TryGetValue(uri, out images))
+            bool found;
+            lock (_images) found = _images.TryGetValue(uri, out images);
+
+            if (!found)
             {
                 if (Dispatcher.CheckAccess())
                 {
-                    images = _images[uri] = CreateImages(uri);
+                    images = CreateImages(uri);
+                    lock (_images) _images[uri] = images;
                 }
                 else
                 {
                     images = null;
-                    Dispatcher.Invoke(() => images = _images[uri] = CreateImages(uri));
+                    Dispatcher.Invoke(() =>
+                    {
+                        images = CreateImages(uri);
+                        lock (_images) _images[uri] = images;
+                    });
                 }
             }
 
@@ -97,20 +105,22 @@ namespace Obsalin.NETClient.StaticData
 
         static byte[] ReadResourceFile(string uri)
         {
-            var stream = Application.GetResourceStream(new Uri(uri)).Stream;
-            if (stream.Length > int.MaxValue) return null;
-            var length = (int) stream.Length;
-
-            int offset = 0, read;
-            var buffer = new byte[length];
-
-            while (offset < length)
+            using (var stream = Application.GetResourceStream(new Uri(uri)).Stream)
             {
-                read = stream.Read(buffer, offset, length - offset);
-                if (0 == read) break; offset += read;
-            }
+                if (stream.Length > int.MaxValue) return null;
+                var length = (int) stream.Length;
 
-            return buffer;
+                int offset = 0, read;
+                var buffer = new byte[length];
+
+                while (offset < length)
+                {
+                    read = stream.Read(buffer, offset, length - offset);
+                    if (0 == read) break; offset += read;
+                }
+
+                return buffer;
+            }
         }
 
         
