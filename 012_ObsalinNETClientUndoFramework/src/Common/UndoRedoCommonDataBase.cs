@@ -189,8 +189,8 @@ namespace Obsalin.NETClient.UndoFramework.Common
         /// <exception cref="System.InvalidOperationException">Undo redo common data base is already initialized., Storage for undoRedo contextes is already initialized.</exception>
         public void Initialize()
         {
-            // These are quick checks outside the lock. The IsInitialized check is repeated under
-            // the lock because another thread can finish Initialize between the two checks.
+            // These are quick checks outside the lock. Both checks are repeated under the lock
+            // because another thread can finish Initialize or Dispose between the two checks.
             if (IsDisposed)
             {
                 throw new ObjectDisposedException(this.GetType().FullName);
@@ -204,6 +204,10 @@ namespace Obsalin.NETClient.UndoFramework.Common
             {
                 Monitor.Enter(locker);
 
+                if (IsDisposed)
+                {
+                    throw new ObjectDisposedException(this.GetType().FullName);
+                }
                 if (IsInitialized)
                 {
                     throw new InvalidOperationException("Undo redo common data base is already initialized.");
