@@ -194,6 +194,11 @@ namespace Obsalin.NETClient.UndoFramework.Common
             {
                 System.Threading.Monitor.Enter(locker, ref lockTaken);
 
+                if (_isDisposed)
+                {
+                    throw new ObjectDisposedException(this.GetType().FullName);
+                }
+
                 bool stateChange = false;
 
                 // For a known Guid, the old instance's focus handlers are removed so it no longer
@@ -280,6 +285,11 @@ namespace Obsalin.NETClient.UndoFramework.Common
             {
                 System.Threading.Monitor.Enter(locker, ref lockTaken);
 
+                if (_isDisposed)
+                {
+                    throw new ObjectDisposedException(this.GetType().FullName);
+                }
+
                 // Handlers are removed from the given instance even if its Guid is not stored, or
                 // is stored with another instance.
                 context.GotFocus -= this.UndoRedoContext_GotFocus;
@@ -329,6 +339,11 @@ namespace Obsalin.NETClient.UndoFramework.Common
             try
             {
                 System.Threading.Monitor.Enter(locker, ref lockTaken);
+
+                if (_isDisposed)
+                {
+                    throw new ObjectDisposedException(this.GetType().FullName);
+                }
 
                 // Unknown Guids yield null rather than an exception.
                 if (_contextes.ContainsKey(contextGuid))
@@ -474,7 +489,7 @@ namespace Obsalin.NETClient.UndoFramework.Common
 
                 _actuallyFocusedContext = null;
                 // Null afterwards; Contextes checks _isDisposed first, and Register, UnRegister
-                // and GetContext throw through IsDisposed before touching it.
+                // and GetContext check the flag again under the lock and throw before touching it.
                 _contextes = null;
             }
 
