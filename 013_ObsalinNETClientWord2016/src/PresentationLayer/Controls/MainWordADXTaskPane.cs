@@ -80,7 +80,7 @@ namespace Obsalin.NETClient.Word2016.PresentationLayer.Controls
 
                 if (!DesignMode)
                 {
-                    _createParams.Style = (int)(WS_CLIPSIBLINGS | WS_CLIPCHILDREN);
+                    _createParams.Style |= (int)(WS_CLIPSIBLINGS | WS_CLIPCHILDREN);
                 }
 
                 return _createParams;
