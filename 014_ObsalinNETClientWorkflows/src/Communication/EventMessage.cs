@@ -98,7 +98,7 @@ namespace Obsalin.NETClient.Workflows.Communication
         {
             if (token == null) return;
             ApplicationInfo = token["appInfo"] != null ? new ApplicationInfo(token["appInfo"]) : null;
-            RequestId = token["requestId"] != null ? (int) token["requestId"] : -1;
+            RequestId = (int?) token["requestId"] ?? -1;
         }
 
         /// <summary>
