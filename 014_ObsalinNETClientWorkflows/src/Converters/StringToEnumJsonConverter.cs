@@ -55,7 +55,7 @@ namespace Obsalin.NETClient.Workflows.Converters
         /// </returns>
         public override bool CanConvert(Type objectType)
         {
-            return objectType == typeof(string);
+            return objectType == typeof(T) || objectType == typeof(T?);
         }
 
         /// <summary>
