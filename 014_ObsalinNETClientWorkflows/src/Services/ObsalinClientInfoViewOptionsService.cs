@@ -3,7 +3,7 @@
  * background task and sorts them into document view options and region apps. It then answers which
  * web app and which focused view belong to an archive entry. Initialize must run first: it builds
  * fresh collections, swaps them into the fields only if not cancelled, and marks the service
- * initialized whatever the outcome. GetAppInfoFor and GetFocusedViewFor pick the matching option
+ * initialized unless cancelled. GetAppInfoFor and GetFocusedViewFor pick the matching option
  * by document mask and GUID and ask the business layer's workflow service for the app URL. Reset
  * cancels a running load and clears the collections so Initialize can run again.
  */
@@ -171,7 +171,8 @@ namespace Obsalin.NETClient.Workflows.Services
                 }
                 finally
                 {
-                    IsInitialized = true;
+                    if ( !cancelInitializationToken.IsCancellationRequested )
+                        IsInitialized = true;
                 }
 
             }, cancelInitializationToken );
