@@ -673,11 +673,11 @@ namespace Obsalin.NETClient.Workflows.Services
         private void AppendTimeZone( StringBuilder url )
         {
             // Uses the local offset at the current moment, so daylight saving is reflected. Only
-            // the Hours component is used: an offset of 5:30 gives "Etc/GMT+5".
+            // the Hours component is used, with the inverted Etc sign: an offset of 5:30 gives "Etc/GMT-5".
             var timeZone = TimeZone.CurrentTimeZone;
             var offset = timeZone.GetUtcOffset( DateTime.Now );
 
-            AppendParam( url, "timezone", string.Format( "Etc/GMT+{0}", offset.Hours ) );
+            AppendParam( url, "timezone", string.Format( "Etc/GMT{0}{1}", offset.Hours > 0 ? "-" : "+", Math.Abs( offset.Hours ) ) );
         }
 
         /// <summary>
