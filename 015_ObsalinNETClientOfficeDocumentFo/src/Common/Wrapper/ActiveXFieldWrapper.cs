@@ -52,7 +52,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
               {
                 activeXControl = oleFormat.Object;
                 Tuple<string, string> nameAndValueInString = GetNameAndValueFromActiveXControlInOLEFormat(activeXControl, oleFormat.ClassType);
-                range = inlineShapes[index].Range;
+                range = inlineShape.Range;
 
                 result.Add(new OfficeFormField(Type, nameAndValueInString.Item1, nameAndValueInString.Item2,
                   index, range.Start));
@@ -505,11 +505,11 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
             inlineShape = inlineShapes[index];
             oleFormat = inlineShape.OLEFormat;
 
-            if (oleFormat != null && oleFormat.Object != null)
+            if (oleFormat != null)
             {
               activeXControl = oleFormat.Object;
 
-              if (activeXControl.Name == name)
+              if (activeXControl != null && activeXControl.Name == name)
               {
                 result = index;
                 break;
