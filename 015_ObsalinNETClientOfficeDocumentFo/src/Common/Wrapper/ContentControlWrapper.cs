@@ -332,6 +332,9 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                                             valueToReturn = listEntry.Value;
                                             break;
                                         }
+
+                                        ComHelper.Release(listEntry);
+                                        listEntry = null;
                                     }
                                 }
                                 finally
@@ -425,6 +428,9 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                                     listEntryFound = true;
                                     break;
                                 }
+
+                                ComHelper.Release(listEntry);
+                                listEntry = null;
                             }
 
                             //Check if there is an entry with this text, not value
@@ -441,6 +447,9 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                                         listEntryFound = true;
                                         break;
                                     }
+
+                                    ComHelper.Release(listEntry);
+                                    listEntry = null;
                                 }
                             }
                         }
@@ -478,15 +487,18 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Common.Wrapper
                 case WdContentControlType.wdContentControlDate:
                 {
                     string valueToSet = value;
-                    if (DateTime.TryParse(value, out DateTime temp))
+                    string expectedValue = value;
+                    if (DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out DateTime temp))
                     {
                         temp = temp.ToLocalTime();
                         valueToSet = temp.ToString(contentControl.DateDisplayFormat);
+                        expectedValue = DateTime.TryParseExact(valueToSet, contentControl.DateDisplayFormat, CultureInfo.CurrentUICulture, DateTimeStyles.AssumeLocal, out DateTime shown)
+                            ? shown.ToShortDateString() : valueToSet;
                         this.LogDebug(" successfully converted date value for content control");
                     }
                     this.SetRangeText(contentControl, valueToSet);
 
-                    if (this.GetValue(contentControl) != valueToSet)
+                    if (this.GetValue(contentControl) != expectedValue)
                     {
                         throw new FormFieldValueCanNotBeSetException(this.Type,
                             formFieldToChange.Name,
