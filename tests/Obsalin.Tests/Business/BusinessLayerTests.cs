@@ -240,6 +240,22 @@ namespace Obsalin.Tests.Business
             Assert.False(rights.HasUserRight(new[] { new AclItem { id = staff, access = 1, andGroups = new[] { new IdName { id = managers } } } }, carol, 1));
         }
 
+        // An entry's access list grants a right if any of its items does.
+        [Fact]
+        public void AnItemWhoseAndGroupsAreMissingLeavesTheNextItemToGrantAccess()
+        {
+            int staff = archive.AddGroup("Staff");
+            int managers = archive.AddGroup("Managers");
+            archive.AddUser("dave", "secret", 0, 0, staff);
+            var dave = layer.UserService.GetUser("dave");
+
+            Assert.True(layer.UserRightServices.HasUserRight(new[]
+            {
+                new AclItem { id = staff, access = 1, andGroups = new[] { new IdName { id = managers } } },
+                new AclItem { id = staff, access = 1 },
+            }, dave, 1));
+        }
+
         [Fact]
         public void MailCallReportsTheMappedMapiError()
         {
