@@ -29,5 +29,16 @@ namespace Obsalin.Tests.Common
 
             Assert.Equal("Name;KB;Kind;X;\na.txt;2;file;ERROR: Invalid Property Definition;\n", csv);
         }
+
+        [Fact]
+        public void QuotesValuesHoldingSeparatorsLineBreaksOrQuotes()
+        {
+            var producer = new GenericCsvProducer { RowSeparator = "\n" };
+            var columns = new[] { new CsvColumnDefinition { ColumnHeader = "Name;Title", PropertyName = "Name" } };
+
+            string csv = producer.CreateCsvFile(columns, new object[] { new Row { Name = "Smith; \"Jr.\"" }, new Row { Name = "two\nlines" } });
+
+            Assert.Equal("\"Name;Title\";\n\"Smith; \"\"Jr.\"\"\";\n\"two\nlines\";\n", csv);
+        }
     }
 }
