@@ -54,6 +54,15 @@ namespace Obsalin.Tests.Common
         }
 
         [Fact]
+        public void WholeNumberPassesAndIsPaddedToTheDecimalPlaces()
+        {
+            Assert.Null(Error("5", Line(DataDefType.DD_NUM_PLACES_2)));
+            var numbers = new NumberValidator(CultureInfo.InvariantCulture) { DecimalPlaces = 2 };
+            Assert.Equal("5.00", numbers.NormalizeNumber("5"));
+            Assert.Equal("1.23", numbers.NormalizeNumber("1.234"));
+        }
+
+        [Fact]
         public void KeywordLineWithoutConnectionFails()
         {
             var line = Line(DataDefType.DD_ALPHA);

@@ -131,6 +131,12 @@ namespace Obsalin.Tests.Common
         }
 
         [Fact]
+        public void FindsMaskByItsIdText()
+        {
+            Assert.Equal("Invoice", alice.MasterData.DocMasks[maskId.ToString()].Name);
+        }
+
+        [Fact]
         public void SecondUserIsRefusedTheLock()
         {
             var doc = NewDocument(NewFolder("Contracts").Id, "Contract", "Acme", "text");

@@ -40,5 +40,17 @@ namespace Obsalin.Tests.Common
             Assert.Equal("abc123", reread.InitalHash);
             Assert.Equal("42", reread.ObjId);
         }
+
+        [Fact]
+        public void Es8FileKeepsTheLatestInitialHash()
+        {
+            var path = Path.Combine(dir, "doc.xlsx.es8");
+            File.WriteAllText(path, "OBJID=42\nDOCID=7\n");
+            var es8 = new Es8File(path);
+
+            Assert.True(es8.AddInitialHash("abc123"));
+            Assert.True(es8.AddInitialHash("def456"));
+            Assert.Equal("def456", new Es8File(path).InitalHash);
+        }
     }
 }
