@@ -151,6 +151,15 @@ namespace Obsalin.Tests.Controls
         }
 
         [Fact]
+        public void IndexFieldValueThatIsNoDateIsRejected()
+        {
+            var indexField = Filter<IndexFieldSearchFilter>();
+            SearchTermFilterHelper.ParseSearchTerm("IndexField:(\"Invoice\":\"Due\":\"soon\")", new IDirectSearchFilter[] { indexField });
+
+            Assert.Throws<SearchFilterValueNotValidException>(() => indexField.GetISearchFilterQuery());
+        }
+
+        [Fact]
         public void StoredFiltersComeBackAsTermsAndFilterBarEntries()
         {
             var owner = Filter<OwnerSearchFilter>();

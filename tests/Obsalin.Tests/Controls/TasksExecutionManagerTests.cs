@@ -108,5 +108,16 @@ namespace Obsalin.Tests.Controls
             Assert.Contains("No license for ILoadFilesIntoArchiveLicenseValidator.", task.Description);
             Assert.Null(task.ExecutionResult);
         }
+
+        [Fact]
+        public void AFileThatIsGoneWhenItsTaskRunsFailsTheTask()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "obsalin-gone-" + Guid.NewGuid() + ".txt");
+            var task = new AddFileSystemEntryToArchiveTask(file, 1, -1, 0, new Mock<IBusinessLayer>().Object);
+
+            task.Execute();
+            Assert.Equal(ExecutionState.Error, task.ExecutionState);
+            Assert.Contains(file, task.Description);
+        }
     }
 }
