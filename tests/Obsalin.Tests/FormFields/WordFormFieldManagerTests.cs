@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -101,6 +102,32 @@ namespace Obsalin.Tests.FormFields
             var refused = Assert.Throws<FormFieldValueCanNotBeSetException>(() => manager.SetValueOfFormField(document, fields["Paid"], "maybe"));
             Assert.Equal("Paid", refused.FormFieldName);
             Assert.Equal("0", manager.GetFormFieldsValuesAsDictionary(document)["Paid"]);
+        }
+
+        [Fact]
+        public void DateControlTakesADateInItsOwnDisplayFormat()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            var uiCulture = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+            try
+            {
+                var document = Open(
+                    "<w:p><w:sdt><w:sdtPr><w:tag w:val=\"Due\"/><w:date><w:dateFormat w:val=\"dd.MM.yyyy\"/></w:date></w:sdtPr>" +
+                    "<w:sdtContent><w:r><w:t>01.02.2023</w:t></w:r></w:sdtContent></w:sdt></w:p>");
+                var manager = new WordFormFieldManager();
+                var fields = manager.GetFormFieldsAsDictionary(document);
+
+                manager.SetValueOfFormField(document, fields["Due"], "2024-03-05");
+
+                Assert.Equal("03/05/2024", manager.GetFormFieldsValuesAsDictionary(document)["Due"]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                CultureInfo.CurrentUICulture = uiCulture;
+            }
         }
 
         [Fact]
