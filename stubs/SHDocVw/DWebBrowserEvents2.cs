@@ -1,5 +1,5 @@
 // Stand-in for SHDocVw (Microsoft Internet Controls): the event interface of the browser control, with the two events the code handles.
-// Its event delegates are the first commit's copies in 014_ObsalinNETClientWorkflows/src/SHDocVw.
+// Its event delegates are the first commit's copies in Obsalin.NETClient.Workflows/src/SHDocVw.
 using System.Runtime.InteropServices;
 
 namespace SHDocVw
