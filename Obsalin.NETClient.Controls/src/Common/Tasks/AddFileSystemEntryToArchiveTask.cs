@@ -233,7 +233,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
             }
             catch (Exception exc)
             {
-                this.LogError(System.Runtime.CompilerServices.FormattableStringFactory.Create("Adding a file system entry {0} to archive has failed.", (object)_fileSystemEntryToAdd), exc);
+                this.LogError($"Adding a file system entry {_fileSystemEntryToAdd} to archive has failed.", exc);
 
                 this.Description =
                     string.Format(
@@ -410,7 +410,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 }
                 catch (Exception exc)
                 {
-                    this.LogError(System.Runtime.CompilerServices.FormattableStringFactory.Create("Adding a file system entry {0} to archive has failed.", (object)fileSystemEntryPath), exc);
+                    this.LogError($"Adding a file system entry {fileSystemEntryPath} to archive has failed.", exc);
 
                     this.Description =
                         string.Format(
@@ -641,7 +641,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 }
                 catch (Exception exc)
                 {
-                    this.LogError(System.Runtime.CompilerServices.FormattableStringFactory.Create("Adding a file system entry {0} to archive has failed.", (object)fileSystemEntryPath), exc);
+                    this.LogError($"Adding a file system entry {fileSystemEntryPath} to archive has failed.", exc);
 
                     this.Description =
                         string.Format(Obsalin.NETClient.StaticData.Messages.AddingDocumentToArchiveFailedBecauseOfFollowingFailure,

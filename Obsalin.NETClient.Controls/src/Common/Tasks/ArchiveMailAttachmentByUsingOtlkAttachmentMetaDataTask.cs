@@ -180,7 +180,7 @@ namespace Obsalin.NETClient.Controls.Common.Tasks
                 }
                 catch (System.Exception ex)
                 {
-                    this.LogError(FormattableStringFactory.Create("While archiving attachment with index \"{0}\" and display name \"{1}\" from mail with entry id \"{2}\" an error has occured.", AttachmentIndex, AttachmentDisplayName, MailEntryID), ex);
+                    this.LogError($"While archiving attachment with index \"{AttachmentIndex}\" and display name \"{AttachmentDisplayName}\" from mail with entry id \"{MailEntryID}\" an error has occured.", ex);
                     Description = String.Format(Obsalin.NETClient.StaticData.Messages.ArchivingMailAttachmentFailedBecauseOFollowingError, ex.Message);
                     this.ExecutionState = ExecutionState.Failed;
                 }
