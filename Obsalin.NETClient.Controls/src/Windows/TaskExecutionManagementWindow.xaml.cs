@@ -346,7 +346,7 @@ namespace Obsalin.NETClient.Controls.Windows
             {
                 if (this.PART_TaskExecutionManagementControl.TaskManager != null)
                 {
-                    ((IDisposable)this.PART_TaskExecutionManagementControl.TaskManager).Dispose();
+                    this.PART_TaskExecutionManagementControl.TaskManager.Dispose();
                 }
             }
             catch (Exception exc)
