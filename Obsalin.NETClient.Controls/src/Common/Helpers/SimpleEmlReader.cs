@@ -292,23 +292,23 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             }
             char[] invalids = Path.GetInvalidFileNameChars();
             char[] newArray = filename.ToCharArray();
-            int num1 = 0;
-            int num2 = 0;
-            for (; num1 < newArray.Length; ++num1)
+            int readIndex = 0;
+            int writeIndex = 0;
+            for (; readIndex < newArray.Length; ++readIndex)
             {
-                if (newArray[num1] != '"' && newArray[num1] != 0)
+                if (newArray[readIndex] != '"' && newArray[readIndex] != 0)
                 {
-                    if (Array.IndexOf<char>(invalids, newArray[num1]) >= 0)
+                    if (Array.IndexOf<char>(invalids, newArray[readIndex]) >= 0)
                     {
-                        newArray[num2++] = '_';
+                        newArray[writeIndex++] = '_';
                     }
                     else
                     {
-                        newArray[num2++] = newArray[num1];
+                        newArray[writeIndex++] = newArray[readIndex];
                     }
                 }
             }
-            return new string(newArray, 0, num2);
+            return new string(newArray, 0, writeIndex);
         }
 
         private static string GetValidPath(string path, string filename)
