@@ -44,14 +44,14 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
 
         protected override bool InternalCanExecute(object args)
         {
-            var param1 = this.GetParameter<ArchiveViewViewModel>(args);
-            if (param1 != null)
+            var viewModel = this.GetParameter<ArchiveViewViewModel>(args);
+            if (viewModel != null)
             {
-                return param1.IsUserDefined;
+                return viewModel.IsUserDefined;
             }
 
-            var param2 = this.GetParameter<ArchiveView>(args);
-            return param2 != null;
+            var view = this.GetParameter<ArchiveView>(args);
+            return view != null;
         }
 
         protected override void InternalExecute(object args)
