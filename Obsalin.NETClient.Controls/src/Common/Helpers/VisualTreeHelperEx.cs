@@ -113,14 +113,14 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
         /// <returns>Das TreeViewItem Element</returns>
         public static TreeViewItem GetTreeViewItemFromElement(this object element, bool doEvents = true)
         {
-            var foo = element as FrameworkElement;
+            var currentElement = element as FrameworkElement;
             TreeViewItem item = null;
-            if (foo != null)
+            if (currentElement != null)
             {
-                while (foo != null && VisualTreeHelper.GetParent(foo) != null)
+                while (currentElement != null && VisualTreeHelper.GetParent(currentElement) != null)
                 {
-                    foo = VisualTreeHelper.GetParent(foo) as FrameworkElement;
-                    item = foo as TreeViewItem;
+                    currentElement = VisualTreeHelper.GetParent(currentElement) as FrameworkElement;
+                    item = currentElement as TreeViewItem;
                     if (doEvents)
                     {
                         DispatcherHelper.DoEvents();
