@@ -143,12 +143,12 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                 CommonServiceManager.Instance.MessageBoxService.Show(null, Messages.InfoMessage_Title, Messages.SendingAsAttachmentNotPossible, strInfo, MessageBoxImage.Information);
                                 continue;
                             }
-                            var to = sord as FWDocument;
+                            var document = sord as FWDocument;
                             string newPath = string.Empty;
 
-                            if (functionExecutionDataProvider.SelectedArchiveEntriesProvider.ItemsOfSection != ApplicationSections.CheckedOutEntries && to.HasFile)
+                            if (functionExecutionDataProvider.SelectedArchiveEntriesProvider.ItemsOfSection != ApplicationSections.CheckedOutEntries && document.HasFile)
                             {
-                                var localTemp = to.Decrypt(functionExecutionDataProvider.BusinessLayer);
+                                var localTemp = document.Decrypt(functionExecutionDataProvider.BusinessLayer);
 
                                 if (localTemp == null)
                                 {
@@ -160,22 +160,22 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                 else
                                 {
                                     /* Use the downloaded and decrypted file as source file*/
-                                    to.LocalFile = localTemp;
+                                    document.LocalFile = localTemp;
                                 }
                             }
 
-                            newPath = functionExecutionDataProvider.BusinessLayer.DocumentServices.VerifyDestinationPathForANewFile(functionExecutionDataProvider.DataBaseLayer.ApplicationTempFilesDirectory, sord.Name, string.Concat(".", to.Version.Core.ext));
+                            newPath = functionExecutionDataProvider.BusinessLayer.DocumentServices.VerifyDestinationPathForANewFile(functionExecutionDataProvider.DataBaseLayer.ApplicationTempFilesDirectory, sord.Name, string.Concat(".", document.Version.Core.ext));
 
                             if (functionExecutionDataProvider.SelectedArchiveEntriesProvider.ItemsOfSection != ApplicationSections.CheckedOutEntries)
                             {
-                                File.Copy(to.LocalFile, newPath, true);
+                                File.Copy(document.LocalFile, newPath, true);
                             }
                             else
                             {
-                                bool hasDownloadedCheckedoutDocuments = (!string.IsNullOrEmpty(to.CheckedoutFile) && File.Exists(to.CheckedoutFile));
+                                bool hasDownloadedCheckedoutDocuments = (!string.IsNullOrEmpty(document.CheckedoutFile) && File.Exists(document.CheckedoutFile));
                                 if (hasDownloadedCheckedoutDocuments)
                                 {
-                                    File.Copy(to.CheckedoutFile, newPath, true);
+                                    File.Copy(document.CheckedoutFile, newPath, true);
                                 }
                             }
 
