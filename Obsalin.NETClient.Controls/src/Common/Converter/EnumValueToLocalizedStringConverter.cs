@@ -16,7 +16,7 @@ namespace Obsalin.NETClient.Controls.Common.Converter
         {
             get
             {
-                return (object)GetValue(ResourceManagerProperty);
+                return GetValue(ResourceManagerProperty);
             }
             set
             {
