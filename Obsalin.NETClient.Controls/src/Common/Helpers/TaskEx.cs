@@ -20,7 +20,7 @@ namespace Obsalin.NETClient.Controls.Common.Helpers
             {
                 return new SwitchContextAwaitable(null);
             }
-            return SwitchTo((SynchronizationContext)new DispatcherSynchronizationContext(dispatcher, priority));
+            return SwitchTo(new DispatcherSynchronizationContext(dispatcher, priority));
         }
 
         public static SwitchContextAwaitable SwitchTo([NotNull] SynchronizationContext context)

@@ -212,7 +212,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                                 continue;
                             }
 
-                            ((FWSord)fwDocument).LocalFile = decryptedDocPath;
+                            fwDocument.LocalFile = decryptedDocPath;
                             checkedOutDocument = businessLayer.CheckedOutDocumentsManager.CheckOut(fwDocument).Core;
                             Boolean fileWasCheckedOut = !String.IsNullOrEmpty(checkedOutDocument.CheckedoutFile) && System.IO.File.Exists(checkedOutDocument.CheckedoutFile);
 
