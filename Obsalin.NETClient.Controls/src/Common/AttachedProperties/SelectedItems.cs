@@ -96,8 +96,8 @@ namespace Obsalin.NETClient.Controls.Common.AttachedProperties
 			codeGen.Emit(OpCodes.Nop);
 			codeGen.Emit(OpCodes.Ldarg_0);
 			codeGen.Emit(OpCodes.Castclass, selectedItemCollectionType);
-			var beginInternalSelection = selectedItemCollectionType.GetMethod("EndUpdateSelectedItems", BindingFlags.NonPublic | BindingFlags.Instance);
-			codeGen.EmitCall(OpCodes.Callvirt, beginInternalSelection, null);
+			var endInternalSelection = selectedItemCollectionType.GetMethod("EndUpdateSelectedItems", BindingFlags.NonPublic | BindingFlags.Instance);
+			codeGen.EmitCall(OpCodes.Callvirt, endInternalSelection, null);
 			codeGen.Emit(OpCodes.Nop);
 			codeGen.Emit(OpCodes.Ret);
 
