@@ -80,7 +80,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                         break;
                     }
 
-                    if (selectedSord.Id == 1)
+                    if (selectedSord.Id == SordIdSpecialValues.ROOT)
                     {
                         oneOrMoreRootSordsAreIncluded = true;
                         break;

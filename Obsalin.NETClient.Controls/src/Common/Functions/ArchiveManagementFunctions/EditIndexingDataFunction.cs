@@ -69,7 +69,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             bool isCheckOfUserRightsPossible = (execDataProvider?.BusinessLayer != null);
 
             bool isRootSordSelected = isSelectionOfSordsPossible && 
-                execDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == 1;
+                execDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == SordIdSpecialValues.ROOT;
 
             bool isUserRightServicesAvailable = (execDataProvider?.BusinessLayer?.UserRightServices != null);
 

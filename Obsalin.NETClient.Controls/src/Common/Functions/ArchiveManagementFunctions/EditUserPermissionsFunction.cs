@@ -328,7 +328,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             bool isConnectedToIndexServer = dataProvider != null && dataProvider.DataBaseLayer != null && dataProvider.DataBaseLayer.IXConnection != null;
             bool hasAtLeastOneSordSelected = dataProvider != null && dataProvider.SelectedArchiveEntriesProvider != null && dataProvider.SelectedArchiveEntriesProvider.GetSelectedSords() != null && dataProvider.SelectedArchiveEntriesProvider.GetSelectedSords().Count > 0;
             bool areBusinessServicesAlive = dataProvider != null && dataProvider.BusinessLayer != null;
-            bool isRootFolderSelected = hasAtLeastOneSordSelected && dataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == 1;
+            bool isRootFolderSelected = hasAtLeastOneSordSelected && dataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == SordIdSpecialValues.ROOT;
             bool isUserAdminBasedOnMainApplicationUserRights = dataProvider != null && dataProvider.BusinessLayer != null && dataProvider.BusinessLayer.UserRightServices != null;
             bool isAnyOfCurrentlySelectedDeleted = false;
             if (hasAtLeastOneSordSelected)

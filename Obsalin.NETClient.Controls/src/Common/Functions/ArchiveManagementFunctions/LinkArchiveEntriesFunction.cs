@@ -86,7 +86,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
             bool haveSelectedArchiveEntries = ((functionArgsGenerator != null) && (functionArgsGenerator.SelectedArchiveEntriesProvider != null)
                 && (functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords() != null) 
                 && (functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords().Count == 1)
-                && !(functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == 1));
+                && !(functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == SordIdSpecialValues.ROOT));
             bool containsSelecetdArchiveEntriesDeletedArchiveEntry = false;
 
             if ((haveSelectedArchiveEntries))

@@ -62,7 +62,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       {
         foreach (FWSord fWSord in functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords())
         {
-          if (fWSord.Id == 1)
+          if (fWSord.Id == SordIdSpecialValues.ROOT)
           {
             userIsRoot = true;
             break;
