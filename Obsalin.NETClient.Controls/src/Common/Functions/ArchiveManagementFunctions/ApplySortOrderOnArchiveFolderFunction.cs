@@ -43,7 +43,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider != null 
                 && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords() != null 
                 && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords().Count == 1
-                && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Core.id == (int)SordIdSpecialValues.ROOT;
+                && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Core.id == SordIdSpecialValues.ROOT;
             bool isOnlyOneSordSelected = this.FunctionExecutionDataProvider != null
                 && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider != null
                 && this.FunctionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords() != null

@@ -44,7 +44,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
             var functionExecutionDataProvider = this.GetFunctionExecutionDataProvider(args);
 
-            bool isOnlyOneEntrySelected = functionExecutionDataProvider != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords() != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords().Count == 1 && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id != (int)SordIdSpecialValues.ROOT;
+            bool isOnlyOneEntrySelected = functionExecutionDataProvider != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords() != null && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords().Count == 1 && functionExecutionDataProvider.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id != SordIdSpecialValues.ROOT;
             bool hasBusinessLayer = functionExecutionDataProvider != null && functionExecutionDataProvider.BusinessLayer != null;
 
             bool isSelectedArchiveEntryDeleted = false;
