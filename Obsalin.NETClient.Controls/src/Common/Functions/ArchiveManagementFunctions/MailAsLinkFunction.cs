@@ -88,7 +88,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
             bool haveBusinessLayers = ((functionArgsGenerator != null) && (functionArgsGenerator.BusinessLayer != null));
             bool haveFileAccessRighs = ((functionArgsGenerator != null) && (functionArgsGenerator.BusinessLayer != null) && (functionArgsGenerator.BusinessLayer.UserRightServices != null) && functionArgsGenerator.BusinessLayer.UserRightServices.HasDocumentFileAccessRight);
-            bool containsDeletedArchiveEntriesToArchive = (haveArchiveEntriesToMail && (functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == SordIdSpecialValues.ROOT));
+            bool isRootFolderSelected = (haveArchiveEntriesToMail && (functionArgsGenerator.SelectedArchiveEntriesProvider.GetSelectedSords()[0].Id == SordIdSpecialValues.ROOT));
             bool haveApplicationDirectory = (functionArgsGenerator != null) && (functionArgsGenerator.DataBaseLayer != null) && !string.IsNullOrEmpty(functionArgsGenerator.DataBaseLayer.ApplicationTempFilesDirectory) && Directory.Exists(functionArgsGenerator.DataBaseLayer.ApplicationTempFilesDirectory);
             bool haveDocumentServices = (functionArgsGenerator != null) && (functionArgsGenerator.BusinessLayer != null) && (functionArgsGenerator.BusinessLayer.DocumentServices != null);
             bool selectedArchiveEntriesContainsADeletedArchiveEntry = false;
@@ -105,7 +105,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 }
             }
 
-            if (haveArchiveEntries && haveArchiveEntriesToMail && haveBusinessLayers && haveFileAccessRighs && !containsDeletedArchiveEntriesToArchive && haveApplicationDirectory && haveDocumentServices && !selectedArchiveEntriesContainsADeletedArchiveEntry)
+            if (haveArchiveEntries && haveArchiveEntriesToMail && haveBusinessLayers && haveFileAccessRighs && !isRootFolderSelected && haveApplicationDirectory && haveDocumentServices && !selectedArchiveEntriesContainsADeletedArchiveEntry)
             {
                 result = true;
             }

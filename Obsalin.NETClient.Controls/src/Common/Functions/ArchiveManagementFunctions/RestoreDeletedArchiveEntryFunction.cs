@@ -56,7 +56,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
       bool businessLayerAvailable = functionExecutionDataProvider != null && functionExecutionDataProvider.BusinessLayer != null;
       bool dataBaseCoreLayerAvailaeble = functionExecutionDataProvider != null && functionExecutionDataProvider.DataBaseLayer != null && functionExecutionDataProvider.DataBaseLayer.IXConnection != null;
 
-      bool userIsRoot = false;
+      bool isRootFolderSelected = false;
       bool isDeleted = false;
       if (isSelected)
       {
@@ -64,7 +64,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         {
           if (fWSord.Id == SordIdSpecialValues.ROOT)
           {
-            userIsRoot = true;
+            isRootFolderSelected = true;
             break;
           }
           else if (fWSord.Core.deleted)
@@ -74,7 +74,7 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
         }
       }
 
-      if (isSelected && businessLayerAvailable && dataBaseCoreLayerAvailaeble && isDeleted && !userIsRoot)
+      if (isSelected && businessLayerAvailable && dataBaseCoreLayerAvailaeble && isDeleted && !isRootFolderSelected)
       {
         canExecute = true;
       }
