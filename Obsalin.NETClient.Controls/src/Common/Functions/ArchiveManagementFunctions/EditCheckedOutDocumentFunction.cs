@@ -219,10 +219,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
 
                                 try
                                 {
-                                    var o = this.Preview?.GetDocumentPreviewHandler<OfficeDocumentsPreviewHandler>();
-                                    if (o != null)
+                                    var officeDocPreviewHandler = this.Preview?.GetDocumentPreviewHandler<OfficeDocumentsPreviewHandler>();
+                                    if (officeDocPreviewHandler != null)
                                     {
-                                        o.ClosePreview();
+                                        officeDocPreviewHandler.ClosePreview();
                                     }
                                 }
                                 catch (Exception exception)
