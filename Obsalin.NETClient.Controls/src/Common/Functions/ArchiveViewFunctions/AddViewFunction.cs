@@ -123,9 +123,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
                     }
                 }
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError(FormattableStringFactory.Create("An exception was thrown while adding a new view."), execution);
+                this.LogError(FormattableStringFactory.Create("An exception was thrown while adding a new view."), exception);
             }
         }
 

@@ -77,9 +77,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
                     }
                 }
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError("An exception was thrown while deleting an archive view.", execution);
+                this.LogError("An exception was thrown while deleting an archive view.", exception);
             }
         }
 

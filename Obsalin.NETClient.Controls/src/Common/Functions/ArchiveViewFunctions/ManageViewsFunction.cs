@@ -102,9 +102,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveViewFunctions
                 Obsalin.NETClient.Common.Services.CommonServiceManager.Instance.InteropWindowServices.SetWindowOwner(window);
                 window.ShowDialog();
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError(FormattableStringFactory.Create("An exception was thrown during editing of the archive views."), execution);
+                this.LogError(FormattableStringFactory.Create("An exception was thrown during editing of the archive views."), exception);
             }
         }
 

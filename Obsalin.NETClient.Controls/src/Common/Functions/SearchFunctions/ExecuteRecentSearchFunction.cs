@@ -119,10 +119,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
 
                 OnExecuted(new FunctionEventArgs(this));
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError("An error occured while executing a recent search: ", execution);
-                OnExecuted(new FunctionEventArgs(this, execution));
+                this.LogError("An error occured while executing a recent search: ", exception);
+                OnExecuted(new FunctionEventArgs(this, exception));
             }
         }
 

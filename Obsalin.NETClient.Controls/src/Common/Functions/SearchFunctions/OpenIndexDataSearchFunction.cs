@@ -98,10 +98,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
                 provider.DataBaseLayer.SelectedNavigationBarSection = OBSALINOutlookBarSections.Search;
                 OnExecuted(new FunctionEventArgs(this));
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError("An error occured while opening a new index data search. ", execution);
-                OnExecuted(new FunctionEventArgs(this, execution));
+                this.LogError("An error occured while opening a new index data search. ", exception);
+                OnExecuted(new FunctionEventArgs(this, exception));
             }
         }
 

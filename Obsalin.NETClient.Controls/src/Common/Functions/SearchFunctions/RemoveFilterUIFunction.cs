@@ -120,10 +120,10 @@ namespace Obsalin.NETClient.Controls.Common.Functions.SearchFunctions
 
                 OnExecuted(new FunctionEventArgs(this));
             }
-            catch (Exception execution)
+            catch (Exception exception)
             {
-                this.LogError("An error occured while removing iSearch filter ui: ", execution);
-                OnExecuted(new FunctionEventArgs(this, execution));
+                this.LogError("An error occured while removing iSearch filter ui: ", exception);
+                OnExecuted(new FunctionEventArgs(this, exception));
             }
         }
 
