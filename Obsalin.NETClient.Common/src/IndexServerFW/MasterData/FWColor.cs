@@ -20,10 +20,10 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
         public FWColor(FWMasterDataInterface ifc, ColorData colorData) : base(ifc)
         {
             this.coreVal = colorData;
-            int rGB = colorData.RGB;
+            int rgb = colorData.RGB;
             // Swaps the lowest and third-lowest bytes and drops the top byte, so a server value of
             // 0x0000FF becomes 0xFF0000 before it is passed to FromArgb.
-            this.colorVal = Color.FromArgb((rGB & 0xff) << 0x10 | (rGB & 0xff00) | ((rGB >> 0x10) & 0xff));
+            this.colorVal = Color.FromArgb((rgb & 0xff) << 0x10 | (rgb & 0xff00) | ((rgb >> 0x10) & 0xff));
         }
 
         public void Checkin()
@@ -57,10 +57,10 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
             // The chosen slot is replaced with a ColorData built from Core, and its RGB is then
             // overwritten from colorVal.
             ColorData data = colorDataArray[index] = new ColorData(this.Core);
-            int num3 = this.colorVal.ToArgb();
+            int rgb = this.colorVal.ToArgb();
             // Applies the same byte swap as the constructor in the reverse direction, so 0xFF0000
             // goes back to 0x0000FF.
-            data.RGB = (((num3 & 0xff) << 0x10) | (num3 & 0xff00)) | ((num3 >> 0x10) & 0xff);
+            data.RGB = (((rgb & 0xff) << 0x10) | (rgb & 0xff00)) | ((rgb >> 0x10) & 0xff);
             ((IXServicePortIFAuth) base.Conn.Ix).checkinColors(colorDataArray, LockC.YES);
             // Checks the list out again and matches by name rather than id, because a newly added
             // colour may only get its id on the server. If no name matches, the old coreVal and
@@ -71,8 +71,8 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
                 if (this.Name.Equals(colorDataArray[i].name))
                 {
                     this.coreVal = colorDataArray[i];
-                    num3 = this.coreVal.RGB;
-                    this.colorVal = Color.FromArgb((((num3 & 0xff) << 0x10) | (num3 & 0xff00)) | ((num3 >> 0x10) & 0xff));
+                    rgb = this.coreVal.RGB;
+                    this.colorVal = Color.FromArgb((((rgb & 0xff) << 0x10) | (rgb & 0xff00)) | ((rgb >> 0x10) & 0xff));
                     break;
                 }
             }
@@ -81,16 +81,16 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
 
         public void Delete()
         {
-            ColorData[] dataArray2 = ((IXServicePortIFAuth) base.Conn.Ix).checkoutColors(LockC.NO);
+            ColorData[] colorDataArray = ((IXServicePortIFAuth) base.Conn.Ix).checkoutColors(LockC.NO);
             // When the server holds one colour or none, nothing is deleted and the cache is not
             // invalidated.
-            if (dataArray2.Length > 1)
+            if (colorDataArray.Length > 1)
             {
                 int index = -1;
-                for (int j = 0; j < dataArray2.Length; j++)
+                for (int j = 0; j < colorDataArray.Length; j++)
                 {
                     // The match is by name, and only the first entry with that name is removed.
-                    if (this.Name.Equals(dataArray2[j].name))
+                    if (this.Name.Equals(colorDataArray[j].name))
                     {
                         index = j;
                         break;
@@ -100,16 +100,16 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
                 {
                     // Copies every entry except the matched one into an array that is one element
                     // shorter, then checks that array in as the full list.
-                    ColorData[] dataArray3 = new ColorData[dataArray2.Length - 1];
-                    int num2 = 0;
-                    for (int i = 0; i < dataArray2.Length; i++)
+                    ColorData[] remainingColorDataArray = new ColorData[colorDataArray.Length - 1];
+                    int remainingIndex = 0;
+                    for (int i = 0; i < colorDataArray.Length; i++)
                     {
                         if (i != index)
                         {
-                            dataArray3[num2++] = dataArray2[i];
+                            remainingColorDataArray[remainingIndex++] = colorDataArray[i];
                         }
                     }
-                    ((IXServicePortIFAuth) base.Conn.Ix).checkinColors(dataArray3, LockC.YES);
+                    ((IXServicePortIFAuth) base.Conn.Ix).checkinColors(remainingColorDataArray, LockC.YES);
                     base.Conn.MasterData.Colors.Invalidate();
                 }
             }
