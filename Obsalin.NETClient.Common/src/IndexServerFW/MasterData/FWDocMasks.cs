@@ -132,24 +132,24 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
             }
             // A name that is still in the lookup after Invalidate goes through GetMask(int), which
             // reloads the mask by its id.
-            if (this._nameToIdLookup.TryGetValue(name, out int num))
+            if (this._nameToIdLookup.TryGetValue(name, out int maskId))
             {
-                return this.GetMask(num);
+                return this.GetMask(maskId);
             }
             lock (this._updateLock)
             {
-                if (this._nameToIdLookup.TryGetValue(name, out num))
+                if (this._nameToIdLookup.TryGetValue(name, out maskId))
                 {
-                    return this.GetMask(num);
+                    return this.GetMask(maskId);
                 }
                 this.LoadMask(name);
                 // The loaded mask is stored under the name the server returned, so this lookup
                 // succeeds only when that name equals the argument exactly or the argument is the id text.
-                if (this._nameToIdLookup.TryGetValue(name, out num) || !int.TryParse(name, out num))
+                if (this._nameToIdLookup.TryGetValue(name, out maskId) || !int.TryParse(name, out maskId))
                 {
                     return this._masks[this._nameToIdLookup[name]];
                 }
-                return this._masks[num];
+                return this._masks[maskId];
             }
         }
 
@@ -298,15 +298,15 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
             {
                 throw new ArgumentNullException("name");
             }
-            if (this._nameToIdLookup.TryGetValue(name, out int num))
+            if (this._nameToIdLookup.TryGetValue(name, out int maskId))
             {
-                return this.TryGetValue(num, out mask);
+                return this.TryGetValue(maskId, out mask);
             }
             lock (this._updateLock)
             {
-                if (this._nameToIdLookup.TryGetValue(name, out num))
+                if (this._nameToIdLookup.TryGetValue(name, out maskId))
                 {
-                    return this.TryGetValue(num, out mask);
+                    return this.TryGetValue(maskId, out mask);
                 }
                 try
                 {
@@ -319,12 +319,12 @@ namespace Obsalin.NETClient.Common.IndexServerFW.MasterData
                 }
                 // Returns false when the loaded mask was stored under a different name than the
                 // one requested and the argument is not the id text.
-                if (!this._nameToIdLookup.TryGetValue(name, out num) && !int.TryParse(name, out num))
+                if (!this._nameToIdLookup.TryGetValue(name, out maskId) && !int.TryParse(name, out maskId))
                 {
                     mask = null;
                     return false;
                 }
-                return this._masks.TryGetValue(num, out mask);
+                return this._masks.TryGetValue(maskId, out mask);
             }
         }
 
