@@ -74,14 +74,14 @@ namespace Obsalin.NETClient.Common.Extensions
 
       private static bool IsGroup(int id, int type, int flags, bool ignoreOptionGroups, bool ignoreEveryoneGroup)
       {
-         bool isGroupGeneralCondition1 = type == 0;
-         bool isGroupGeneralCondition2 = (flags & int.MinValue) != 0;
-         bool isGroupGeneralCondition3 = id == 9999;
-         bool isGroupGeneralCondition4 = id == Constants.USER_ID_GLOBAL_OPTION_VALUES;
-         bool result = isGroupGeneralCondition1;
-         if (((ignoreOptionGroups) && (isGroupGeneralCondition2)) ||
-             ((ignoreEveryoneGroup) && (isGroupGeneralCondition3)) ||
-             ((ignoreEveryoneGroup) && (isGroupGeneralCondition4)))
+         bool isGroupType = type == 0;
+         bool hasOptionGroupFlag = (flags & int.MinValue) != 0;
+         bool isEveryoneId = id == 9999;
+         bool isGlobalOptionValuesId = id == Constants.USER_ID_GLOBAL_OPTION_VALUES;
+         bool result = isGroupType;
+         if (((ignoreOptionGroups) && (hasOptionGroupFlag)) ||
+             ((ignoreEveryoneGroup) && (isEveryoneId)) ||
+             ((ignoreEveryoneGroup) && (isGlobalOptionValuesId)))
          {
             result = false;
          }
@@ -93,10 +93,10 @@ namespace Obsalin.NETClient.Common.Extensions
       /// </summary>
       private static bool IsOptionGroup(int type, int flags)
       {
-         bool isGroupGeneralCondition1 = type == 0;
-         bool isGroupGeneralCondition2 = (flags & int.MinValue) != 0;
+         bool isGroupType = type == 0;
+         bool hasOptionGroupFlag = (flags & int.MinValue) != 0;
 
-         return isGroupGeneralCondition1 && isGroupGeneralCondition2;
+         return isGroupType && hasOptionGroupFlag;
       }
 
       /// <summary>
@@ -104,11 +104,11 @@ namespace Obsalin.NETClient.Common.Extensions
       /// </summary>
       private static bool IsEveryoneGroup(int id, int type)
       {
-         bool isGroupGeneralCondition1 = type == 0;
-         bool isGroupGeneralCondition2 = id == 9999;
-         bool isGroupGeneralCondition3 = id == Constants.USER_ID_GLOBAL_OPTION_VALUES;
+         bool isGroupType = type == 0;
+         bool isEveryoneId = id == 9999;
+         bool isGlobalOptionValuesId = id == Constants.USER_ID_GLOBAL_OPTION_VALUES;
 
-         return isGroupGeneralCondition1 && (isGroupGeneralCondition2 || isGroupGeneralCondition3);
+         return isGroupType && (isEveryoneId || isGlobalOptionValuesId);
       }
 
       #endregion // Private methods
