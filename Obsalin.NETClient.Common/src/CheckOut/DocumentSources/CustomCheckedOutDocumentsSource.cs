@@ -502,7 +502,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
                 if (IsDocumentCheckedOutByUser(document))
                 {
                     //----- Prüfe, ob ausgechecktes Dokument nicht gesperrt ist.
-                    if (document.LockId == -1)
+                    if (document.LockId == LockSpecialValues.NOT_LOCKED)
                     {
                         //----- Dokument sperren
                         FWDocument resultOfLockedDocument = IxConnection.Content.LockDocument(document.Id);
@@ -546,7 +546,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
                 //----- ansonsten muss das Dokument vor dem Auschecken gesperrt werden
                 {
                     //----- Dokument ist noch nicht gesperrt
-                    if (document.LockId == -1)
+                    if (document.LockId == LockSpecialValues.NOT_LOCKED)
                     {
                         //----- Dokument sperren
                         FWDocument resultOfDocumentLock = IxConnection.Content.LockDocument(document.Id);
@@ -1018,7 +1018,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
             newCreatedDocument.Refresh();
             
             //----- Prüfe, ob das Dokument gesperrt ist und sperre, falls dieser noch nicht gesperrt ist.
-            if (newCreatedDocument.LockId == -1)
+            if (newCreatedDocument.LockId == LockSpecialValues.NOT_LOCKED)
             {
                 newCreatedDocument = IxConnection.Content.LockDocument(newCreatedDocument.Id);
             }

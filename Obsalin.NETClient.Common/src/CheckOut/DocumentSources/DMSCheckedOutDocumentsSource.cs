@@ -632,7 +632,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
           Boolean documentIsCheckedOutByUser = this.IsDocumentCheckedOutByUser(document);
           if (documentIsCheckedOutByUser)
           {
-            if (document.LockId == -1)
+            if (document.LockId == LockSpecialValues.NOT_LOCKED)
             {
               FWDocument documentSpecifier = IxConnection.Content.LockDocument(document.Id); // try to lock document again for checkout with edit access
 
@@ -662,7 +662,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
           }
           else
           {
-            if (document.LockId == -1)
+            if (document.LockId == LockSpecialValues.NOT_LOCKED)
             {
               FWDocument documentSpecifier = IxConnection.Content.LockDocument(document.Id);
 
@@ -1172,7 +1172,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
 
       newCreatedDocument.Refresh();
 
-      if (newCreatedDocument.LockId == -1)
+      if (newCreatedDocument.LockId == LockSpecialValues.NOT_LOCKED)
       {
         newCreatedDocument = IxConnection.Content.LockDocument(newCreatedDocument.Id);
       }

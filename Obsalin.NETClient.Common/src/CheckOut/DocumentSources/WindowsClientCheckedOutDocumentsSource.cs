@@ -684,7 +684,7 @@ namespace Obsalin.NETClient.Common.CheckOut.DocumentSources
 
             newCreatedDocument.Refresh();
 
-            if (newCreatedDocument.LockId == -1)
+            if (newCreatedDocument.LockId == LockSpecialValues.NOT_LOCKED)
             {
                 newCreatedDocument = this.IxConnection.Content.LockDocument(newCreatedDocument.Id);
             }

@@ -130,7 +130,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Content
             // A fresh copy is sent, so unsaved changes of this object stay local.
             Sord current = Conn.Ix.checkoutSord(Id.ToString(CultureInfo.InvariantCulture), EditInfoC.mbSord, LockC.NO).sord;
             Conn.Ix.checkinSord(current, SordC.mbOnlyId, LockC.YES);
-            coreVal.lockId = -1;
+            coreVal.lockId = Helpers.LockSpecialValues.NOT_LOCKED;
             coreVal.lockName = null;
         }
 
