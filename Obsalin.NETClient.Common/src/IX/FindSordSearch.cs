@@ -64,7 +64,7 @@ namespace Obsalin.NETClient.Common.IX
             {
                 var sord = result.Sord;
 
-                if (sord.id == 1 || sord.type < 254)
+                if (sord.id == Helpers.SordIdSpecialValues.ROOT || sord.type < FWContentClassFactory.FIRST_DOCUMENT_TYPE)
                 {
                     yield return this.Connection.Content.ClassFactory.NewFolder(sord);
                 }

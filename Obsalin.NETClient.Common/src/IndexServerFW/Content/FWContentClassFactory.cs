@@ -22,7 +22,7 @@ namespace Obsalin.NETClient.Common.IndexServerFW.Content
 
         public static bool IsFolder(Sord sord)
         {
-            return sord.id == 1 || sord.type < FIRST_DOCUMENT_TYPE;
+            return sord.id == Helpers.SordIdSpecialValues.ROOT || sord.type < FIRST_DOCUMENT_TYPE;
         }
 
         public FWSord NewSord(Sord sord)
