@@ -24,11 +24,11 @@ namespace Obsalin.NETClient.Common.Helpers.Comparer
 
         private int Compare(Match left, Match right)
         {
-            bool x = left == null || !left.Success;
-            bool y = right == null || !right.Success;
-            if (x && y) return 0;
-            if (x) return -1;
-            if (y) return 1;
+            bool leftMissing = left == null || !left.Success;
+            bool rightMissing = right == null || !right.Success;
+            if (leftMissing && rightMissing) return 0;
+            if (leftMissing) return -1;
+            if (rightMissing) return 1;
 
             Match leftNext = left.NextMatch();
             Match rightNext = right.NextMatch();
