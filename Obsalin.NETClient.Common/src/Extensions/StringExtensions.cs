@@ -186,10 +186,9 @@ namespace Obsalin.NETClient.Common.Extensions
          }
 
          var lastIndexOfSearchString = originalString.LastIndexOf(stringToBeReplaced, StringComparison.InvariantCultureIgnoreCase);
-         var sb = originalString.Substring(0, lastIndexOfSearchString) +
-                  stringToReplace +
-                  originalString.Substring(lastIndexOfSearchString + stringToBeReplaced.Length);
-         return sb;
+         return originalString.Substring(0, lastIndexOfSearchString) +
+                stringToReplace +
+                originalString.Substring(lastIndexOfSearchString + stringToBeReplaced.Length);
       }
 
       /// <summary>
