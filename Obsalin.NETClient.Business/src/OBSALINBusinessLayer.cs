@@ -630,20 +630,20 @@ namespace Obsalin.NETClient.Business
             // Nothing is shown when ex is null or no IXConnection exists yet. Otherwise the
             // message appears only if the server parses ex.Message into exception data and
             // IsException confirms that ex matches its exceptionType.
-            bool b1 = ex != null;
-            bool b2 = DataBase != null && DataBase.IXConnection != null;
+            bool hasException = ex != null;
+            bool hasIXConnection = DataBase != null && DataBase.IXConnection != null;
 
             try
             {
-                if (b1 && b2)
+                if (hasException && hasIXConnection)
                 {
                     // The cast of Ix to IXServicePortIFAuth and the parse call run inside try, so
                     // a failing cast or parse is logged through LogError and the user sees
                     // nothing.
                     IXExceptionData exData = ((IXServicePortIFAuth)DataBase.IXConnection.Ix).parseException(ex.Message);
-                    bool b3 = exData != null && DataBase.IXConnection.IsException(ex, exData.exceptionType);
+                    bool isIXException = exData != null && DataBase.IXConnection.IsException(ex, exData.exceptionType);
 
-                    if (b3)
+                    if (isIXException)
                     {
                         // The text shown is exData.message and exData.details joined by a newline,
                         // with the Hand icon.
@@ -666,11 +666,11 @@ namespace Obsalin.NETClient.Business
             // Both flags are false for a null or empty msg, which then falls to the last branch
             // and comes back as msg itself, null included. When both markers occur, the ELOIX form
             // wins.
-            bool b1 = !string.IsNullOrEmpty(msg) && msg.Contains("[ELOIX:");
-            bool b2 = !string.IsNullOrEmpty(msg) && msg.Contains("[TICKET:");
+            bool hasIXMarker = !string.IsNullOrEmpty(msg) && msg.Contains("[ELOIX:");
+            bool hasTicketMarker = !string.IsNullOrEmpty(msg) && msg.Contains("[TICKET:");
             try
             {
-                if (b1)
+                if (hasIXMarker)
                 {
                     // Takes the text between the first ']' in the whole message and the next '['.
                     // Example: "[ELOIX:7]Text[x]" gives idx 8, subStr "Text[x]" of length 7, idx1
@@ -684,7 +684,7 @@ namespace Obsalin.NETClient.Business
                     // first '[' of subStr.
                     result = subStr.Substring(0, (subStr.Length - rem));
                 }
-                else if (b2)
+                else if (hasTicketMarker)
                 {
                     // The pattern becomes \[TICKET:\]\[(.*?)\], so the marker must read
                     // "[TICKET:]" and be followed directly by a bracketed part. The lazy group
