@@ -159,7 +159,7 @@ namespace Obsalin.NETClient.Business.Services
       {
         sord.Refresh();
 
-        if (sord.Id != 1 && sord.Core.details?.archivingMode != 2002)
+        if (sord.Id != 1 && sord.Core.details?.archivingMode != (int)IXArchivingMode.ReadOnly)
         {
           if (sord.LockId == DataBase.IXConnection.Session.User.id)
           {
@@ -273,7 +273,7 @@ namespace Obsalin.NETClient.Business.Services
             return !isVerified;
           }
 
-          if (document.Core != null && document.Core.details != null && document.Core.details.archivingMode == 2002)
+          if (document.Core != null && document.Core.details != null && document.Core.details.archivingMode == (int)IXArchivingMode.ReadOnly)
           {
             return !isVerified;
           }
@@ -303,7 +303,7 @@ namespace Obsalin.NETClient.Business.Services
           var fileExists = false;
 
           var hasCheckinRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Checkin, ArchiveElementTypes.Document);
-          var isReadOnly = document.Core?.details?.archivingMode == 2002;
+          var isReadOnly = document.Core?.details?.archivingMode == (int)IXArchivingMode.ReadOnly;
           var isDocCheckedOutByActuallyUser = BusinessLayer.CheckedOutDocumentsManager != null && BusinessLayer.CheckedOutDocumentsManager.IsInitialized &&
                                               BusinessLayer.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(document);
 
