@@ -40,7 +40,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution
                 var eventChildren = eventsToken.Children(); // array are always jcontainer
                 foreach (var child in eventChildren)
                 {
-                    var eventTokenResult = new ActionEvent((JToken)child, localizedActionName);
+                    var eventTokenResult = new ActionEvent(child, localizedActionName);
                     this.Events.Add(eventTokenResult);
                 }
             }

@@ -336,7 +336,7 @@ namespace Obsalin.NETClient.BusinessSolutions.Managers
             EloixClient.IndexServer.FindInfo neededInfo = new EloixClient.IndexServer.FindInfo();
             EloixClient.IndexServer.FindChildren findChildren = new EloixClient.IndexServer.FindChildren
             {
-                parentId = Convert.ToString(JAVA_CLIENT_SCRIPTING_BASE_FOLDER_GUID),
+                parentId = JAVA_CLIENT_SCRIPTING_BASE_FOLDER_GUID,
                 endLevel = 3
             };
 

@@ -23,7 +23,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
       this.RegisteredFunctionName = jToken["registeredFunction"].TryGetStringValue("");
       this.DirectRule = jToken["directRule"].TryGetStringValue("");
       JToken jtoken = jToken["params"];
-      this.Parameter = jtoken != null ? JsonConvert.SerializeObject((object) jtoken) : "{}";
+      this.Parameter = jtoken != null ? JsonConvert.SerializeObject(jtoken) : "{}";
       this.Permanent = jToken["permanent"].TryGetBoolValue(false);
     }
 
