@@ -45,7 +45,7 @@ namespace Obsalin.NETClient.Options.Common
           IOptionValuesTable optTable = null;
           if (BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.OptionValuesDataBase != null)
           {
-            optTable = BusinessLayer.OptionsServices.OptionValuesDataBase.GetOptionTableOf(new int?(ImportUserId));
+            optTable = BusinessLayer.OptionsServices.OptionValuesDataBase.GetOptionTableOf(ImportUserId);
           }
             if(optTable != null) { 
             if (optTable.HigherLevelOptionValuesTable != null)
@@ -54,7 +54,7 @@ namespace Obsalin.NETClient.Options.Common
             }
             return new ExtendedOptionValue(retVal, optTable.Name, optTable.UserOptGroupId);
           }
-            return new ExtendedOptionValue(retVal, Messages.UnknownSource , new int? (ImportUserId));
+            return new ExtendedOptionValue(retVal, Messages.UnknownSource , ImportUserId);
         }
         else
         {
