@@ -99,8 +99,7 @@ namespace Obsalin.NETClient.Business.Services
           document.Version.WorkVersion = true;
           if (properties.AdjustDocDate)
           {
-            var val = DataBase.IXConnection.DateToIso(DateTime.Now);
-            document.Core.XDateIso = val;
+            document.Core.XDateIso = DataBase.IXConnection.DateToIso(DateTime.Now);
           }
           document.Checkin();
           document.Refresh();

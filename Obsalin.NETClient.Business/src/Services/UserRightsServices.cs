@@ -780,8 +780,7 @@ namespace Obsalin.NETClient.Business.Services
 
                         foreach (var item in aclItems)
                         {
-                            var test = (item.access & access) != 0;
-                            if (test)
+                            if ((item.access & access) != 0)
                             {
                                 var foundItem = false;
                                 foreach (var id in idList)

@@ -152,8 +152,7 @@ namespace Obsalin.NETClient.BusinessSolutions.Helper
             List<SolutionType> typeList = new List<SolutionType>();
             foreach (var child in arr.Children())
             {
-                SolutionType smt = new SolutionType(child);
-                typeList.Add(smt);
+                typeList.Add(new SolutionType(child));
             }
 
             return typeList;

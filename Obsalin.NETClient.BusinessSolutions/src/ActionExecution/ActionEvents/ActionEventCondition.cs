@@ -22,8 +22,7 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
       else
       {
         ActionExecutionConditionType result;
-        bool flag = Enum.TryParse<ActionExecutionConditionType>(str, true, out result);
-        this.ConditionType = flag ? result : ActionExecutionConditionType.Unknown;
+        this.ConditionType = Enum.TryParse<ActionExecutionConditionType>(str, true, out result) ? result : ActionExecutionConditionType.Unknown;
       }
     }
 
