@@ -533,9 +533,9 @@ namespace Obsalin.NETClient.Business.Services
 
             if (mailContainsAttachments && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized)
             {
-              var val = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ArchiveEntryTypeToUseForMailsArchivedWithAttachments);
+              var archiveEntryTypeId = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ArchiveEntryTypeToUseForMailsArchivedWithAttachments);
 
-              sordType = BusinessLayer.ArchiveServices.GetArchiveEntryType(val);
+              sordType = BusinessLayer.ArchiveServices.GetArchiveEntryType(archiveEntryTypeId);
             }
             else
             {

@@ -127,9 +127,9 @@ namespace Obsalin.NETClient.Options.MetaData
             else if (optionValueStorageDestination == OptionValueStorageDestination.ConfigurationFile)
             {
                 string temporaryOptionKey = optionKey;
-                int i1 = temporaryOptionKey.LastIndexOf(@"\", StringComparison.InvariantCulture);
-                string temporaryOptionKeyFirstPart = temporaryOptionKey.Substring(0, i1);
-                string temporaryOptionKeySecondPart = temporaryOptionKey.Substring(i1 + 1);
+                int lastSeparatorIndex = temporaryOptionKey.LastIndexOf(@"\", StringComparison.InvariantCulture);
+                string temporaryOptionKeyFirstPart = temporaryOptionKey.Substring(0, lastSeparatorIndex);
+                string temporaryOptionKeySecondPart = temporaryOptionKey.Substring(lastSeparatorIndex + 1);
                 result = string.Format(@"{0}\{1}\{2}", temporaryOptionKeyFirstPart, applicationIdentifier, temporaryOptionKeySecondPart);
             }
 

@@ -14,15 +14,15 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
       this.WorkflowId = jToken["flowId"].TryGetStringValue("");
       this.ConditionValue = jToken["value"].TryGetStringValue("");
       this.Key = jToken["key"].TryGetStringValue("");
-      string str = jToken["type"].TryGetStringValue("");
-      if (string.Equals("WF_STATUS", str))
+      string conditionTypeName = jToken["type"].TryGetStringValue("");
+      if (string.Equals("WF_STATUS", conditionTypeName))
       {
         this.ConditionType = ActionExecutionConditionType.WfStatus;
       }
       else
       {
         ActionExecutionConditionType result;
-        this.ConditionType = Enum.TryParse<ActionExecutionConditionType>(str, true, out result) ? result : ActionExecutionConditionType.Unknown;
+        this.ConditionType = Enum.TryParse<ActionExecutionConditionType>(conditionTypeName, true, out result) ? result : ActionExecutionConditionType.Unknown;
       }
     }
 

@@ -22,8 +22,8 @@ namespace Obsalin.NETClient.BusinessSolutions.ActionExecution.ActionEvents
       this.Message = jToken["msg"].TryGetStringValue("");
       this.RegisteredFunctionName = jToken["registeredFunction"].TryGetStringValue("");
       this.DirectRule = jToken["directRule"].TryGetStringValue("");
-      JToken jtoken = jToken["params"];
-      this.Parameter = jtoken != null ? JsonConvert.SerializeObject(jtoken) : "{}";
+      JToken parametersToken = jToken["params"];
+      this.Parameter = parametersToken != null ? JsonConvert.SerializeObject(parametersToken) : "{}";
       this.Permanent = jToken["permanent"].TryGetBoolValue(false);
     }
 
