@@ -178,7 +178,7 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 return;
             }
-            ((IBasicOptionsValueProvider)provider).SetValue(ObsalinOptions.ArchiveTypeForMailWithAttachment, SelectedObjectType.SordType.id, UserId);
+            provider.SetValue(ObsalinOptions.ArchiveTypeForMailWithAttachment, SelectedObjectType.SordType.id, UserId);
         }
 
         protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)

@@ -183,7 +183,7 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
                     mappingItemsToSave.Add(item.MappingItem);
                 }
             }
-            ((IBasicOptionsValueProvider)provider).SetValue(ObsalinOptions.FileTypeDocMaskMappings, mappingItemsToSave, UserId);
+            provider.SetValue(ObsalinOptions.FileTypeDocMaskMappings, mappingItemsToSave, UserId);
         }
 
         protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)

@@ -115,7 +115,7 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
 
         protected override void SaveValueCore(IOptionsValueProvider provider)
         {
-            ((IBasicOptionsValueProvider)provider).SetValue(OptionIdentifier, Value, UserId);
+            provider.SetValue(OptionIdentifier, Value, UserId);
         }
 
         protected override bool SearchTextCore(IOptionsMetaDataBase dataBase, string text)
