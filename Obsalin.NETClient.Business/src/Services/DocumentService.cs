@@ -99,8 +99,7 @@ namespace Obsalin.NETClient.Business.Services
           document.Version.WorkVersion = true;
           if (properties.AdjustDocDate)
           {
-            var val = DataBase.IXConnection.DateToIso(DateTime.Now);
-            document.Core.XDateIso = val;
+            document.Core.XDateIso = DataBase.IXConnection.DateToIso(DateTime.Now);
           }
           document.Checkin();
           document.Refresh();
@@ -159,7 +158,7 @@ namespace Obsalin.NETClient.Business.Services
       {
         sord.Refresh();
 
-        if (sord.Id != 1 && sord.Core.details?.archivingMode != 2002)
+        if (sord.Id != 1 && sord.Core.details?.archivingMode != (int)IXArchivingMode.ReadOnly)
         {
           if (sord.LockId == DataBase.IXConnection.Session.User.id)
           {
@@ -273,7 +272,7 @@ namespace Obsalin.NETClient.Business.Services
             return !isVerified;
           }
 
-          if (document.Core != null && document.Core.details != null && document.Core.details.archivingMode == 2002)
+          if (document.Core != null && document.Core.details != null && document.Core.details.archivingMode == (int)IXArchivingMode.ReadOnly)
           {
             return !isVerified;
           }
@@ -303,7 +302,7 @@ namespace Obsalin.NETClient.Business.Services
           var fileExists = false;
 
           var hasCheckinRightToDocument = ((UserRightsServices)BusinessLayer.UserRightServices).HasUserRightToExecuteFunctionFor(document, UserRightFunctions.Checkin, ArchiveElementTypes.Document);
-          var isReadOnly = document.Core?.details?.archivingMode == 2002;
+          var isReadOnly = document.Core?.details?.archivingMode == (int)IXArchivingMode.ReadOnly;
           var isDocCheckedOutByActuallyUser = BusinessLayer.CheckedOutDocumentsManager != null && BusinessLayer.CheckedOutDocumentsManager.IsInitialized &&
                                               BusinessLayer.CheckedOutDocumentsManager.IsDocumentCheckedOutByActuallyUser(document);
 
@@ -534,9 +533,9 @@ namespace Obsalin.NETClient.Business.Services
 
             if (mailContainsAttachments && BusinessLayer.OptionsServices != null && BusinessLayer.OptionsServices.IsInitialized)
             {
-              var val = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ArchiveEntryTypeToUseForMailsArchivedWithAttachments);
+              var archiveEntryTypeId = (int)BusinessLayer.OptionsServices.OptionValue.GetValue(ObsalinOptions.ArchiveEntryTypeToUseForMailsArchivedWithAttachments);
 
-              sordType = BusinessLayer.ArchiveServices.GetArchiveEntryType(val);
+              sordType = BusinessLayer.ArchiveServices.GetArchiveEntryType(archiveEntryTypeId);
             }
             else
             {
