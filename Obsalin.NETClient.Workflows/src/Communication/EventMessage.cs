@@ -32,7 +32,7 @@ namespace Obsalin.NETClient.Workflows.Communication
         public EventMessage(JToken token)
         {
             if (token == null) return;
-            Type = (EventMessageType) EventMessageTypeJsonConverter.StringToEnum((string) token["type"]);
+            Type = EventMessageTypeJsonConverter.StringToEnum((string) token["type"]);
             Name = (string) token["name"] ?? string.Empty;
             MetaData = token["meta"] != null ? new EventMessageMetaData(token["meta"]) : null;
             Data = token["data"];

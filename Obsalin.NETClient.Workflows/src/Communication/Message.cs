@@ -42,7 +42,7 @@ namespace Obsalin.NETClient.Workflows.Communication
                 throw new InvalidOperationException("Parsing message from given json text failed. Parsing passed in json text failed.");
             }
 
-            Type = token["type"] != null ? (MessageType)MessageTypeJsonConverter.StringToEnum((string)token["type"]) : MessageType.Unknown;
+            Type = token["type"] != null ? MessageTypeJsonConverter.StringToEnum((string)token["type"]) : MessageType.Unknown;
             ReferenceId = (string)token["referenceId"] ?? string.Empty;
             EventMessage = token["msg"] != null ? new EventMessage(token["msg"]) : null;
         }

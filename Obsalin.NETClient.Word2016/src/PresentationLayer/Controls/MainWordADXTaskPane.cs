@@ -209,7 +209,7 @@ namespace Obsalin.NETClient.Word2016.PresentationLayer.Controls
                 // Register the main task pane as main task pane within the controls store of the window wrapper instance.
                 _wordWindow.ObsalinClientForMicrosoftWordPresentationLayer.ControlsStore.MainTaskPane = this;
 
-                var businessLayer = _wordWindow.BusinessLayer as IBusinessLayer;
+                var businessLayer = _wordWindow.BusinessLayer;
 
                 try
                 {
