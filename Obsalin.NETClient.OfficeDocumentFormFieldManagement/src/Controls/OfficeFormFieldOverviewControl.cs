@@ -88,7 +88,7 @@ namespace Obsalin.NETClient.OfficeDocument.FormFieldManagement.Controls
 				formFieldsSfgListView.CustomFilter = officeFormFieldVMFilter;
 				// The explicit cast throws InvalidCastException if the converter does not also
 				// implement IValueConverter.
-				formFieldsSfgListView.GroupNamesConverter = (IValueConverter)officeFormFieldVMGroupNameConverter;
+				formFieldsSfgListView.GroupNamesConverter = officeFormFieldVMGroupNameConverter;
 				
 				try
 				{

@@ -162,7 +162,7 @@ namespace Obsalin.NETClient.Excel2016.PresentationLayer.Controls
                 catch
                 { }
 
-                this.OfficeMetaDataWPFUserControl.PresentationLayerControlUnit = (IPresentationLayerControlUnit)this._excelWindow.ObsalinClientForMicrosoftExcelPresentationLayer.ControlsStore;
+                this.OfficeMetaDataWPFUserControl.PresentationLayerControlUnit = this._excelWindow.ObsalinClientForMicrosoftExcelPresentationLayer.ControlsStore;
 
                 this.OfficeMetaDataWPFUserControl.Loaded -= this.NavigationBar_Loaded;
                 this.OfficeMetaDataWPFUserControl.Loaded += this.NavigationBar_Loaded;

@@ -90,7 +90,7 @@ namespace Obsalin.NETClient.Outlook2016.PresentationLayer.Controls
           var presentationLayerControl = this._wpfElementHost.Child as IPresentationLayerControl;
           if ( presentationLayerControl != null )
           {
-            presentationLayerControl.PresentationLayerControlUnit = AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore as IPresentationLayerControlUnit;
+            presentationLayerControl.PresentationLayerControlUnit = AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore;
           }
         }
         else

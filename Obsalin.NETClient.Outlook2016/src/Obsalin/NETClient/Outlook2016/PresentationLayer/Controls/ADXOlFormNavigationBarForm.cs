@@ -48,7 +48,7 @@ namespace Obsalin.NETClient.Outlook2016.PresentationLayer.Controls
 					var presentationLayerControl = _eHostOBSALINOutlookNavigation.Child as Obsalin.NETClient.Controls.Common.Interfaces.View.IPresentationLayerControl;
 					if (presentationLayerControl != null)
 					{
-						presentationLayerControl.PresentationLayerControlUnit = AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore as Obsalin.NETClient.Controls.Interfaces.IPresentationLayerControlUnit;
+						presentationLayerControl.PresentationLayerControlUnit = AddinModule.CurrentInstance.ObsalinClientForMicrosoftOutlook.PresentationLayer.ControlsStore;
 					}
 
 
