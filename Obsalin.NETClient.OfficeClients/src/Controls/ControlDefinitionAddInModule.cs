@@ -166,7 +166,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
         };
 
         /// <summary>
-        /// The 32 px images of 011 (Icons/Icons32x32) named like a function.
+        /// The 32 px images of StaticData (Icons/Icons32x32) named like a function.
         /// </summary>
         private static readonly Dictionary<FunctionsHelper, string> Images32 = new Dictionary<FunctionsHelper, string>
         {
@@ -352,7 +352,7 @@ namespace Obsalin.NETClient.OfficeClients.Controls
         }
 
         /// <summary>
-        /// Gives the button the 32 px image of the function, if 011 holds one (read from its resources, without WPF).
+        /// Gives the button the 32 px image of the function, if StaticData holds one (read from its resources, without WPF).
         /// </summary>
         internal static void SetImage32(ADXRibbonButton button, FunctionsHelper function)
         {

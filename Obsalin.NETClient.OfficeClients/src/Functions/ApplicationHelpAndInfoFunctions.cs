@@ -8,7 +8,7 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Shows 004's information window of the application.
+    /// Shows the Controls assembly's information window of the application.
     /// </summary>
     public class ShowApplicationInfoFunction : OfficeClientFunction
     {

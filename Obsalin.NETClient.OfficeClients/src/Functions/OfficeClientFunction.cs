@@ -70,7 +70,7 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         }
 
         /// <summary>
-        /// Lets the user choose an archive folder in 004's archive-entry selection window.
+        /// Lets the user choose an archive folder in the Controls assembly's archive-entry selection window.
         /// </summary>
         internal static FWSord SelectArchiveFolder(IBusinessLayer businessLayer)
         {
@@ -90,7 +90,7 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         }
 
         /// <summary>
-        /// Runs the filing tasks in 004's task window, as the archive's own filing does, and gives the archive entries they filed.
+        /// Runs the filing tasks in the Controls assembly's task window, as the archive's own filing does, and gives the archive entries they filed.
         /// </summary>
         protected static List<FWSord> RunTasks(IBusinessLayer businessLayer, IEnumerable<ITask> tasks)
         {

@@ -28,7 +28,7 @@ namespace Obsalin.NETClient.OfficeClients.Functions
         protected override bool IsFolderSelectedInTree => false;
 
         /// <summary>
-        /// The index data of the filed document, in 004's index-data window.
+        /// The index data of the filed document, in the Controls assembly's index-data window.
         /// </summary>
         protected override void OnArchived(IBusinessLayer businessLayer, FWSord archiveEntry)
         {

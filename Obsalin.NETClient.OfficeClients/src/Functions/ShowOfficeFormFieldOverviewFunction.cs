@@ -11,7 +11,7 @@ using FunctionsHelper = Obsalin.NETClient.Common.Helpers.Functions;
 namespace Obsalin.NETClient.OfficeClients.Functions
 {
     /// <summary>
-    /// Shows the form fields of the active Word document in 015's overview window.
+    /// Shows the form fields of the active Word document in the form field management's overview window.
     /// </summary>
     public class ShowOfficeFormFieldOverviewFunction : OfficeClientFunction
     {

@@ -52,7 +52,7 @@ namespace Obsalin.NETClient.OfficeClients.PresentationLayer
         }
 
         /// <summary>
-        /// The assemblies beside 004 whose functions the archive management offers: 002, 007 and this one.
+        /// The assemblies beside Obsalin.NETClient.Controls whose functions the archive management offers: Obsalin.NETClient.BusinessSolutions, Obsalin.NETClient.Options and this one.
         /// </summary>
         private static Assembly[] FunctionAssemblies => new[]
         {

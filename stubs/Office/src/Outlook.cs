@@ -10,7 +10,7 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-  // The two delegates, _Application and Selection are the types of 008's OlkInteropStubs.cs, which stays out of the build.
+  // The two delegates, _Application and Selection are the types of Outlook2016's OlkInteropStubs.cs, which stays out of the build.
   public delegate void ApplicationEvents_11_QuitEventHandler();
 
   public delegate void ItemEvents_10_BeforeAttachmentReadEventHandler(Attachment Attachment, ref bool Cancel);

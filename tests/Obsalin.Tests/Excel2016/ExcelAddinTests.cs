@@ -92,7 +92,7 @@ namespace Obsalin.Tests.Excel2016
             Assert.Same(window.Document, new ExcelApplicationAdapter(ExcelApplicationWrapper.Instance).GetActiveOfficeDocument());
         }
 
-        // 004's open function views an archived workbook as a copy in the folder of documents opened for view, beside
+        // The Controls assembly's open function views an archived workbook as a copy in the folder of documents opened for view, beside
         // the side file that names it: the document-data pane finds the archive document as the active workbook's preview.
         [Fact]
         public void AWorkbookViewedFromTheArchiveIsThePreviewOfItsArchiveDocument()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Obsalin.Tests.Options
 {
-    // The keys that the jobs read meet the descriptors that 007 registers (OptionsMetaDataBase keys them by [OptionRegistration]).
+    // The keys that the jobs read meet the descriptors that the Options assembly registers (OptionsMetaDataBase keys them by [OptionRegistration]).
     public class OptionRegistrationTests
     {
         [Fact]

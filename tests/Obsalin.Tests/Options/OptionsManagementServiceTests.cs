@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Obsalin.Tests.Options
 {
-    // 001's business layer hands itself to the service on every access; the service follows the login.
+    // The Business assembly's business layer hands itself to the service on every access; the service follows the login.
     public class OptionsManagementServiceTests : IDisposable
     {
         readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "obsalin-oms-" + Guid.NewGuid())).FullName;

@@ -16,7 +16,7 @@ using OptionConstants = Obsalin.NETClient.Common.Helpers.Constants.Constants;
 
 namespace Obsalin.Tests.Options
 {
-    // The option values of 007's service: levels, the registry (a file store under Mono) and the index server of stubs/IndexServer.
+    // The option values of the Options assembly's service: levels, the registry (a file store under Mono) and the index server of stubs/IndexServer.
     public class OptionsValuesDataBaseTests : IDisposable
     {
         const int Global = OptionConstants.USER_ID_GLOBAL_OPTION_VALUES;

@@ -63,7 +63,7 @@ namespace Obsalin.Tests.PowerPoint2016
             Assert.Equal(MsoTriState.msoTrue, presentation.Saved);
         }
 
-        // A presentation viewed from the archive: 004's open function copies it into the view folder of the window's layer
+        // A presentation viewed from the archive: the Controls assembly's open function copies it into the view folder of the window's layer
         // and hands the copy to the layer's document services, which empty the temp folder before they convert it.
         [Fact]
         public void OpensAPresentationCopiedIntoTheViewFolderOfAWindowsLayerAsPdf()

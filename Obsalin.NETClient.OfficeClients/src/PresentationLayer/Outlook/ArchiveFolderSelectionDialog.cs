@@ -6,7 +6,7 @@ using Obsalin.NETClient.OutlookStoresManagement.Interfaces;
 namespace Obsalin.NETClient.OfficeClients.PresentationLayer.Outlook
 {
     /// <summary>
-    ///   Lets the user choose the archive folder that an outlook folder's mails are archived into, in 004's archive-entry
+    ///   Lets the user choose the archive folder that an outlook folder's mails are archived into, in the Controls assembly's archive-entry
     ///   selection window over the archive's folders.
     /// </summary>
     public class ArchiveFolderSelectionDialog : IArchiveFolderSelectionDialog

@@ -48,7 +48,7 @@ namespace Obsalin.NETClient.OfficeClients.Services.Document
         }
 
         /// <summary>
-        /// Of the open files, the copy of the archive document that 004's open function puts into the folder of documents
+        /// Of the open files, the copy of the archive document that the Controls assembly's open function puts into the folder of documents
         /// opened for view, beside the side file that names the document; null if none is open.
         /// </summary>
         public static string GetFileOpenedForViewOf(FWDocument archiveDocument, IBusinessLayer businessLayer, IEnumerable<string> openFiles)
