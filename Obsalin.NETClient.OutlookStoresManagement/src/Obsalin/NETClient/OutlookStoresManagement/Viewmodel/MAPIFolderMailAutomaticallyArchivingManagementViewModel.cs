@@ -479,11 +479,11 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Viewmodel
                     {
                         // The converter gets the business layer, which it needs to replace the
                         // placeholders in the configured path.
-                        var isDynamicMailArchivingPlaceHolderToStringConverter = new ArchivePathTextPlaceHoldersToTextConverter
+                        var archivePathTextPlaceHoldersToTextConverter = new ArchivePathTextPlaceHoldersToTextConverter
                         {
                             BusinessLayer = BusinessLayer
                         };
-                        dynamicArchivePathToCreateInDestArchiveFolder = (string)isDynamicMailArchivingPlaceHolderToStringConverter.Convert(DynamicArchivePathToCreateInDestArchiveFolder, typeof(string), null, CultureInfo.InvariantCulture);
+                        dynamicArchivePathToCreateInDestArchiveFolder = (string)archivePathTextPlaceHoldersToTextConverter.Convert(DynamicArchivePathToCreateInDestArchiveFolder, typeof(string), null, CultureInfo.InvariantCulture);
                         // An empty result is logged and passed on as null, so the service never
                         // receives an empty dynamic path.
                         if (string.IsNullOrEmpty(dynamicArchivePathToCreateInDestArchiveFolder))
