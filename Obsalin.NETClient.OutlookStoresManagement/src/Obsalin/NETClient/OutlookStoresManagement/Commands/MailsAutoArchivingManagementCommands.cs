@@ -64,9 +64,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
 
         static private String GetCommandText(CommandId commandId)
         {
-            String strCommandName = String.Empty;
-            
-            return strCommandName;
+            return String.Empty;
         }
 
         protected static String GetCommandName(CommandId idCommand)
@@ -97,9 +95,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
 
         protected static KeyGesture GetCommandKeyGesture(CommandId idCommand)
         {
-            KeyGesture keyGestureCommand = null;
-            
-            return keyGestureCommand;
+            return null;
         }
 
         protected static RoutedUICommand EnsureCommand(CommandId commandId)

@@ -27,9 +27,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
 
         static private String GetCommandText(CommandId commandId)
         {
-            String strCommandName = String.Empty;
-            
-            return strCommandName;
+            return String.Empty;
         }
 
         protected static String GetCommandName(CommandId idCommand)

@@ -36,8 +36,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
 
         static private String GetCommandText(CommandId commandId)
         {
-            String strCommandName = String.Empty;
-            return strCommandName;
+            return String.Empty;
         }
 
         static private String GetCommandName(CommandId idCommand)
@@ -57,9 +56,7 @@ namespace Obsalin.NETClient.OutlookStoresManagement.Commands
 
         static private KeyGesture GetCommandKeyGesture(CommandId idCommand)
         {
-            KeyGesture keyGestureCommand = null;
-
-            return keyGestureCommand;
+            return null;
         }
 
         static private RoutedUICommand EnsureCommand(CommandId commandId)
