@@ -582,7 +582,9 @@ namespace Obsalin.NETClient.Controls.Common.Functions.ArchiveManagementFunctions
                 //So we push the model so that it makes no difference, if the implementation for backwards compatibility wants to use the property 
                 //or if it requires this additional argument.
                 this.CheckinDocumentOverride(businessLayer, document, partOfFolderCheckin);
-                return true;
+                // The override catches its own failures and returns on a cancel, so only a document
+                // that is no longer checked out has been checked in.
+                return businessLayer.CheckedOutDocumentsManager.GetCheckedOutDocument(document) == null;
             }
             catch (Exception exception)
             {
