@@ -83,7 +83,7 @@ namespace Obsalin.NETClient.Options.ViewModels.OptionControls
             {
                 throw new ArgumentNullException(nameof(dataBase));
             }
-            dataBase.DeleteOptionValue(ObsalinOptions.ArchiveTypeForMailWithAttachment);
+            dataBase.DeleteOptionValue(ObsalinOptions.ArchiveTypeForMailWithAttachment, UserId);
         }
 
         protected override void InitializeCore()
