@@ -98,6 +98,7 @@ namespace Obsalin.Tests.OutlookStoresManagement
             Assert.Throws<InvalidOperationException>(() => refused.Initialize(inbox, second, null, action, outlook));
             Assert.False(refused.IsInitialized);
             Assert.Equal(first.Guid, MAPIFolderMailsAutoArchivingService.GetPropertyValueFromStorageItemOf(inbox, MAPIFolderMailsAutoArchivingService.ARCHIVING_DATA_STORAGEITEM_PROPERTY_DESTINATION_ARCHIVEFOLDER_GUID));
+            Assert.Equal("Mails", MAPIFolderMailsAutoArchivingService.GetPropertyValueFromStorageItemOf(inbox, MAPIFolderMailsAutoArchivingService.ARCHIVING_DATA_STORAGEITEM_PROPERTY_DESTINATION_ARCHIVEFOLDER_NAME));
         }
 
         [Fact]

@@ -330,11 +330,6 @@ namespace Obsalin.NETClient.OutlookStoresManagement
             // Written without overwrite. On a new item the guid is stored, but an existing guid is
             // kept, which lets the check below detect a folder bound to another destination.
             SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_DESTINATION_ARCHIVEFOLDER_GUID, DestinationArchiveFolder.Guid, false);
-            // Name, archive name and server url are always overwritten with the current
-            // destination's values.
-            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_DESTINATION_ARCHIVEFOLDER_NAME, DestinationArchiveFolder.Name, true);
-            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_ARCHIVE_NAME, DestinationArchiveFolder.Conn.ArcName, true);
-            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_IX_SERVER_URL, DestinationArchiveFolder.Conn.IxUrl, true);
 
             // Also written without overwrite, so only the first initialization stores the current
             // time. Later ones keep the earlier cut-off and pick up mails that arrived in between.
@@ -364,6 +359,12 @@ namespace Obsalin.NETClient.OutlookStoresManagement
                     throw new InvalidOperationException(String.Format(Messages.InitializationFailed_FolderAssignedByOtherUser, MapiFolderName));
                 }
             }
+
+            // Name, archive name and server url are overwritten with the current destination's values
+            // once the check above has passed.
+            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_DESTINATION_ARCHIVEFOLDER_NAME, DestinationArchiveFolder.Name, true);
+            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_ARCHIVE_NAME, DestinationArchiveFolder.Conn.ArcName, true);
+            SetPropertyValueIn(_archivingDataStorageItem, ARCHIVING_DATA_STORAGEITEM_PROPERTY_IX_SERVER_URL, DestinationArchiveFolder.Conn.IxUrl, true);
 
             if (_archivingDataStorageItem.UserProperties.Find(ARCHIVING_DATA_STORAGEITEM_PROPERTY_MAILS_TIME_TO_CONSIDER, Type.Missing) != null)
             {
