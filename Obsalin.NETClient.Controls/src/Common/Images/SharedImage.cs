@@ -164,6 +164,10 @@ namespace Obsalin.NETClient.Controls.Common.Images
         {
             // Example: after two opens the counter is 2; the first close leaves 1 and the stream
             // open, and the second reaches 0 and releases both the stream and the decoder.
+            // Dispose has already released the stream and reset the counter, so the loader's
+            // shutdown after it leaves both alone.
+            if (IsDisposed)
+                return;
             var count = Interlocked.Decrement(ref _openCount);
             if (count < 0)
                 throw new InvalidOperationException("The shared image was closed more often than opened.");
